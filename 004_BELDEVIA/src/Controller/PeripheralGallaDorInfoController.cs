@@ -1,0 +1,27 @@
+using BELDEVIA.Model;
+using BELDEVIA.View;
+
+
+namespace BELDEVIA.Controller
+{
+    /// <summary>
+    /// Controller for the peripheral firmware and driver view. Node is null unless Model is a
+    /// DeviceNode.
+    /// </summary>
+    class PeripheralGallaDorInfoController : BaseController
+    {
+        public PeripheralGallaDorInfoController()
+        {
+            View = new PeripheralGallaDorInfoView();
+            // Gives the view a back-reference to this controller.
+            _view.Controller = this;
+        }
+
+        public override BaseModel Model { get; set; }
+
+
+        public DeviceNode Node { get { return this.Model as DeviceNode; } }
+        public override IView View { get; set; }
+        private PeripheralGallaDorInfoView _view { get { return View as PeripheralGallaDorInfoView; } }
+    }
+}

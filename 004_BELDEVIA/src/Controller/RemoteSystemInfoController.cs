@@ -1,0 +1,26 @@
+using BELDEVIA.Model;
+using BELDEVIA.View;
+
+
+namespace BELDEVIA.Controller
+{
+    /// <summary>
+    /// Controller for the remote system information view. Node is null unless Model is a
+    /// DeviceNode.
+    /// </summary>
+    class RemoteSystemInfoController : BaseController
+    {
+        public RemoteSystemInfoController()
+        {
+            View = new RemoteSystemInfoView();
+            // Gives the view a back-reference to this controller.
+            _view.Controller = this;
+        }
+
+        public override BaseModel Model { get; set; }
+
+        public DeviceNode Node { get { return this.Model as DeviceNode; } }
+        public override IView View { get; set; }
+        private RemoteSystemInfoView _view { get { return View as RemoteSystemInfoView; } }
+    }
+}

@@ -1,0 +1,9 @@
+namespace BELDEVIA.Model
+{
+    /// <summary>
+    /// Empty placeholder deriving from BaseModel.
+    /// </summary>
+    internal class DriverModel : BaseModel
+    {
+    }
+}
