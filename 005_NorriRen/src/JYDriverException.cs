@@ -1,6 +1,6 @@
 using System;
 
-namespace NorriRen
+namespace GallaDor.Flash.Common
 {
     /// <summary>
     /// 后处理接口异常

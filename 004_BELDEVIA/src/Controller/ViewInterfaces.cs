@@ -79,6 +79,43 @@ namespace BELDEVIA.Controller
         void SetBusy(bool busy);
     }
 
+    interface IPeripheralGeneralInfoView : IView
+    {
+        void UpdateInfo(DeviceNode node);
+    }
+
+    interface IPeripheralGallaDorInfoView : IView
+    {
+        InfoType ViewType { get; set; }
+        void UpdateInfo(DeviceNode node);
+    }
+
+    interface IPeripheralSeeSharpView : IView
+    {
+        InfoType ViewType { get; set; }
+        void UpdateInfo(DeviceNode node);
+    }
+
+    interface IPeripheralRemoteDeviceView : IView
+    {
+        InfoType ViewType { get; set; }
+        void UpdateInfo(DeviceNode node);
+    }
+
+    interface IEBDSystemModuleInfoView : IView
+    {
+        void UpdateInfo(DeviceNode node);
+    }
+
+    interface IDDAInfoView : IView
+    {
+        void UpdateInfo(DeviceNode node);
+    }
+
+    interface IRemoteSytemInfoView : IView
+    {
+    }
+
     interface IUpgradeView : IView
     {
         object PeripheralInfo { get; set; }

@@ -1,4 +1,4 @@
-using SeeSharpTools.RENROVEL.SQLite;
+using SQLite;
 using System;
 
 namespace BELDEVIA.Model

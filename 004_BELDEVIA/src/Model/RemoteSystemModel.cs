@@ -1,4 +1,3 @@
-using BELDEVIA.Device.Common;
 using System.Collections.Generic;
 
 namespace BELDEVIA.Model

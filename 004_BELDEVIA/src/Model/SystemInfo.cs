@@ -1,4 +1,3 @@
-using BELDEVIA.Device.Common;
 using System;
 using System.ComponentModel;
 

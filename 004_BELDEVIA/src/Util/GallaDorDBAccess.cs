@@ -1,7 +1,7 @@
 using GallaDor.Flash.Common;
 using BELDEVIA.Model;
 using Microsoft.VisualBasic;
-using SeeSharpTools.RENROVEL.SQLite;
+using SQLite;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,8 +1,3 @@
-using BELDEVIA.Programmer;
-using BELDEVIA.Programmer.GlobalPrograming;
-using BELDEVIA.Util.PMBusMonitor;
-using BELDEVIA.Util.Protocol;
-using BELDEVIA.UXComponent;
 
 namespace BELDEVIA.Util
 {

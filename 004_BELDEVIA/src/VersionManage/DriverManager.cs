@@ -1,9 +1,6 @@
-using GallaDor.IO.RemoteStorage;
 using BELDEVIA.Config;
-using BELDEVIA.Language.Message;
 using BELDEVIA.VersionManage.Data;
 using Newtonsoft.Json;
-using SparkleLibrary;
 using System;
 using System.Collections.Generic;
 using System.IO;

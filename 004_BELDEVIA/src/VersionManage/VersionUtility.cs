@@ -2,7 +2,6 @@ using BELDEVIA.VersionManage.Data;
 using System;
 using System.Linq;
 using BELDEVIA.Util;
-using SparkleLibrary;
 
 namespace BELDEVIA.VersionManage
 {

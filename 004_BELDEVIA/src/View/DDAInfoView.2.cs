@@ -18,7 +18,6 @@ using BELDEVIA.Controller;
 using BELDEVIA.Model;
 using BELDEVIA.UserControls;
 using BELDEVIA.Util.Remote;
-using BELDEVIA.Util.General;
 using WeifenLuo.WinFormsUI.Docking;
 
 namespace BELDEVIA.View

@@ -14,7 +14,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 
-using SparkleXml;
 using System.ComponentModel.Design;
 using Renci.SshNet.Sftp;
 using System.Runtime.InteropServices;

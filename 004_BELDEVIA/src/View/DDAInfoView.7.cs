@@ -1,13 +1,10 @@
 using BrightIdeasSoftware;
 using BELDEVIA.Controller;
-using BELDEVIA.Engine;
 using BELDEVIA.Model;
 using BELDEVIA.TestPanel;
 using BELDEVIA.UserControls;
 using BELDEVIA.Util;
 using BELDEVIA.Util.Remote;
-using BELDEVIA.View.DialogForm;
-using BELDEVIA.View.DockWindow;
 using Newtonsoft.Json;
 using Renci.SshNet;
 using Renci.SshNet.Sftp;

@@ -14,7 +14,6 @@ using System.Threading.Tasks;
 using BELDEVIA.VersionManage;
 using System.Linq;
 using System.IO;
-using BELDEVIA.Model.SSPXIChassis;
 using Newtonsoft.Json;
 using System.Drawing;
 using System.Drawing.Drawing2D;

@@ -16,7 +16,6 @@ using BELDEVIA.Controller;
 using BELDEVIA.Model;
 using BELDEVIA.UserControls;
 using BELDEVIA.Util;
-using SparkleLibrary;
 using WeifenLuo.WinFormsUI.Docking;
 using SeeSharpTools.JY.GUI;
 

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using BELDEVIA.Control;
 using BELDEVIA.Model;
 using BELDEVIA.Util;
 

@@ -1,5 +1,4 @@
-using BELDEVIA.Utility;
-using SeeSharpTools.RENROVEL.SQLite;
+using SQLite;
 using System;
 using System.Collections.Generic;
 

@@ -1,0 +1,14 @@
+#!/usr/bin/env bash
+# Builds the native stand-ins (stubs/native/*.c -> stubs/run/lib/lib<name>.so) and lays out the
+# stand-in host data under stubs/run/.
+set -euo pipefail
+. "$(dirname "$0")/env.sh"
+mkdir -p "$STUBS/run/lib" "$WINDIR"
+for c in "$STUBS"/native/*.c; do
+  [ -e "$c" ] || continue
+  name=$(basename "$c" .c)
+  gcc -shared -fPIC -O1 -o "$STUBS/run/lib/lib$name.so" "$c" $(sed -n 's|^// *LIBS: *||p' "$c")
+done
+# Host data: the stand-in Windows folder.
+[ -d "$STUBS/windows" ] && cp -r "$STUBS/windows/." "$WINDIR/"
+exit 0

@@ -1,0 +1,7 @@
+#!/usr/bin/env bash
+# The README's test command: builds the stand-ins, then builds and runs every test under Xvfb.
+set -euo pipefail
+cd "$(dirname "$0")/.."
+bash stubs/build.sh
+. stubs/env.sh
+xvfb-run -a -s "-screen 0 1280x1024x24" dotnet test BELDEVIA.sln "$@"
