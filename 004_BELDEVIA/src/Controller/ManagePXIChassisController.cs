@@ -152,6 +152,7 @@ namespace BELDEVIA.Controller
         {
             CurrentPXIChassisIdList.Clear();
             CurrentPXIeChassisIdList.Clear();
+            PXIChassisAddedList.Clear();
 
             string curpxieid = IniReader.ReadString(BELDEVIAConstants.pxiesys_ini_path, "System", "ChassisList", string.Empty);
             string curpxiid = IniReader.ReadString(BELDEVIAConstants.pxisys_ini_path, "System", "ChassisList", string.Empty);
@@ -219,11 +220,12 @@ namespace BELDEVIA.Controller
 
         /// <summary>
         /// Recursively attaches every bus whose PrimaryBusNum equals this bus's SecondaryBusNum,
-        /// then sets each child's Parent.
+        /// then sets each child's Parent. A bus that is its own primary (both numbers equal, as when
+        /// the keys are missing) is skipped, as it would be its own child.
         /// </summary>
         private void FindPXISubBus(PXIBus bus, List<PXIBus> allBus)
         {
-            var subBuses = allBus.FindAll(b => b.PrimaryBusNum == bus.SecondaryBusNum);
+            var subBuses = allBus.FindAll(b => b.PrimaryBusNum == bus.SecondaryBusNum && b.PrimaryBusNum != b.SecondaryBusNum);
             if (subBuses != null || subBuses.Count > 0)
             {
                 foreach (var item in subBuses)
