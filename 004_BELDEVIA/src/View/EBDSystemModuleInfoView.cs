@@ -327,7 +327,7 @@ namespace BELDEVIA.View
                     // removed.
                     if (lbModel.Label2Text.Equals("PXIe-3123") || lbModel.Label2Text.Equals("PXIe-3125") || lbModel.Label2Text.Equals("PXIe-3127"))
                     {
-                        var commandPath = Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles) + @"\ADLINK" + @"\SEMA" + @"\Application" + @"\Semautil.exe";
+                        var commandPath = (Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles) is string pf && pf.Length > 0 ? pf : Environment.GetEnvironmentVariable("ProgramFiles")) + @"\ADLINK" + @"\SEMA" + @"\Application" + @"\Semautil.exe";
                         // A 32-bit process gets the "(x86)" folder from ProgramFiles. Removing
                         // that part points at the 64-bit folder.
                         commandPath = commandPath.Replace(" (x86)", "");
@@ -359,7 +359,7 @@ namespace BELDEVIA.View
             Task.Factory.StartNew(() =>
             {
                 // This takes the drive letter of the Windows folder, so "C:\Windows" gives "C".
-                var drive = new DriveInfo(Environment.GetFolderPath(Environment.SpecialFolder.Windows).Split(':')[0]);
+                var drive = new DriveInfo((Environment.GetFolderPath(Environment.SpecialFolder.Windows) is string w && w.Length > 0 ? w : Environment.GetEnvironmentVariable("WINDIR")).Split(':')[0]);
                 string totalDiskSize = string.Empty;
                 string availableDiskSize = string.Empty;
                 try
@@ -719,7 +719,7 @@ namespace BELDEVIA.View
             // Update disk size
             tasks.Add(Task.Factory.StartNew(() =>
             {
-                var drive = new DriveInfo(Environment.GetFolderPath(Environment.SpecialFolder.Windows).Split(':')[0]);
+                var drive = new DriveInfo((Environment.GetFolderPath(Environment.SpecialFolder.Windows) is string w && w.Length > 0 ? w : Environment.GetEnvironmentVariable("WINDIR")).Split(':')[0]);
                 string totalDiskSize = string.Empty;
                 string availableDiskSize = string.Empty;
                 try
@@ -849,7 +849,9 @@ namespace BELDEVIA.View
                             // Counters are built once and kept. NextValue computes from the
                             // previous sample, so the first reading is 0 and later ones cover the
                             // 5 second interval.
-                            PerformanceCounterCategory cat = new PerformanceCounterCategory("Processor Information");
+                            // Mono has no "Processor Information" category; its "Processor" category has the
+                            // same counters with instance names "0", "1", ...
+                            PerformanceCounterCategory cat = new PerformanceCounterCategory(PerformanceCounterCategory.Exists("Processor Information") ? "Processor Information" : "Processor");
 
                             List<PerformanceCounter> counters = new List<PerformanceCounter>();
                             string[] instances = cat.GetInstanceNames();
@@ -870,10 +872,10 @@ namespace BELDEVIA.View
                             foreach(var counter in counters)
                             {
                                 cpuIndex = 0;
-                                // Instance names are "socket,core", so "0,3" is stored under 3.
-                                // "_Total" has no comma and "0,_Total" fails to parse, so totals
-                                // are skipped.
-                                if (counter.InstanceName.Contains(',') && int.TryParse(counter.InstanceName.Split(',')[1], out cpuIndex))
+                                // Instance names are "socket,core" (Mono: "core"), so "0,3" and
+                                // "3" are stored under 3. "_Total" and "0,_Total" fail to parse,
+                                // so totals are skipped.
+                                if (int.TryParse(counter.InstanceName.Split(',').Last(), out cpuIndex))
                                 {
                                     if (counter.CounterName.Equals(@"% Processor Time"))
                                     {
@@ -925,7 +927,7 @@ namespace BELDEVIA.View
         private void EBDSystemModuleInfoView_FormClosing(object sender, FormClosingEventArgs e)
         {
             // This wakes the refresh loop at once so it ends instead of running another tick.
-            _taskUpdateSystemResourcesExitSem.Release();
+            _taskUpdateSystemResourcesExitSem?.Release();
         }
 
         /// <summary>

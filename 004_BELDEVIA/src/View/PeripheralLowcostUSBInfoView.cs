@@ -95,7 +95,7 @@ namespace BELDEVIA.View
                 {
                     // A model that is empty or ends with "-" is reported as corrupted EEPROM data,
                     // both in a dialog and in the tips.
-                    if (model.Model == string.Empty || model.Model.EndsWith("-") || model.Model == null)
+                    if (model.Model == null || model.Model == string.Empty || model.Model.EndsWith("-"))
                     {
                         string text = string.Empty;
                         text = "The EEPROM data is corrupted, please contact ZALBERIO.";

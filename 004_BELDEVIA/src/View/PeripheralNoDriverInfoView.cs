@@ -503,7 +503,7 @@ namespace BELDEVIA.View
                 this._controller;
             // A controller of any other type is stored as null.
             set => 
-                (this._controller = value as BELDEVIA.Controller.PeripheralNoDriverInfoController);
+                this._controller = value as BELDEVIA.Controller.PeripheralNoDriverInfoController;
         }
 
         public BELDEVIA.Controller.InfoType ViewType { get; set; }
@@ -511,7 +511,7 @@ namespace BELDEVIA.View
         public string Title
         {
             get => base.Text;
-            set => (base.Text = value);
+            set => base.Text = value;
         }
 
         public Form Form =>
