@@ -270,6 +270,7 @@ namespace BELDEVIA.Controller
             {
                 PCIDeviceList = new List<PCIDeviceInfo>();
             }
+            PCIDeviceList.Clear();
             PCIDeviceList.AddRange(pciDevList);
             tskResMgr.Wait();
             //Construct and Update infomation
@@ -307,7 +308,7 @@ namespace BELDEVIA.Controller
                         else
                         {
                             string model = IniReader.ReadString(tmpIniPath, "Chassis" + i.Trim(), "Model", string.Empty);
-                            string message = "The chassis serial number [" + chassisSN + "] of Chassis" + i + "(" + model + ") is invalid, please contact the Vendor of chassis to fix.";
+                            string message = "The chassis serial number [" + chassisSN + "] of Chassis" + i.Trim() + "(" + model + ") is invalid, please contact the Vendor of chassis to fix.";
                             (View as IDeviceView).ShowMessageBox(message);
                             // Placeholder serial numbers are numbered per refresh as InvalidSN1,
                             // InvalidSN2 and so on. They give each such chassis its own node
@@ -320,7 +321,7 @@ namespace BELDEVIA.Controller
                 {
                     // PXI chassis have no serial number in pxisys.ini, so the chassis number
                     // becomes the key, for example "PXIChassis_2".
-                    chassisSN = "PXIChassis_" + i;
+                    chassisSN = "PXIChassis_" + i.Trim();
                 }
                 ChassisInfo newChassis = null;
                 DeviceNode newChassisNode = null;
@@ -380,7 +381,7 @@ namespace BELDEVIA.Controller
                 foreach (var j in newChassis.TriggerBusList)
                 {
                     newChassis.TrigerBusSlots.Add(j, new List<int>());
-                    var busslotlist = IniReader.ReadString(tmpIniPath, $"Chassis{i}TriggerBus{j}", "SlotList", string.Empty);
+                    var busslotlist = IniReader.ReadString(tmpIniPath, $"Chassis{i.Trim()}TriggerBus{j}", "SlotList", string.Empty);
                     ListStringToListInt(busslotlist.Trim(), ',', newChassis.TrigerBusSlots[j]);
                 }
                 newChassis.TriggerManager = IniReader.ReadString(tmpIniPath, "Chassis" + i.Trim(), "TriggerManager", string.Empty);
@@ -390,7 +391,7 @@ namespace BELDEVIA.Controller
                 {
                     // The system controller of a PXIe chassis is always taken from slot 1 of that
                     // chassis.
-                    var sysmoduleslotname = $"chassis{i}Slot{1}";
+                    var sysmoduleslotname = $"chassis{i.Trim()}Slot{1}";
                     var sysModAddrInfo = IniReader.ReadString(tmpIniPath, sysmoduleslotname, "AddressInfo", string.Empty);
                     var instanceName = IniReader.ReadString(tmpIniPath, sysmoduleslotname, "InstanceName", string.Empty);
                     SystemModuelInfo newSysModule = null;
@@ -504,7 +505,7 @@ namespace BELDEVIA.Controller
                     // Slot 1 holds the system module, which is handled above.
                     if (j == 1)
                         continue;
-                    var slotnameinChassis = $"{"Chassis"}{i}{"Slot"}{j}";
+                    var slotnameinChassis = $"{"Chassis"}{i.Trim()}{"Slot"}{j}";
                     // A slot is taken from pxiesys.ini if it has a Model there. Otherwise it is
                     // matched by PCI bus and device from pxisys.ini against the devices enumerated
                     // in this pass.
@@ -528,7 +529,7 @@ namespace BELDEVIA.Controller
                         // This aligns the ini form with the "PXI0::bus-dev.func::INSTR" form built
                         // elsewhere, so the AddressInfo lookup below can match either source.
                         peripheralDev.AddressInfo = peripheralDev.AddressInfo.Replace("PXI::", "PXI0::");
-                        peripheralDev.Name = $"PXI{i}Slot{j}";
+                        peripheralDev.Name = $"PXI{i.Trim()}Slot{j}";
                         if (peripheralDev.Vendor.StartsWith(SeeSharp.SeeSharpConstants.Vendors[SeeSharp.SeeSharpVendor.ADLink]) ||
                             (peripheralDev.Vendor.StartsWith(SeeSharp.SeeSharpConstants.Vendors[SeeSharp.SeeSharpVendor.ZALBERIO]) &&
                                 SeeSharp.SeeSharpConstants.ZALBERIO_OEM_Models.Contains(peripheralDev.Model.Replace("-", ""))))
@@ -693,7 +694,7 @@ namespace BELDEVIA.Controller
                                     peripheralDev.AddressInfo = string.Format("PXI0::{0}-{1}.{2}::INSTR", busNumInIni, devNumInIni, 0);
                                     peripheralDev.InstanceName = string.Format("PXI{0}::{1}::INSTR", busNumInIni, devNumInIni);
                                     peripheralDev.Vendor = "ZALBERIO";
-                                    peripheralDev.Name = $"PXI{i}Slot{j}";
+                                    peripheralDev.Name = $"PXI{i.Trim()}Slot{j}";
                                     peripheralDev.Type = PeripheralType.Standard | PeripheralType.SeeSharp;
                                     var seeSharpDevice = new SeeSharpDeviceModel();
                                     seeSharpDevice.Vendor = peripheralDev.Vendor;
@@ -716,7 +717,7 @@ namespace BELDEVIA.Controller
                                 peripheralDev.AddressInfo = string.Format("PXI0::{0}-{1}.{2}::INSTR", busNumInIni, devNumInIni, 0);
                                 peripheralDev.InstanceName = string.Format("PXI{0}::{1}::INSTR", busNumInIni, devNumInIni);
                                 peripheralDev.Vendor = slotPciDev.Vendor;
-                                peripheralDev.Name = $"PXI{i}Slot{j}";
+                                peripheralDev.Name = $"PXI{i.Trim()}Slot{j}";
                             }
                         }
                         catch (Exception)
@@ -1036,7 +1037,7 @@ namespace BELDEVIA.Controller
                                 if ((c.Tag is PeripheralInfo) && (c.Tag as PeripheralInfo).Model == sdev.Model && (c.Tag as PeripheralInfo).Tag != null &&
                                     ((c.Tag as PeripheralInfo).Type & PeripheralType.SeeSharp) == PeripheralType.SeeSharp)
                                 {
-                                    var deviceInfo = (c.Tag as PeripheralInfo).Tag as SeeSharp.Device.Common.SeeSharpDeviceInfo;
+                                    var deviceInfo = ((c.Tag as PeripheralInfo).Tag as SeeSharpDeviceModel)?.DeviceInfo as SeeSharp.Device.Common.SeeSharpDeviceInfo;
                                     //新增DeviceIDType匹配
                                     if (deviceInfo.DeviceIDType == sdev.DeviceIDType && deviceInfo.DeviceID.ToString() == sdev.DeviceID.ToString())
                                     {
@@ -1062,6 +1063,7 @@ namespace BELDEVIA.Controller
                             else
                             {
                                 peripheralDev = node.Tag as PeripheralInfo;
+                                seeSharpDevice = peripheralDev.Tag as SeeSharpDeviceModel;
                             }
                             peripheralDev.Tag = seeSharpDevice;
                             peripheralDev.Type = PeripheralType.SeeSharp;

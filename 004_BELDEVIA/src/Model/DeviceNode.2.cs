@@ -33,5 +33,6 @@ namespace BELDEVIA.Model
         RemoteSystem = 7,                          // 远程系统模块树根节点
         RemoteDevice = 8,                          // 远程设备
         JYDDADevice = 9,                           // 轮廓测量仪，高速采集卡
+        JYRestDevice = 10,                         // Remote system without a GallaDor model
     }
 }

@@ -65,7 +65,7 @@ namespace BELDEVIA.SeeSharp.Device.Common
         PXIe = 2,
         PXI = 4,
         PCIe = 8,
-        PCI = 22,
+        PCI = 16,
     }
 
     static class UnsafeMethods

@@ -125,13 +125,13 @@ namespace BELDEVIA.Util
             BELDEVIAConstants.PinImagesPath = Application.StartupPath + System.IO.Path.DirectorySeparatorChar + "PinImages";
 
             // Both INI files are expected directly in the Windows folder.
-            BELDEVIAConstants.pxiesys_ini_path = Environment.GetFolderPath(Environment.SpecialFolder.Windows) + "\\pxiesys.ini";
-            BELDEVIAConstants.pxisys_ini_path = Environment.GetFolderPath(Environment.SpecialFolder.Windows) + "\\pxisys.ini";
+            string windowsFolder = (Environment.GetFolderPath(Environment.SpecialFolder.Windows) is string w && w.Length > 0 ? w : Environment.GetEnvironmentVariable("WINDIR"));
+            BELDEVIAConstants.pxiesys_ini_path = windowsFolder + "\\pxiesys.ini";
+            BELDEVIAConstants.pxisys_ini_path = windowsFolder + "\\pxisys.ini";
             BELDEVIAConstants.PXISA_configuration_ini_path = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\PXISA\\configuration.ini";
             BELDEVIAConstants.PXISA_Chassis_ini_Folder = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\PXISA\\Descriptions\\Chassis";
-            // Takes the first three characters of the Windows folder. For example, C:\Windows
-            // gives "C:\".
-            BELDEVIAConstants.WindowsVolStr = Environment.GetFolderPath(Environment.SpecialFolder.Windows).Substring(0, 3);
+            // The root of the Windows folder. For example, C:\Windows gives "C:\".
+            BELDEVIAConstants.WindowsVolStr = System.IO.Path.GetPathRoot(windowsFolder);
             BELDEVIAConstants.DownloadDriverTempPath = String.Format("{0}{1}{2}", Application.StartupPath, System.IO.Path.DirectorySeparatorChar, "Temp");
             BELDEVIAConstants.TriggerBusString = new Dictionary<TriggerBusConfiguration, String>();
             // Display text for each trigger bus configuration. Arrows show the propagation

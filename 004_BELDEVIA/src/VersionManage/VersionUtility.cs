@@ -53,11 +53,11 @@ namespace BELDEVIA.VersionManage
                     {
                         if (bIs1)
                         {
-                            return -1;
+                            return 1;
                         }
                         else
                         {
-                            return 1;
+                            return -1;
                         }
                     }
                     // Gives 1 when a is newer, e.g. a="2.10", b="2.9" gives 1. Equal numbers

@@ -696,7 +696,7 @@ namespace BELDEVIA.Model.ChassisOp
             ref string sysVendor, ref string sysModel, ref string sysName, ref string addrInfo, ref SystemModuleDriverOperator sysModOp)
         {
             // 读取pxiesys.ini
-            string path = Environment.GetFolderPath(Environment.SpecialFolder.Windows) + "\\pxiesys.ini";
+            string path = (Environment.GetFolderPath(Environment.SpecialFolder.Windows) is string w && w.Length > 0 ? w : Environment.GetEnvironmentVariable("WINDIR")) + "\\pxiesys.ini";
             chassisVendor = IniReader.ReadString(path, chassis, "Vendor", string.Empty);
             chassisModel = IniReader.ReadString(path, chassis, "Model", string.Empty);
             sysVendor = IniReader.ReadString(path, chassis + "Slot1", "Vendor", string.Empty);

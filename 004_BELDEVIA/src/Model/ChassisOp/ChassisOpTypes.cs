@@ -46,6 +46,7 @@ namespace BELDEVIA.Model.ChassisOp
         NotReserved = 0,
         Reserved = 1,
         ReservedRouted = 2,
+        Unconfigured = NotReserved,
     }
 
     /// <summary>

@@ -240,7 +240,7 @@ namespace BELDEVIA.Model.ChassisOp
             PXISA_ChassisTrig_GetLineInformation = (tPXISA_ChassisTrig_GetLineInformation)Invoke("PXISA_ChassisTrig_GetLineInformation", typeof(tPXISA_ChassisTrig_GetLineInformation));
 
             // 通过指定的总线进行同步
-            string triggerBusList = Util.IniReader.ReadString(Environment.GetFolderPath(Environment.SpecialFolder.Windows) + @"\pxiesys.ini", "Chassis" + _chassisIdx.ToString(), "TriggerBusList", string.Empty);
+            string triggerBusList = Util.IniReader.ReadString((Environment.GetFolderPath(Environment.SpecialFolder.Windows) is string w && w.Length > 0 ? w : Environment.GetEnvironmentVariable("WINDIR")) + @"\pxiesys.ini", "Chassis" + _chassisIdx.ToString(), "TriggerBusList", string.Empty);
             // An empty or missing value leaves TriggerBusList as it was, which is empty for a new
             // instance.
             if (triggerBusList != string.Empty)
