@@ -98,7 +98,7 @@ namespace DorreTor
         public static List<String> GetAllSystemModuleName()
         {
             List<string> list = new List<string>();
-            var IniPath = Environment.GetFolderPath(Environment.SpecialFolder.Windows) + "\\pxiesys.ini";
+            var IniPath = (Environment.GetFolderPath(Environment.SpecialFolder.Windows) is string w && w.Length > 0 ? w : Environment.GetEnvironmentVariable("WINDIR")) + "\\pxiesys.ini";
             string ChassisList = IniReader.ReadString(IniPath, "System", "ChassisList", String.Empty);
 
             // Replace returns a new string and the result is discarded, so spaces stay;

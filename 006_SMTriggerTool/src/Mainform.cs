@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
+using BELDEVIA.Util;
+using NativeMethods = BELDEVIA.Util.SELVAFENNativeMethods;
 
 namespace SMTriggerTool
 {
@@ -103,14 +105,14 @@ namespace SMTriggerTool
             }
             // Arrow anchors: PXI lines sit on the panel's right edge, level with their labels, and
             // TRIG sits mid-height on the left edge. With panel width 233, x is 230.
-            this._PXITrigLocation.Add(0, new Point(panel1.Width - 3, 12));
-            this._PXITrigLocation.Add(1, new Point(panel1.Width - 3, 42));
-            this._PXITrigLocation.Add(2, new Point(panel1.Width - 3, 68));
-            this._PXITrigLocation.Add(3, new Point(panel1.Width - 3, 96));
-            this._PXITrigLocation.Add(4, new Point(panel1.Width - 3, 126));
-            this._PXITrigLocation.Add(5, new Point(panel1.Width - 3, 152));
-            this._PXITrigLocation.Add(6, new Point(panel1.Width - 3, 181));
-            this._PXITrigLocation.Add(7, new Point(panel1.Width - 3, 210));
+            this._PXITrigLocation.Add(0, new Point(panel1.Width - 3, label1.Top + label1.Height / 2 - panel1.Top));
+            this._PXITrigLocation.Add(1, new Point(panel1.Width - 3, label2.Top + label2.Height / 2 - panel1.Top));
+            this._PXITrigLocation.Add(2, new Point(panel1.Width - 3, label3.Top + label3.Height / 2 - panel1.Top));
+            this._PXITrigLocation.Add(3, new Point(panel1.Width - 3, label4.Top + label4.Height / 2 - panel1.Top));
+            this._PXITrigLocation.Add(4, new Point(panel1.Width - 3, label5.Top + label5.Height / 2 - panel1.Top));
+            this._PXITrigLocation.Add(5, new Point(panel1.Width - 3, label6.Top + label6.Height / 2 - panel1.Top));
+            this._PXITrigLocation.Add(6, new Point(panel1.Width - 3, label7.Top + label7.Height / 2 - panel1.Top));
+            this._PXITrigLocation.Add(7, new Point(panel1.Width - 3, label8.Top + label8.Height / 2 - panel1.Top));
             this._PXITrigLocation.Add(8, new Point(1, panel1.Height / 2));
             this._routeSourceType.Add(0, SourceType.None);
             this._routeSourceType.Add(1, SourceType.None);
@@ -145,7 +147,7 @@ namespace SMTriggerTool
             }
             // ChassisList is a comma-separated list of chassis numbers, and each module's name is
             // read from a section such as "Chassis2Slot1".
-            string pxiIniPath = Environment.GetFolderPath(Environment.SpecialFolder.Windows) + "\\pxiesys.ini";
+            string pxiIniPath = (Environment.GetFolderPath(Environment.SpecialFolder.Windows) is string w && w.Length > 0 ? w : Environment.GetEnvironmentVariable("WINDIR")) + "\\pxiesys.ini";
             string chassisStr = IniReader.ReadString(pxiIniPath, "System", "ChassisList", string.Empty);
             chassisStr.Replace(" ", "");
             if (string.IsNullOrWhiteSpace(chassisStr))

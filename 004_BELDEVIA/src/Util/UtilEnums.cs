@@ -42,6 +42,10 @@ namespace BELDEVIA.Util
     public enum SELVAFEN_Trig_LineOperatingType
     {
         Hardware = 0,
+        /// <summary>
+        /// The name part 006 uses for Hardware: the line is routed.
+        /// </summary>
+        None = Hardware,
         SoftwareIN = 1,
         SoftwareOUT = 2,
     }

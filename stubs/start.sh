@@ -1,0 +1,21 @@
+#!/usr/bin/env bash
+# The README's start command: bash stubs/start.sh BELDEVIA|SMTriggerTool [arguments...]
+# Builds the stand-ins and the program, sets the environment (stubs/env.sh) and runs the exe with
+# Mono on $DISPLAY, or on a fresh Xvfb display when there is none.
+set -euo pipefail
+cd "$(dirname "$0")/.."
+prog=${1:?usage: bash stubs/start.sh BELDEVIA|SMTriggerTool [arguments...]}
+shift
+case "$prog" in
+  BELDEVIA) proj=004_BELDEVIA/BELDEVIA.csproj ;;
+  SMTriggerTool) proj=006_SMTriggerTool/SMTriggerTool.csproj ;;
+  *) echo "unknown program: $prog" >&2; exit 2 ;;
+esac
+bash stubs/build.sh
+dotnet build "$proj" -p:Platform=x64 -v:q -nologo
+. stubs/env.sh
+exe="$(dirname "$proj")/bin/x64/Debug/net48/$prog.exe"
+if [ -n "${DISPLAY:-}" ]; then
+  exec mono "$exe" "$@"
+fi
+exec xvfb-run -a -s "-screen 0 1280x1024x24" mono "$exe" "$@"
