@@ -1,0 +1,89 @@
+using System.Collections;
+using System.Linq;
+using System.Resources;
+using System.Windows.Forms;
+using BELDEVIA.Model;
+using BELDEVIA.UserControls;
+using BrightIdeasSoftware;
+using Xunit;
+
+namespace BELDEVIA.Tests
+{
+    public class UiPiecesTests
+    {
+        private static string[] Rows(ListView list)
+        {
+            return list.Items.Cast<ListViewItem>().Select(i => i.Text).ToArray();
+        }
+
+        /// <summary>The device tree as DeviceView wires it, over the project's own root nodes.</summary>
+        [Fact]
+        public void DeviceTreeShowsTheRootNodesAndExpandsThem()
+        {
+            using (Form form = new Form())
+            {
+                CustomTreeListView tree = new CustomTreeListView { Dock = DockStyle.Fill };
+                tree.Columns.Add(new OLVColumn { AspectName = "DisplayName" });
+                tree.CanExpandGetter = x => (x as DeviceNode).Child.Count > 0;
+                tree.ChildrenGetter = x => (x as DeviceNode).Child;
+                form.Controls.Add(tree);
+                form.Show();
+                Application.DoEvents();
+                Assert.Empty(Assert.IsType<ArrayList>(tree.Roots));
+
+                DeviceNode[] roots = DeviceNode.GetRootNodes();
+                ArrayList given = new ArrayList(roots);
+                tree.Roots = given;
+                Assert.Same(given, tree.Roots);
+                Assert.Equal(new[] { "My System", "Remote System" }, Rows(tree));
+
+                tree.ExpandAll();
+                Assert.Equal("All Devices", Rows(tree)[1]);
+                tree.SelectedObject = roots[0].Child[0];
+                Assert.Same(roots[0].Child[0], tree.SelectedObject);
+
+                // DeviceView cancels expansion by the row text while the tree is refreshing.
+                tree.Collapse(roots[0]);
+                tree.Expanding += (s, e) => e.Canceled = e.Item.Text == "My System";
+                tree.Expand(roots[0]);
+                Assert.Equal(new[] { "My System", "Remote System" }, Rows(tree));
+                Assert.Null(tree.SelectedObject);
+            }
+        }
+
+        /// <summary>The device tree's ImageList stream holds the 35 images DeviceView names.</summary>
+        [Fact]
+        public void DeviceViewImageStreamLoadsUnderMono()
+        {
+            ResourceManager resources = new ResourceManager("BELDEVIA.View.DeviceView", typeof(BELDEVIA.Properties.Resources).Assembly);
+            ImageList images = new ImageList { ImageStream = (ImageListStreamer)resources.GetObject("imgList.ImageStream") };
+            Assert.Equal(35, images.Images.Count);
+        }
+
+        /// <summary>Its designer code reads a toolbar image from the form's own resources.</summary>
+        [Fact]
+        public void FormWithResourceImageConstructs()
+        {
+            Assert.Null(Record.Exception(() => new BELDEVIA.View.PeripheralGeneralInfoView().Dispose()));
+        }
+
+        [Fact]
+        public void GallaDorDatabaseUsesTheResourcePostfix()
+        {
+            Assert.Equal("/etc/GallaDor/DeviceInfo.db", BELDEVIA.Util.GallaDorDBAccess.DBFilePath);
+        }
+
+        /// <summary>Views find the JY control from the sender's Parent.</summary>
+        [Fact]
+        public void LabelTextBoxHandlerGetsTheInnerTextBox()
+        {
+            using (JYLabelTextBox box = new JYLabelTextBox())
+            {
+                object sender = null;
+                box.TextBoxValueChanged = (s, e) => sender = s;
+                box.TextBoxText = "192.168.0.2";
+                Assert.Same(box, Assert.IsType<TextBox>(sender).Parent);
+            }
+        }
+    }
+}
