@@ -60,11 +60,12 @@ namespace BELDEVIA.Tests
             Assert.Equal(35, images.Images.Count);
         }
 
-        /// <summary>Its designer code reads a toolbar image from the form's own resources.</summary>
+        /// <summary>Its designer code reads its icon and warning text from the form's resources and
+        /// its button images from Properties.Resources.</summary>
         [Fact]
-        public void FormWithResourceImageConstructs()
+        public void FormWithPropertiesResourcesImagesConstructs()
         {
-            Assert.Null(Record.Exception(() => new BELDEVIA.View.PeripheralGeneralInfoView().Dispose()));
+            Assert.Null(Record.Exception(() => new BELDEVIA.View.ManualUpgradeFirmware(new PeripheralInfo()).Dispose()));
         }
 
         [Fact]
