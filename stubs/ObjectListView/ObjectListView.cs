@@ -157,6 +157,7 @@ namespace BrightIdeasSoftware
         private IEnumerable _objects;
         private OLVColumn _sortColumn;
         private int _suppressSelection;
+        private int _rowHeight = -1;
         private readonly Dictionary<object, OLVListItem> _itemOf = new Dictionary<object, OLVListItem>();
         internal readonly List<AnimatedDecoration> Decorations = new List<AnimatedDecoration>();
 
@@ -180,7 +181,19 @@ namespace BrightIdeasSoftware
         }
 
         public string EmptyListMsg { get; set; }
-        public int RowHeight { get; set; } = -1;
+        /// <summary>Rows are as high as the small images, so a list without images gets blank ones of this height.</summary>
+        public int RowHeight
+        {
+            get { return _rowHeight; }
+            set
+            {
+                _rowHeight = value;
+                if (value > 0 && SmallImageList == null)
+                {
+                    SmallImageList = new ImageList { ImageSize = new Size(1, Math.Min(value, 256)) };
+                }
+            }
+        }
         public bool CellEditUseWholeCell { get; set; }
         public bool SortGroupItemsByPrimaryColumn { get; set; }
         public Color SelectedBackColor { get; set; }
