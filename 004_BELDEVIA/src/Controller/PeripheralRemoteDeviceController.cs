@@ -19,6 +19,6 @@ namespace BELDEVIA.Controller
 
         public DeviceNode Node { get { return this.Model as DeviceNode; } }
         public override IView View { get; set; }
-        private PeripheralGeneralInfoView _view { get { return View as PeripheralGeneralInfoView; } }
+        private PeripheralRemoteDeviceView _view { get { return View as PeripheralRemoteDeviceView; } }
     }
 }

@@ -262,9 +262,9 @@ namespace BELDEVIA.View
                 e.Cancel = true;
                 return;
             }
-            // Tabs 1 to 3 need SSH credentials. Credentials are cached per device UUID, so the
+            // Tabs 1 to 4 need SSH credentials. Credentials are cached per device UUID, so the
             // prompt appears only once per device.
-            if (e.TabPageIndex > 0 && e.TabPageIndex < 4)
+            if (e.TabPageIndex > 0 && e.TabPageIndex < 5)
             {
                 bool getPasswdSuccess = false;
                 if (!_sshUserPasswd.ContainsKey(_remoteDeviceInfo.UUID))
@@ -603,7 +603,10 @@ namespace BELDEVIA.View
                         }
                         catch
                         {
-
+                            BeginInvoke(new Action(() =>
+                            {
+                                UseWaitCursor = false;
+                            }));
                         }
                     }));
                 }
@@ -622,7 +625,10 @@ namespace BELDEVIA.View
                         }
                         catch
                         {
-
+                            BeginInvoke(new Action(() =>
+                            {
+                                UseWaitCursor = false;
+                            }));
                         }
                     }));
                 }

@@ -633,14 +633,5 @@ namespace BELDEVIA.View
             {
             }
         }
-
-        #region Private custom defined function
-        /// <summary>
-        /// This cache is static, so it is shared by every view instance and lives for the whole
-        /// process. It is keyed by device UUID and filled by GetPasswd the first time a device is
-        /// used. It is read from worker tasks as well as the UI thread.
-        /// </summary>
-        private static Dictionary<string, UserInfo> _sshUserPasswd = new Dictionary<string, UserInfo>();
-        #endregion
     }
 }

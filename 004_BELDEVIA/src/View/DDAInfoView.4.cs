@@ -24,8 +24,6 @@ namespace BELDEVIA.View
 {
     partial class DDAInfoView : WeifenLuo.WinFormsUI.Docking.DockContent, IDDAInfoView
     {
-        private static Dictionary<string, UserInfo> _sshUserPasswd;
-
 		private void tsmDelete_Click(object sender, EventArgs e)
         {
             try

@@ -891,11 +891,6 @@ _preDNS3 = lbtbDNS3.TextBoxText = ipcfg.Value.DnsList.Count >= 3 && !ipcfg.Value
             }
         }
 
-        /// <summary>
-        /// The cache is static and keyed by device UUID, so every view of the same unit shares the
-        /// credentials remembered for this session.
-        /// </summary>
-        private static Dictionary<string, UserInfo> _sshUserPasswd = new Dictionary<string, UserInfo>();
         private bool GetPasswd()
         {
             DialogRemoteGetPasswd dgrmtpwd = new DialogRemoteGetPasswd(_remoteDeviceInfo);

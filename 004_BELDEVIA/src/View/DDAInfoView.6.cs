@@ -25,8 +25,6 @@ namespace BELDEVIA.View
 {
 	partial class DDAInfoView : DockContent, IDDAInfoView, IView
 	{
-		private static Dictionary<string, UserInfo> _sshUserPasswd;
-
 		private void RebootRemoteSystem()
 		{
 			// The reboot request must report SUCCESS, compared case-insensitively, before this
@@ -434,6 +432,7 @@ namespace BELDEVIA.View
 					{
 						if (j < allParts.Count)
 						{
+							RemoteFileTreeInfo baseTreeInfo = allParts[j].BaseTreeInfo;
 							JYFlowLayoutControl groupCtl = _remoteExternalStorageControlList[j] as JYFlowLayoutControl;
 							groupCtl.TitleText = string.Format("{0} ({1}, mount@{2}, {3}/{4}, {5}%)", new object[]
 							{
@@ -478,7 +477,7 @@ namespace BELDEVIA.View
 													}
 													else
 													{
-														tlvTreeCtl.Expand(allParts[j].BaseTreeInfo);
+														tlvTreeCtl.Expand(baseTreeInfo);
 													}
 												});
 											});
@@ -511,7 +510,7 @@ namespace BELDEVIA.View
 				client.Connect();
 				if (!client.Exists(parent.FullName))
 				{
-					client.CreateDirectory("/usr/ZALBERIO/Apps/");
+					client.CreateDirectory(parent.FullName);
 				}
 				// Names are compared case-sensitively, so a folder whose name differs only in case
 				// is not treated as a duplicate.
@@ -539,7 +538,7 @@ namespace BELDEVIA.View
 				client.Connect();
 				if (!client.Exists(parent.FullName))
 				{
-					client.CreateDirectory("/usr/ZALBERIO/Apps/");
+					client.CreateDirectory(parent.FullName);
 				}
 				// A file that fails to open or upload is skipped and does not count. Timestamp
 				// failures after a successful upload are also swallowed, but that upload stays

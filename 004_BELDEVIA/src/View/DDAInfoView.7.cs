@@ -25,12 +25,6 @@ namespace BELDEVIA.View
 {
     internal partial class DDAInfoView : DockContent, IDDAInfoView, IView
     {
-        /// <summary>
-        /// Shared by every instance and keyed by device UUID, so credentials entered once are
-        /// reused for that device until the process exits.
-        /// </summary>
-        private static Dictionary<string, UserInfo> _sshUserPasswd = new Dictionary<string, UserInfo>();
-
         private void tsbUpgradeFW_Click(object sender, EventArgs e)
         {
             // Stays true for the whole upgrade dialog, because ShowDialogForm blocks; the finally
@@ -70,7 +64,7 @@ namespace BELDEVIA.View
                     System.Threading.Tasks.Task.Factory.StartNew(() =>
                     {
                         Thread.Sleep(1000);
-                        (DeviceController.Instance.View as DeviceView).BeginInvoke(new Action(() => { DeviceController.Instance.UpdateDeviceList(); }));
+                        (DeviceController.Instance.View as DeviceView).BeginInvoke(new Action(() => { DeviceController.Instance.UpdateDeviceList(false); }));
                     });
                 }
             }

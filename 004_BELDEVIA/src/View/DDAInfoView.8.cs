@@ -6,8 +6,6 @@ namespace BELDEVIA.View
 {
     partial class DDAInfoView : DockContent, IDDAInfoView, IView
     {
-        public BaseController Controller { get; set; }
-
         //密码，集群节点的名称：["用户名", "密码"]
         static Dictionary<string, UserInfo> _sshUserPasswd = new Dictionary<string, UserInfo>();
 

@@ -163,189 +163,6 @@ namespace BELDEVIA.View
         private string tbSettingTimeEnteredText = string.Empty;
         #endregion
 
-        #region Designer Fields
-        private IContainer components;
-        private JYFlowLayoutControl jyflSetting;
-        private JYLabelLabel lbIPAddr;
-        private ToolStrip toolStrip1;
-        private ToolStripButton tsbSave;
-        private SplitContainer splitContainer1;
-        private JYLabelLabel lbDNSName;
-        private JYLabelLabel lbStatus;
-        private JYLabelLabel lbVendor;
-        private JYLabelLabel lbHostName;
-        private JYLabelLabel lbOS;
-        private JYLabelTextBox lbtbCmt;
-        private TabControl tabControl1;
-        private TabPage tabPage1;
-        private FlowLayoutPanel flowLayoutPanel2;
-        private Label label1;
-        private TabPage tabPage2;
-        private JYLabelLabel lblbModel;
-        private FlowLayoutPanel flpNetworkSettings;
-        private Label label2;
-        private JYFlowLayoutControl jyflNetworkSetting0;
-        private JYLabelLabel lbMAC;
-        private JYLabelTextBox lbtbIPv40;
-        private JYLabelTextBox lbtbMask0;
-        private JYLabelTextBox lbtbGW0;
-        private JYLabelTextBox lbtbDNSServer1;
-        private JYLabelCombox lbcbIPv4Cfg0;
-        private JYFlowLayoutControl jyflNetworkSetting1;
-        private JYLabelLabel jyLabelLabel1;
-        private JYLabelCombox jyLabelCombox1;
-        private JYLabelTextBox jyLabelTextBox1;
-        private JYLabelTextBox jyLabelTextBox2;
-        private JYLabelTextBox jyLabelTextBox3;
-        private JYLabelTextBox jyLabelTextBox4;
-        private JYLabelTextBox lbtbDNSServer2;
-        private JYLabelTextBox lbtbDNSServer3;
-        private JYLabelTextBox jyLabelTextBox7;
-        private JYLabelTextBox jyLabelTextBox8;
-        private TabPage tabPage3;
-        private ImageList imageList1;
-        private FlowLayoutPanel flowLayoutPanel1;
-        private Label label3;
-        private ObjectListView olvAppList;
-        private OLVColumn olvColAppPri;
-        private OLVColumn olvColAppPath;
-        private OLVColumn olvColAppArgs;
-        private OLVColumn olvColAppStatus;
-        private OLVColumn olvColAppPID;
-        private OLVColumn olvColOperation;
-        private JYFlowLayoutControl jyflStartupApp;
-        private Panel panel1;
-        private JYFlowLayoutControl jyflRemoteTree;
-        private Panel panel2;
-        private TreeListView tlvFileTree;
-        private OLVColumn olvColName;
-        private Button btSetStartup;
-        private Button btAppCreateFolder;
-        private Button btAppUpload;
-        private Button btAppRefresh;
-        private OLVColumn olvColSize;
-        private OLVColumn olvColModifiedTime;
-        private Button btAppUnzip;
-        private Button btAppDelete;
-        private Button btStartupDelete;
-        private Button btStartupRefresh;
-        private OLVColumn olvColEnabled;
-        private Button btStartupEdit;
-        private ToolStripButton tsbChangePasswd;
-        private JYFlowLayoutControl jyflSystemResource;
-        private JYLabelLabel lblbPhysicMemTotal;
-        private JYLabelLabel lblbPhysicMemAvailable;
-        private JYLabelLabel lblbMainDiskSpace;
-        private JYLabelLabel lblbAvailableDiskSpace;
-        private JYLabelLabel lblbCPUUsage;
-        private System.Windows.Forms.Timer timer_UpdateRemoteSystemResource;
-        private ToolStripButton tsbReboot;
-        private JYLabelTextBox lbtbAlias;
-        private JYLabelLabel lblbSysTime;
-        private System.Windows.Forms.Timer timer_Faster;
-        private JYLabelLabel jyllSN;
-        private TabPage tabPage4;
-        private FlowLayoutPanel flExtStorage;
-        private Label label4;
-        private JYFlowLayoutControl jyflExtStorage1;
-        private Panel panel4;
-        private TreeListView treeListView1;
-        private OLVColumn olvColumn8;
-        private OLVColumn olvColumn9;
-        private OLVColumn olvColumn10;
-        private ContextMenuStrip cmsRmtFileMg;
-        private ToolStripMenuItem tsmNewFolder;
-        private ToolStripMenuItem tsmDelete;
-        private ToolStripMenuItem tsmUnzip;
-        private ToolStripMenuItem tsmUpload;
-        private ToolStripMenuItem tsmAutoStart;
-        private ToolStripMenuItem tsmRefresh;
-        private ToolStripMenuItem tsmDownload;
-        private JYFlowLayoutControl jyFlowLayoutControl1;
-        private Panel panel3;
-        private TreeListView treeListView2;
-        private OLVColumn olvColumn1;
-        private OLVColumn olvColumn2;
-        private OLVColumn olvColumn3;
-        private JYFlowLayoutControl jyFlowLayoutControl2;
-        private Panel panel5;
-        private TreeListView treeListView3;
-        private OLVColumn olvColumn4;
-        private OLVColumn olvColumn5;
-        private OLVColumn olvColumn6;
-        private JYFlowLayoutControl jyFlowLayoutControl3;
-        private Panel panel6;
-        private TreeListView treeListView4;
-        private OLVColumn olvColumn7;
-        private OLVColumn olvColumn11;
-        private OLVColumn olvColumn12;
-        private JYFlowLayoutControl jyFlowLayoutControl4;
-        private Panel panel7;
-        private TreeListView treeListView5;
-        private OLVColumn olvColumn13;
-        private OLVColumn olvColumn14;
-        private OLVColumn olvColumn15;
-        private JYFlowLayoutControl jyFlowLayoutControl5;
-        private Panel panel8;
-        private TreeListView treeListView6;
-        private OLVColumn olvColumn16;
-        private OLVColumn olvColumn17;
-        private OLVColumn olvColumn18;
-        private JYFlowLayoutControl jyFlowLayoutControl6;
-        private Panel panel9;
-        private TreeListView treeListView7;
-        private OLVColumn olvColumn19;
-        private OLVColumn olvColumn20;
-        private OLVColumn olvColumn21;
-        private JYFlowLayoutControl jyFlowLayoutControl7;
-        private Panel panel10;
-        private TreeListView treeListView8;
-        private OLVColumn olvColumn22;
-        private OLVColumn olvColumn23;
-        private OLVColumn olvColumn24;
-        private ToolStripMenuItem tsmCopyMountPath;
-        private ToolStripMenuItem tsmEdit;
-        private TabPage tabPage5;
-        private PictureBox pbDevicePins;
-        private ToolStripButton tsbUpgradeFW;
-        private ToolStripButton tsbUpgradeDrv;
-        private ToolStripButton tsbTestPanel;
-        private TextBox tbTips;
-        private JYLabelLabel jyllFwVer;
-        private JYLabelLabel jyllLocalDrvVer;
-        private JYLabelLabel jyllRemoteDrvVer;
-        private JYLabelLabel jyllHwVer;
-        private TabPage tabPage6;
-        private FlowLayoutPanel flpTimeConfiguration;
-        private JYFlowLayoutControl jyFlowLayoutControl8;
-        private Panel panel11;
-        private Label label5;
-        private TextBox tbSettingTime;
-        private MonthCalendar mcRemoteDate;
-        private Label label6;
-        private ComboBox cbTimeZone;
-        private ComboBox cbPreferredNTPServer;
-        private Label label10;
-        private Button btNTPServerEdit;
-        private CheckBox cbPTPEnabled;
-        private CheckBox cbNTPEnabled;
-        private Label label7;
-        private ComboBox cbPTPMode;
-        private NumericUpDown numPTPPriority;
-        private Label label8;
-        private Label label9;
-        private ComboBox cbPTPDelayMechanism;
-        private Label label11;
-        private ObjectListView olvPTPStatus;
-        private OLVColumn olvDelayMechanism;
-        private OLVColumn olvPortIdentity;
-        private OLVColumn olvPortState;
-        private OLVColumn olvGmClockId;
-        private NumericUpDown numPTPStepThreshold;
-        private Label label12;
-        private OLVColumn olvMasterOffset;
-        #endregion
-
         private bool _isOnline
         {
             get
@@ -370,7 +187,7 @@ namespace BELDEVIA.View
                 for (int i = 0; i < MaxExternalStorageCount; i++)
                 {
                     JYFlowLayoutControl control = null;
-                    if (FindControl(this.flExtStorage.Controls, i.ToString(), out control))
+                    if (FindControl(this.flExtStorage.Controls, i.ToString(), ref control))
                     {
                         this._remoteExternalStorageControlList.Add(control);
                     }
@@ -398,11 +215,11 @@ namespace BELDEVIA.View
             JYLabelTextBox lbDNS3 = null;
             for (int i = 0; i < MaxAdapterCount; i++)
             {
-                if (FindControl(flpNetworkSettings.Controls, i.ToString(), out JYNetworkSettingsControl))
+                if (FindControl(flpNetworkSettings.Controls, i.ToString(), ref JYNetworkSettingsControl))
                 {
                     if (JYNetworkSettingsControl != null)
                     {
-                        if (FindNetSettingsConfig(JYNetworkSettingsControl, out lbNetAdapterDesc, out lbIPv4Cfg, out lbIPAddr, out lbMask, out lbGW, out lbDNS1, out lbDNS2, out lbDNS3))
+                        if (FindNetSettingsConfig(JYNetworkSettingsControl, ref lbNetAdapterDesc, ref lbIPv4Cfg, ref lbIPAddr, ref lbMask, ref lbGW, ref lbDNS1, ref lbDNS2, ref lbDNS3))
                         {
                             lbIPv4Cfg.ComboBoxSelectedIndexChanged = new ValueChangedEvent(NetConfigChangedEvent);
                             lbIPAddr.TextBoxLeave = new LeaveEvent(LabelTextBoxLeaveEvent);
@@ -439,7 +256,7 @@ namespace BELDEVIA.View
             {
                 JYFlowLayoutControl control = this._remoteExternalStorageControlList[i] as JYFlowLayoutControl;
                 TreeListView tlvFileTree = null;
-                if (FindControl(control.Controls[0].Controls, string.Empty, out tlvFileTree))
+                if (FindControl(control.Controls[0].Controls, string.Empty, ref tlvFileTree))
                 {
                     tlvFileTree.HideSelection = false;
                     tlvFileTree.CanExpandGetter = delegate (object x)
@@ -632,12 +449,10 @@ namespace BELDEVIA.View
                         lbtbAlias.TextBoxText = _lastSavedAlias;
                         return;
                     }
-                    RemoteSystemModel rsModel = _controller.Node.Tag;
                     tsbSave.Enabled = lbtbAlias.TextBoxText != _lastSavedAlias;
                 }
                 else if (sender == this.lbtbCmt.ActiveControl)
                 {
-                    RemoteSystemModel rsModel = _controller.Node.Tag;
                     tsbSave.Enabled = lbtbCmt.TextBoxText != _lastSavedComment;
                 }
             }
@@ -669,7 +484,7 @@ namespace BELDEVIA.View
                 {
                     return;
                 }
-                if (!FindNetSettingsConfig(JYNetworkSettingControl, out lbNetAdapterDesc, out cbIPv4Cfg, out lbIPAddr, out lbMask, out lbGW, out lbDNS1, out lbDNS2, out lbDNS3))
+                if (!FindNetSettingsConfig(JYNetworkSettingControl, ref lbNetAdapterDesc, ref cbIPv4Cfg, ref lbIPAddr, ref lbMask, ref lbGW, ref lbDNS1, ref lbDNS2, ref lbDNS3))
                 {
                     return;
                 }

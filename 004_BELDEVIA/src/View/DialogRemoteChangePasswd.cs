@@ -67,7 +67,7 @@ namespace BELDEVIA.View
             // the device.
             if (this.tbNewPasswd1.Text != this.tbNewPasswd2.Text)
             {
-                MessageBox.Show(Mainview.Instance, @"New password is match.", @"ZALBERIO Device Manager",
+                MessageBox.Show(Mainview.Instance, @"New password does not match.", @"ZALBERIO Device Manager",
                     MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 DialogResult = DialogResult.None;
                 return;

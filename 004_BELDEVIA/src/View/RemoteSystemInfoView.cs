@@ -1493,7 +1493,7 @@ namespace BELDEVIA.View
 			}
 			else
 			{
-				throw new Exception("Set comment failed.");
+				throw new Exception("Get password failed.");
 			}
 		}
 

@@ -103,6 +103,11 @@ namespace ElvoTro.Common
 
         RequestRebootSystem,
 
+        /// <summary>
+        /// 探测应答
+        /// </summary>
+        ResponseProbe,
+
         RequestCloseDevice = 0x20,        
     }
 
