@@ -1276,7 +1276,7 @@ namespace GallaDor.Flash.BPI
                         // An odd trailing byte becomes the low half of the word, with 0xFF as the
                         // high half. Words past the end of the data are 0xFFFF, which matches the
                         // erased state.
-                        srcData = data[offset] + 0xFF00u;
+                        srcData = data[offset++] + 0xFF00u;
                     }
                     else
                     {
@@ -1436,7 +1436,7 @@ namespace GallaDor.Flash.BPI
                     }
                     else if (offset == data.Length - 1)
                     {
-                        srcData = data[offset] + 0xFF00u;
+                        srcData = data[offset++] + 0xFF00u;
                     }
                     else
                     {
@@ -1567,7 +1567,7 @@ namespace GallaDor.Flash.BPI
                     }
                     else if (offset == data.Length - 1)
                     {
-                        srcData = data[offset] + 0xFF00u;
+                        srcData = data[offset++] + 0xFF00u;
                     }
                     else
                     {

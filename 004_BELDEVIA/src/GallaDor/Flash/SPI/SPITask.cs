@@ -630,7 +630,7 @@ namespace GallaDor.Flash.SPI
             int loop = (int)(length % QSPI_Sector_Size == 0 ? length / QSPI_Sector_Size : (length / QSPI_Sector_Size + 1));
             for (int i = 0; i < loop; i++)
             {
-                ProgressRate = i / (double)(loop - 1);
+                ProgressRate = i / (double)loop;
                 // Block addresses step by 64 KB from the start: start, start + 0x10000, and so on.
                 address = (uint)(startAddress + i * QSPI_Sector_Size);
                 if ((FlashInformation.ManufactureName == "Micron") && (FlashInformation.EraseSize > 0x1000000))
@@ -671,7 +671,7 @@ namespace GallaDor.Flash.SPI
             bool isEqual = false;
             for (int i = 0; i < pages; i++)
             {
-                ProgressRate = i / (double)(pages - 1);
+                ProgressRate = i / (double)pages;
                 address = (uint)(startAddress + i * QSPI_FIFO_Size);
                 // For Micron parts larger than 16 MB, the address bits above 24 are set before
                 // each page. A page never crosses a 16 MB boundary, because pages are 256-byte
@@ -940,7 +940,7 @@ namespace GallaDor.Flash.SPI
             byte[] info = new byte[QSPI_Sector_Size];
             for (int i = 0; i < loop; i++)
             {
-                ProgressRate = i / (double)(loop - 1);
+                ProgressRate = i / (double)loop;
                 address = (uint)(startAddress + i * QSPI_Sector_Size);
 
                 if (i < loop - 1)
@@ -2262,7 +2262,7 @@ namespace GallaDor.Flash.SPI
             {
                 int readRegValue = 0;
                 ret = SPI_ReadRegister(hDev, baseAddress, SPIReadRegisterCommond.RDFLAG, ref readRegValue);
-                PPBit = GetBitValue(readValue, 4);
+                PPBit = GetBitValue(readRegValue, 4);
             }
 
             if (1 == PPBit)
@@ -2436,7 +2436,7 @@ namespace GallaDor.Flash.SPI
             {
                 int readRegValue = 0;
                 ret = SPI_ReadRegister(hDev, baseAddress, SPIReadRegisterCommond.RDFLAG, ref readRegValue);
-                PPBit = GetBitValue(readValue, 4);
+                PPBit = GetBitValue(readRegValue, 4);
             }
 
             if (1 == PPBit)
@@ -2930,7 +2930,7 @@ namespace GallaDor.Flash.SPI
             {
                 int readRegValue = 0;
                 ret = SPI_ReadRegister(hDev, baseAddress, SPIReadRegisterCommond.RDFLAG, ref readRegValue);
-                SEBit = GetBitValue(readValue, 5);
+                SEBit = GetBitValue(readRegValue, 5);
             }
 
             if (1 == SEBit)
@@ -3063,8 +3063,8 @@ namespace GallaDor.Flash.SPI
 
             //Flash Program Failure Bit
             int SEBit = 0;
-            // Bit 5 of the last status value read is treated as the erase-failure flag for
-            // S25FL256 and MT25QL. Other series report success once WIP clears.
+            // Bit 5 is the erase-failure flag: of the last status value read for S25FL256, of the
+            // flag status register for MT25QL. Other series report success once WIP clears.
             if (FlashInformation.DeviceSeries == "S25FL256")
             {
                 SEBit = GetBitValue(readValue, 5);
@@ -3073,7 +3073,7 @@ namespace GallaDor.Flash.SPI
             {
                 int readRegValue = 0;
                 ret = SPI_ReadRegister(hDev, baseAddress, SPIReadRegisterCommond.RDFLAG, ref readRegValue);
-                SEBit = GetBitValue(readValue, 5);
+                SEBit = GetBitValue(readRegValue, 5);
             }
 
             if (1 == SEBit)

@@ -27,7 +27,7 @@ namespace GallaDor.Flash.FirmwareConverter.Ultility
             info.VerifyInfo = null;
             var md5 = EncryptWithMD5(JsonConvert.SerializeObject(info, Formatting.None));
           
-            FileStream fileWriter = new FileStream(srcPath, FileMode.Open);
+            FileStream fileWriter = new FileStream(srcPath, FileMode.Open, FileAccess.Read);
             BinaryReader bReader = new BinaryReader(fileWriter);
             var length = fileWriter.Length;
             var processedDataStream = new MemoryStream(ProcessBlockSize);
@@ -259,7 +259,7 @@ namespace GallaDor.Flash.FirmwareConverter.Ultility
 
         public static IxvoBexFirmwareInfo GetPackInfo(string srcPath)
         {
-            FileStream fileToRead = new FileStream(srcPath, FileMode.Open);
+            FileStream fileToRead = new FileStream(srcPath, FileMode.Open, FileAccess.Read);
             BinaryReader bReader = new BinaryReader(fileToRead);
             var length = fileToRead.Length;
             var tempStream = new MemoryStream(ProcessBlockSize);

@@ -1,0 +1,97 @@
+using System;
+using System.IO;
+using System.Threading;
+using GallaDor.Flash;
+using GallaDor.Flash.BPI;
+using GallaDor.Flash.FirmwareConverter;
+using GallaDor.Flash.FirmwareConverter.Ultility;
+using Xunit;
+
+namespace BELDEVIA.Tests
+{
+    [Collection("host")]
+    public class UpgradeTests
+    {
+        static readonly string Work = Path.Combine(Path.GetTempPath(), "beldevia-upgrade-tests");
+
+        static byte[] RandomImage(int length)
+        {
+            var data = new byte[length];
+            new Random(length).NextBytes(data);
+            return data;
+        }
+
+        /// <summary>Packs an image into a .fdf file for the given board the way the packer does.</summary>
+        static string MakeFdf(string name, byte[] image, int vid, int pid, string flashType, string start)
+        {
+            Directory.CreateDirectory(Work);
+            string raw = Path.Combine(Work, name + ".bin"), fdf = Path.Combine(Work, name + ".fdf");
+            File.WriteAllBytes(raw, image);
+            FirmwareUltility.Package(raw, fdf, new IxvoBexFirmwareInfo
+            {
+                Rev = 13, Date = DateTime.Now, TargetVID = vid, TargetPID = pid, TargerHWModel = "PXIe-5320",
+                TargetHWRev = new System.Collections.Generic.List<int> { 2 }, FlashType = flashType, FlashStartAddress = start,
+            });
+            return fdf;
+        }
+
+        /// <summary>Bytes of the stand-in board's flash file.</summary>
+        static byte[] Flash(string serial, long offset, int length)
+        {
+            using (var fs = File.OpenRead(Path.Combine(Environment.GetEnvironmentVariable("STUBS"), "run", "boards", serial, "flash.bin")))
+            {
+                var data = new byte[length];
+                fs.Seek(offset, SeekOrigin.Begin);
+                fs.Read(data, 0, length);
+                return data;
+            }
+        }
+
+        [Fact]
+        public void FdfPackageRoundTripsAndRefusesATamperedImage()
+        {
+            byte[] image = RandomImage(70001);
+            string fdf = MakeFdf("roundtrip", image, 0x1E2A, 0x5320, "SPI", "8388608");
+
+            MemoryStream ms = FirmwareUltility.DePackage(fdf, out IxvoBexFirmwareInfo info);
+            Assert.Equal(image, ms.ToArray());
+            Assert.Equal(13, FirmwareUltility.GetPackInfo(fdf).Rev);
+            Assert.True(FirmwareUltility.Check(fdf));
+
+            byte[] file = File.ReadAllBytes(fdf);
+            file[4096 + 1234] ^= 0x40;
+            File.WriteAllBytes(fdf, file);
+            Assert.False(FirmwareUltility.Check(fdf));
+            Assert.Equal("Invalid firmware file.", Assert.Throws<Exception>(() => FirmwareUltility.DePackage(fdf, out info)).Message);
+        }
+
+        [Fact]
+        public void BpiTaskProgramsAnOddLengthImageIntoTheStandInFlash()
+        {
+            byte[] image = RandomImage(100001);
+            string fdf = MakeFdf("bpi", image, 0x1E2A, 0x7506, "BPI", "58720256");
+            var task = new BPITask();
+            task.DeviceHandle = FrimDriveCoreImport.GallaDor_Init_WithAliasName(0x1E2A, 0x7506, "PXIe7506_0");
+            Assert.NotEqual(IntPtr.Zero, task.DeviceHandle);
+            try
+            {
+                task.VID = 0x1E2A;
+                task.DeviceID = 0x7506;
+                task.FileName = fdf;
+                task.FlashInformation.DeviceSeries = "28F00AP30";
+                task.BPI_Start();
+                while (!task.TaskDone)
+                {
+                    Thread.Sleep(10);
+                }
+                task.BPI_CheckStatus();
+            }
+            finally
+            {
+                FrimDriveCoreImport.GallaDor_Close(task.DeviceHandle);
+            }
+            Assert.Equal(image, Flash("JY7506B0002", 0x3800000L * 2, image.Length));
+            Assert.Equal(0xFF, Flash("JY7506B0002", 0x3800000L * 2 + image.Length, 1)[0]);
+        }
+    }
+}
