@@ -5,6 +5,7 @@ using GallaDor.Flash;
 using GallaDor.Flash.BPI;
 using GallaDor.Flash.FirmwareConverter;
 using GallaDor.Flash.FirmwareConverter.Ultility;
+using GallaDor.Flash.SPI;
 using Xunit;
 
 namespace BELDEVIA.Tests
@@ -63,6 +64,35 @@ namespace BELDEVIA.Tests
             File.WriteAllBytes(fdf, file);
             Assert.False(FirmwareUltility.Check(fdf));
             Assert.Equal("Invalid firmware file.", Assert.Throws<Exception>(() => FirmwareUltility.DePackage(fdf, out info)).Message);
+        }
+
+        [Fact]
+        public void SpiTaskProgramsTheStandInFlash()
+        {
+            byte[] image = RandomImage(200000);
+            string fdf = MakeFdf("spi", image, 0x1E2A, 0x5320, null, null);
+            var task = new SPITask();
+            task.DeviceHandle = FrimDriveCoreImport.GallaDor_Init_WithAliasName(0x1E2A, 0x5320, "PXIe5320_0");
+            Assert.NotEqual(IntPtr.Zero, (IntPtr)task.DeviceHandle);
+            try
+            {
+                task.VID = 0x1E2A;
+                task.DeviceID = 0x5320;
+                task.FileName = fdf;
+                task.FlashInformation.DeviceSeries = "S25FL256";
+                task.SPI_Start();
+                while (!task.TaskDone)
+                {
+                    Thread.Sleep(10);
+                }
+                task.SPI_CheckStatus();
+            }
+            finally
+            {
+                FrimDriveCoreImport.GallaDor_Close(task.DeviceHandle);
+            }
+            Assert.Equal(1.0, task.ProgressRate);
+            Assert.Equal(image, Flash("JY5320A0001", 0x800000, image.Length));
         }
 
         [Fact]
