@@ -12,8 +12,10 @@
 // what an upgrade wrote can be read back. GallaDor_UpdateDeviceInfo writes the DeviceInfo rows
 // of /etc/GallaDor/DeviceInfo.db and /etc/JYUSB/DeviceInfo.db and the per-model configuration
 // /etc/GallaDor/DeviceInfo/<vid>_<pid>.json. __test_only__ (the runtime's activation check)
-// refuses every key.
-// LIBS: -lsqlite3
+// refuses every key. SQLite is the system's libsqlite3, opened privately (RTLD_LOCAL|RTLD_DEEPBIND)
+// so that its symbols do not mix with the e_sqlite3 copy the program itself loads.
+// LIBS: -ldl
+#define _GNU_SOURCE
 #include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
@@ -24,6 +26,7 @@
 #include <pthread.h>
 #include <sys/mman.h>
 #include <sys/stat.h>
+#include <dlfcn.h>
 #include <sqlite3.h>
 
 #define ERR_PARAM (-10002)
@@ -814,6 +817,32 @@ static const char *cols_jyusb =
     " REGISTRYCFGPATH varchar, VENDOR varchar, MODEL varchar, ALIASNAME varchar, FWREV varchar, HWREV varchar,"
     " DRIVERSETVER varchar, PRODUCTIONDATE varchar, CREATETIME datetime, UPDATETIME datetime, DESCRIPTION varchar)";
 
+#define SQ(X) X(sqlite3_open) X(sqlite3_exec) X(sqlite3_prepare_v2) X(sqlite3_bind_int) X(sqlite3_bind_int64) \
+    X(sqlite3_bind_text) X(sqlite3_step) X(sqlite3_column_int64) X(sqlite3_finalize) X(sqlite3_last_insert_rowid) X(sqlite3_close)
+#define SQ_PTR(f) static __typeof__(f) *p_##f;
+SQ(SQ_PTR)
+
+static int sq_load(void)
+{
+    static void *lib;
+    if (!lib && !(lib = dlopen("libsqlite3.so.0", RTLD_NOW | RTLD_LOCAL | RTLD_DEEPBIND)))
+        return -1;
+#define SQ_SYM(f) if (!(p_##f = dlsym(lib, #f))) return -1;
+    SQ(SQ_SYM)
+    return 0;
+}
+#define sqlite3_open (*p_sqlite3_open)
+#define sqlite3_exec (*p_sqlite3_exec)
+#define sqlite3_prepare_v2 (*p_sqlite3_prepare_v2)
+#define sqlite3_bind_int (*p_sqlite3_bind_int)
+#define sqlite3_bind_int64 (*p_sqlite3_bind_int64)
+#define sqlite3_bind_text (*p_sqlite3_bind_text)
+#define sqlite3_step (*p_sqlite3_step)
+#define sqlite3_column_int64 (*p_sqlite3_column_int64)
+#define sqlite3_finalize (*p_sqlite3_finalize)
+#define sqlite3_last_insert_rowid (*p_sqlite3_last_insert_rowid)
+#define sqlite3_close (*p_sqlite3_close)
+
 static void bind_text(sqlite3_stmt *st, int i, const char *s)
 {
     sqlite3_bind_text(st, i, s, -1, SQLITE_TRANSIENT);
@@ -843,14 +872,18 @@ static int sync_db(const char *dir, const char *file, int jyusb)
     sqlite3 *db;
     time_t t = time(0);
     strftime(now, sizeof now, "%Y-%m-%dT%H:%M:%S.0000000", localtime(&t));
+    if (sq_load())
+        return -1;
     mkdirs(dir);
     snprintf(path, sizeof path, "%s/%s", dir, file);
     if (sqlite3_open(path, &db) != SQLITE_OK)
         return -1;
     sqlite3_exec(db, jyusb ? cols_jyusb : cols_gallador, 0, 0, 0);
     sqlite3_exec(db, "BEGIN", 0, 0, 0);
-    /* Rows of boards no longer listed are kept, marked disconnected. */
-    sqlite3_exec(db, "UPDATE DeviceInfo SET CONNECTED = 0", 0, 0, 0);
+    /* Rows of local boards no longer listed are kept, marked disconnected; the rows of remote DDA
+       units belong to the DDA service (stubs/dda-unit). */
+    sqlite3_exec(db, jyusb ? "UPDATE DeviceInfo SET CONNECTED = 0"
+        : "UPDATE DeviceInfo SET CONNECTED = 0 WHERE REGISTRYCFGPATH LIKE 'SYSTEM%' OR PLATFORMTYPE NOT LIKE 'DDA%'", 0, 0, 0);
     for (int i = 0; i < nboards; i++)
     {
         board_t *b = &boards[i];
