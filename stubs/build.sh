@@ -11,4 +11,6 @@ for c in "$STUBS"/native/*.c; do
 done
 # Host data: the stand-in Windows folder.
 [ -d "$STUBS/windows" ] && cp -r "$STUBS/windows/." "$WINDIR/"
+# PXISA: configuration.ini and the registry entries naming its libraries.
+bash "$STUBS/pxisa/setup.sh"
 exit 0

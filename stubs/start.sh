@@ -14,6 +14,8 @@ esac
 bash stubs/build.sh
 dotnet build "$proj" -p:Platform=x64 -v:q -nologo
 . stubs/env.sh
+# The PXI resource manager stand-in, for as long as the program runs (exec keeps this pid).
+python3 stubs/pxisa/resmgr.py $$ &
 exe="$(dirname "$proj")/bin/x64/Debug/net48/$prog.exe"
 if [ -n "${DISPLAY:-}" ]; then
   exec mono "$exe" "$@"

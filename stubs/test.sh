@@ -4,4 +4,6 @@ set -euo pipefail
 cd "$(dirname "$0")/.."
 bash stubs/build.sh
 . stubs/env.sh
+# The PXI resource manager stand-in, for as long as this script runs.
+python3 stubs/pxisa/resmgr.py $$ &
 xvfb-run -a -s "-screen 0 1280x1024x24" dotnet test BELDEVIA.sln "$@"
