@@ -1438,9 +1438,30 @@ namespace BELDEVIA.View
             }
         }
 
+        /// <summary>
+        /// Asks for the chassis's new number and saves it against the chassis's serial number;
+        /// the refresh then has the resource manager number the chassis again.
+        /// </summary>
         private void tsmManageChassisIndex_Click(object sender, EventArgs e)
         {
-
+            var chassis = (tvDevices.SelectedObject as DeviceNode)?.Tag as ChassisInfo;
+            if (chassis == null)
+            {
+                return;
+            }
+            var input = Microsoft.VisualBasic.Interaction.InputBox("New number of chassis \"" + chassis.SN + "\":", "ZALBERIO Device Manager", chassis.Number.ToString()).Trim();
+            if (input == string.Empty)
+            {
+                return;
+            }
+            int number;
+            if (!int.TryParse(input, out number) || number < 1)
+            {
+                MessageBox.Show(this, "Invalid chassis number: " + input, "ZALBERIO Device Manager", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                return;
+            }
+            ChassisNumberManager.UpdateChassisNumber(chassis.SN, number.ToString());
+            _controller.UpdateDeviceList(false, true, true, true, false, false);
         }
         #region data graduate color
         private void tvDevices_FormatRow(object sender, BrightIdeasSoftware.FormatRowEventArgs e)
