@@ -13,8 +13,9 @@ using Newtonsoft.Json;
 namespace BELDEVIA.View
 {
     /// <summary>
-    /// Dialog that adds a remote DDA unit by its address: the unit is asked for its UUID, and the
-    /// pair goes into the DDA config file, whose readers are told through the update event.
+    /// Dialog that adds a remote DDA unit by its address: the unit is asked who it is
+    /// (RequestQueryDeviceInfo), and its UUID and the address go into the DDA config file, whose
+    /// readers are told through the update event.
     /// </summary>
     internal class ManageRemoteDeviceView : Form, IView
     {
@@ -125,7 +126,8 @@ namespace BELDEVIA.View
             string uuid = null;
             try
             {
-                uuid = RemoteDeviceUtility.GetProperty(new DeviceInfo() { IPAddress = new List<string>() { address.ToString() } }, Guid.NewGuid(), Guid.NewGuid(), "GetUUID");
+                var reply = RemoteDeviceUtility.CommonRequest(new DeviceInfo() { IPAddress = new List<string>() { address.ToString() } }, Guid.NewGuid(), Guid.NewGuid(), "RequestQueryDeviceInfo", string.Empty);
+                uuid = JsonConvert.DeserializeObject<Dictionary<string, object>>(reply)["UUID"].ToString();
             }
             catch { }
             if (string.IsNullOrWhiteSpace(uuid))
