@@ -82,7 +82,7 @@ namespace BELDEVIA.VersionManage
         /// <summary>
         /// 获取远程默认的软件升级数据集
         /// </summary>
-        public static string DefaultSoftwareBaseUrl => DefaultDriverBaseUrl.Replace("driver", "software");
+        public static string DefaultSoftwareBaseUrl => DriverInfoRequestUrl.Replace("driver", "software");
 
 
         /// <summary>

@@ -70,13 +70,13 @@ namespace BELDEVIA.View
         //Utility
         public static bool DriverUpgradeEnabled
         {
-            // If reading or parsing the value throws, for example on text other than true or
-            // false, the check counts as enabled.
+            // A missing value, or one that cannot be read or parsed (text other than true or
+            // false), counts as enabled.
             get
             {
                 try
                 {
-                    return Convert.ToBoolean(Utility.GetConfigValue(checkDriverUpgrade));
+                    return Convert.ToBoolean(Utility.GetConfigValue(checkDriverUpgrade) ?? bool.TrueString);
                 }
                 catch
                 {
@@ -91,7 +91,7 @@ namespace BELDEVIA.View
             {
                 try
                 {
-                    return Convert.ToBoolean(Utility.GetConfigValue(checkFwUpgrade));
+                    return Convert.ToBoolean(Utility.GetConfigValue(checkFwUpgrade) ?? bool.TrueString);
                 }
                 catch
                 {
@@ -106,7 +106,7 @@ namespace BELDEVIA.View
             {
                 try
                 {
-                    return Convert.ToBoolean(Utility.GetConfigValue(checkBELDEVIAUpgrade));
+                    return Convert.ToBoolean(Utility.GetConfigValue(checkBELDEVIAUpgrade) ?? bool.TrueString);
                 }
                 catch
                 {
@@ -121,7 +121,7 @@ namespace BELDEVIA.View
             {
                 try
                 {
-                    return Convert.ToBoolean(Utility.GetConfigValue(checkGallaDorUpgrade));
+                    return Convert.ToBoolean(Utility.GetConfigValue(checkGallaDorUpgrade) ?? bool.TrueString);
                 }
                 catch
                 {

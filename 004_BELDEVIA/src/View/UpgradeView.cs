@@ -830,7 +830,7 @@ namespace BELDEVIA.View
 						Thread.Sleep(1);
 					}
 
-					if (LowcostUSBTask.ProgressRate < 100d)
+					if (LowcostUSBTask.ProgressRate < 1d)
 					{
 						_displayText += " Failed.";
 					}
@@ -876,6 +876,8 @@ namespace BELDEVIA.View
 				}
 				else if (gallaDorFirmwareInfo.FlashType == "BPI")
 				{
+					_flashType = "28F00AP30";
+					BPITask.FlashInformation.DeviceSeries = _flashType;
 					BPITask.FileName = ffi.Path;
 					BPITask.StartAddress = Convert.ToUInt32(gallaDorFirmwareInfo.FlashStartAddress);
 					BPITask.EraseLength = (uint)flashPackageMS.Length;
