@@ -2,10 +2,12 @@
 // HKLM\SOFTWARE\PXISA\Services\System Modules\<vendor>\<model> "Library" (loaded through
 // kernel32's LoadLibrary). The modules are the lines of $STUB_HOST/systemmodules.txt
 // (vendor | model | name | address info); vendor and model compare without case, as Mono's
-// registry gives key names in lower case. Indexes are 1-based. Each module reaches a chassis MCU
-// over SMBus whose registers start from $STUB_HOST/chassismcu.txt (command | value): send byte
-// selects a command, receive byte returns its low then high byte, write/read word write/read it
-// (a write command, 0x80 + read command, also sets what the read command returns).
+// registry gives key names in lower case. Indexes are 1-based. Each module reaches over SMBus the
+// chassis MCU (slave 0x5A, or 0xC6), whose registers start from $STUB_HOST/chassismcu.txt
+// (command | value), and the backplane FPGA (slave 0x58; trigger-bus control words at 0x1C and
+// 0x1E), all zero at start: send byte selects a command, receive byte returns its low then high
+// byte, write/read word write/read it (an MCU write command, 0x80 + read command, also sets what
+// the read command returns).
 #include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
@@ -22,7 +24,7 @@ enum { SEND_BYTE = 1, RECEIVE_BYTE = 2, WRITE_WORD = 5, READ_WORD = 6 };
 typedef struct
 {
     char vendor[64], model[64], name[64], address[64];
-    unsigned short reg[256];
+    unsigned short reg[256], fpga[256];
     int selected, nextByte;
 } module;
 
@@ -136,10 +138,9 @@ int PXISA_SystemModule_SMBusOperation(const char *name, const char *address, int
                                       unsigned char *readBuffer)
 {
     module *m = by_name(name, address);
-    if (!m)
+    if (!m || (slave != 0x5A && slave != 0xC6 && slave != 0x58))
         return PXISA_ERROR_NO_DEVICE;
-    if (slave != 0x5A && slave != 0xC6)
-        return PXISA_ERROR_NO_DEVICE;
+    unsigned short *reg = slave == 0x58 ? m->fpga : m->reg;
     cmd &= 0xFF;
     switch (protocol) {
     case SEND_BYTE:
@@ -149,22 +150,22 @@ int PXISA_SystemModule_SMBusOperation(const char *name, const char *address, int
     case RECEIVE_BYTE:
         if (!readBuffer || !readCount || *readCount < 1)
             return PXISA_ERROR_INVALID_PARAMETER;
-        readBuffer[0] = (unsigned char)(m->reg[m->selected] >> (8 * m->nextByte));
+        readBuffer[0] = (unsigned char)(reg[m->selected] >> (8 * m->nextByte));
         m->nextByte ^= 1;
         *readCount = 1;
         return PXISA_SUCCESS;
     case WRITE_WORD:
         if (!writeBuffer || writeCount < 2)
             return PXISA_ERROR_INVALID_PARAMETER;
-        m->reg[cmd] = (unsigned short)(writeBuffer[0] | writeBuffer[1] << 8);
-        if (cmd & 0x80)
-            m->reg[cmd & 0x7F] = m->reg[cmd];
+        reg[cmd] = (unsigned short)(writeBuffer[0] | writeBuffer[1] << 8);
+        if (slave != 0x58 && (cmd & 0x80))
+            reg[cmd & 0x7F] = reg[cmd];
         return PXISA_SUCCESS;
     case READ_WORD:
         if (!readBuffer || !readCount || *readCount < 2)
             return PXISA_ERROR_INVALID_PARAMETER;
-        readBuffer[0] = (unsigned char)m->reg[cmd];
-        readBuffer[1] = (unsigned char)(m->reg[cmd] >> 8);
+        readBuffer[0] = (unsigned char)reg[cmd];
+        readBuffer[1] = (unsigned char)(reg[cmd] >> 8);
         *readCount = 2;
         return PXISA_SUCCESS;
     default:
