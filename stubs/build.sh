@@ -13,4 +13,6 @@ done
 [ -d "$STUBS/windows" ] && cp -r "$STUBS/windows/." "$WINDIR/"
 # PXISA: configuration.ini and the registry entries naming its libraries.
 bash "$STUBS/pxisa/setup.sh"
+# The GallaDor runtime where it is installed on Linux (DriverManager reads its version there).
+ln -sf "$STUBS/run/lib/libGallaDorCore.so" /lib/libGallaDorCore.so
 exit 0

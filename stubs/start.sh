@@ -17,6 +17,9 @@ dotnet build "$proj" -p:Platform=x64 -v:q -nologo
 # The PXI resource manager stand-in, for as long as the program runs (exec keeps this pid).
 python3 stubs/pxisa/resmgr.py $$ &
 exe="$(dirname "$proj")/bin/x64/Debug/net48/$prog.exe"
+# The GallaDor Daemon host service and the update server (they keep running; start.sh stop ends each).
+bash stubs/gallador-daemon/start.sh "$(cd "$(dirname "$exe")" && pwd)"
+bash stubs/update-server/start.sh
 if [ -n "${DISPLAY:-}" ]; then
   exec mono "$exe" "$@"
 fi
