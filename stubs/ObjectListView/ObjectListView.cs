@@ -6,6 +6,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
 using System.Reflection;
@@ -152,7 +153,7 @@ namespace BrightIdeasSoftware
         }
     }
 
-    public class ObjectListView : ListView
+    public class ObjectListView : ListView, ISupportInitialize
     {
         private IEnumerable _objects;
         private OLVColumn _sortColumn;
@@ -211,6 +212,17 @@ namespace BrightIdeasSoftware
         /// <summary>Cell editing is not offered, so this is never raised.</summary>
         public event CellEditEventHandler CellEditStarting;
         public event EventHandler<CellClickEventArgs> ButtonClick;
+
+        /// <summary>Designer code brackets its settings with BeginInit/EndInit.</summary>
+        public void BeginInit()
+        {
+        }
+
+        /// <summary>Sizes the FillsFreeSpace columns once the designer has set the others.</summary>
+        public void EndInit()
+        {
+            FillFreeSpace();
+        }
 
         public OLVColumn GetColumn(int index)
         {

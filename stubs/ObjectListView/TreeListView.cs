@@ -97,11 +97,13 @@ namespace BrightIdeasSoftware
         public virtual void ExpandAll()
         {
             Stack<object> todo = new Stack<object>(Roots.Cast<object>());
+            HashSet<object> seen = new HashSet<object>();
             while (todo.Count > 0)
             {
                 object m = todo.Pop();
-                if (m != null && CanExpand(m) && _expanded.Add(m))
+                if (m != null && seen.Add(m) && CanExpand(m))
                 {
+                    _expanded.Add(m);
                     foreach (object c in ChildrenOf(m))
                     {
                         todo.Push(c);

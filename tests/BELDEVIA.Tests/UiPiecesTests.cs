@@ -51,6 +51,28 @@ namespace BELDEVIA.Tests
             }
         }
 
+        /// <summary>DeviceView collapses a busy branch and later expands the whole tree again.</summary>
+        [Fact]
+        public void ExpandAllReopensABranchUnderAnOpenOne()
+        {
+            DeviceNode root = new DeviceNode("My System", NodeType.SystemRoot, null, null);
+            DeviceNode devices = new DeviceNode("All Devices", NodeType.DeviceRoot, null, root);
+            root.Child.Add(devices);
+            devices.Child.Add(new DeviceNode("Chassis", NodeType.Chassis, null, devices));
+            using (CustomTreeListView tree = new CustomTreeListView())
+            {
+                tree.Columns.Add(new OLVColumn { AspectName = "DisplayName" });
+                tree.CanExpandGetter = x => (x as DeviceNode).Child.Count > 0;
+                tree.ChildrenGetter = x => (x as DeviceNode).Child;
+                tree.Roots = new ArrayList { root };
+                tree.ExpandAll();
+                tree.Collapse(devices);
+                Assert.Equal(new[] { "My System", "All Devices" }, Rows(tree));
+                tree.ExpandAll();
+                Assert.Equal(new[] { "My System", "All Devices", "Chassis" }, Rows(tree));
+            }
+        }
+
         /// <summary>The device tree's ImageList stream holds the 35 images DeviceView names.</summary>
         [Fact]
         public void DeviceViewImageStreamLoadsUnderMono()
