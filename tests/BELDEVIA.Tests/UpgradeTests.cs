@@ -1,6 +1,9 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Threading;
+using System.Windows.Forms;
+using BELDEVIA.View;
 using GallaDor.Flash;
 using GallaDor.Flash.BPI;
 using GallaDor.Flash.FirmwareConverter;
@@ -122,6 +125,47 @@ namespace BELDEVIA.Tests
             }
             Assert.Equal(image, Flash("JY7506B0002", 0x3800000L * 2, image.Length));
             Assert.Equal(0xFF, Flash("JY7506B0002", 0x3800000L * 2 + image.Length, 1)[0]);
+        }
+
+        static T Find<T>(Control parent, string name) where T : Control
+        {
+            return (T)parent.Controls.Find(name, true)[0];
+        }
+
+        [Fact]
+        public void UpgradeSettingsRoundTripAndAMissingOneCountsAsOn()
+        {
+            string file = Path.Combine(Application.StartupPath, "Config", "BELDEVIA.config");
+            string saved = File.ReadAllText(file);
+            try
+            {
+                using (var dialog = new UpgradeConfig())
+                {
+                    dialog.Show();
+                    Application.DoEvents();
+                    Find<CheckBox>(dialog, "cbCheckFwUpgrade").Checked = false;
+                    Find<CheckBox>(dialog, "cbCheckGallaDorUpgrade").Checked = false;
+                    Find<Button>(dialog, "btOK").PerformClick();
+                }
+                Assert.False(UpgradeConfig.FirmwareUpgradeEnabled);
+                Assert.False(UpgradeConfig.GallaDorUpgradeEnabled);
+                Assert.True(UpgradeConfig.DriverUpgradeEnabled);
+                Assert.True(UpgradeConfig.BELDEVIAUpgradeEnabled);
+                using (var again = new UpgradeConfig())
+                {
+                    again.Show();
+                    Application.DoEvents();
+                    Assert.False(Find<CheckBox>(again, "cbCheckFwUpgrade").Checked);
+                    Assert.True(Find<CheckBox>(again, "cbCheckDriverUpgrade").Checked);
+                }
+
+                File.WriteAllLines(file, File.ReadAllLines(file).Where(l => !l.StartsWith("FirmwareUpgradeEnabled=")));
+                Assert.True(UpgradeConfig.FirmwareUpgradeEnabled);
+            }
+            finally
+            {
+                File.WriteAllText(file, saved);
+            }
         }
     }
 }
