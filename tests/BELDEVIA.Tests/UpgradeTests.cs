@@ -127,6 +127,37 @@ namespace BELDEVIA.Tests
             Assert.Equal(0xFF, Flash("JY7506B0002", 0x3800000L * 2 + image.Length, 1)[0]);
         }
 
+        [Fact]
+        public void BatchUpgradeProgramsAnSpiAndABpiBoard()
+        {
+            string spi = Path.Combine(Application.StartupPath, "Firmware", "PXIe5320_R13.fdf");
+            string bpi = Path.Combine(Application.StartupPath, "Firmware", "PXIe7506_R6.fdf");
+            // What the board's driver keeps in its registry key: the BPI board has the P30 flash.
+            string bpiKey = @"SYSTEM\CurrentControlSet\Enum\PCI\VEN_1E2A&DEV_7506&SUBSYS_75061E2A&REV_01\5&2A6B0C3&0&0028\Device Parameters";
+            Microsoft.Win32.Registry.LocalMachine.CreateSubKey(bpiKey).SetValue("FlashType", "0");
+            try
+            {
+                var batch = new GallaDor.Flash.BatchUpgradeTask();
+                batch.UpgradeFirmwareInfo.Add(new GallaDor.Flash.BatchUpgradeDeviceListInfo { DeviceName = "PXIe5320_0", VID = 0x1E2A, PID = 0x5320, FirmwareFilePath = spi, RegistryPath = @"SYSTEM\CurrentControlSet\Enum\PCI\VEN_1E2A&DEV_5320&SUBSYS_53201E2A&REV_01\5&2A6B0C3&0&0020\Device Parameters" });
+                batch.UpgradeFirmwareInfo.Add(new GallaDor.Flash.BatchUpgradeDeviceListInfo { DeviceName = "PXIe7506_0", VID = 0x1E2A, PID = 0x7506, FirmwareFilePath = bpi, RegistryPath = bpiKey });
+                batch.Start();
+                while (!batch.UpgradeFirmwareInfo.All(r => r.TaskDone))
+                {
+                    Thread.Sleep(10);
+                }
+                batch.CheckStatus();
+                Assert.All(batch.UpgradeFirmwareInfo, r => Assert.Equal("Done", r.Status));
+            }
+            finally
+            {
+                Microsoft.Win32.Registry.LocalMachine.DeleteSubKeyTree(bpiKey);
+            }
+            byte[] image = FirmwareUltility.DePackage(spi, out IxvoBexFirmwareInfo info).ToArray();
+            Assert.Equal(image, Flash("JY5320A0001", 0x800000, image.Length));
+            image = FirmwareUltility.DePackage(bpi, out info).ToArray();
+            Assert.Equal(image, Flash("JY7506B0002", 0x3800000L * 2, image.Length));
+        }
+
         static T Find<T>(Control parent, string name) where T : Control
         {
             return (T)parent.Controls.Find(name, true)[0];
