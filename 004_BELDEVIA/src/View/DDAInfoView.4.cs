@@ -379,7 +379,7 @@ namespace BELDEVIA.View
                     return;
                 UpgradeController uController2 = new UpgradeController();
                 (uController2.View as IUpgradeView).PeripheralInfo = pInfo2;
-                (uController2.View as IUpgradeView).UpgradeType = this._upgradeLocalDriver? (this.tbTips.Text.Contains("Install Local Driver") ? UpgradeType.InstallLocalDriver : UpgradeType.UpgradeLocalDriver): UpgradeType.UpgradeRemoteDriver;
+                (uController2.View as IUpgradeView).UpgradeType = this._upgradeLocalDriver? (this.tbTips.Text.Contains("Install Local Driver") ? UpgradeType.InstallDriver : UpgradeType.UpgradeLocalDriver): UpgradeType.UpgradeRemoteDriver;
 
                 if (!this._upgradeLocalDriver)
                 {
