@@ -9,6 +9,8 @@ set -euo pipefail
 here="$(cd "$(dirname "$0")" && pwd)"
 mkdir -p /usr/share/PXISA
 cp "$here/configuration.ini" /usr/share/PXISA/configuration.ini
+# Chassis descriptions the chassis vendors install (read by Manage PXI Chassis).
+cp -r "$here/Descriptions" /usr/share/PXISA/
 reg=/etc/mono/registry/LocalMachine/software
 # key (path below HKLM\SOFTWARE, lower case), then name=value pairs
 setkey() {

@@ -60,6 +60,20 @@ namespace BELDEVIA.View
         /// </summary>
         private void ChassisGeneralInfoView_Load(object sender, EventArgs e)
         {
+            UpdateDisplay();
+        }
+
+        /// <summary>
+        /// Shows the node again after a refresh (Utility.UpdateDockForm).
+        /// </summary>
+        public void UpdateInfo(DeviceNode node)
+        {
+            _controller.Model = node;
+            UpdateDisplay();
+        }
+
+        private void UpdateDisplay()
+        {
             var chassis = _controller.Node.Tag as ChassisInfo;
             lvInfo.Items.Clear();
             AddItem(BELDEVIAConstants.VendorStr, chassis.Vendor);
