@@ -1,14 +1,19 @@
 using System;
+using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using BELDEVIA.Controller;
+using BELDEVIA.Model;
+using BELDEVIA.Util;
 using BELDEVIA.View;
-using GallaDor.Flash;
-using GallaDor.Flash.BPI;
+using BELDEVIA.VersionManage;
+using BELDEVIA.VersionManage.Data;
 using GallaDor.Flash.FirmwareConverter;
 using GallaDor.Flash.FirmwareConverter.Ultility;
-using GallaDor.Flash.SPI;
 using Xunit;
 
 namespace BELDEVIA.Tests
@@ -16,33 +21,115 @@ namespace BELDEVIA.Tests
     [Collection("host")]
     public class UpgradeTests
     {
-        static readonly string Work = Path.Combine(Path.GetTempPath(), "beldevia-upgrade-tests");
+        static readonly string Stubs = Environment.GetEnvironmentVariable("STUBS");
 
-        static byte[] RandomImage(int length)
+        /// <summary>
+        /// The host services the upgrade flows talk to: the GallaDor Daemon and the update server.
+        /// </summary>
+        static UpgradeTests()
         {
-            var data = new byte[length];
-            new Random(length).NextBytes(data);
-            return data;
+            Run("bash", Path.Combine(Stubs, "gallador-daemon", "start.sh") + " \"" + Application.StartupPath + "\"");
+            Run("bash", Path.Combine(Stubs, "update-server", "start.sh"));
         }
 
-        /// <summary>Packs an image into a .fdf file for the given board the way the packer does.</summary>
-        static string MakeFdf(string name, byte[] image, int vid, int pid, string flashType, string start)
+        static void Run(string program, string arguments)
         {
-            Directory.CreateDirectory(Work);
-            string raw = Path.Combine(Work, name + ".bin"), fdf = Path.Combine(Work, name + ".fdf");
-            File.WriteAllBytes(raw, image);
-            FirmwareUltility.Package(raw, fdf, new IxvoBexFirmwareInfo
+            using (Process p = Process.Start(new ProcessStartInfo(program, arguments) { UseShellExecute = false }))
             {
-                Rev = 13, Date = DateTime.Now, TargetVID = vid, TargetPID = pid, TargerHWModel = "PXIe-5320",
-                TargetHWRev = new System.Collections.Generic.List<int> { 2 }, FlashType = flashType, FlashStartAddress = start,
-            });
-            return fdf;
+                p.WaitForExit();
+            }
+        }
+
+        /// <summary>
+        /// Answers, as the user would, each message box that opens over window: with the first of
+        /// the given buttons it has. Records the message texts in seen; after an answer with OK,
+        /// closes window.
+        /// </summary>
+        static System.Windows.Forms.Timer Answering(Form window, List<string> seen, params string[] choices)
+        {
+            var timer = new System.Windows.Forms.Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
+                {
+                    if (f == window || !f.Visible || !f.Modal)
+                    {
+                        continue;
+                    }
+                    List<Button> buttons = Controls(f).OfType<Button>().ToList();
+                    Button answer = choices.Select(c => buttons.FirstOrDefault(b => b.Text.Replace("&", "") == c)).FirstOrDefault(b => b != null);
+                    if (answer != null)
+                    {
+                        FieldInfo monoText = f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+                        seen.Add(monoText != null ? (string)monoText.GetValue(f) : string.Join(" ", Controls(f).OfType<Label>().Select(l => l.Text)));
+                        answer.PerformClick();
+                        if (answer.Text == "OK")
+                        {
+                            window.BeginInvoke(new Action(window.Close));
+                        }
+                    }
+                }
+            };
+            timer.Start();
+            return timer;
+        }
+
+        /// <summary>
+        /// Shows the dialog as the views do, answers its questions with Yes and its notes with OK;
+        /// returns the message texts.
+        /// </summary>
+        static List<string> ShowAnswering(Form dialog)
+        {
+            var seen = new List<string>();
+            using (Answering(dialog, seen, "Yes", "OK"))
+            {
+                dialog.ShowDialog();
+            }
+            return seen;
+        }
+
+        static IEnumerable<Control> Controls(Control parent)
+        {
+            foreach (Control c in parent.Controls)
+            {
+                yield return c;
+                foreach (Control d in Controls(c))
+                {
+                    yield return d;
+                }
+            }
+        }
+
+        static UpgradeView NewUpgradeView(PeripheralInfo node, UpgradeType type)
+        {
+            var controller = new UpgradeController();
+            var view = (IUpgradeView)controller.View;
+            view.PeripheralInfo = node;
+            view.UpgradeType = type;
+            return (UpgradeView)controller.View;
+        }
+
+        /// <summary>
+        /// A GallaDor board as the device refresh leaves it: the runtime's row, the newest firmware
+        /// in Firmware/ for it, and its PCI device.
+        /// </summary>
+        static PeripheralInfo GallaDorBoard(string serial)
+        {
+            GallaDorNativeMethods.GallaDor_UpdateDeviceInfo(true);
+            GallaDorDeviceModel model = GallaDorDBAccess.LoadDeviceInfo().Single(d => d.SerialNumber == serial);
+            string instance = model.RegistryCfgPath.Split(new[] { "\\Enum\\", "\\Device" }, StringSplitOptions.None)[1];
+            DeviceController.Instance.PCIDeviceList = new List<PCIDeviceInfo> { new PCIDeviceInfo { Instance = instance } };
+            return new PeripheralInfo
+            {
+                Type = PeripheralType.GallaDor, Tag = model, Model = model.Model, Name = model.AliasName,
+                LatestAvailableFirmware = DeviceController.GetAllLocalFirmwareInfo().Single(f => f.Info.TargetVID == model.VID && f.Info.TargetPID == model.PID),
+            };
         }
 
         /// <summary>Bytes of the stand-in board's flash file.</summary>
         static byte[] Flash(string serial, long offset, int length)
         {
-            using (var fs = File.OpenRead(Path.Combine(Environment.GetEnvironmentVariable("STUBS"), "run", "boards", serial, "flash.bin")))
+            using (var fs = File.OpenRead(Path.Combine(Stubs, "run", "boards", serial, "flash.bin")))
             {
                 var data = new byte[length];
                 fs.Seek(offset, SeekOrigin.Begin);
@@ -51,14 +138,23 @@ namespace BELDEVIA.Tests
             }
         }
 
+        static byte[] Image(PeripheralInfo node)
+        {
+            return FirmwareUltility.DePackage(((FirmwareFileInfo)node.LatestAvailableFirmware).Path, out IxvoBexFirmwareInfo info).ToArray();
+        }
+
         [Fact]
         public void FdfPackageRoundTripsAndRefusesATamperedImage()
         {
-            byte[] image = RandomImage(70001);
-            string fdf = MakeFdf("roundtrip", image, 0x1E2A, 0x5320, "SPI", "8388608");
+            string dir = Path.Combine(Path.GetTempPath(), "beldevia-upgrade-tests");
+            Directory.CreateDirectory(dir);
+            string raw = Path.Combine(dir, "image.bin"), fdf = Path.Combine(dir, "image.fdf");
+            var image = new byte[70001];
+            new Random(7).NextBytes(image);
+            File.WriteAllBytes(raw, image);
+            FirmwareUltility.Package(raw, fdf, new IxvoBexFirmwareInfo { Rev = 13, TargetVID = 0x1E2A, TargetPID = 0x5320, FlashType = "SPI", FlashStartAddress = "8388608" });
 
-            MemoryStream ms = FirmwareUltility.DePackage(fdf, out IxvoBexFirmwareInfo info);
-            Assert.Equal(image, ms.ToArray());
+            Assert.Equal(image, FirmwareUltility.DePackage(fdf, out IxvoBexFirmwareInfo info).ToArray());
             Assert.Equal(13, FirmwareUltility.GetPackInfo(fdf).Rev);
             Assert.True(FirmwareUltility.Check(fdf));
 
@@ -70,61 +166,139 @@ namespace BELDEVIA.Tests
         }
 
         [Fact]
-        public void SpiTaskProgramsTheStandInFlash()
+        public void SpiFirmwareUpgradeProgramsTheFlashAndReloadsTheBoard()
         {
-            byte[] image = RandomImage(200000);
-            string fdf = MakeFdf("spi", image, 0x1E2A, 0x5320, null, null);
-            var task = new SPITask();
-            task.DeviceHandle = FrimDriveCoreImport.GallaDor_Init_WithAliasName(0x1E2A, 0x5320, "PXIe5320_0");
-            Assert.NotEqual(IntPtr.Zero, (IntPtr)task.DeviceHandle);
-            try
-            {
-                task.VID = 0x1E2A;
-                task.DeviceID = 0x5320;
-                task.FileName = fdf;
-                task.FlashInformation.DeviceSeries = "S25FL256";
-                task.SPI_Start();
-                while (!task.TaskDone)
-                {
-                    Thread.Sleep(10);
-                }
-                task.SPI_CheckStatus();
-            }
-            finally
-            {
-                FrimDriveCoreImport.GallaDor_Close(task.DeviceHandle);
-            }
-            Assert.Equal(1.0, task.ProgressRate);
+            PeripheralInfo board = GallaDorBoard("JY5320A0001");
+            UpgradeView view = NewUpgradeView(board, UpgradeType.UpgradeFirmware);
+
+            List<string> messages = ShowAnswering(view);
+
+            Assert.Equal(DialogResult.OK, view.DialogResult);
+            byte[] image = Image(board);
             Assert.Equal(image, Flash("JY5320A0001", 0x800000, image.Length));
+            Assert.Equal("Firmware upgrade and reload succeeded.", messages.Last());
         }
 
         [Fact]
-        public void BpiTaskProgramsAnOddLengthImageIntoTheStandInFlash()
+        public void BpiFirmwareUpgradeProgramsAnOddLengthImage()
         {
-            byte[] image = RandomImage(100001);
-            string fdf = MakeFdf("bpi", image, 0x1E2A, 0x7506, "BPI", "58720256");
-            var task = new BPITask();
-            task.DeviceHandle = FrimDriveCoreImport.GallaDor_Init_WithAliasName(0x1E2A, 0x7506, "PXIe7506_0");
-            Assert.NotEqual(IntPtr.Zero, task.DeviceHandle);
+            PeripheralInfo board = GallaDorBoard("JY7506B0002");
+            UpgradeView view = NewUpgradeView(board, UpgradeType.UpgradeFirmware);
+
+            ShowAnswering(view);
+
+            Assert.Equal(DialogResult.OK, view.DialogResult);
+            byte[] image = Image(board);
+            Assert.Equal(1, image.Length % 2);
+            Assert.Equal(image, Flash("JY7506B0002", 0x3800000L * 2, image.Length));
+        }
+
+        [Fact]
+        public void ManualUpgradeRefusesFirmwareForAnotherFpga()
+        {
+            GallaDorNativeMethods.GallaDor_UpdateDeviceInfo(true);
+            GallaDorDeviceModel gold = GallaDorDBAccess.LoadDeviceInfo().Single(d => d.SerialNumber == "JY1010G0003");
+            Assert.True(gold.isGoldImage());
+            using (var dialog = new ManualUpgradeFirmware(new PeripheralInfo { Type = PeripheralType.GallaDor, Tag = gold }))
+            {
+                MethodInfo check = typeof(ManualUpgradeFirmware).GetMethod("CheckFirmwareIDCode", BindingFlags.NonPublic | BindingFlags.Instance);
+                Assert.False((bool)check.Invoke(dialog, new object[] { 0x364C093u }));
+                Assert.True((bool)check.Invoke(dialog, new object[] { 0x3651093u }));
+            }
+        }
+
+        [Fact]
+        public void LowcostUSBFirmwareUpgradeWritesTheImageThroughTheLoader()
+        {
+            GallaDorNativeMethods.GallaDor_UpdateDeviceInfo(true);
+            JYUSBDeviceModel model = JYUSBDBAccess.LoadDeviceInfo().Single(d => d.SerialNumber == "JY8262U0004");
+            LowcostUSBFirmwareFileInfo firmware = DeviceController.GetAllLocalLowcostUSBFirmwareInfo().Single(f => f.Info.TargetPID == model.PID);
+            var node = new PeripheralInfo { Type = PeripheralType.LowcostUSB, Tag = model, Model = model.Model, Name = model.AliasName, LatestAvailableFirmware = firmware };
+
+            List<string> messages = ShowAnswering(NewUpgradeView(node, UpgradeType.UpgradeFirmware));
+
+            Assert.Equal("Firmware upgrade succeeded. Please unplug and replug the device cable.", messages.Last());
+            byte[] image = LowcostUSBFirmwareUtility.DePackage(firmware.Path, out LowcostUSBFirmwareInfo info);
+            Assert.Equal(image, Flash("JY8262U0004", 0, image.Length));
+        }
+
+        [Fact]
+        public void UpdateCheckAtStartShowsTheCriticalAndTheOptionalUpdate()
+        {
+            var controller = new MainController();
+            StatusStrip status = Controls(((Mainview)controller.View)).OfType<StatusStrip>().Single();
+            ToolStripItem runtime = status.Items["lblGallaDorRuntimeStatus"], beldevia = status.Items["lblBELDEVIAStatus"];
+
+            controller.UpdateSoftwareInfo();
+            for (DateTime until = DateTime.Now.AddSeconds(20); beldevia.Text != "BELDEVIA 1.0.1 is available" && DateTime.Now < until;)
+            {
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+
+            Assert.True(controller.GallaDorRuntimeIsCritical);
+            Assert.Equal("GallaDorRuntime 1.3.0 is available", runtime.Text);
+            Assert.Equal(System.Drawing.Color.Red, runtime.ForeColor);
+            Assert.False(controller.BELDEVIAIsCritical);
+            Assert.Equal("BELDEVIA 1.0.1 is available", beldevia.Text);
+            Assert.NotEqual(System.Drawing.Color.Red, beldevia.ForeColor);
+        }
+
+        /// <summary>
+        /// The PXIe-7506 as the refresh describes it for a driver upgrade: its installed driver
+        /// (local list) and the newer one the update server offers.
+        /// </summary>
+        static PeripheralInfo DriverNode()
+        {
+            DriverVersionsData local = DriverManager.GetLocalDriverVersionData("JYPXIe7506");
+            DriverVersionsData remote = DriverManager.GetRemoteDriverVersionData("JYPXIe7506").Result;
+            return new PeripheralInfo
+            {
+                Type = PeripheralType.GallaDor, Model = "PXIe-7506", Name = "PXIe7506_0",
+                LocalDriverInfo = local, LocalLatestDriverVersion = VersionUtility.GetLatestDriverVersionData(local, "PXIe-7506", 1),
+                RemoteDriverInfo = remote, RemoteLatestDriverVersion = VersionUtility.GetLatestDriverVersionData(remote, "PXIe-7506", 1),
+            };
+        }
+
+        [Fact]
+        public void DriverUpgradeDownloadsUninstallsAndInstalls()
+        {
             try
             {
-                task.VID = 0x1E2A;
-                task.DeviceID = 0x7506;
-                task.FileName = fdf;
-                task.FlashInformation.DeviceSeries = "28F00AP30";
-                task.BPI_Start();
-                while (!task.TaskDone)
-                {
-                    Thread.Sleep(10);
-                }
-                task.BPI_CheckStatus();
+                UpgradeView view = NewUpgradeView(DriverNode(), UpgradeType.UpgradeDriver);
+
+                List<string> messages = ShowAnswering(view);
+
+                Assert.Equal("Upgrade driver [ JYPXIe7506 ] to  V2.1.0 has been completed.", messages.Last());
+                Assert.Equal("2.1.0", Utility.GetVersionOfInstalledSoftware("JYPXIe7506"));
             }
             finally
             {
-                FrimDriveCoreImport.GallaDor_Close(task.DeviceHandle);
+                Run("bash", Path.Combine(Stubs, "pxisa", "setup.sh"));
             }
-            Assert.Equal(image, Flash("JY7506B0002", 0x3800000L * 2, image.Length));
-            Assert.Equal(0xFF, Flash("JY7506B0002", 0x3800000L * 2 + image.Length, 1)[0]);
+        }
+
+        [Fact]
+        public void DriverDownloadAbortedLeavesTheInstalledDriver()
+        {
+            UpgradeView view = NewUpgradeView(DriverNode(), UpgradeType.UpgradeDriver);
+            // The user presses Abort as soon as the download shows.
+            TextBox detail = Controls(view).OfType<TextBox>().Single(t => t.Name == "tbDetail");
+            bool pressed = false;
+            detail.TextChanged += (s, e) =>
+            {
+                if (!pressed && detail.Text.StartsWith("Downloading driver"))
+                {
+                    pressed = true;
+                    Controls(view).OfType<Button>().Single(b => b.Name == "btAbort").PerformClick();
+                }
+            };
+
+            List<string> messages = ShowAnswering(view);
+
+            Assert.Equal("Sure to abort?", messages[1]);
+            Assert.Equal("Upgrade driver [ JYPXIe7506 ] to  V2.1.0 has been failed or cancelled.", messages.Last());
+            Assert.Equal("2.0.1", Utility.GetVersionOfInstalledSoftware("JYPXIe7506"));
         }
 
         [Fact]
@@ -179,6 +353,7 @@ namespace BELDEVIA.Tests
                     Find<Button>(dialog, "btOK").PerformClick();
                 }
                 Assert.False(UpgradeConfig.FirmwareUpgradeEnabled);
+                Assert.Empty(DeviceController.GetAllLocalFirmwareInfo());
                 Assert.False(UpgradeConfig.GallaDorUpgradeEnabled);
                 Assert.True(UpgradeConfig.DriverUpgradeEnabled);
                 Assert.True(UpgradeConfig.BELDEVIAUpgradeEnabled);
