@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Linq;
-using System.Resources;
 using System.Windows.Forms;
 using BELDEVIA.Model;
 using BELDEVIA.UserControls;
@@ -73,13 +72,15 @@ namespace BELDEVIA.Tests
             }
         }
 
-        /// <summary>The device tree's ImageList stream holds the 35 images DeviceView names.</summary>
+        /// <summary>The device tree's designer code loads its ImageList stream (the 35 images it names) and icon.</summary>
         [Fact]
-        public void DeviceViewImageStreamLoadsUnderMono()
+        public void DeviceViewLoadsItsImageStream()
         {
-            ResourceManager resources = new ResourceManager("BELDEVIA.View.DeviceView", typeof(BELDEVIA.Properties.Resources).Assembly);
-            ImageList images = new ImageList { ImageStream = (ImageListStreamer)resources.GetObject("imgList.ImageStream") };
-            Assert.Equal(35, images.Images.Count);
+            using (BELDEVIA.View.DeviceView view = (BELDEVIA.View.DeviceView)System.Activator.CreateInstance(typeof(BELDEVIA.View.DeviceView), true))
+            {
+                Assert.Equal(35, view.tvDevices.SmallImageList.Images.Count);
+                Assert.True(view.tvDevices.SmallImageList.Images.ContainsKey("NetworkDeviceUpgrading"));
+            }
         }
 
         /// <summary>Its designer code reads its icon and warning text from the form's resources and
