@@ -110,8 +110,8 @@ namespace BELDEVIA.Tests
         }
 
         /// <summary>
-        /// A GallaDor board as the device refresh leaves it: the runtime's row, the newest firmware
-        /// in Firmware/ for it, and its PCI device.
+        /// A GallaDor board as the device refresh leaves it: the runtime's row, the firmware in
+        /// Firmware/ for it (if any), and its PCI device.
         /// </summary>
         static PeripheralInfo GallaDorBoard(string serial)
         {
@@ -122,7 +122,7 @@ namespace BELDEVIA.Tests
             return new PeripheralInfo
             {
                 Type = PeripheralType.GallaDor, Tag = model, Model = model.Model, Name = model.AliasName,
-                LatestAvailableFirmware = DeviceController.GetAllLocalFirmwareInfo().Single(f => f.Info.TargetVID == model.VID && f.Info.TargetPID == model.PID),
+                LatestAvailableFirmware = DeviceController.GetAllLocalFirmwareInfo().SingleOrDefault(f => f.Info.TargetVID == model.VID && f.Info.TargetPID == model.PID),
             };
         }
 
@@ -194,17 +194,27 @@ namespace BELDEVIA.Tests
         }
 
         [Fact]
-        public void ManualUpgradeRefusesFirmwareForAnotherFpga()
+        public void ManualUpgradeChecksTheFpgaIdCodeThenWritesTheGoldImageBoard()
         {
-            GallaDorNativeMethods.GallaDor_UpdateDeviceInfo(true);
-            GallaDorDeviceModel gold = GallaDorDBAccess.LoadDeviceInfo().Single(d => d.SerialNumber == "JY1010G0003");
-            Assert.True(gold.isGoldImage());
-            using (var dialog = new ManualUpgradeFirmware(new PeripheralInfo { Type = PeripheralType.GallaDor, Tag = gold }))
+            PeripheralInfo gold = GallaDorBoard("JY1010G0003");
+            Assert.True(((GallaDorDeviceModel)gold.Tag).isGoldImage());
+            string path = Path.Combine(Application.StartupPath, "Firmware", "PXIe7811_R2_GoldRecovery.fdf");
+            IxvoBexFirmwareInfo info = FirmwareUltility.GetPackInfo(path);
+            using (var dialog = new ManualUpgradeFirmware(gold))
             {
                 MethodInfo check = typeof(ManualUpgradeFirmware).GetMethod("CheckFirmwareIDCode", BindingFlags.NonPublic | BindingFlags.Instance);
                 Assert.False((bool)check.Invoke(dialog, new object[] { 0x364C093u }));
-                Assert.True((bool)check.Invoke(dialog, new object[] { 0x3651093u }));
+                Assert.True((bool)check.Invoke(dialog, new object[] { info.TargetFPGAIdCode }));
             }
+            // As the board view goes on once the dialog accepted the package (made for another PID).
+            gold.LatestAvailableFirmware = new FirmwareFileInfo { Info = info, Path = path };
+
+            List<string> messages = ShowAnswering(NewUpgradeView(gold, UpgradeType.ManualUpgradeFirmware));
+
+            Assert.StartsWith("Critical warning", messages.First());
+            Assert.Equal("Firmware upgrade and reload succeeded.", messages.Last());
+            byte[] image = Image(gold);
+            Assert.Equal(image, Flash("JY1010G0003", 0x800000, image.Length));
         }
 
         [Fact]
