@@ -38,7 +38,7 @@ namespace BELDEVIA.View
             this.tsmiTools});
             this.msMain.Location = new System.Drawing.Point(0, 0);
             this.msMain.Name = "msMain";
-            this.msMain.Size = new System.Drawing.Size(1184, 24);
+            this.msMain.Size = new System.Drawing.Size(1000, 24);
             this.msMain.TabIndex = 0;
             // 
             // tsmiFile
@@ -73,9 +73,9 @@ namespace BELDEVIA.View
             this.lblRefreshStatus,
             this.lblGallaDorRuntimeStatus,
             this.lblBELDEVIAStatus});
-            this.ssMain.Location = new System.Drawing.Point(0, 739);
+            this.ssMain.Location = new System.Drawing.Point(0, 638);
             this.ssMain.Name = "ssMain";
-            this.ssMain.Size = new System.Drawing.Size(1184, 22);
+            this.ssMain.Size = new System.Drawing.Size(1000, 22);
             this.ssMain.TabIndex = 2;
             // 
             // lblRefreshStatus
@@ -98,14 +98,14 @@ namespace BELDEVIA.View
             this.pnlMain.Dock = System.Windows.Forms.DockStyle.Fill;
             this.pnlMain.Location = new System.Drawing.Point(0, 24);
             this.pnlMain.Name = "pnlMain";
-            this.pnlMain.Size = new System.Drawing.Size(1184, 715);
+            this.pnlMain.Size = new System.Drawing.Size(1000, 614);
             this.pnlMain.TabIndex = 1;
             // 
             // Mainview
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 12F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-            this.ClientSize = new System.Drawing.Size(1184, 761);
+            this.ClientSize = new System.Drawing.Size(1000, 660);
             this.Controls.Add(this.pnlMain);
             this.Controls.Add(this.ssMain);
             this.Controls.Add(this.msMain);
