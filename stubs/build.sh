@@ -16,5 +16,5 @@ bash "$STUBS/pxisa/setup.sh"
 # The GallaDor runtime where it is installed on Linux (DriverManager reads its version there).
 ln -sf "$STUBS/run/lib/libGallaDorCore.so" /lib/libGallaDorCore.so
 # The stand-in host starts afresh: every GallaDor board is on the bus.
-rm -f "$STUBS"/run/boards/*/offline
+rm -f /run/GallaDor/offline/*
 exit 0

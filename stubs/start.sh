@@ -18,7 +18,7 @@ dotnet build "$proj" -p:Platform=x64 -v:q -nologo
 python3 stubs/pxisa/resmgr.py $$ &
 exe="$(dirname "$proj")/bin/x64/Debug/net48/$prog.exe"
 # The GallaDor Daemon host service and the update server (they keep running; start.sh stop ends each).
-bash stubs/gallador-daemon/start.sh "$(cd "$(dirname "$exe")" && pwd)"
+bash stubs/gallador-daemon/start.sh
 bash stubs/update-server/start.sh
 if [ -n "${DISPLAY:-}" ]; then
   exec mono "$exe" "$@"

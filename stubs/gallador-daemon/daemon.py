@@ -6,25 +6,23 @@ status code.
 
 ["DisableAndEnableDevice", instanceId]: the device must be in the PCI list ($STUB_HOST/pci.txt).
   A GallaDor board at that instance (galladorboards.txt) that dropped off the bus when its FPGA was
-  reloaded is enumerated again: its marker stubs/run/boards/<serial>/offline is removed. 0, or -1
-  for a device that is not present.
-["XvcOp", deviceName, open]: starts (true) or stops the device's XVC server, a TCP listener on
-  127.0.0.1 at the device's XVCPort in the program's Config/XvcDebugConfig.json (the program folder
-  is the first argument) that answers the XVC protocol (getinfo:, settck:, shift: with TDO looped
-  back from TDI); XVCRunning and LastErrorMsg are written back. 0, or -1 on failure.
+  reloaded is enumerated again: its marker /run/GallaDor/offline/<serial> is removed. 0, or -1 for
+  a device that is not present.
+["XvcOp", deviceName, open, configFile]: starts (true) or stops the device's XVC server, a TCP
+  listener on 127.0.0.1 at the device's XVCPort in the program's XvcDebugConfig.json (configFile)
+  that answers the XVC protocol (getinfo:, settck:, shift: with TDO looped back from TDI);
+  XVCRunning and LastErrorMsg are written back. 0, or -1 on failure.
 """
 import json
 import os
 import socket
 import socketserver
 import struct
-import sys
 import threading
 
 HERE = os.path.dirname(os.path.abspath(__file__))
 STUBS = os.path.dirname(HERE)
 HOST = os.environ.get('STUB_HOST', os.path.join(STUBS, 'host'))
-PROGRAM = sys.argv[1] if len(sys.argv) > 1 else os.path.join(STUBS, '..', '004_BELDEVIA', 'bin', 'x64', 'Debug', 'net48')
 PORT = 18065
 XVC = {}
 LOCK = threading.Lock()
@@ -40,7 +38,7 @@ def disable_and_enable(instance):
         return -1
     for b in rows('galladorboards.txt'):
         if ('\\enum\\' + instance + '\\device').lower() in b[12].lower():
-            marker = os.path.join(STUBS, 'run', 'boards', b[3], 'offline')
+            marker = os.path.join('/run/GallaDor/offline', b[3])
             if os.path.exists(marker):
                 os.remove(marker)
     return 0
@@ -87,8 +85,7 @@ def xvc_serve(listener):
         threading.Thread(target=xvc_session, args=(conn,), daemon=True).start()
 
 
-def xvc_op(name, open_):
-    path = os.path.join(PROGRAM, 'Config', 'XvcDebugConfig.json')
+def xvc_op(name, open_, path):
     with LOCK:
         try:
             with open(path, encoding='utf-8-sig') as f:
@@ -129,7 +126,7 @@ class Handler(socketserver.StreamRequestHandler):
             if req[0] == 'DisableAndEnableDevice':
                 rc = disable_and_enable(req[1])
             elif req[0] == 'XvcOp':
-                rc = xvc_op(req[1], bool(req[2]))
+                rc = xvc_op(req[1], bool(req[2]), req[3])
             else:
                 rc = -1
         except (ValueError, IndexError, TypeError, OSError):

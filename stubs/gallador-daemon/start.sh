@@ -1,6 +1,6 @@
 #!/usr/bin/env bash
 # Starts the GallaDor Daemon stand-in (daemon.py) on 127.0.0.1:18065 unless it runs already;
-# "start.sh stop" stops it. Optional argument: the program folder (its Config/XvcDebugConfig.json).
+# "start.sh stop" stops it.
 set -euo pipefail
 here="$(cd "$(dirname "$0")" && pwd)"
 run="$here/../run/gallador-daemon"
@@ -13,7 +13,7 @@ if [ "${1:-}" = stop ]; then
   exit 0
 fi
 alive && exit 0
-nohup python3 "$here/daemon.py" "$@" >>"$run/daemon.log" 2>&1 &
+nohup python3 "$here/daemon.py" >>"$run/daemon.log" 2>&1 &
 echo $! > "$pid"
 for i in $(seq 50); do
   (exec 3<>/dev/tcp/127.0.0.1/18065) 2>/dev/null && exit 0

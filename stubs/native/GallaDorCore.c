@@ -5,7 +5,7 @@
 //    page program, quad read, Micron extended address and flag status), or a BPI controller with
 //    a parallel flash (Intel P30 command set, or the AMD set of S29GL-S / S29GL-P),
 //  - a HWICAP at 0xEF000 (IDCODE readback; IPROG reboots the FPGA, after which the board is off
-//    the bus until the host service disables and enables it),
+//    the bus until the host service disables and enables it: /run/GallaDor/offline/<serial>),
 //  - plain registers (firmware revision at 20, ...), an FPGA temperature sensor, and on low-cost
 //    USB boards the loader's image-type register 0x34 and its image download registers.
 // The flash of each board is kept in $STUBS/run/boards/<serial>/flash.bin (erased = 0xFF), so
@@ -37,6 +37,34 @@
 #define MAXREG 256
 
 enum { FL_NONE, FL_SPI, FL_P30, FL_GLS, FL_GLP, FL_USB };
+
+#define SQ(X) X(sqlite3_open) X(sqlite3_open_v2) X(sqlite3_exec) X(sqlite3_prepare_v2) X(sqlite3_bind_int) X(sqlite3_bind_int64) \
+    X(sqlite3_bind_text) X(sqlite3_step) X(sqlite3_column_int64) X(sqlite3_column_text) X(sqlite3_finalize) X(sqlite3_last_insert_rowid) X(sqlite3_close)
+#define SQ_PTR(f) static __typeof__(f) *p_##f;
+SQ(SQ_PTR)
+
+static int sq_load(void)
+{
+    static void *lib;
+    if (!lib && !(lib = dlopen("libsqlite3.so.0", RTLD_NOW | RTLD_LOCAL | RTLD_DEEPBIND)))
+        return -1;
+#define SQ_SYM(f) if (!(p_##f = dlsym(lib, #f))) return -1;
+    SQ(SQ_SYM)
+    return 0;
+}
+#define sqlite3_open (*p_sqlite3_open)
+#define sqlite3_open_v2 (*p_sqlite3_open_v2)
+#define sqlite3_exec (*p_sqlite3_exec)
+#define sqlite3_prepare_v2 (*p_sqlite3_prepare_v2)
+#define sqlite3_bind_int (*p_sqlite3_bind_int)
+#define sqlite3_bind_int64 (*p_sqlite3_bind_int64)
+#define sqlite3_bind_text (*p_sqlite3_bind_text)
+#define sqlite3_step (*p_sqlite3_step)
+#define sqlite3_column_int64 (*p_sqlite3_column_int64)
+#define sqlite3_column_text (*p_sqlite3_column_text)
+#define sqlite3_finalize (*p_sqlite3_finalize)
+#define sqlite3_last_insert_rowid (*p_sqlite3_last_insert_rowid)
+#define sqlite3_close (*p_sqlite3_close)
 
 typedef struct
 {
@@ -177,20 +205,20 @@ static void load(void)
     fclose(f);
 }
 
+/* A board whose FPGA was reloaded is off the bus until the host disables and enables it: a
+   machine-wide marker /run/GallaDor/offline/<serial>, which the host service removes. */
 static int offline_marker(board_t *b, int set)
 {
-    char p[600];
-    rundir(p, sizeof p - 16, b->serial);
+    char p[160];
+    snprintf(p, sizeof p, "/run/GallaDor/offline/%s", b->serial);
     if (set)
     {
-        mkdirs(p);
-        strcat(p, "/offline");
+        mkdirs("/run/GallaDor/offline");
         FILE *f = fopen(p, "w");
         if (f)
             fclose(f);
         return 1;
     }
-    strcat(p, "/offline");
     return access(p, F_OK) == 0;
 }
 
@@ -721,10 +749,41 @@ typedef struct
     const char *alias;
 } boardkey;
 
+/* The alias the runtime knows a board by: its DeviceInfo row's ALIASNAME (the user may have
+   renamed it), else the listed one. */
+static void current_alias(board_t *b, char *out, size_t n)
+{
+    sqlite3 *db = 0;
+    sqlite3_stmt *st;
+    snprintf(out, n, "%s", b->alias);
+    if (sq_load() || sqlite3_open_v2(strcmp(b->db, "JYUSB") ? "/etc/GallaDor/DeviceInfo.db" : "/etc/JYUSB/DeviceInfo.db", &db, SQLITE_OPEN_READONLY, 0) != SQLITE_OK)
+    {
+        if (db)
+            sqlite3_close(db);
+        return;
+    }
+    if (sqlite3_prepare_v2(db, "SELECT ALIASNAME FROM DeviceInfo WHERE VID = ? AND PID = ? AND SERIALNUMBER = ?", -1, &st, 0) == SQLITE_OK)
+    {
+        sqlite3_bind_int(st, 1, b->vid);
+        sqlite3_bind_int(st, 2, b->pid);
+        sqlite3_bind_text(st, 3, b->serial, -1, SQLITE_TRANSIENT);
+        if (sqlite3_step(st) == SQLITE_ROW && sqlite3_column_text(st, 0))
+            snprintf(out, n, "%s", (const char *)sqlite3_column_text(st, 0));
+        sqlite3_finalize(st);
+    }
+    sqlite3_close(db);
+}
+
 static int match_alias(board_t *b, const void *k)
 {
     const boardkey *key = k;
-    return b->vid == key->vid && b->pid == key->pid && (!key->alias || !key->alias[0] || !strcmp(b->alias, key->alias));
+    char alias[64];
+    if (b->vid != key->vid || b->pid != key->pid)
+        return 0;
+    if (!key->alias || !key->alias[0])
+        return 1;
+    current_alias(b, alias, sizeof alias);
+    return !strcmp(alias, key->alias);
 }
 
 static int match_slot(board_t *b, const void *k)
@@ -816,32 +875,6 @@ static const char *cols_jyusb =
     " PID integer, VID integer, CARDNUMBER integer, CONNECTED integer, RENAMED integer, DEVICEBASEPATH varchar,"
     " REGISTRYCFGPATH varchar, VENDOR varchar, MODEL varchar, ALIASNAME varchar, FWREV varchar, HWREV varchar,"
     " DRIVERSETVER varchar, PRODUCTIONDATE varchar, CREATETIME datetime, UPDATETIME datetime, DESCRIPTION varchar)";
-
-#define SQ(X) X(sqlite3_open) X(sqlite3_exec) X(sqlite3_prepare_v2) X(sqlite3_bind_int) X(sqlite3_bind_int64) \
-    X(sqlite3_bind_text) X(sqlite3_step) X(sqlite3_column_int64) X(sqlite3_finalize) X(sqlite3_last_insert_rowid) X(sqlite3_close)
-#define SQ_PTR(f) static __typeof__(f) *p_##f;
-SQ(SQ_PTR)
-
-static int sq_load(void)
-{
-    static void *lib;
-    if (!lib && !(lib = dlopen("libsqlite3.so.0", RTLD_NOW | RTLD_LOCAL | RTLD_DEEPBIND)))
-        return -1;
-#define SQ_SYM(f) if (!(p_##f = dlsym(lib, #f))) return -1;
-    SQ(SQ_SYM)
-    return 0;
-}
-#define sqlite3_open (*p_sqlite3_open)
-#define sqlite3_exec (*p_sqlite3_exec)
-#define sqlite3_prepare_v2 (*p_sqlite3_prepare_v2)
-#define sqlite3_bind_int (*p_sqlite3_bind_int)
-#define sqlite3_bind_int64 (*p_sqlite3_bind_int64)
-#define sqlite3_bind_text (*p_sqlite3_bind_text)
-#define sqlite3_step (*p_sqlite3_step)
-#define sqlite3_column_int64 (*p_sqlite3_column_int64)
-#define sqlite3_finalize (*p_sqlite3_finalize)
-#define sqlite3_last_insert_rowid (*p_sqlite3_last_insert_rowid)
-#define sqlite3_close (*p_sqlite3_close)
 
 static void bind_text(sqlite3_stmt *st, int i, const char *s)
 {

@@ -28,7 +28,7 @@ namespace BELDEVIA.Tests
         /// </summary>
         static UpgradeTests()
         {
-            Run("bash", Path.Combine(Stubs, "gallador-daemon", "start.sh") + " \"" + Application.StartupPath + "\"");
+            Run("bash", Path.Combine(Stubs, "gallador-daemon", "start.sh"));
             Run("bash", Path.Combine(Stubs, "update-server", "start.sh"));
         }
 

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Windows.Forms;
 using Newtonsoft.Json;
 
 namespace BELDEVIA.Util
@@ -20,11 +21,12 @@ namespace BELDEVIA.Util
         private const int ServicePort = 18065;
 
         /// <summary>
-        /// Opens (true) or closes the XVC server of the device; 0 when done.
+        /// Opens (true) or closes the XVC server of the device as the program's XVC configuration
+        /// (Config/XvcDebugConfig.json) describes it; 0 when done.
         /// </summary>
         public static int XvcOp(string deviceName, bool open)
         {
-            return Request("XvcOp", deviceName, open);
+            return Request("XvcOp", deviceName, open, Path.Combine(Application.StartupPath, "Config", "XvcDebugConfig.json"));
         }
 
         /// <summary>
