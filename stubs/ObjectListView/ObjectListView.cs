@@ -159,6 +159,8 @@ namespace BrightIdeasSoftware
         private OLVColumn _sortColumn;
         private int _suppressSelection;
         private int _rowHeight = -1;
+        private string _emptyListMsg;
+        private Label _emptyLabel;
         private readonly Dictionary<object, OLVListItem> _itemOf = new Dictionary<object, OLVListItem>();
         internal readonly List<AnimatedDecoration> Decorations = new List<AnimatedDecoration>();
 
@@ -181,7 +183,16 @@ namespace BrightIdeasSoftware
             }
         }
 
-        public string EmptyListMsg { get; set; }
+        /// <summary>Shown over the rows while the list is empty.</summary>
+        public string EmptyListMsg
+        {
+            get { return _emptyListMsg; }
+            set
+            {
+                _emptyListMsg = value;
+                ShowEmptyListMsg();
+            }
+        }
         /// <summary>Rows are as high as the small images, so a list without images gets blank ones of this height.</summary>
         public int RowHeight
         {
@@ -380,6 +391,7 @@ namespace BrightIdeasSoftware
                 }
                 EndUpdate();
                 FillFreeSpace();
+                ShowEmptyListMsg();
             }
             finally
             {
@@ -388,6 +400,22 @@ namespace BrightIdeasSoftware
             if (!before.Cast<object>().SequenceEqual(SelectedObjects.Cast<object>()))
             {
                 base.OnSelectedIndexChanged(EventArgs.Empty);
+            }
+        }
+
+        private void ShowEmptyListMsg()
+        {
+            bool show = Items.Count == 0 && !string.IsNullOrEmpty(_emptyListMsg);
+            if (_emptyLabel == null && show)
+            {
+                _emptyLabel = new Label { TextAlign = ContentAlignment.MiddleCenter, ForeColor = SystemColors.GrayText, BackColor = SystemColors.Window };
+                Controls.Add(_emptyLabel);
+            }
+            if (_emptyLabel != null)
+            {
+                _emptyLabel.Text = _emptyListMsg;
+                _emptyLabel.SetBounds(1, HeaderStyle == ColumnHeaderStyle.None ? 1 : 26, Math.Max(0, ClientSize.Width - 2), 24);
+                _emptyLabel.Visible = show;
             }
         }
 
@@ -436,6 +464,7 @@ namespace BrightIdeasSoftware
         {
             base.OnResize(e);
             FillFreeSpace();
+            ShowEmptyListMsg();
         }
 
         /// <summary>Columns marked FillsFreeSpace share the width the other columns leave.</summary>
