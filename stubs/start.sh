@@ -14,9 +14,10 @@ esac
 bash stubs/build.sh
 dotnet build "$proj" -p:Platform=x64 -v:q -nologo
 . stubs/env.sh
-# The PXI resource manager stand-in, for as long as the program runs (exec keeps this pid).
-python3 stubs/pxisa/resmgr.py $$ &
 exe="$(dirname "$proj")/bin/x64/Debug/net48/$prog.exe"
+# The PXI resource manager stand-in, for as long as the program runs (exec keeps this pid); it
+# reads the chassis numbers the program saves in its folder.
+python3 stubs/pxisa/resmgr.py $$ "$(dirname "$exe")" &
 # The GallaDor Daemon host service and the update server (they keep running; start.sh stop ends each).
 bash stubs/gallador-daemon/start.sh
 bash stubs/update-server/start.sh

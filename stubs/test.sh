@@ -4,6 +4,7 @@ set -euo pipefail
 cd "$(dirname "$0")/.."
 bash stubs/build.sh
 . stubs/env.sh
-# The PXI resource manager stand-in, for as long as this script runs.
-python3 stubs/pxisa/resmgr.py $$ &
+# The PXI resource manager stand-in, for as long as this script runs; it reads the chassis numbers
+# saved in the tests' program folder.
+python3 stubs/pxisa/resmgr.py $$ tests/BELDEVIA.Tests/bin/x64/Debug/net48 &
 xvfb-run -a -s "-screen 0 1280x1024x24" dotnet test BELDEVIA.sln "$@"
