@@ -21,6 +21,8 @@ python3 stubs/pxisa/resmgr.py $$ "$(dirname "$exe")" &
 # The GallaDor Daemon host service and the update server (they keep running; start.sh stop ends each).
 bash stubs/gallador-daemon/start.sh
 bash stubs/update-server/start.sh
+# The stand-in DDA unit and its sshd (they keep running; stubs/dda-unit/start.sh stop ends both).
+bash stubs/dda-unit/start.sh
 if [ -n "${DISPLAY:-}" ]; then
   exec mono "$exe" "$@"
 fi

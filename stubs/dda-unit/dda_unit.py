@@ -11,7 +11,7 @@ Reboot (the unit stops answering for RebootSeconds, then comes back).
 
 The DDA service reads the units added by address in <ProgramData>/GallaDor/DDA/DDAConfig.json
 every 2 s, asks each who it is (RequestQueryDeviceInfo) and keeps its DeviceInfo row in
-/etc/GallaDor/DeviceInfo.db and its entry (host details, Online) in DeviceStatus.json beside
+/etc/GallaDor/DeviceInfo.db (CONNECTED while it answers) and its host details in DeviceStatus.json beside
 DDAConfig.json, which is what RemoteGallaDorDevice.GetDeviceList reads.
 """
 import datetime
@@ -135,7 +135,7 @@ def set_property(name, p):
             return failed('unknown time zone')
         state['TimeZone'] = p['TZ']
         state['ClockOffsetSeconds'] = 0
-        state['ClockOffsetSeconds'] = round((parse_time(p['Time']) - unit_now()).total_seconds())
+        state['ClockOffsetSeconds'] = (parse_time(p['Time']) - unit_now()).total_seconds()
     elif name == 'SetTimeSync':
         state['TimeSync'].update({k: str(v) for k, v in p.items()})
     else:
@@ -153,6 +153,11 @@ def app_info(guid):
     return info
 
 
+def kill(proc):
+    proc.kill()
+    proc.wait()
+
+
 def app_operation(cmd, p):
     apps = state['Apps']
     if cmd == 'GetAppList':
@@ -168,7 +173,7 @@ def app_operation(cmd, p):
     if cmd in ('Kill', 'DeleteApp'):
         running = app_info(guid)['IsRunning']
         if running:
-            PROCS.pop(guid).kill()
+            kill(PROCS.pop(guid))
         if cmd == 'DeleteApp':
             del apps[guid]
         return ok() if running or cmd == 'DeleteApp' else failed('application is not running')
@@ -189,7 +194,7 @@ def reboot():
     time.sleep(0.5)
     with LOCK:
         for guid in list(PROCS):
-            PROCS.pop(guid).kill()
+            kill(PROCS.pop(guid))
     SERVER[0].shutdown()
 
 
@@ -328,7 +333,6 @@ def service_once(known):
             known[uid] = info
             status[uid].update({k: info[k] for k in ('HostName', 'OSVersion', 'Comment', 'TargetDriverVersion')})
             status[uid]['IPAddressList'] = [address]
-        status[uid]['Online'] = online
         if uid in known:
             write_row(known[uid], online)
     os.makedirs(DDA_DIR, exist_ok=True)

@@ -82,8 +82,8 @@ namespace BELDEVIA.View
             {
                 MessageBox.Show(Mainview.Instance, @"User name or old password is not correct.", @"ZALBERIO Device Manager",
                     MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                // This overrides the OK already set by btOK's DialogResult property and keeps the
-                // dialog open for another attempt.
+                // btOK sets no DialogResult of its own (under Mono that would close the dialog
+                // before this check), so the dialog stays open for another attempt.
                 DialogResult = DialogResult.None;
 
                 return;
@@ -144,7 +144,6 @@ namespace BELDEVIA.View
             // 
             // btOK
             // 
-            this.btOK.DialogResult = DialogResult.OK;
             this.btOK.Location = new Point(197, 139);
             this.btOK.Name = "btOK";
             this.btOK.Size = new Size(58, 33);

@@ -68,8 +68,8 @@ namespace BELDEVIA.View
             {
                 MessageBox.Show(Mainview.Instance, @"User name or password is not correct.", @"ZALBERIO Device Manager",
                     MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                // This overrides the OK that btOK's DialogResult property has already put on the
-                // form, so the dialog stays open for another try.
+                // btOK sets no DialogResult of its own (under Mono that would close the dialog
+                // before this check), so the dialog stays open for another try.
                 DialogResult = DialogResult.None;
 
                 return;
@@ -124,7 +124,6 @@ namespace BELDEVIA.View
             // 
             // btOK
             // 
-            this.btOK.DialogResult = DialogResult.OK;
             this.btOK.Location = new Point(197, 113);
             this.btOK.Name = "btOK";
             this.btOK.Size = new Size(58, 33);

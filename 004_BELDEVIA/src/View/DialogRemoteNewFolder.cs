@@ -66,7 +66,6 @@ namespace BELDEVIA.View
             this.tbFolderName.Location = new Point(104, 19);
             this.tbFolderName.Size = new Size(218, 21);
             this.tbFolderName.TabIndex = 1;
-            this.btOK.DialogResult = DialogResult.OK;
             this.btOK.Location = new Point(197, 60);
             this.btOK.Size = new Size(58, 33);
             this.btOK.TabIndex = 2;

@@ -1,0 +1,1165 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using BELDEVIA.Controller;
+using BELDEVIA.Model;
+using BELDEVIA.Util.Remote;
+using BELDEVIA.View;
+using BrightIdeasSoftware;
+using Newtonsoft.Json;
+using Xunit;
+
+namespace BELDEVIA.Tests
+{
+    /// <summary>
+    /// A UI thread with a running message loop, as under Application.Run: the views are made and
+    /// shown there, their worker tasks marshal back to it, and their modal dialogs run on it while
+    /// the test answers them from the test thread.
+    /// </summary>
+    internal static class DdaUi
+    {
+        private static readonly Control _invoker;
+
+        static DdaUi()
+        {
+            Control invoker = null;
+            ManualResetEvent ready = new ManualResetEvent(false);
+            Thread thread = new Thread(() =>
+            {
+                invoker = new Control();
+                invoker.CreateControl();
+                ready.Set();
+                Application.Run();
+            });
+            thread.IsBackground = true;
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+            ready.WaitOne();
+            _invoker = invoker;
+        }
+
+        public static T Do<T>(Func<T> f)
+        {
+            return (T)_invoker.Invoke(f);
+        }
+
+        public static void Do(Action a)
+        {
+            _invoker.Invoke(a);
+        }
+
+        /// <summary>Runs a click that opens a modal dialog without waiting for it.</summary>
+        public static void Post(Action a)
+        {
+            _invoker.BeginInvoke(a);
+        }
+
+        public static void WaitFor(Func<bool> condition, int ms = 20000)
+        {
+            Stopwatch sw = Stopwatch.StartNew();
+            while (!Do(() => { try { return condition(); } catch { return false; } }))
+            {
+                if (sw.ElapsedMilliseconds > ms)
+                {
+                    throw new TimeoutException("condition not met");
+                }
+                Thread.Sleep(100);
+            }
+        }
+
+        public static T WaitForm<T>(Func<T, bool> match = null) where T : Form
+        {
+            T found = null;
+            WaitFor(() => (found = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible && (match == null || match(f)))) != null);
+            return found;
+        }
+
+        /// <summary>Answers the next message box with the given button; returns its text.</summary>
+        public static string MessageBox(DialogResult answer = DialogResult.OK)
+        {
+            Form box = null;
+            WaitFor(() => (box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm" && f.Visible)) != null);
+            return Do(() =>
+            {
+                string text = box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box) as string;
+                box.DialogResult = answer;
+                return text;
+            });
+        }
+
+        /// <summary>Opens the control's context menu as a right click does (WM_CONTEXTMENU).</summary>
+        public static void RightClick(Control control)
+        {
+            Do(() =>
+            {
+                object[] args = { Message.Create(control.Handle, 0x007B, control.Handle, new IntPtr(-1)) };
+                typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, args);
+            });
+        }
+
+        /// <summary>Answers the next open-file or choose-folder dialog with a path.</summary>
+        public static void FileDialog(string path)
+        {
+            Form form = WaitForm<Form>(f => f.GetType().Name == "DialogForm");
+            CommonDialog dialog = Field<CommonDialog>(form, "owner");
+            Do(() =>
+            {
+                if (dialog is FileDialog)
+                {
+                    Field<ComboBox>(dialog, "fileNameComboBox").Text = path;
+                }
+                else
+                {
+                    (dialog as FolderBrowserDialog).SelectedPath = path;
+                }
+            });
+            Post(() => Field<Button>(dialog, dialog is FileDialog ? "openSaveButton" : "okButton").PerformClick());
+        }
+
+        public static TControl Field<TControl>(object owner, string name)
+        {
+            for (Type t = owner.GetType(); t != null; t = t.BaseType)
+            {
+                FieldInfo field = t.GetField(name, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly);
+                if (field != null)
+                {
+                    return (TControl)field.GetValue(owner);
+                }
+            }
+            throw new MissingFieldException(name);
+        }
+    }
+
+    /// <summary>
+    /// The stand-in unit (stubs/dda-unit/start.sh: the unit on 127.0.0.1:18063, sshd on
+    /// 127.0.0.1:22) and the unit's node as DeviceController builds it from discovery.
+    /// </summary>
+    public sealed class DdaUnitFixture
+    {
+        public const string User = "ddaadmin";
+        public const string Passwd = "ddaadmin";
+
+        public DdaUnitFixture()
+        {
+            string root = AppDomain.CurrentDomain.BaseDirectory;
+            while (!Directory.Exists(Path.Combine(root, "stubs", "dda-unit")))
+            {
+                root = Path.GetDirectoryName(root);
+            }
+            Process p = Process.Start(new ProcessStartInfo("bash", Path.Combine(root, "stubs", "dda-unit", "start.sh")) { UseShellExecute = false });
+            p.WaitForExit();
+            Assert.Equal(0, p.ExitCode);
+            Stopwatch sw = Stopwatch.StartNew();
+            while (Unit == null)
+            {
+                Unit = RemoteGallaDorDevice.GetDeviceList().Find(s => s.HostName == "dda-unit" && (s.Tag1 as GallaDorDeviceModel).Connected);
+                Assert.True(sw.ElapsedMilliseconds < 15000, "the DDA service did not list the unit");
+                Thread.Sleep(200);
+            }
+            // The main window and the device tree, which the views update, live on the UI thread.
+            DdaUi.Do(() => Mainview.Instance.Handle == (DeviceController.Instance.View as Form).Handle);
+        }
+
+        internal ElvoTroSystemInfo Unit { get; private set; }
+
+        /// <summary>The node as DeviceController.GetAllRemoteDevicesTask makes it.</summary>
+        internal static DeviceNode Node(ElvoTroSystemInfo sys)
+        {
+            RemoteSystemModel remote = new RemoteSystemModel
+            {
+                IsOnline = (sys.Tag1 as GallaDorDeviceModel).Connected,
+                Vendor = sys.Vendor,
+                Model = sys.Model,
+                UUID = sys.UUID,
+                HostName = sys.HostName,
+                DNSName = sys.DNSName,
+                OS = sys.OSVersion,
+                Comment = sys.Comment,
+                IsEnabled = true,
+                SystemInfo = sys
+            };
+            remote.IPAddressList.AddRange(sys.IPAddressList);
+            DeviceNode node = new DeviceNode { Type = NodeType.JYDDADevice, DisplayName = sys.Model + " \"" + (sys.Tag1 as GallaDorDeviceModel).AliasName + "\"" };
+            node.Tag = new PeripheralInfo { Tag = remote, Type = PeripheralType.Remote, Vendor = sys.Vendor, Model = sys.Model, Name = node.DisplayName, InstanceName = node.DisplayName };
+            return node;
+        }
+    }
+
+    [Collection("host")]
+    public class DdaTests : IClassFixture<DdaUnitFixture>
+    {
+        private const string Apps = "/usr/ZALBERIO/Apps";
+        private readonly DdaUnitFixture _unit;
+        private DDAInfoView _view;
+
+        public DdaTests(DdaUnitFixture unit)
+        {
+            _unit = unit;
+            // The views keep the credentials per unit for the whole process; each test starts
+            // without them.
+            (typeof(DDAInfoView).GetField("_sshUserPasswd", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null) as System.Collections.IDictionary).Clear();
+        }
+
+        private DeviceInfo Device
+        {
+            get { return _unit.Unit.Tag2 as DeviceInfo; }
+        }
+
+        private T F<T>(string name)
+        {
+            return DdaUi.Field<T>(_view, name);
+        }
+
+        private string Label(string name)
+        {
+            return DdaUi.Do(() => F<BELDEVIA.UserControls.JYLabelLabel>(name).Label2Text);
+        }
+
+        /// <summary>Opens the unit's view as a click on its node does.</summary>
+        private DDAInfoView Open(DeviceNode node = null)
+        {
+            _view = DdaUi.Do(() =>
+            {
+                DDAInfoView view = new DDAInfoController { Model = node ?? DdaUnitFixture.Node(_unit.Unit) }.View as DDAInfoView;
+                view.Show();
+                return view;
+            });
+            return _view;
+        }
+
+        /// <summary>Closes the view, and first any dialog a failed step left open.</summary>
+        private void Close()
+        {
+            DdaUi.Do(() =>
+            {
+                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+                {
+                    f.DialogResult = DialogResult.Cancel;
+                }
+            });
+            DdaUi.Do(() => _view.Close());
+        }
+
+        /// <summary>Answers the credentials dialog.</summary>
+        private void Login(string passwd = DdaUnitFixture.Passwd)
+        {
+            DialogRemoteGetPasswd dlg = DdaUi.WaitForm<DialogRemoteGetPasswd>();
+            DdaUi.Do(() =>
+            {
+                DdaUi.Field<TextBox>(dlg, "tbUser").Text = DdaUnitFixture.User;
+                DdaUi.Field<TextBox>(dlg, "tbPasswd").Text = passwd;
+            });
+            DdaUi.Post(() => DdaUi.Field<Button>(dlg, "btOK").PerformClick());
+        }
+
+        /// <summary>Selects a tab; tabs 1 to 4 ask for the credentials first.</summary>
+        private void Tab(int index)
+        {
+            TabControl tabs = F<TabControl>("tabControl1");
+            DdaUi.Post(() => tabs.SelectedIndex = index);
+            if (index > 0 && index < 5)
+            {
+                Login();
+            }
+            DdaUi.WaitFor(() => tabs.SelectedIndex == index);
+        }
+
+        private string Get(string name)
+        {
+            return RemoteDeviceUtility.GetProperty(Device, Guid.NewGuid(), Guid.NewGuid(), name);
+        }
+
+        private string Request(string type, string command, object param)
+        {
+            return RemoteDeviceUtility.CommonRequest(Device, Guid.NewGuid(), Guid.NewGuid(), type, command, param);
+        }
+
+        private void Click(string button)
+        {
+            ToolStripItem item = F<ToolStripItem>(button);
+            DdaUi.Post(() => item.PerformClick());
+        }
+
+        private void ClickButton(string button)
+        {
+            Button b = F<Button>(button);
+            DdaUi.Post(() => b.PerformClick());
+        }
+
+        [Fact]
+        public void DiscoveryListsTheUnitFromItsRowAndHostDetails()
+        {
+            ElvoTroSystemInfo unit = RemoteGallaDorDevice.GetDeviceList().Single(s => s.UUID == _unit.Unit.UUID);
+            GallaDorDeviceModel row = unit.Tag1 as GallaDorDeviceModel;
+            Assert.Equal("DDA", row.PlatformType);
+            Assert.Equal("DDA-5850", unit.Model);
+            Assert.Equal(new[] { "127.0.0.1" }, unit.IPAddressList);
+            Assert.Equal(unit.IPAddressList, (unit.Tag2 as DeviceInfo).IPAddress);
+            Assert.Equal("1.2.0", unit.TargetDriverVersion);
+        }
+
+        [Fact]
+        public void OpeningTheNodeShowsTheUnit()
+        {
+            Open();
+            try
+            {
+                DdaUi.WaitFor(() => Label("lbHostName") == "dda-unit");
+                Assert.Equal("DDA58500001", Label("jyllSN"));
+                Assert.Equal("127.0.0.1", Label("lbIPAddr"));
+                Assert.Equal("Linux 5.10 (DDA stand-in)", Label("lbOS"));
+                Assert.StartsWith("Connected", Label("lbStatus"));
+                Assert.True(DdaUi.Do(() => F<ToolStripButton>("tsbReboot").Enabled));
+            }
+            finally
+            {
+                Close();
+            }
+        }
+
+        [Fact]
+        public void SystemTabPollsTheUnitsResources()
+        {
+            Open();
+            try
+            {
+                DdaUi.WaitFor(() => Label("lblbPhysicMemTotal").EndsWith(" MB") && Label("lblbCPUUsage").EndsWith("%"));
+                long total = long.Parse(Label("lblbMainDiskSpace").Split(' ')[0]);
+                Assert.Equal(new DriveInfo("/").TotalSize / 1024 / 1024, total);
+            }
+            finally
+            {
+                Close();
+            }
+        }
+
+        [Fact]
+        public void SystemTabRunsTheUnitsClock()
+        {
+            Open();
+            try
+            {
+                DdaUi.WaitFor(() => Label("lblbSysTime").EndsWith("Coordinated Universal Time"));
+                DateTime shown = DateTime.Parse(Label("lblbSysTime").Substring(0, 19));
+                Assert.InRange((shown - DateTime.UtcNow).TotalSeconds, -5, 5);
+            }
+            finally
+            {
+                Close();
+            }
+        }
+
+        [Fact]
+        public void SaveWritesTheAliasAndTheUnitsComment()
+        {
+            GallaDorDeviceModel row = _unit.Unit.Tag1 as GallaDorDeviceModel;
+            string alias = row.AliasName;
+            Open();
+            try
+            {
+                DdaUi.WaitFor(() => Label("lbHostName") == "dda-unit");
+                DdaUi.Do(() =>
+                {
+                    F<BELDEVIA.UserControls.JYLabelTextBox>("lbtbAlias").TextBoxText = "DDASaved";
+                    F<BELDEVIA.UserControls.JYLabelTextBox>("lbtbCmt").TextBoxText = "bench 3";
+                });
+                Click("tsbSave");
+                DdaUi.WaitFor(() => !F<ToolStripButton>("tsbSave").Enabled);
+                Assert.Equal("DDASaved", BELDEVIA.Util.GallaDorDBAccess.LoadDeviceInfo().Find(r => r.ID == row.ID).AliasName);
+                Assert.Contains("\"bench 3\"", Get("GetComment"));
+            }
+            finally
+            {
+                Close();
+                row.AliasName = alias;
+                row.Renamed = false;
+                BELDEVIA.Util.GallaDorDBAccess.SaveDeviceInfo(row);
+                RemoteDeviceUtility.SetProperty(Device, Guid.NewGuid(), Guid.NewGuid(), "SetComment", new Dictionary<string, string> { { "Comment", "" } });
+            }
+        }
+
+        [Fact]
+        public void NetworkTabReadsAndSavesTheAdapterSettings()
+        {
+            Open();
+            try
+            {
+                Tab(1);
+                BELDEVIA.UserControls.JYFlowLayoutControl panel = F<BELDEVIA.UserControls.JYFlowLayoutControl>("jyflNetworkSetting0");
+                DdaUi.WaitFor(() => panel.TitleText == "eth0 Settings" && panel.Enabled);
+                Assert.Equal("0C:1E:2A:00:00:01", Label("lbMAC"));
+                Assert.Equal(0, DdaUi.Do(() => F<BELDEVIA.UserControls.JYLabelCombox>("lbcbIPv4Cfg0").ComboBoxSelectedIndex));
+                DdaUi.Do(() => F<BELDEVIA.UserControls.JYLabelCombox>("lbcbIPv4Cfg0").ComboBoxSelectedIndex = 1);
+                Assert.True(DdaUi.Do(() => F<ToolStripButton>("tsbSave").Enabled));
+                Click("tsbSave");
+                Assert.Equal("Config IP Success", DdaUi.MessageBox());
+                Assert.Contains("\"STATIC\"", Request("RequestQueryNetwork", "GetIPConfig", new Dictionary<string, string> { { "InterfaceName", "eth0" } }));
+            }
+            finally
+            {
+                Close();
+                Request("RequestSetNetwork", "SetIPConfig", new Dictionary<string, IPConfig> { { "eth0", new IPConfig { AdapterName = "eth0", AdapterEnabled = true, IPAddressScheme = "DHCP", DnsAddressScheme = "DHCP" } } });
+            }
+        }
+
+        [Fact]
+        public void CredentialsDialogRefusesAWrongPassword()
+        {
+            Open();
+            try
+            {
+                TabControl tabs = F<TabControl>("tabControl1");
+                DdaUi.Post(() => tabs.SelectedIndex = 1);
+                Login("wrong");
+                Assert.Equal("User name or password is not correct.", DdaUi.MessageBox());
+                DdaUi.WaitForm<DialogRemoteGetPasswd>();
+                Login();
+                DdaUi.WaitFor(() => tabs.SelectedIndex == 1);
+            }
+            finally
+            {
+                Close();
+            }
+        }
+
+        [Fact]
+        public void ChangePasswordChangesTheUnitsAndTheSshPassword()
+        {
+            Open();
+            try
+            {
+                Click("tsbChangePasswd");
+                DialogRemoteChangePasswd dlg = DdaUi.WaitForm<DialogRemoteChangePasswd>();
+                DdaUi.Do(() =>
+                {
+                    DdaUi.Field<TextBox>(dlg, "tbUser").Text = DdaUnitFixture.User;
+                    DdaUi.Field<TextBox>(dlg, "tbOldPasswd").Text = DdaUnitFixture.Passwd;
+                    DdaUi.Field<TextBox>(dlg, "tbNewPasswd1").Text = "changed-1";
+                    DdaUi.Field<TextBox>(dlg, "tbNewPasswd2").Text = "changed-1";
+                });
+                DdaUi.Post(() => DdaUi.Field<Button>(dlg, "btOK").PerformClick());
+                Assert.Equal("Password Changed Success.", DdaUi.MessageBox());
+                using (Renci.SshNet.SftpClient sftp = new Renci.SshNet.SftpClient("127.0.0.1", DdaUnitFixture.User, "changed-1"))
+                {
+                    sftp.Connect();
+                    Assert.True(sftp.Exists(Apps));
+                }
+            }
+            finally
+            {
+                Close();
+                Request("RequestCommandExcution", "ChangePasswd", new Dictionary<string, string> { { "user", DdaUnitFixture.User }, { "old_passwd", "changed-1" }, { "new_passwd", DdaUnitFixture.Passwd } });
+            }
+        }
+
+        [Fact]
+        public void RebootWaitsForTheUnitToComeBack()
+        {
+            Open();
+            try
+            {
+                Click("tsbReboot");
+                Assert.Equal("Sure to reboot remote system?", DdaUi.MessageBox(DialogResult.OK));
+                Assert.Equal("Remote system is about to reboot.", DdaUi.MessageBox());
+                DdaUi.WaitFor(() => Get("GetComment") == null, 5000);
+                Assert.Equal("Remote system is ready for using after reboot.", DdaUi.MessageBox());
+                Assert.NotNull(Get("GetComment"));
+            }
+            finally
+            {
+                Close();
+            }
+        }
+
+        [Fact]
+        public void OfflineUnitShowsOnlyWhatIsKnown()
+        {
+            DeviceNode node = DdaUnitFixture.Node(_unit.Unit);
+            ((node.Tag as PeripheralInfo).Tag as RemoteSystemModel).IsOnline = false;
+            Open(node);
+            try
+            {
+                DdaUi.WaitFor(() => Label("lbHostName") == "dda-unit");
+                Assert.Equal("Disconnected", Label("lbStatus"));
+                Assert.False(DdaUi.Do(() => F<ToolStripButton>("tsbReboot").Enabled));
+                Assert.Null(DdaUi.Do(() => F<TabPage>("tabPage2").Parent));
+            }
+            finally
+            {
+                Close();
+            }
+        }
+
+        [Fact]
+        public void CredentialsDialogRefusesWhenTheUnitDoesNotAnswer()
+        {
+            DeviceInfo away = new DeviceInfo { UUID = Device.UUID, IPAddress = new List<string> { "127.0.0.2" } };
+            DialogRemoteGetPasswd dlg = DdaUi.Do(() => new DialogRemoteGetPasswd(away));
+            DdaUi.Post(() => dlg.ShowDialog());
+            Login();
+            Assert.Equal("User name or password is not correct.", DdaUi.MessageBox());
+            Assert.True(DdaUi.Do(() => dlg.Visible));
+            DdaUi.Do(() => DdaUi.Field<Button>(dlg, "btCancel").PerformClick());
+        }
+
+        private void OpenTimeTab()
+        {
+            Open();
+            DdaUi.WaitFor(() => F<bool>("_isRemoteSupportTimeConfiguration"));
+            Tab(2);
+            DdaUi.WaitFor(() => F<FlowLayoutPanel>("flpTimeConfiguration").Enabled && F<ComboBox>("cbTimeZone").Text.StartsWith("UTC-"));
+        }
+
+        private Dictionary<string, string> Props(string name)
+        {
+            return JsonConvert.DeserializeObject<Dictionary<string, string>>(Get(name));
+        }
+
+        private void SetProp(string name, Dictionary<string, string> values)
+        {
+            Assert.True(RemoteDeviceUtility.SetProperty(Device, Guid.NewGuid(), Guid.NewGuid(), name, values));
+        }
+
+        private void Save()
+        {
+            Click("tsbSave");
+            DdaUi.WaitFor(() => !F<ToolStripButton>("tsbSave").Enabled);
+        }
+
+        [Fact]
+        public void TimeTabSetsTheUnitsClockAndZone()
+        {
+            OpenTimeTab();
+            try
+            {
+                TextBox time = F<TextBox>("tbSettingTime");
+                ComboBox zone = F<ComboBox>("cbTimeZone");
+                DdaUi.Do(() =>
+                {
+                    time.Focus();
+                    time.Text = "08:30:00";
+                    zone.Focus();
+                });
+                DdaUi.WaitFor(() => F<ToolStripButton>("tsbSave").Enabled);
+                // The unit converts the entered time into the chosen zone.
+                DdaUi.Do(() => zone.SelectedItem = "CST-China Standard Time");
+                Save();
+                Dictionary<string, string> now = Props("GetSysTime");
+                Assert.StartsWith("CST|", now["TZ"]);
+                Assert.InRange(DateTime.Parse(now["SysTime"]).TimeOfDay, new TimeSpan(16, 30, 0), new TimeSpan(16, 30, 10));
+            }
+            finally
+            {
+                Close();
+                SetProp("SetSysTime", new Dictionary<string, string> { { "Time", DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm:ss") }, { "TZ", "UTC" } });
+            }
+        }
+
+        [Fact]
+        public void TimeTabSavesPtpSettingsAndShowsThePorts()
+        {
+            Dictionary<string, string> saved = Props("GetTimeSyncSettings");
+            OpenTimeTab();
+            try
+            {
+                DdaUi.Do(() =>
+                {
+                    F<ComboBox>("cbPTPMode").SelectedItem = "MasterOnly";
+                    F<CheckBox>("cbPTPEnabled").Checked = true;
+                });
+                Save();
+                Dictionary<string, string> sync = Props("GetTimeSyncSettings");
+                Assert.Equal("True", sync["PTPEnabled"]);
+                Assert.Equal("MasterOnly", sync["PTPMode"]);
+                ObjectListView ports = F<ObjectListView>("olvPTPStatus");
+                DdaUi.WaitFor(() => (ports.Objects as List<PTPPortInfo>)?.Count == 2);
+                Assert.Equal(new[] { "Master", "Disabled" }, DdaUi.Do(() => (ports.Objects as List<PTPPortInfo>).Select(p => p.PortState).ToArray()));
+            }
+            finally
+            {
+                Close();
+                SetProp("SetTimeSync", saved);
+            }
+        }
+
+        [Fact]
+        public void NtpServerListDialogEditsTheServers()
+        {
+            Dictionary<string, string> saved = Props("GetTimeSyncSettings");
+            OpenTimeTab();
+            try
+            {
+                ClickButton("btNTPServerEdit");
+                DialogNTPServerListConfigView dlg = DdaUi.WaitForm<DialogNTPServerListConfigView>();
+                DdaUi.Do(() =>
+                {
+                    DdaUi.Field<TextBox>(dlg, "tbServer").Text = "ntp3.example";
+                    DdaUi.Field<Button>(dlg, "btAdd").PerformClick();
+                    DdaUi.Field<ListBox>(dlg, "lbServers").SelectedItem = "ntp2.example";
+                    DdaUi.Field<Button>(dlg, "btRemove").PerformClick();
+                    DdaUi.Field<Button>(dlg, "btOK").PerformClick();
+                });
+                Assert.Equal(new[] { "ntp1.example", "ntp3.example" }, DdaUi.Do(() => F<ComboBox>("cbPreferredNTPServer").Items.Cast<string>().ToArray()));
+                Save();
+                Assert.Equal("[\"ntp1.example\",\"ntp3.example\"]", Props("GetTimeSyncSettings")["NTPServerList"]);
+            }
+            finally
+            {
+                Close();
+                SetProp("SetTimeSync", saved);
+            }
+        }
+
+        /// <summary>A managed program that runs until its input closes (Mono's C# shell).</summary>
+        private static string Program(string name)
+        {
+            string path = Path.Combine(Apps, name);
+            File.Copy("/usr/lib/mono/4.5/csharp.exe", path, true);
+            return path;
+        }
+
+        private static void Sh(string command)
+        {
+            Process p = Process.Start(new ProcessStartInfo("bash", "-c \"" + command + "\"") { UseShellExecute = false });
+            p.WaitForExit();
+            Assert.Equal(0, p.ExitCode);
+        }
+
+        private StartAPPInfoRow AddApp(string path, string args = "")
+        {
+            StartAPPInfoRow app = new StartAPPInfoRow { GUID = Guid.NewGuid().ToString(), Path = path, Args = args, StartPriority = 5, Enabled = true, UsingMono = true };
+            Assert.Contains("Success", Request("RequestAppOperation", "AddApp", app));
+            return app;
+        }
+
+        /// <summary>The unit's startup entry as the view sends and reads it.</summary>
+        private class StartAPPInfoRow
+        {
+            public string GUID { get; set; }
+            public string Path { get; set; }
+            public string Args { get; set; }
+            public int StartPriority { get; set; }
+            public bool Enabled { get; set; }
+            public bool UsingMono { get; set; }
+            public bool IsRunning { get; set; }
+            public int PID { get; set; }
+        }
+
+        private StartAPPInfoRow App(string guid)
+        {
+            return JsonConvert.DeserializeObject<StartAPPInfoRow>(Request("RequestAppOperation", "GetAppInfo", new Dictionary<string, string> { { "GUID", guid } }));
+        }
+
+        private TreeListView OpenAppTab()
+        {
+            Open();
+            Tab(3);
+            TreeListView tree = F<TreeListView>("tlvFileTree");
+            DdaUi.WaitFor(() => tree.Roots.Cast<RemoteFileTreeInfo>().Single().FullName.StartsWith(Apps) && !_view.UseWaitCursor);
+            return tree;
+        }
+
+        private RemoteFileTreeInfo Root(TreeListView tree)
+        {
+            return DdaUi.Do(() => tree.Roots.Cast<RemoteFileTreeInfo>().Single());
+        }
+
+        private void SelectFile(TreeListView tree, string name)
+        {
+            DdaUi.WaitFor(() => Root(tree).Child.Exists(c => c.Name == name));
+            DdaUi.Do(() => tree.SelectedObject = Root(tree).Child.Find(c => c.Name == name));
+        }
+
+        [Fact]
+        public void AppTabListsTheStartupAppsAndTheAppFolder()
+        {
+            File.WriteAllText(Path.Combine(Apps, "listed.txt"), "x");
+            StartAPPInfoRow app = AddApp(Path.Combine(Apps, "listed.exe"), "-v");
+            try
+            {
+                TreeListView tree = OpenAppTab();
+                Assert.Contains(Root(tree).Child, c => c.Name == "listed.txt" && c.Size == "1");
+                ObjectListView apps = F<ObjectListView>("olvAppList");
+                DdaUi.WaitFor(() => apps.Objects.Cast<ElvoTro.Common.StartAPPInfo>().Any(a => a.GUID == app.GUID && a.Args == "-v"));
+            }
+            finally
+            {
+                Close();
+                File.Delete(Path.Combine(Apps, "listed.txt"));
+                Request("RequestAppOperation", "DeleteApp", new Dictionary<string, string> { { "GUID", app.GUID } });
+            }
+        }
+
+        [Fact]
+        public void CreateSubFolderMakesItInTheSelectedFolder()
+        {
+            TreeListView tree = OpenAppTab();
+            try
+            {
+                DdaUi.Do(() => tree.SelectedObject = Root(tree));
+                ClickButton("btAppCreateFolder");
+                DialogRemoteNewFolder dlg = DdaUi.WaitForm<DialogRemoteNewFolder>();
+                DdaUi.Do(() => DdaUi.Field<TextBox>(dlg, "tbFolderName").Text = "made");
+                DdaUi.Post(() => DdaUi.Field<Button>(dlg, "btOK").PerformClick());
+                Assert.Equal("Create sub folder success.", DdaUi.MessageBox());
+                Assert.True(Directory.Exists(Path.Combine(Apps, "made")));
+            }
+            finally
+            {
+                Close();
+                Directory.Delete(Path.Combine(Apps, "made"), true);
+            }
+        }
+
+        [Fact]
+        public void UploadCopiesTheChosenFileIntoTheFolder()
+        {
+            string local = Path.Combine(Path.GetTempPath(), "dda-upload.txt");
+            File.WriteAllText(local, "uploaded");
+            File.SetLastWriteTime(local, new DateTime(2020, 1, 2, 3, 4, 5));
+            TreeListView tree = OpenAppTab();
+            try
+            {
+                DdaUi.Do(() => tree.SelectedObject = Root(tree));
+                ClickButton("btAppUpload");
+                DdaUi.FileDialog(local);
+                Assert.Equal("Upload all files success.", DdaUi.MessageBox());
+                Assert.Equal("uploaded", File.ReadAllText(Path.Combine(Apps, "dda-upload.txt")));
+                Assert.Equal(new DateTime(2020, 1, 2, 3, 4, 5), File.GetLastWriteTime(Path.Combine(Apps, "dda-upload.txt")));
+            }
+            finally
+            {
+                Close();
+                File.Delete(Path.Combine(Apps, "dda-upload.txt"));
+            }
+        }
+
+        [Fact]
+        public void DownloadCopiesTheSelectedFolderHere()
+        {
+            Directory.CreateDirectory(Path.Combine(Apps, "down", "sub"));
+            File.WriteAllText(Path.Combine(Apps, "down", "sub", "f.txt"), "down");
+            string local = Path.Combine(Path.GetTempPath(), "dda-download");
+            Directory.CreateDirectory(local);
+            TreeListView tree = OpenAppTab();
+            try
+            {
+                SelectFile(tree, "down");
+                DdaUi.RightClick(tree);
+                DdaUi.Post(() => F<ToolStripMenuItem>("tsmDownload").PerformClick());
+                DdaUi.FileDialog(local);
+                Assert.Equal("Download success.", DdaUi.MessageBox());
+                Assert.Equal("down", File.ReadAllText(Path.Combine(local, "down", "sub", "f.txt")));
+            }
+            finally
+            {
+                Close();
+                Directory.Delete(Path.Combine(Apps, "down"), true);
+                Directory.Delete(local, true);
+            }
+        }
+
+        [Fact]
+        public void UnzipExtractsAZipBesideIt()
+        {
+            File.WriteAllText("/tmp/dda-zipped.txt", "zipped");
+            Sh("cd /tmp && python3 -m zipfile -c " + Apps + "/pack.zip dda-zipped.txt");
+            TreeListView tree = OpenAppTab();
+            try
+            {
+                SelectFile(tree, "pack.zip");
+                ClickButton("btAppUnzip");
+                Assert.Equal("Unzip success.", DdaUi.MessageBox());
+                Assert.Equal("zipped", File.ReadAllText(Path.Combine(Apps, "dda-zipped.txt")));
+            }
+            finally
+            {
+                Close();
+                File.Delete(Path.Combine(Apps, "pack.zip"));
+                File.Delete(Path.Combine(Apps, "dda-zipped.txt"));
+            }
+        }
+
+        [Fact]
+        public void UnzipFromTheMenuExtractsATarball()
+        {
+            File.WriteAllText("/tmp/dda-tarred.txt", "tarred");
+            Sh("tar -czf " + Apps + "/pack.tar.gz -C /tmp dda-tarred.txt");
+            TreeListView tree = OpenAppTab();
+            try
+            {
+                SelectFile(tree, "pack.tar.gz");
+                DdaUi.RightClick(tree);
+                DdaUi.Post(() => F<ToolStripMenuItem>("tsmUnzip").PerformClick());
+                Assert.Equal("Unzip success.", DdaUi.MessageBox());
+                Assert.Equal("tarred", File.ReadAllText(Path.Combine(Apps, "dda-tarred.txt")));
+            }
+            finally
+            {
+                Close();
+                File.Delete(Path.Combine(Apps, "pack.tar.gz"));
+                File.Delete(Path.Combine(Apps, "dda-tarred.txt"));
+            }
+        }
+
+        [Fact]
+        public void DeleteRemovesTheSelectedFolderAndItsFiles()
+        {
+            TreeListView tree = OpenAppTab();
+            try
+            {
+                Directory.CreateDirectory(Path.Combine(Apps, "gone", "sub"));
+                File.WriteAllText(Path.Combine(Apps, "gone", "sub", "f.txt"), "x");
+                Sh("chown -R " + DdaUnitFixture.User + " " + Apps + "/gone");
+                ClickButton("btAppRefresh");
+                SelectFile(tree, "gone");
+                ClickButton("btAppDelete");
+                Assert.Equal("Sure to delete selected folder? ", DdaUi.MessageBox(DialogResult.OK));
+                Assert.Equal("Delete success.", DdaUi.MessageBox());
+                Assert.False(Directory.Exists(Path.Combine(Apps, "gone")));
+            }
+            finally
+            {
+                Close();
+            }
+        }
+
+        [Fact]
+        public void SetAsStartupAddsTheProgram()
+        {
+            string program = Program("started.exe");
+            TreeListView tree = OpenAppTab();
+            string guid = null;
+            try
+            {
+                SelectFile(tree, "started.exe");
+                ClickButton("btSetStartup");
+                DialogRemoteAddStartup dlg = DdaUi.WaitForm<DialogRemoteAddStartup>();
+                DdaUi.Do(() =>
+                {
+                    DdaUi.Field<CheckBox>(dlg, "cbEnabled").Checked = true;
+                    DdaUi.Field<Button>(dlg, "btOK").PerformClick();
+                });
+                ObjectListView apps = F<ObjectListView>("olvAppList");
+                DdaUi.WaitFor(() => apps.Objects.Cast<ElvoTro.Common.StartAPPInfo>().Any(a => a.Path == program));
+                guid = DdaUi.Do(() => apps.Objects.Cast<ElvoTro.Common.StartAPPInfo>().First(a => a.Path == program).GUID);
+                Assert.True(App(guid).Enabled);
+            }
+            finally
+            {
+                Close();
+                File.Delete(program);
+                Request("RequestAppOperation", "DeleteApp", new Dictionary<string, string> { { "GUID", guid } });
+            }
+        }
+
+        /// <summary>Clicks the Start/Kill button of the app's row.</summary>
+        private void ClickOperation(string guid)
+        {
+            ObjectListView apps = F<ObjectListView>("olvAppList");
+            DdaUi.WaitFor(() => apps.Items.Cast<OLVListItem>().Any(i => (i.RowObject as ElvoTro.Common.StartAPPInfo).GUID == guid));
+            DdaUi.Post(() =>
+            {
+                OLVListItem item = apps.Items.Cast<OLVListItem>().First(i => (i.RowObject as ElvoTro.Common.StartAPPInfo).GUID == guid);
+                System.Drawing.Rectangle cell = item.SubItems[F<OLVColumn>("olvColOperation").Index].Bounds;
+                MouseEventArgs click = new MouseEventArgs(MouseButtons.Left, 1, cell.X + cell.Width / 2, cell.Y + cell.Height / 2, 0);
+                typeof(Control).GetMethod("OnMouseClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(apps, new object[] { click });
+            });
+        }
+
+        [Fact]
+        public void StartAndKillRunTheStartupProgram()
+        {
+            StartAPPInfoRow app = AddApp(Program("run.exe"));
+            OpenAppTab();
+            try
+            {
+                ClickOperation(app.GUID);
+                Assert.Equal("Start Success. ", DdaUi.MessageBox());
+                Assert.True(App(app.GUID).IsRunning);
+                int pid = App(app.GUID).PID;
+                Assert.Contains("run.exe", File.ReadAllText("/proc/" + pid + "/cmdline"));
+                ClickOperation(app.GUID);
+                Assert.Equal("Sure to Kill this application.", DdaUi.MessageBox(DialogResult.Yes));
+                Assert.Equal("Kill Success. ", DdaUi.MessageBox());
+                Assert.False(App(app.GUID).IsRunning);
+                Assert.False(Directory.Exists("/proc/" + pid));
+            }
+            finally
+            {
+                Close();
+                Request("RequestAppOperation", "DeleteApp", new Dictionary<string, string> { { "GUID", app.GUID } });
+                File.Delete(app.Path);
+            }
+        }
+
+        [Fact]
+        public void EditChangesTheStartupEntry()
+        {
+            StartAPPInfoRow app = AddApp(Path.Combine(Apps, "edited.exe"), "-a");
+            OpenAppTab();
+            try
+            {
+                ObjectListView apps = F<ObjectListView>("olvAppList");
+                DdaUi.WaitFor(() => apps.Objects.Cast<ElvoTro.Common.StartAPPInfo>().Any(a => a.GUID == app.GUID));
+                DdaUi.Do(() => apps.SelectedObject = apps.Objects.Cast<ElvoTro.Common.StartAPPInfo>().First(a => a.GUID == app.GUID));
+                ClickButton("btStartupEdit");
+                DialogRemoteAddStartup dlg = DdaUi.WaitForm<DialogRemoteAddStartup>();
+                DdaUi.Do(() =>
+                {
+                    DdaUi.Field<TextBox>(dlg, "tbStartupArgs").Text = "-b";
+                    DdaUi.Field<Button>(dlg, "btOK").PerformClick();
+                });
+                DdaUi.WaitFor(() => App(app.GUID).Args == "-b");
+            }
+            finally
+            {
+                Close();
+                Request("RequestAppOperation", "DeleteApp", new Dictionary<string, string> { { "GUID", app.GUID } });
+            }
+        }
+
+        [Fact]
+        public void DeleteStartupRemovesTheEntry()
+        {
+            StartAPPInfoRow app = AddApp(Path.Combine(Apps, "deleted.exe"));
+            OpenAppTab();
+            try
+            {
+                ObjectListView apps = F<ObjectListView>("olvAppList");
+                DdaUi.WaitFor(() => apps.Objects.Cast<ElvoTro.Common.StartAPPInfo>().Any(a => a.GUID == app.GUID));
+                DdaUi.Do(() => apps.SelectedObject = apps.Objects.Cast<ElvoTro.Common.StartAPPInfo>().First(a => a.GUID == app.GUID));
+                ClickButton("btStartupDelete");
+                Assert.Equal("Sure to delete selected startup application", DdaUi.MessageBox(DialogResult.OK));
+                Assert.Equal("Delete success.", DdaUi.MessageBox());
+                Assert.DoesNotContain(app.GUID, Request("RequestAppOperation", "GetAppList", null));
+            }
+            finally
+            {
+                Close();
+            }
+        }
+
+        private const string Usb = "/media/usb0";
+
+        /// <summary>The storage's menu finds its folder from a listed entry, so one is kept there.</summary>
+        private TreeListView OpenExtStorageTab()
+        {
+            UsbFile("usb.txt", "x");
+            Open();
+            Tab(4);
+            BELDEVIA.UserControls.JYFlowLayoutControl panel = F<BELDEVIA.UserControls.JYFlowLayoutControl>("jyflExtStorage1");
+            DdaUi.WaitFor(() => panel.Visible && !_view.UseWaitCursor);
+            return F<TreeListView>("treeListView1");
+        }
+
+        private static void UsbFile(string relPath, string text)
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(Usb, relPath)));
+            File.WriteAllText(Path.Combine(Usb, relPath), text);
+            Sh("chown -R " + DdaUnitFixture.User + " " + Usb);
+        }
+
+        private static void UsbClean(string relPath)
+        {
+            string path = Path.Combine(Usb, relPath);
+            if (Directory.Exists(path))
+            {
+                Directory.Delete(path, true);
+            }
+            File.Delete(path);
+        }
+
+        [Fact]
+        public void ExtStorageTabShowsThePartitionAndListsFoldersOnExpand()
+        {
+            UsbFile("a/b/c/deep.txt", "deep");
+            TreeListView tree = OpenExtStorageTab();
+            try
+            {
+                string title = DdaUi.Do(() => F<BELDEVIA.UserControls.JYFlowLayoutControl>("jyflExtStorage1").TitleText);
+                Assert.StartsWith("/dev/sdb1 (vfat, mount@" + Usb + ", ", title);
+                RemoteFileTreeInfo a = DdaUi.Do(() => tree.Roots.Cast<RemoteFileTreeInfo>().Single(r => r.Name == "a"));
+                RemoteFileTreeInfo b = a.Child.Single();
+                Assert.False(b.ChildGot);
+                DdaUi.Do(() =>
+                {
+                    tree.Expand(a);
+                    tree.Expand(b);
+                });
+                Assert.Equal("c", b.Child.Single().Name);
+                Assert.True(b.ChildGot);
+            }
+            finally
+            {
+                Close();
+                UsbClean("a");
+            }
+        }
+
+        [Fact]
+        public void ExtStorageMenuNewFolderMakesItAtTheMountRoot()
+        {
+            TreeListView tree = OpenExtStorageTab();
+            try
+            {
+                DdaUi.RightClick(tree);
+                DdaUi.Post(() => F<ToolStripMenuItem>("tsmNewFolder").PerformClick());
+                DialogRemoteNewFolder dlg = DdaUi.WaitForm<DialogRemoteNewFolder>();
+                DdaUi.Do(() => DdaUi.Field<TextBox>(dlg, "tbFolderName").Text = "madeext");
+                DdaUi.Post(() => DdaUi.Field<Button>(dlg, "btOK").PerformClick());
+                Assert.Equal("Create sub folder success.", DdaUi.MessageBox());
+                Assert.True(Directory.Exists(Path.Combine(Usb, "madeext")));
+            }
+            finally
+            {
+                Close();
+                UsbClean("madeext");
+            }
+        }
+
+        [Fact]
+        public void ExtStorageMenuUploadHereCopiesIntoTheMountRoot()
+        {
+            string local = Path.Combine(Path.GetTempPath(), "dda-extup.txt");
+            File.WriteAllText(local, "up");
+            TreeListView tree = OpenExtStorageTab();
+            try
+            {
+                DdaUi.RightClick(tree);
+                DdaUi.Post(() => F<ToolStripMenuItem>("tsmUpload").PerformClick());
+                DdaUi.FileDialog(local);
+                Assert.Equal("Upload all files success.", DdaUi.MessageBox());
+                Assert.Equal("up", File.ReadAllText(Path.Combine(Usb, "dda-extup.txt")));
+            }
+            finally
+            {
+                Close();
+                UsbClean("dda-extup.txt");
+            }
+        }
+
+        [Fact]
+        public void ExtStorageMenuDeleteRemovesTheFileAndRefreshesItsFolder()
+        {
+            UsbFile("d/del.txt", "x");
+            UsbFile("d/kept.txt", "x");
+            TreeListView tree = OpenExtStorageTab();
+            try
+            {
+                RemoteFileTreeInfo d = DdaUi.Do(() => tree.Roots.Cast<RemoteFileTreeInfo>().Single(r => r.Name == "d"));
+                DdaUi.Do(() =>
+                {
+                    tree.Expand(d);
+                    tree.SelectedObject = d.Child.Single(c => c.Name == "del.txt");
+                });
+                DdaUi.RightClick(tree);
+                DdaUi.Post(() => F<ToolStripMenuItem>("tsmDelete").PerformClick());
+                Assert.Equal("Sure to delete selected file? ", DdaUi.MessageBox(DialogResult.OK));
+                Assert.Equal("Delete success.", DdaUi.MessageBox());
+                Assert.False(File.Exists(Path.Combine(Usb, "d", "del.txt")));
+                Assert.Equal(new[] { "kept.txt" }, DdaUi.Do(() => d.Child.Select(c => c.Name).ToArray()));
+            }
+            finally
+            {
+                Close();
+                UsbClean("d");
+            }
+        }
+
+        [Fact]
+        public void ExtStorageMenuRefreshListsNewFiles()
+        {
+            TreeListView tree = OpenExtStorageTab();
+            try
+            {
+                UsbFile("late.txt", "late");
+                DdaUi.RightClick(tree);
+                DdaUi.Do(() => F<ToolStripMenuItem>("tsmRefresh").PerformClick());
+                DdaUi.WaitFor(() => tree.Roots.Cast<RemoteFileTreeInfo>().Any(r => r.Name == "late.txt"));
+            }
+            finally
+            {
+                Close();
+                UsbClean("late.txt");
+            }
+        }
+
+        [Fact]
+        public void CopyMountPathPutsItOnTheClipboard()
+        {
+            OpenExtStorageTab();
+            try
+            {
+                DdaUi.RightClick(F<BELDEVIA.UserControls.JYFlowLayoutControl>("jyflExtStorage1"));
+                DdaUi.Do(() => F<ToolStripMenuItem>("tsmCopyMountPath").PerformClick());
+                Assert.Equal(Usb, DdaUi.Do(() => Clipboard.GetText()));
+            }
+            finally
+            {
+                Close();
+            }
+        }
+
+        [Fact]
+        public void PinsTabShowsTheUnitsPinPicture()
+        {
+            string pins = Path.Combine(BELDEVIA.Util.BELDEVIAConstants.PinImagesPath, "ZALBERIO_DDA-5850.png");
+            Directory.CreateDirectory(Path.GetDirectoryName(pins));
+            using (System.Drawing.Bitmap picture = new System.Drawing.Bitmap(40, 30))
+            {
+                picture.Save(pins, System.Drawing.Imaging.ImageFormat.Png);
+            }
+            Open();
+            try
+            {
+                DdaUi.WaitFor(() => F<TabPage>("tabPage5").Parent != null);
+                Tab(5);
+                Assert.Equal(40, DdaUi.Do(() => F<PictureBox>("pbDevicePins").Image.Width));
+            }
+            finally
+            {
+                Close();
+                File.Delete(pins);
+            }
+        }
+
+        [Fact]
+        public void TestPanelStartsThePanelProgramWithTheAlias()
+        {
+            string output = Path.Combine(Path.GetTempPath(), "dda-panel.out");
+            string panel = Path.Combine(Path.GetTempPath(), "dda-panel.sh");
+            File.Delete(output);
+            File.WriteAllText(panel, "#!/bin/sh\necho \"$@\" > " + output + "\nexec sleep 60\n");
+            Sh("chmod +x " + panel);
+            DeviceNode node = DdaUnitFixture.Node(_unit.Unit);
+            BELDEVIA.TestPanel.TestPanelConfig config = new BELDEVIA.TestPanel.TestPanelConfig();
+            config.TestPanels["DDA-5850"] = new BELDEVIA.TestPanel.TestPanelInfo { Path = panel };
+            (node.Tag as PeripheralInfo).TestPanel = config;
+            Open(node);
+            Dictionary<string, Process> opened = F<Dictionary<string, Process>>("_openedPanelList");
+            try
+            {
+                Click("tsbTestPanel");
+                DdaUi.WaitFor(() => File.Exists(output) && File.ReadAllText(output).Length > 0);
+                Assert.Equal((_unit.Unit.Tag1 as GallaDorDeviceModel).AliasName, File.ReadAllText(output).Trim());
+                // A second click brings the running panel forward instead of starting another.
+                DdaUi.Do(() => F<ToolStripButton>("tsbTestPanel").PerformClick());
+                Assert.Single(opened);
+            }
+            finally
+            {
+                foreach (Process p in opened.Values.ToList())
+                {
+                    p.Kill();
+                }
+                Close();
+            }
+        }
+    }
+}
