@@ -59,14 +59,14 @@ namespace BELDEVIA.Tests
             _invoker.BeginInvoke(a);
         }
 
-        public static void WaitFor(Func<bool> condition, int ms = 20000)
+        public static void WaitFor(Func<bool> condition, int ms = 20000, [System.Runtime.CompilerServices.CallerLineNumber] int line = 0)
         {
             Stopwatch sw = Stopwatch.StartNew();
             while (!Do(() => { try { return condition(); } catch { return false; } }))
             {
                 if (sw.ElapsedMilliseconds > ms)
                 {
-                    throw new TimeoutException("condition not met");
+                    throw new TimeoutException("condition at line " + line + " not met; open: " + string.Join(", ", Do(() => Application.OpenForms.Cast<Form>().Select(f => f.Text).ToArray())));
                 }
                 Thread.Sleep(100);
             }
@@ -220,6 +220,17 @@ namespace BELDEVIA.Tests
             return DdaUi.Do(() => F<BELDEVIA.UserControls.JYLabelLabel>(name).Label2Text);
         }
 
+        /// <summary>Types into a labelled text box (the view reacts only to the focused one).</summary>
+        private void Type(string box, string text)
+        {
+            DdaUi.Do(() =>
+            {
+                BELDEVIA.UserControls.JYLabelTextBox labelled = F<BELDEVIA.UserControls.JYLabelTextBox>(box);
+                labelled.Controls.OfType<TextBox>().Single().Focus();
+                labelled.TextBoxText = text;
+            });
+        }
+
         /// <summary>Opens the unit's view as a click on its node does.</summary>
         private DDAInfoView Open(DeviceNode node = null)
         {
@@ -359,19 +370,17 @@ namespace BELDEVIA.Tests
         {
             GallaDorDeviceModel row = _unit.Unit.Tag1 as GallaDorDeviceModel;
             string alias = row.AliasName;
+            string saved = "DDASaved" + Process.GetCurrentProcess().Id;
             Open();
             try
             {
                 DdaUi.WaitFor(() => Label("lbHostName") == "dda-unit");
-                DdaUi.Do(() =>
-                {
-                    F<BELDEVIA.UserControls.JYLabelTextBox>("lbtbAlias").TextBoxText = "DDASaved";
-                    F<BELDEVIA.UserControls.JYLabelTextBox>("lbtbCmt").TextBoxText = "bench 3";
-                });
+                Type("lbtbAlias", saved);
+                Type("lbtbCmt", "bench 3");
+                DdaUi.WaitFor(() => F<ToolStripButton>("tsbSave").Enabled);
                 Click("tsbSave");
-                DdaUi.WaitFor(() => !F<ToolStripButton>("tsbSave").Enabled);
-                Assert.Equal("DDASaved", BELDEVIA.Util.GallaDorDBAccess.LoadDeviceInfo().Find(r => r.ID == row.ID).AliasName);
-                Assert.Contains("\"bench 3\"", Get("GetComment"));
+                DdaUi.WaitFor(() => Get("GetComment").Contains("\"bench 3\""));
+                Assert.Equal(saved, BELDEVIA.Util.GallaDorDBAccess.LoadDeviceInfo().Find(r => r.ID == row.ID).AliasName);
             }
             finally
             {
@@ -399,10 +408,14 @@ namespace BELDEVIA.Tests
                 Click("tsbSave");
                 Assert.Equal("Config IP Success", DdaUi.MessageBox());
                 Assert.Contains("\"STATIC\"", Request("RequestQueryNetwork", "GetIPConfig", new Dictionary<string, string> { { "InterfaceName", "eth0" } }));
+                // The device list is refreshed, since the unit may answer on a new address.
+                DeviceNode remote = DeviceNode.GetRootNodes()[1];
+                DdaUi.WaitFor(() => remote.Child.Any(n => n.Type == NodeType.JYDDADevice) && !DeviceController.Instance.IsRefreshing);
             }
             finally
             {
                 Close();
+                DeviceNode.GetRootNodes()[1].Child.Clear();
                 Request("RequestSetNetwork", "SetIPConfig", new Dictionary<string, IPConfig> { { "eth0", new IPConfig { AdapterName = "eth0", AdapterEnabled = true, IPAddressScheme = "DHCP", DnsAddressScheme = "DHCP" } } });
             }
         }
