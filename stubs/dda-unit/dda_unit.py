@@ -6,8 +6,9 @@ POSTed to http://127.0.0.1:18063/, Constants.HttpPort) from its own state in
 stubs/run/dda-unit/state.json, first made from unit.json beside this script: properties (comment,
 clock and time zones, resources of this machine, time-sync settings, PTP ports), the network
 configuration, the startup applications (run here as processes), VerifyPasswd/ChangePasswd
-against its user table (ChangePasswd also sets the password sshd checks for that user), and
-Reboot (the unit stops answering for RebootSeconds, then comes back).
+against its user table (ChangePasswd also sets the password sshd checks for that user),
+Reboot (the unit stops answering for RebootSeconds, then comes back), and UpgradeFirmware (programs
+its flash from a firmware package uploaded over SFTP).
 
 The DDA service reads the units added by address in <ProgramData>/GallaDor/DDA/DDAConfig.json
 every 2 s, asks each who it is (RequestQueryDeviceInfo) and keeps its DeviceInfo row in
@@ -212,7 +213,25 @@ def command(cmd, p):
     if cmd == 'Reboot':
         threading.Thread(target=reboot).start()
         return ok()
+    if cmd == 'UpgradeFirmware':
+        return upgrade_firmware(p['path'])
     return None
+
+
+def upgrade_firmware(path):
+    """Programs the unit's flash from a .fdf package uploaded to it (DDAUpgradeTask): its header,
+    the JSON before the NUL padding of the first 4096 bytes, must name this unit's VID and PID. The
+    package becomes run/dda-unit/flash.fdf; the unit reports its revision (FWREV) from then on."""
+    try:
+        with open(path, 'rb') as f:
+            head = json.loads(f.read(4096).split(b'\0')[0])
+        if head['TargetVID'] != state['VID'] or head['TargetPID'] != state['PID']:
+            return failed('the firmware is not made for this unit')
+        shutil.copyfile(path, os.path.join(RUN, 'flash.fdf'))
+    except (OSError, ValueError, KeyError) as e:
+        return failed('cannot program the firmware: %s' % e)
+    state['FWREV'] = 'R%d' % head['Rev']
+    return ok()
 
 
 def set_network(p):
