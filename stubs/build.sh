@@ -17,4 +17,7 @@ bash "$STUBS/pxisa/setup.sh"
 ln -sf "$STUBS/run/lib/libGallaDorCore.so" /lib/libGallaDorCore.so
 # The stand-in host starts afresh: every GallaDor board is on the bus.
 rm -f /run/GallaDor/offline/*
+# The unit-side package the installed JYDDA5850 driver ships (C:\SeeSharp\ZALBERIO\Hardware\<driver>\driver\DDA).
+mkdir -p /SeeSharp/ZALBERIO/Hardware/JYDDA5850/driver/DDA
+tar -czf /SeeSharp/ZALBERIO/Hardware/JYDDA5850/driver/DDA/JYDDA5850_V1.3.0.tar.gz -C "$STUBS/dda-driver" install.sh
 exit 0

@@ -245,7 +245,15 @@ def set_network(p):
 def device_info():
     keys = ('UUID', 'Vendor', 'Model', 'SerialNumber', 'VID', 'PID', 'FWREV', 'HWREV', 'AliasName', 'HostName',
             'OSVersion', 'TargetDriverVersion', 'Comment')
-    return {k: state[k] for k in keys}
+    info = {k: state[k] for k in keys}
+    # A driver package installed on the unit (its install.sh, run as the unit's user) records its
+    # version; the unit reports that one.
+    try:
+        with open(os.path.expanduser('~%s/ZALBERIO/driver/VERSION' % next(iter(state['Users'])))) as f:
+            info['TargetDriverVersion'] = f.read().strip()
+    except OSError:
+        pass
+    return info
 
 
 def handle(req_type, cmd, p):

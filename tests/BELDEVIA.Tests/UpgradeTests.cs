@@ -9,6 +9,7 @@ using System.Windows.Forms;
 using BELDEVIA.Controller;
 using BELDEVIA.Model;
 using BELDEVIA.Util;
+using BELDEVIA.Util.Remote;
 using BELDEVIA.View;
 using BELDEVIA.VersionManage;
 using BELDEVIA.VersionManage.Data;
@@ -309,6 +310,42 @@ namespace BELDEVIA.Tests
             Assert.Equal("Sure to abort?", messages[1]);
             Assert.Equal("Upgrade driver [ JYPXIe7506 ] to  V2.1.0 has been failed or cancelled.", messages.Last());
             Assert.Equal("2.0.1", Utility.GetVersionOfInstalledSoftware("JYPXIe7506"));
+        }
+
+        [Fact]
+        public void RemoteDriverUpgradeInstallsTheUnitSidePackageOverSsh()
+        {
+            string installed = "/home/ddaadmin/ZALBERIO/driver/VERSION";
+            File.Delete(installed);
+            DriverVersionsData remote = DriverManager.GetRemoteDriverVersionData("JYDDA5850").Result;
+            var unit = new PeripheralInfo
+            {
+                Type = PeripheralType.Remote, Model = "DDA-5850", Name = "DDA0",
+                RemoteDriverInfo = remote, RemoteLatestDriverVersion = VersionUtility.GetLatestDriverVersionData(remote, "DDA-5850", 0x30002),
+            };
+            UpgradeView view = NewUpgradeView(unit, UpgradeType.UpgradeRemoteDriver);
+            var upgrade = (IUpgradeView)view;
+            upgrade.RemoteIpAddress = "127.0.0.1";
+            upgrade.RemoteUser = "ddaadmin";
+            upgrade.RemotePasswd = "ddaadmin";
+            // The package the installed JYDDA5850 driver ships, as DDAInfoView finds it.
+            upgrade.LocalDriverPath = "/SeeSharp/ZALBERIO/Hardware/JYDDA5850/driver/DDA/JYDDA5850_V1.3.0.tar.gz";
+            try
+            {
+                List<string> messages = ShowAnswering(view);
+
+                Assert.Equal("Upgrade remote driver to 1.3.0 has been completed..", messages.Last());
+                Assert.Equal("1.3.0", File.ReadAllText(installed).Trim());
+            }
+            finally
+            {
+                // The unit goes back to its own driver; the DDA service notices within seconds.
+                File.Delete(installed);
+                for (DateTime until = DateTime.Now.AddSeconds(10); DateTime.Now < until && RemoteGallaDorDevice.GetDeviceList().Any(u => u.TargetDriverVersion == "1.3.0");)
+                {
+                    Thread.Sleep(200);
+                }
+            }
         }
 
         [Fact]
