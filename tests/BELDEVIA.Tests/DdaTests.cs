@@ -901,7 +901,8 @@ namespace BELDEVIA.Tests
                 Assert.Equal("Sure to Kill this application.", DdaUi.MessageBox(DialogResult.Yes));
                 Assert.Equal("Kill Success. ", DdaUi.MessageBox());
                 Assert.False(App(app.GUID).IsRunning);
-                Assert.False(Directory.Exists("/proc/" + pid));
+                // The program has stopped: gone, or an exited process not yet collected.
+                Assert.True(!Directory.Exists("/proc/" + pid) || File.ReadAllText("/proc/" + pid + "/stat").Contains(") Z "));
             }
             finally
             {
