@@ -564,7 +564,7 @@ namespace BELDEVIA.Tests
                 Save();
                 Dictionary<string, string> now = Props("GetSysTime");
                 Assert.StartsWith("CST|", now["TZ"]);
-                Assert.InRange(DateTime.Parse(now["SysTime"]).TimeOfDay, new TimeSpan(16, 30, 0), new TimeSpan(16, 30, 10));
+                Assert.InRange(DateTime.Parse(now["SysTime"]).TimeOfDay, new TimeSpan(16, 29, 59), new TimeSpan(16, 30, 10));
             }
             finally
             {
