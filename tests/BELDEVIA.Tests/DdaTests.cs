@@ -376,10 +376,10 @@ namespace BELDEVIA.Tests
             {
                 DdaUi.WaitFor(() => Label("lbHostName") == "dda-unit");
                 Type("lbtbAlias", saved);
-                Type("lbtbCmt", "bench 3");
+                Type("lbtbCmt", "bench " + saved);
                 DdaUi.WaitFor(() => F<ToolStripButton>("tsbSave").Enabled);
                 Click("tsbSave");
-                DdaUi.WaitFor(() => Get("GetComment").Contains("\"bench 3\""));
+                DdaUi.WaitFor(() => Get("GetComment").Contains("\"bench " + saved + "\""));
                 Assert.Equal(saved, BELDEVIA.Util.GallaDorDBAccess.LoadDeviceInfo().Find(r => r.ID == row.ID).AliasName);
             }
             finally
