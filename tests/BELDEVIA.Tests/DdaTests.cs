@@ -226,7 +226,10 @@ namespace BELDEVIA.Tests
             DdaUi.Do(() =>
             {
                 BELDEVIA.UserControls.JYLabelTextBox labelled = F<BELDEVIA.UserControls.JYLabelTextBox>(box);
-                labelled.Controls.OfType<TextBox>().Single().Focus();
+                TextBox inner = labelled.Controls.OfType<TextBox>().Single();
+                _view.Activate();
+                inner.Focus();
+                labelled.ActiveControl = inner;
                 labelled.TextBoxText = text;
             });
         }
