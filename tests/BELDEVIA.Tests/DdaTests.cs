@@ -137,10 +137,13 @@ namespace BELDEVIA.Tests
 
     /// <summary>
     /// The stand-in unit (stubs/dda-unit/start.sh: the unit on 127.0.0.1:18063, sshd on
-    /// 127.0.0.1:22) and the unit's node as DeviceController builds it from discovery.
+    /// 127.0.0.1:22) and the unit's node as DeviceController builds it from discovery. There is one
+    /// unit per machine, so test runs take turns with it (flock on /tmp/dda-unit-tests.lock).
     /// </summary>
-    public sealed class DdaUnitFixture
+    public sealed class DdaUnitFixture : IDisposable
     {
+        private readonly Process _lock;
+
         public const string User = "ddaadmin";
         public const string Passwd = "ddaadmin";
 
@@ -151,6 +154,8 @@ namespace BELDEVIA.Tests
             {
                 root = Path.GetDirectoryName(root);
             }
+            _lock = Process.Start(new ProcessStartInfo("flock", "/tmp/dda-unit-tests.lock -c 'echo locked; cat'") { UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true });
+            Assert.Equal("locked", _lock.StandardOutput.ReadLine());
             Process p = Process.Start(new ProcessStartInfo("bash", Path.Combine(root, "stubs", "dda-unit", "start.sh")) { UseShellExecute = false });
             p.WaitForExit();
             Assert.Equal(0, p.ExitCode);
@@ -166,6 +171,12 @@ namespace BELDEVIA.Tests
         }
 
         internal ElvoTroSystemInfo Unit { get; private set; }
+
+        public void Dispose()
+        {
+            _lock.StandardInput.Close();
+            _lock.WaitForExit();
+        }
 
         /// <summary>The node as DeviceController.GetAllRemoteDevicesTask makes it.</summary>
         internal static DeviceNode Node(ElvoTroSystemInfo sys)
