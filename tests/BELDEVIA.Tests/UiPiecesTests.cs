@@ -45,7 +45,8 @@ namespace BELDEVIA.Tests
                 tree.Collapse(roots[0]);
                 tree.Expanding += (s, e) => e.Canceled = e.Item.Text == "My System";
                 tree.Expand(roots[0]);
-                Assert.Equal(new[] { "My System", "Remote System" }, Rows(tree));
+                // Remote System stays open (with its units, once a refresh has found some).
+                Assert.Equal(new[] { "My System", "Remote System" }, Rows(tree).Take(2));
                 Assert.Null(tree.SelectedObject);
             }
         }
