@@ -31,6 +31,15 @@ namespace BELDEVIA.Tests
     {
         private const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
 
+        /// <summary>
+        /// Runs a test on the UI thread the main window and its device tree live on (DdaUi, shared
+        /// with the other tests of the main window), where it pumps the UI itself while it waits.
+        /// </summary>
+        private static void OnUi(Action test)
+        {
+            DdaUi.Do(test);
+        }
+
         /// <summary>Pumps the UI until done() holds; false after ms.</summary>
         private static bool Until(Func<bool> done, int ms = 10000)
         {
@@ -192,17 +201,20 @@ namespace BELDEVIA.Tests
         [Fact]
         public void SystemModuleGeneralTabShowsHostStartTimeMemoryDiskAndCpuUse()
         {
-            EBDSystemModuleInfoView view = Click<EBDSystemModuleInfoView>(SystemModule);
-            Assert.Equal("PXIe-3117a", Label(view, "lbModel"));
-            Assert.True(Until(() => Label(view, "lbHostName") == Dns.GetHostName()));
-            Assert.StartsWith(Dns.GetHostName(), Label(view, "lbDNSName"));
-            DateTime start = DateTime.ParseExact(Label(view, "lbSystemStartTime"), "yyyy/M/d HH:mm", null);
-            Assert.InRange((DateTime.Now.AddMilliseconds(-Environment.TickCount) - start).TotalMinutes, 0, 2);
-            Assert.True(Until(() => Label(view, "lbTotalPhyMem").EndsWith(" GB") && Label(view, "lbAvailableMainDiskSize").EndsWith("B")));
-            Assert.EndsWith(" GB", Label(view, "lbTotalMainDiskSize"));
-            // The CPU use comes on the view's 5 s timer, one figure per core.
-            Assert.True(Until(() => Label(view, "lbCPUUsage").Contains("%"), 12000));
-            Assert.Equal(Environment.ProcessorCount, Label(view, "lbCPUUsage").Split('|').Length);
+            OnUi(() =>
+            {
+                EBDSystemModuleInfoView view = Click<EBDSystemModuleInfoView>(SystemModule);
+                Assert.Equal("PXIe-3117a", Label(view, "lbModel"));
+                Assert.True(Until(() => Label(view, "lbHostName") == Dns.GetHostName()));
+                Assert.StartsWith(Dns.GetHostName(), Label(view, "lbDNSName"));
+                DateTime start = DateTime.ParseExact(Label(view, "lbSystemStartTime"), "yyyy/M/d HH:mm", null);
+                Assert.InRange((DateTime.Now.AddMilliseconds(-Environment.TickCount) - start).TotalMinutes, 0, 2);
+                Assert.True(Until(() => Label(view, "lbTotalPhyMem").EndsWith(" GB") && Label(view, "lbAvailableMainDiskSize").EndsWith("B")));
+                Assert.EndsWith(" GB", Label(view, "lbTotalMainDiskSize"));
+                // The CPU use comes on the view's 5 s timer, one figure per core.
+                Assert.True(Until(() => Label(view, "lbCPUUsage").Contains("%"), 12000));
+                Assert.Equal(Environment.ProcessorCount, Label(view, "lbCPUUsage").Split('|').Length);
+            });
         }
 
         /// <summary>The line's route source as the module reports it, through the view's handle.</summary>
@@ -252,85 +264,100 @@ namespace BELDEVIA.Tests
         [Fact]
         public void RouteChosenOnTheTriggerTabReachesTheModuleAndIsDrawn()
         {
-            EBDSystemModuleInfoView view = TriggerTab();
-            Panel panel = Get<Panel>(view, "panel2");
-            Assert.Equal(0, RedPixels(panel));
+            OnUi(() =>
+            {
+                EBDSystemModuleInfoView view = TriggerTab();
+                Panel panel = Get<Panel>(view, "panel2");
+                Assert.Equal(0, RedPixels(panel));
 
-            Get<ComboBox>(view, "cbPXITrigCfg2").SelectedIndex = 1;
-            Until(() => false, 200);
-            Assert.Equal(SELVAFEN_Trig_Lines.Trig_IN_Out, RouteOf(view, SELVAFEN_Trig_Lines.PXI_Trig2));
-            Assert.Equal("To->PXI_Trig2", Get<ComboBox>(view, "cbTrigCfg").Text);
-            Assert.False(Get<ComboBox>(view, "cbTrigCfg").Enabled);
-            Assert.True(RedPixels(panel) > 50);
+                Get<ComboBox>(view, "cbPXITrigCfg2").SelectedIndex = 1;
+                Until(() => false, 200);
+                Assert.Equal(SELVAFEN_Trig_Lines.Trig_IN_Out, RouteOf(view, SELVAFEN_Trig_Lines.PXI_Trig2));
+                Assert.Equal("To->PXI_Trig2", Get<ComboBox>(view, "cbTrigCfg").Text);
+                Assert.False(Get<ComboBox>(view, "cbTrigCfg").Enabled);
+                Assert.True(RedPixels(panel) > 50);
 
-            // A route made outside the view shows after Read Route.
-            SELVAFENNativeMethods.SELVAFEN_Trig_SetRouteSignal(Get<IntPtr>(view, "_smHandle"), SELVAFEN_Trig_Lines.PXI_Trig6, SELVAFEN_Trig_Lines.Trig_IN_Out);
-            Get<Button>(view, "btReadRoute").PerformClick();
-            Assert.Equal(1, Get<ComboBox>(view, "cbPXITrigCfg6").SelectedIndex);
+                // A route made outside the view shows after Read Route.
+                SELVAFENNativeMethods.SELVAFEN_Trig_SetRouteSignal(Get<IntPtr>(view, "_smHandle"), SELVAFEN_Trig_Lines.PXI_Trig6, SELVAFEN_Trig_Lines.Trig_IN_Out);
+                Get<Button>(view, "btReadRoute").PerformClick();
+                Assert.Equal(1, Get<ComboBox>(view, "cbPXITrigCfg6").SelectedIndex);
+            });
         }
 
         [Fact]
         public void RouteFromTrigWhileTrigIsADestinationIsRefused()
         {
-            EBDSystemModuleInfoView view = TriggerTab();
-            Get<ComboBox>(view, "cbTrigCfg").SelectedIndex = 4;
-            Assert.Equal(SELVAFEN_Trig_Lines.PXI_Trig3, RouteOf(view, SELVAFEN_Trig_Lines.Trig_IN_Out));
+            OnUi(() =>
+            {
+                EBDSystemModuleInfoView view = TriggerTab();
+                Get<ComboBox>(view, "cbTrigCfg").SelectedIndex = 4;
+                Assert.Equal(SELVAFEN_Trig_Lines.PXI_Trig3, RouteOf(view, SELVAFEN_Trig_Lines.Trig_IN_Out));
 
-            List<string> boxes = Answering(() => Get<ComboBox>(view, "cbPXITrigCfg5").SelectedIndex = 1);
-            Assert.Equal(new[] { "Cannot route from TRIG when it's route destination." }, boxes);
-            Assert.Equal(0, Get<ComboBox>(view, "cbPXITrigCfg5").SelectedIndex);
-            Assert.Equal(SELVAFEN_Trig_Lines.None, RouteOf(view, SELVAFEN_Trig_Lines.PXI_Trig5));
+                List<string> boxes = Answering(() => Get<ComboBox>(view, "cbPXITrigCfg5").SelectedIndex = 1);
+                Assert.Equal(new[] { "Cannot route from TRIG when it's route destination." }, boxes);
+                Assert.Equal(0, Get<ComboBox>(view, "cbPXITrigCfg5").SelectedIndex);
+                Assert.Equal(SELVAFEN_Trig_Lines.None, RouteOf(view, SELVAFEN_Trig_Lines.PXI_Trig5));
+            });
         }
 
         [Fact]
         public void SwitchOfASoftwareOutLineDrivesIt()
         {
-            EBDSystemModuleInfoView view = TriggerTab();
-            IndustrySwitch sw = Get<IndustrySwitch>(view, "isPXITrig4");
-            Assert.False(sw.Enabled);
-            Get<ComboBox>(view, "cbPXITrigCfg4").SelectedIndex = 3;
-            Assert.True(sw.Enabled);
+            OnUi(() =>
+            {
+                EBDSystemModuleInfoView view = TriggerTab();
+                IndustrySwitch sw = Get<IndustrySwitch>(view, "isPXITrig4");
+                Assert.False(sw.Enabled);
+                Get<ComboBox>(view, "cbPXITrigCfg4").SelectedIndex = 3;
+                Assert.True(sw.Enabled);
 
-            sw.Value = true;
-            bool level = false;
-            SELVAFENNativeMethods.SELVAFEN_Trig_GetValue(Get<IntPtr>(view, "_smHandle"), SELVAFEN_Trig_Lines.PXI_Trig4, ref level);
-            Assert.True(level);
+                sw.Value = true;
+                bool level = false;
+                SELVAFENNativeMethods.SELVAFEN_Trig_GetValue(Get<IntPtr>(view, "_smHandle"), SELVAFEN_Trig_Lines.PXI_Trig4, ref level);
+                Assert.True(level);
+            });
         }
 
         [Fact]
         public void InputLevelsArePolledOnlyWhileTheTriggerTabShows()
         {
-            EBDSystemModuleInfoView view = TriggerTab();
-            System.Windows.Forms.Timer timer = Get<System.Windows.Forms.Timer>(view, "timer1");
-            string outside = Path.Combine(Environment.GetEnvironmentVariable("STUBS"), "run", "trig", "PXI1Slot1");
-            Directory.CreateDirectory(Path.GetDirectoryName(outside));
-            try
+            OnUi(() =>
             {
-                Assert.True(timer.Enabled);
-                File.WriteAllText(outside, "0x2");
-                Assert.True(Until(() => Get<IndustrySwitch>(view, "isPXITrig1").Value, 2000));
+                EBDSystemModuleInfoView view = TriggerTab();
+                System.Windows.Forms.Timer timer = Get<System.Windows.Forms.Timer>(view, "timer1");
+                string outside = Path.Combine(Environment.GetEnvironmentVariable("STUBS"), "run", "trig", "PXI1Slot1");
+                Directory.CreateDirectory(Path.GetDirectoryName(outside));
+                try
+                {
+                    Assert.True(timer.Enabled);
+                    File.WriteAllText(outside, "0x2");
+                    Assert.True(Until(() => Get<IndustrySwitch>(view, "isPXITrig1").Value, 2000));
 
-                Get<TabControl>(view, "tabControl1").SelectedIndex = 0;
-                Assert.False(timer.Enabled);
-            }
-            finally
-            {
-                File.Delete(outside);
-            }
+                    Get<TabControl>(view, "tabControl1").SelectedIndex = 0;
+                    Assert.False(timer.Enabled);
+                }
+                finally
+                {
+                    File.Delete(outside);
+                }
+            });
         }
         #endregion
 
         [Fact]
         public void StandardBoardShowsNameVendorModelSlotAndPciAddress()
         {
-            DeviceNode node = Board("PXIe-5611");
-            PeripheralInfo info = node.Tag as PeripheralInfo;
-            PeripheralGeneralInfoView view = Click<PeripheralGeneralInfoView>(node);
-            Assert.Equal(new[] { info.Name, info.Vendor, "PXIe-5611", "2" },
-                new[] { Label(view, "lbName"), Label(view, "lbVendor"), Label(view, "lbModel"), Label(view, "lbSlotNum") });
-            Assert.Equal(new[] { info.PCIBus.ToString(), info.PCIDevice.ToString(), info.PCIFunc.ToString() },
-                new[] { Label(view, "lbPCIBus"), Label(view, "lbPCIDev"), Label(view, "lbPCIFunc") });
-            Assert.True(info.PCIBus > 0);
+            OnUi(() =>
+            {
+                DeviceNode node = Board("PXIe-5611");
+                PeripheralInfo info = node.Tag as PeripheralInfo;
+                PeripheralGeneralInfoView view = Click<PeripheralGeneralInfoView>(node);
+                Assert.Equal(new[] { info.Name, info.Vendor, "PXIe-5611", "2" },
+                    new[] { Label(view, "lbName"), Label(view, "lbVendor"), Label(view, "lbModel"), Label(view, "lbSlotNum") });
+                Assert.Equal(new[] { info.PCIBus.ToString(), info.PCIDevice.ToString(), info.PCIFunc.ToString() },
+                    new[] { Label(view, "lbPCIBus"), Label(view, "lbPCIDev"), Label(view, "lbPCIFunc") });
+                Assert.True(info.PCIBus > 0);
+            });
         }
 
         #region GallaDor board
@@ -345,119 +372,143 @@ namespace BELDEVIA.Tests
         [Fact]
         public void GallaDorBoardWithCorruptEepromDataIsReported()
         {
-            DeviceNode node = Pxie5320;
-            GallaDorDeviceModel model = (node.Tag as PeripheralInfo).Tag as GallaDorDeviceModel;
-            model._model = "PXIe5320-";
-            try
+            OnUi(() =>
             {
-                PeripheralGallaDorInfoView view = Click<PeripheralGallaDorInfoView>(node);
-                Assert.Contains("The EEPROM data is corrupted, please contact ZALBERIO.", _boxesShown);
-                Assert.Contains("EEPROM data is corrupted", Get<TextBox>(view, "tbTips").Text);
-            }
-            finally
-            {
-                model._model = "PXIe5320";
-            }
+                DeviceNode node = Pxie5320;
+                GallaDorDeviceModel model = (node.Tag as PeripheralInfo).Tag as GallaDorDeviceModel;
+                model._model = "PXIe5320-";
+                try
+                {
+                    PeripheralGallaDorInfoView view = Click<PeripheralGallaDorInfoView>(node);
+                    Assert.Contains("The EEPROM data is corrupted, please contact ZALBERIO.", _boxesShown);
+                    Assert.Contains("EEPROM data is corrupted", Get<TextBox>(view, "tbTips").Text);
+                }
+                finally
+                {
+                    model._model = "PXIe5320";
+                }
+            });
         }
 
         [Fact]
         public void GallaDorBoardNeedingANewerRuntimeIsReported()
         {
-            DeviceNode node = Pxie5320;
-            IDeviceView tree = DeviceView.Instance;
-            string installed = tree.GallaDorVersion;
-            tree.GallaDorVersion = "0.9.0";
-            try
+            OnUi(() =>
             {
-                Click<PeripheralGallaDorInfoView>(node);
-                Assert.Contains("The GallaDor runtime required by this device must be 1.0.0 at least. Current installed is V0.9.0. ", _boxesShown);
-                tree.GallaDorVersion = "1.0.0";
-                Click<PeripheralGallaDorInfoView>(node);
-                Assert.Empty(_boxesShown);
-            }
-            finally
-            {
-                tree.GallaDorVersion = installed;
-            }
+                DeviceNode node = Pxie5320;
+                IDeviceView tree = DeviceView.Instance;
+                string installed = tree.GallaDorVersion;
+                tree.GallaDorVersion = "0.9.0";
+                try
+                {
+                    Click<PeripheralGallaDorInfoView>(node);
+                    Assert.Contains("The GallaDor runtime required by this device must be 1.0.0 at least. Current installed is V0.9.0. ", _boxesShown);
+                    tree.GallaDorVersion = "1.0.0";
+                    Click<PeripheralGallaDorInfoView>(node);
+                    Assert.Empty(_boxesShown);
+                }
+                finally
+                {
+                    tree.GallaDorVersion = installed;
+                }
+            });
         }
 
         [Fact]
         public void GallaDorAliasIsSavedAndTheTreeRenamed()
         {
-            DeviceNode node = Pxie5320;
-            PeripheralGallaDorInfoView view = Click<PeripheralGallaDorInfoView>(node);
-            JYLabelTextBox name = Get<JYLabelTextBox>(view, "lbtbName");
-            ToolStripButton save = Get<ToolStripButton>(view, "tsbSave");
-            Assert.Equal("PXIe5320_0", name.TextBoxText);
-            try
+            OnUi(() =>
             {
-                name.TextBoxText = "Bench5320";
-                Assert.True(save.Enabled);
-                Assert.Empty(Answering(() => save.PerformClick()));
-                Assert.Equal("Bench5320", DbRow("JY5320A0001").AliasName);
-                Assert.Equal("3: PXIe-5320 \"Bench5320\"", node.DisplayName);
-                Assert.False(save.Enabled);
-            }
-            finally
-            {
-                name.TextBoxText = "PXIe5320_0";
-                Answering(() => save.PerformClick());
-            }
-            Assert.Equal("PXIe5320_0", DbRow("JY5320A0001").AliasName);
+                DeviceNode node = Pxie5320;
+                PeripheralGallaDorInfoView view = Click<PeripheralGallaDorInfoView>(node);
+                JYLabelTextBox name = Get<JYLabelTextBox>(view, "lbtbName");
+                ToolStripButton save = Get<ToolStripButton>(view, "tsbSave");
+                Assert.Equal("PXIe5320_0", name.TextBoxText);
+                try
+                {
+                    name.TextBoxText = "Bench5320";
+                    Assert.True(save.Enabled);
+                    Assert.Empty(Answering(() => save.PerformClick()));
+                    Assert.Equal("Bench5320", DbRow("JY5320A0001").AliasName);
+                    Assert.Equal("3: PXIe-5320 \"Bench5320\"", node.DisplayName);
+                    Assert.False(save.Enabled);
+                }
+                finally
+                {
+                    name.TextBoxText = "PXIe5320_0";
+                    Answering(() => save.PerformClick());
+                }
+                Assert.Equal("PXIe5320_0", DbRow("JY5320A0001").AliasName);
+            });
         }
 
         [Fact]
         public void InvalidAliasIsRefusedAndTheNameGoesBack()
         {
-            PeripheralGallaDorInfoView view = Click<PeripheralGallaDorInfoView>(Pxie5320);
-            JYLabelTextBox name = Get<JYLabelTextBox>(view, "lbtbName");
-            List<string> boxes = Answering(() => name.TextBoxText = "5320 bench");
-            Assert.Equal(new[] { "Invalid AliasName!" }, boxes);
-            Assert.Equal("PXIe5320_0", name.TextBoxText);
-            Assert.False(Get<ToolStripButton>(view, "tsbSave").Enabled);
+            OnUi(() =>
+            {
+                PeripheralGallaDorInfoView view = Click<PeripheralGallaDorInfoView>(Pxie5320);
+                JYLabelTextBox name = Get<JYLabelTextBox>(view, "lbtbName");
+                List<string> boxes = Answering(() => name.TextBoxText = "5320 bench");
+                Assert.Equal(new[] { "Invalid AliasName!" }, boxes);
+                Assert.Equal("PXIe5320_0", name.TextBoxText);
+                Assert.False(Get<ToolStripButton>(view, "tsbSave").Enabled);
+            });
         }
 
         [Fact]
         public void AliasThatAnotherBoardOfEitherDatabaseHasIsRefused()
         {
-            DeviceNode node = Pxie5320;
-            PeripheralGallaDorInfoView view = Click<PeripheralGallaDorInfoView>(node);
-            JYLabelTextBox name = Get<JYLabelTextBox>(view, "lbtbName");
-            // USB8262_0 is the low-cost USB board's alias, in the other database.
-            name.TextBoxText = "usb8262_0";
-            List<string> boxes = Answering(() => Get<ToolStripButton>(view, "tsbSave").PerformClick());
-            Assert.Equal(new[] { "Rename failed. Alias name \"usb8262_0\" already exists." }, boxes);
-            Assert.Equal("PXIe5320_0", name.TextBoxText);
-            Assert.Equal("PXIe5320_0", DbRow("JY5320A0001").AliasName);
-            Assert.Equal("3: PXIe-5320 \"PXIe5320_0\"", node.DisplayName);
+            OnUi(() =>
+            {
+                DeviceNode node = Pxie5320;
+                PeripheralGallaDorInfoView view = Click<PeripheralGallaDorInfoView>(node);
+                JYLabelTextBox name = Get<JYLabelTextBox>(view, "lbtbName");
+                // USB8262_0 is the low-cost USB board's alias, in the other database.
+                name.TextBoxText = "usb8262_0";
+                List<string> boxes = Answering(() => Get<ToolStripButton>(view, "tsbSave").PerformClick());
+                Assert.Equal(new[] { "Rename failed. Alias name \"usb8262_0\" already exists." }, boxes);
+                Assert.Equal("PXIe5320_0", name.TextBoxText);
+                Assert.Equal("PXIe5320_0", DbRow("JY5320A0001").AliasName);
+                Assert.Equal("3: PXIe-5320 \"PXIe5320_0\"", node.DisplayName);
+            });
         }
 
         [Fact]
         public void FpgaTemperatureIsReadOnTheTimer()
         {
-            PeripheralGallaDorInfoView view = Click<PeripheralGallaDorInfoView>(Pxie5320);
-            Assert.True(Get<System.Windows.Forms.Timer>(view, "tmUpdateTemperature").Enabled);
-            Assert.True(Until(() => (Label(view, "lbTemperature") ?? "").EndsWith(" ℃")));
-            double t = double.Parse(Label(view, "lbTemperature").Split(' ')[0], System.Globalization.CultureInfo.InvariantCulture);
-            Assert.InRange(t, 1, 149);
+            OnUi(() =>
+            {
+                PeripheralGallaDorInfoView view = Click<PeripheralGallaDorInfoView>(Pxie5320);
+                Assert.True(Get<System.Windows.Forms.Timer>(view, "tmUpdateTemperature").Enabled);
+                Assert.True(Until(() => (Label(view, "lbTemperature") ?? "").EndsWith(" ℃")));
+                double t = double.Parse(Label(view, "lbTemperature").Split(' ')[0], System.Globalization.CultureInfo.InvariantCulture);
+                Assert.InRange(t, 1, 149);
+            });
         }
 
         [Fact]
         public void GallaDorTestPanelStartsWithTheAliasAndASecondClickBringsItForward()
         {
-            TestPanelStartsOnceWith(Click<PeripheralGallaDorInfoView>(Pxie5320), "PXIe5320_0");
+            OnUi(() =>
+            {
+                TestPanelStartsOnceWith(Click<PeripheralGallaDorInfoView>(Pxie5320), "PXIe5320_0");
+            });
         }
 
         [Fact]
         public void PinsPictureShowsForABoardThatHasOne()
         {
-            PeripheralGallaDorInfoView view = Click<PeripheralGallaDorInfoView>(Pxie5320);
-            TabControl tabs = Get<TabControl>(view, "tabControl1");
-            Assert.Equal(2, tabs.TabPages.Count);
-            tabs.SelectedIndex = 1;
-            Assert.Equal(new Size(320, 200), Get<PictureBox>(view, "pbDevicePins").Image.Size);
+            OnUi(() =>
+            {
+                PeripheralGallaDorInfoView view = Click<PeripheralGallaDorInfoView>(Pxie5320);
+                TabControl tabs = Get<TabControl>(view, "tabControl1");
+                Assert.Equal(2, tabs.TabPages.Count);
+                tabs.SelectedIndex = 1;
+                Assert.Equal(new Size(320, 200), Get<PictureBox>(view, "pbDevicePins").Image.Size);
 
-            Assert.Single(Get<TabControl>(Click<PeripheralGallaDorInfoView>(Board("PXIe-1010")), "tabControl1").TabPages);
+                Assert.Single(Get<TabControl>(Click<PeripheralGallaDorInfoView>(Board("PXIe-1010")), "tabControl1").TabPages);
+            });
         }
         #endregion
 
@@ -500,29 +551,32 @@ namespace BELDEVIA.Tests
         [Fact]
         public void JtagDebugWithNoFreePortIsRefused()
         {
-            WithJtag(view =>
+            OnUi(() =>
             {
-                List<TcpListener> taken = new List<TcpListener>();
-                try
+                WithJtag(view =>
                 {
-                    foreach (int p in XvcUtil.GetValidPortList())
+                    List<TcpListener> taken = new List<TcpListener>();
+                    try
                     {
-                        TcpListener l = new TcpListener(IPAddress.Loopback, p);
-                        l.Start();
-                        taken.Add(l);
+                        foreach (int p in XvcUtil.GetValidPortList())
+                        {
+                            TcpListener l = new TcpListener(IPAddress.Loopback, p);
+                            l.Start();
+                            taken.Add(l);
+                        }
+                        ToolStripButton jtag = Get<ToolStripButton>(view, "tsbFPGADebug");
+                        Assert.True(jtag.Visible);
+                        List<string> boxes = Answering(() => jtag.PerformClick());
+                        Assert.Equal(new[] { "No valid socket port." }, boxes);
+                        Assert.False(jtag.Checked);
+                        Assert.Equal("JTAG", jtag.Text);
+                        Assert.False(XvcEnabled("PXIe1010_0"));
                     }
-                    ToolStripButton jtag = Get<ToolStripButton>(view, "tsbFPGADebug");
-                    Assert.True(jtag.Visible);
-                    List<string> boxes = Answering(() => jtag.PerformClick());
-                    Assert.Equal(new[] { "No valid socket port." }, boxes);
-                    Assert.False(jtag.Checked);
-                    Assert.Equal("JTAG", jtag.Text);
-                    Assert.False(XvcEnabled("PXIe1010_0"));
-                }
-                finally
-                {
-                    taken.ForEach(l => l.Stop());
-                }
+                    finally
+                    {
+                        taken.ForEach(l => l.Stop());
+                    }
+                });
             });
         }
         #endregion
@@ -533,41 +587,50 @@ namespace BELDEVIA.Tests
         [Fact]
         public void LowcostUsbAliasIsSavedAndTheTreeRenamed()
         {
-            DeviceNode node = Usb8262;
-            PeripheralLowcostUSBInfoView view = Click<PeripheralLowcostUSBInfoView>(node);
-            JYLabelTextBox name = Get<JYLabelTextBox>(view, "lbtbName");
-            ToolStripButton save = Get<ToolStripButton>(view, "tsbSave");
-            try
+            OnUi(() =>
             {
-                name.TextBoxText = "Bench8262";
-                Assert.Empty(Answering(() => save.PerformClick()));
-                Assert.Equal("Bench8262", JYUSBDBAccess.LoadDeviceInfo().Single(d => d.SerialNumber == "JY8262U0004").AliasName);
-                Assert.Equal("USB-8262 \"Bench8262\"", node.DisplayName);
-            }
-            finally
-            {
-                name.TextBoxText = "USB8262_0";
-                Answering(() => save.PerformClick());
-            }
+                DeviceNode node = Usb8262;
+                PeripheralLowcostUSBInfoView view = Click<PeripheralLowcostUSBInfoView>(node);
+                JYLabelTextBox name = Get<JYLabelTextBox>(view, "lbtbName");
+                ToolStripButton save = Get<ToolStripButton>(view, "tsbSave");
+                try
+                {
+                    name.TextBoxText = "Bench8262";
+                    Assert.Empty(Answering(() => save.PerformClick()));
+                    Assert.Equal("Bench8262", JYUSBDBAccess.LoadDeviceInfo().Single(d => d.SerialNumber == "JY8262U0004").AliasName);
+                    Assert.Equal("USB-8262 \"Bench8262\"", node.DisplayName);
+                }
+                finally
+                {
+                    name.TextBoxText = "USB8262_0";
+                    Answering(() => save.PerformClick());
+                }
+            });
         }
 
         [Fact]
         public void LowcostUsbTestPanelStartsWithTheAlias()
         {
-            TestPanelStartsOnceWith(Click<PeripheralLowcostUSBInfoView>(Usb8262), "USB8262_0");
+            OnUi(() =>
+            {
+                TestPanelStartsOnceWith(Click<PeripheralLowcostUSBInfoView>(Usb8262), "USB8262_0");
+            });
         }
 
         [Fact]
         public void BoardWithoutADriverShowsVendorModelDescriptionAndPciAddress()
         {
-            DeviceNode node = Board("PXIe-7811");
-            PeripheralInfo info = node.Tag as PeripheralInfo;
-            PeripheralNoDriverInfoView view = Click<PeripheralNoDriverInfoView>(node);
-            Assert.Equal(new[] { info.Vendor, "PXIe-7811", (info.Tag as PCIDeviceInfo).MappingDeviceInfo.Desc },
-                new[] { Label(view, "lbVendor"), Label(view, "lbModel"), Label(view, "lbDesc") });
-            Assert.False(string.IsNullOrEmpty(Label(view, "lbDesc")));
-            Assert.Equal(new[] { info.PCIBus.ToString(), info.PCIDevice.ToString(), info.PCIFunc.ToString() },
-                new[] { Label(view, "lbPCIBus"), Label(view, "lbPCIDev"), Label(view, "lbPCIFunc") });
+            OnUi(() =>
+            {
+                DeviceNode node = Board("PXIe-7811");
+                PeripheralInfo info = node.Tag as PeripheralInfo;
+                PeripheralNoDriverInfoView view = Click<PeripheralNoDriverInfoView>(node);
+                Assert.Equal(new[] { info.Vendor, "PXIe-7811", (info.Tag as PCIDeviceInfo).MappingDeviceInfo.Desc },
+                    new[] { Label(view, "lbVendor"), Label(view, "lbModel"), Label(view, "lbDesc") });
+                Assert.False(string.IsNullOrEmpty(Label(view, "lbDesc")));
+                Assert.Equal(new[] { info.PCIBus.ToString(), info.PCIDevice.ToString(), info.PCIFunc.ToString() },
+                    new[] { Label(view, "lbPCIBus"), Label(view, "lbPCIDev"), Label(view, "lbPCIFunc") });
+            });
         }
         #endregion
 
@@ -614,19 +677,25 @@ namespace BELDEVIA.Tests
         [Fact]
         public void SeeSharpBoardShowsItsSlotDriverAndPciAddress()
         {
-            WithSeeSharpBoard(node =>
+            OnUi(() =>
             {
-                PeripheralSeeSharpView view = Click<PeripheralSeeSharpView>(node);
-                Assert.Equal(new[] { "ADLINK", "PXIe-9529", "PXIe-9529", "6", "/opt/seesharp/JYPXIe9529.dll", "2.1.0.0", "7", "0", "0" },
-                    new[] { "lbVendor", "lbModel", "lbName", "lbSlotNum", "lbDriverPath", "lbDriverRev", "lbPCIBus", "lbPCIDev", "lbPCIFunc" }.Select(l => Label(view, l)));
-                Assert.Null(Label(view, "lbCardNum"));
+                WithSeeSharpBoard(node =>
+                {
+                    PeripheralSeeSharpView view = Click<PeripheralSeeSharpView>(node);
+                    Assert.Equal(new[] { "ADLINK", "PXIe-9529", "PXIe-9529", "6", "/opt/seesharp/JYPXIe9529.dll", "2.1.0.0", "7", "0", "0" },
+                        new[] { "lbVendor", "lbModel", "lbName", "lbSlotNum", "lbDriverPath", "lbDriverRev", "lbPCIBus", "lbPCIDev", "lbPCIFunc" }.Select(l => Label(view, l)));
+                    Assert.Null(Label(view, "lbCardNum"));
+                });
             });
         }
 
         [Fact]
         public void SeeSharpTestPanelStartsWithTheSlotOfTheBoard()
         {
-            WithSeeSharpBoard(node => TestPanelStartsOnceWith(Click<PeripheralSeeSharpView>(node), "SlotNumber|6"));
+            OnUi(() =>
+            {
+                WithSeeSharpBoard(node => TestPanelStartsOnceWith(Click<PeripheralSeeSharpView>(node), "SlotNumber|6"));
+            });
         }
         #endregion
     }
