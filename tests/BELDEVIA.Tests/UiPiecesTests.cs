@@ -43,6 +43,7 @@ namespace BELDEVIA.Tests
 
                 // DeviceView cancels expansion by the row text while the tree is refreshing.
                 tree.Collapse(roots[0]);
+                tree.Collapse(roots[1]);
                 tree.Expanding += (s, e) => e.Canceled = e.Item.Text == "My System";
                 tree.Expand(roots[0]);
                 // Remote System stays open (with its units, once a refresh has found some).
