@@ -11,14 +11,15 @@ CONFIG = '/usr/share/PXISA/configuration.ini'
 parent = int(sys.argv[1])
 source = os.path.join(os.environ['STUBS'], 'windows')
 
-def locked():
-    """True while another process holds a write lock on configuration.ini (fcntl F_GETLK)."""
+def locker():
+    """The process holding a write lock on configuration.ini (fcntl F_GETLK), or 0."""
     try:
         with open(CONFIG, 'rb') as f:
             probe = struct.pack('hh4xqqi4x', fcntl.F_WRLCK, os.SEEK_SET, 0, 0, 0)
-            return struct.unpack('hh4xqqi4x', fcntl.fcntl(f, fcntl.F_GETLK, probe))[0] != fcntl.F_UNLCK
+            kind, _, _, _, pid = struct.unpack('hh4xqqi4x', fcntl.fcntl(f, fcntl.F_GETLK, probe))
+            return pid if kind != fcntl.F_UNLCK else 0
     except OSError:
-        return False
+        return 0
 
 def wanted_numbers():
     """Chassis number by serial number, from the device manager's ChassisNumberManager.cfg."""
@@ -51,14 +52,15 @@ def renumber(texts, wanted):
         return re.sub(r'^(\[Chassis)(\d+)', lambda m: m.group(1) + mapping.get(m.group(2), m.group(2)), text, flags=re.I)
     return [''.join(line(l) for l in text.splitlines(True)) for text in texts]
 
-was_locked = False
+# Each nudge gets one rescan, also a lock taken right after another process's.
+last = 0
 while os.path.exists('/proc/%d' % parent):
-    now_locked = locked()
-    if now_locked and not was_locked:
+    pid = locker()
+    if pid and pid != last:
         names = ('pxiesys.ini', 'pxisys.ini')
         texts = [open(os.path.join(source, name)).read() for name in names]
         for name, text in zip(names, renumber(texts, wanted_numbers())):
             with open(os.path.join(os.environ['WINDIR'], name), 'w') as f:
                 f.write(text)
-    was_locked = now_locked
+    last = pid
     time.sleep(0.1)

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using BELDEVIA.Controller;
 using BELDEVIA.Model;
 using BELDEVIA.Util;
@@ -13,18 +12,26 @@ namespace BELDEVIA.Tests
     /// <summary>
     /// The device-tree refresh (DeviceController.UpdateDeviceList, as the device view starts it)
     /// on the stand-in host: pxiesys.ini/pxisys.ini, the PCI list, the PXISA system module
-    /// driver, the databases the GallaDor runtime stand-in writes, the driver mapping.
+    /// driver, the databases the GallaDor runtime stand-in writes, the driver mapping, and the DDA
+    /// unit the DDA service lists.
     /// </summary>
     [Collection("host")]
-    public class RefreshTests
+    public class RefreshTests : IClassFixture<DdaUnitFixture>
     {
+        private readonly DdaUnitFixture _unit;
+
+        public RefreshTests(DdaUnitFixture unit)
+        {
+            _unit = unit;
+        }
+
         static DeviceNode AllDevices => DeviceNode.GetRootNodes()[0].Child[0];
 
         /// <summary>Each node below node as "indent name [type flags]".</summary>
         static List<string> Tree(DeviceNode node, string indent = "")
         {
             List<string> lines = new List<string>();
-            foreach (DeviceNode child in node.Child.ToList())
+            foreach (DeviceNode child in DdaUi.Do(() => node.Child.ToList()))
             {
                 lines.Add(indent + child.DisplayName + " [" + (child.Tag is PeripheralInfo p ? p.Type.ToString() : child.Type.ToString()) + "]");
                 lines.AddRange(Tree(child, indent + "  "));
@@ -40,8 +47,8 @@ namespace BELDEVIA.Tests
         /// <summary>The tree icon DeviceView gives the node.</summary>
         static string Icon(DeviceNode node)
         {
-            OLVColumn name = (OLVColumn)typeof(DeviceView).GetField("tvDeviceTreeColName", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(DeviceView.Instance);
-            return (string)name.ImageGetter(node);
+            OLVColumn name = DdaUi.Field<OLVColumn>(DeviceView.Instance, "tvDeviceTreeColName");
+            return DdaUi.Do(() => (string)name.ImageGetter(node));
         }
 
         /// <summary>
@@ -51,73 +58,62 @@ namespace BELDEVIA.Tests
         /// </summary>
         static void Refresh()
         {
-            MainWindow.Show();
-            Assert.True(MainWindow.Pump(() =>
+            StartupTests.Main();
+            DdaUi.WaitFor(() =>
             {
                 if (!DeviceController.Instance.IsRefreshing)
                 {
                     DeviceController.Instance.UpdateDeviceList(true, true, true, true, true, false);
                 }
                 return DeviceController.Instance.IsRefreshing;
-            }, 60000));
-            MainWindow.WaitForRefresh();
+            }, 60000);
+            DdaUi.WaitFor(() => !DeviceController.Instance.IsRefreshing, 60000);
         }
 
         [Fact]
-        public void RefreshFindsTheChassisTheirModulesAndEachKindOfBoard()
+        public void RefreshFindsTheChassisTheirModulesEachKindOfBoardAndTheDDAUnit()
         {
-            try
+            Refresh();
+            Assert.Equal(new[]
             {
-                Refresh();
-                Assert.Equal(new[]
-                {
-                    "PXIe-62590 \"Chassis1\" [Chassis]",
-                    "  1: PXIe-3117a \"Chassis1Slot1\" [SystemModule]",
-                    "  2: PXIe-5611 [Standard]",
-                    "  3: PXIe-5320 \"PXIe5320_0\" [Standard, GallaDor]",
-                    "  4: PXIe-7506 \"PXIe7506_0\" [Standard, GallaDor]",
-                    "  5: PXIe-1010 \"PXIe1010_0\" [Standard, GallaDor]",
-                    "PXIe-62301 \"Chassis2\" [Chassis]",
-                    "  1: PXIe-3117a \"Chassis2Slot1\" [SystemModule]",
-                    "PXI-6308 \"Chassis3\" [Chassis]",
-                    "  1: pxi-3950 \"Chassis3Slot1\" [SystemModule]",
-                    "  2: PXI-7432 [Standard]",
-                    "USB-8262 \"USB8262_0\" [LowcostUSB]",
-                    "PXIe-7811 [NoDriver]",
-                }, Tree(AllDevices));
-                SystemModuelInfo pxiModule = (SystemModuelInfo)AllDevices.Child[2].Child[0].Tag;
-                Assert.Equal((12, 0, "PXI0::12::0::0"), (pxiModule.PCIBus, pxiModule.PCIDevice, pxiModule.AddressInfo));
-                // The PXIe-5320's firmware (R12) is older than the package shipped (R13).
-                DeviceNode board = AllDevices.Child[0].Child[2];
-                Assert.True(MainWindow.Pump(() => Icon(board) == "PeripheralPXI_Upgrade", 60000));
-            }
-            finally
-            {
-                MainWindow.Hide();
-            }
+                "PXIe-62590 \"Chassis1\" [Chassis]",
+                "  1: PXIe-3117a \"Chassis1Slot1\" [SystemModule]",
+                "  2: PXIe-5611 [Standard]",
+                "  3: PXIe-5320 \"PXIe5320_0\" [Standard, GallaDor]",
+                "  4: PXIe-7506 \"PXIe7506_0\" [Standard, GallaDor]",
+                "  5: PXIe-1010 \"PXIe1010_0\" [Standard, GallaDor]",
+                "PXIe-62301 \"Chassis2\" [Chassis]",
+                "  1: PXIe-3117a \"Chassis2Slot1\" [SystemModule]",
+                "PXI-6308 \"Chassis3\" [Chassis]",
+                "  1: pxi-3950 \"Chassis3Slot1\" [SystemModule]",
+                "  2: PXI-7432 [Standard]",
+                "USB-8262 \"USB8262_0\" [LowcostUSB]",
+                "PXIe-7811 [NoDriver]",
+            }, Tree(AllDevices));
+            SystemModuelInfo pxiModule = (SystemModuelInfo)AllDevices.Child[2].Child[0].Tag;
+            Assert.Equal((12, 0, "PXI0::12::0::0"), (pxiModule.PCIBus, pxiModule.PCIDevice, pxiModule.AddressInfo));
+            DeviceNode dda = DdaUi.Do(() => DeviceNode.GetRootNodes()[1].Child.Single(n => Uuid(n) == _unit.Unit.UUID));
+            Assert.Equal((NodeType.JYDDADevice, PeripheralType.Remote, "DDA-5850"), (dda.Type, (dda.Tag as PeripheralInfo).Type, (dda.Tag as PeripheralInfo).Model));
+            Assert.Contains("127.0.0.1", ((dda.Tag as PeripheralInfo).Tag as RemoteSystemModel).IPAddressList);
+            // Offered newer than installed: the PXIe-5320's firmware package (R13 for R12).
+            DeviceNode board = AllDevices.Child[0].Child[2];
+            DdaUi.WaitFor(() => Icon(board) == "PeripheralPXI_Upgrade", 60000);
         }
 
         [Fact]
         public void SecondRefreshKeepsTheSameNodes()
         {
-            try
-            {
-                Refresh();
-                List<string> local = Tree(AllDevices);
-                List<DeviceNode> remote = DeviceNode.GetRootNodes()[1].Child.ToList();
-                int pciDevices = DeviceController.Instance.PCIDeviceList.Count;
-                Refresh();
-                Assert.Equal(local, Tree(AllDevices));
-                Assert.Equal(pciDevices, DeviceController.Instance.PCIDeviceList.Count);
-                // A remote unit found again keeps its node; none is listed twice.
-                List<DeviceNode> again = DeviceNode.GetRootNodes()[1].Child.ToList();
-                Assert.Equal(again.Count, again.Select(Uuid).Distinct().Count());
-                Assert.All(again.Where(n => remote.Any(r => Uuid(r) == Uuid(n))), n => Assert.Contains(n, remote));
-            }
-            finally
-            {
-                MainWindow.Hide();
-            }
+            Refresh();
+            List<string> local = Tree(AllDevices);
+            List<DeviceNode> remote = DdaUi.Do(() => DeviceNode.GetRootNodes()[1].Child.ToList());
+            int pciDevices = DeviceController.Instance.PCIDeviceList.Count;
+            Refresh();
+            Assert.Equal(local, Tree(AllDevices));
+            Assert.Equal(pciDevices, DeviceController.Instance.PCIDeviceList.Count);
+            // A remote unit found again keeps its node; none is listed twice.
+            List<DeviceNode> again = DdaUi.Do(() => DeviceNode.GetRootNodes()[1].Child.ToList());
+            Assert.Equal(again.Count, again.Select(Uuid).Distinct().Count());
+            Assert.All(again.Where(n => remote.Any(r => Uuid(r) == Uuid(n))), n => Assert.Contains(n, remote));
         }
 
         [Fact]
@@ -133,14 +129,13 @@ namespace BELDEVIA.Tests
             try
             {
                 Refresh();
-                DeviceNode node = AllDevices.Child.Single(n => n.DisplayName == "PXIe-5320 \"PXIe5320_9\"");
+                DeviceNode node = DdaUi.Do(() => AllDevices.Child.Single(n => n.DisplayName == "PXIe-5320 \"PXIe5320_9\""));
                 Assert.False(((node.Tag as PeripheralInfo).Tag as GallaDorDeviceModel).Connected);
                 Assert.Equal("Peripheral_PXI_Disconnected", Icon(node));
             }
             finally
             {
                 GallaDorDBAccess.DeleteDeviceInfo($"delete from DeviceInfo where ID={gone.ID}");
-                MainWindow.Hide();
             }
         }
     }

@@ -1,7 +1,9 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using BELDEVIA.Controller;
@@ -12,15 +14,68 @@ using Xunit;
 namespace BELDEVIA.Tests
 {
     /// <summary>
-    /// The start path (MainController, Mainview with its controller, the device view inside) and
-    /// the software update check.
+    /// The start path (MainController, Mainview with its controller, the device view inside) on
+    /// the UI thread, and the software update check.
     /// </summary>
     [Collection("host")]
     public class StartupTests
     {
-        static ToolStripItem Status(Mainview main, string name)
+        /// <summary>
+        /// Brings awaits back to the main window's thread, as the WinForms context does in the
+        /// program with its one UI thread (Mono's would post to the first thread that made a form).
+        /// </summary>
+        sealed class MainWindowContext : SynchronizationContext
         {
-            return main.Controls.OfType<StatusStrip>().Single().Items[name];
+            public override void Post(SendOrPostCallback d, object state)
+            {
+                Mainview.Instance.BeginInvoke(new Action(() => Run(() => d(state))));
+            }
+
+            public static void Run(Action action)
+            {
+                SynchronizationContext saved = Current;
+                SetSynchronizationContext(new MainWindowContext());
+                try
+                {
+                    action();
+                }
+                finally
+                {
+                    SetSynchronizationContext(saved);
+                }
+            }
+        }
+
+        static MainController _controller;
+
+        /// <summary>
+        /// The main window with its controller. The controller is given after the window is
+        /// shown, so that showing it runs no update check whose question would meet other tests.
+        /// </summary>
+        internal static Mainview Main()
+        {
+            DdaUi.Do(() =>
+            {
+                if (!Mainview.Instance.Visible)
+                {
+                    Mainview.Instance.Show();
+                }
+                if (_controller == null)
+                {
+                    _controller = new MainController();
+                    Mainview.Instance.Controller = _controller;
+                }
+            });
+            return Mainview.Instance;
+        }
+
+        static string Status(string name)
+        {
+            return DdaUi.Do(() =>
+            {
+                ToolStripItem label = Mainview.Instance.Controls.OfType<StatusStrip>().Single().Items[name];
+                return label.Text + (label.ForeColor == System.Drawing.Color.Red ? " (red)" : "");
+            });
         }
 
         /// <summary>Points the update check at baseUrl (the setting is read once, then kept).</summary>
@@ -33,22 +88,14 @@ namespace BELDEVIA.Tests
         [Fact]
         public void MainWindowHostsTheDeviceViewAndShowsStatusSetFromAWorkerThread()
         {
-            try
-            {
-                Mainview main = MainWindow.Show();
-                Assert.StartsWith(BELDEVIAConstants.MainFormTitle, main.Text);
-                Assert.Same(main, DeviceView.Instance.Parent.FindForm());
+            Mainview main = Main();
+            Assert.StartsWith(BELDEVIAConstants.MainFormTitle, DdaUi.Do(() => main.Text));
+            Assert.Same(main, DdaUi.Do(() => DeviceView.Instance.Parent.FindForm()));
 
-                Task.Run(() => main.SetGallaDorRuntimeStatus("GallaDorRuntime 9.1.0 is available", true)).Wait();
-                Assert.True(MainWindow.Pump(() => Status(main, "lblGallaDorRuntimeStatus").Text == "GallaDorRuntime 9.1.0 is available", 2000));
-                Assert.Equal(System.Drawing.Color.Red, Status(main, "lblGallaDorRuntimeStatus").ForeColor);
-                MainWindow.WaitForRefresh();
-                Assert.True(MainWindow.Pump(() => Status(main, "lblRefreshStatus").Text == "Ready", 2000));
-            }
-            finally
-            {
-                MainWindow.Hide();
-            }
+            Task.Run(() => main.SetGallaDorRuntimeStatus("GallaDorRuntime 9.1.0 is available", true)).Wait();
+            DdaUi.WaitFor(() => Status("lblGallaDorRuntimeStatus") == "GallaDorRuntime 9.1.0 is available (red)", 2000);
+            DdaUi.WaitFor(() => !DeviceController.Instance.IsRefreshing, 60000);
+            DdaUi.WaitFor(() => Status("lblRefreshStatus") == "Ready", 2000);
         }
 
         /// <summary>
@@ -69,45 +116,38 @@ namespace BELDEVIA.Tests
             File.WriteAllText(file, "{\"BELDEVIA\":{\"Name\":\"BELDEVIA\",\"Versions\":[" + list + "]}}");
             string server = Utility.GetConfigValue(VersionManage.Constants.DriverBaseUrlStr);
             UseDriverBaseUrl("http://127.0.0.1:1/upgrade/driver/");
-            List<string> asked = new List<string>();
-            Timer answer = new Timer { Interval = 50 };
-            answer.Tick += (s, e) =>
-            {
-                foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
-                {
-                    asked.Add(box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box) as string);
-                    box.DialogResult = DialogResult.No;
-                }
-            };
             try
             {
-                Mainview main = MainWindow.Show();
-                MainController controller = MainWindow.Controller;
-                main.SetBELDEVIAStatus("", false);
-                controller.BELDEVIACurrentVersion = null;
-                controller.BELDEVIAUpdateVersion = null;
-                answer.Start();
-                MainWindow.OnUiContext(() => controller.UpdateSoftwareInfo());
-                Assert.True(MainWindow.Pump(() => controller.BELDEVIACurrentVersion != null, 10000));
-                Assert.Equal("1.0.0", controller.BELDEVIACurrentVersion.Version);
-                Assert.Equal(offered, controller.BELDEVIAUpdateVersion?.Version);
-                Assert.Equal(critical, controller.BELDEVIAIsCritical);
-                Assert.Equal(offered == null ? "" : $"BELDEVIA {offered} is available", Status(main, "lblBELDEVIAStatus").Text);
+                Mainview main = Main();
+                DdaUi.Do(() =>
+                {
+                    main.SetBELDEVIAStatus("", false);
+                    _controller.BELDEVIACurrentVersion = null;
+                    _controller.BELDEVIAUpdateVersion = null;
+                    MainWindowContext.Run(() => _controller.UpdateSoftwareInfo());
+                });
+                DdaUi.WaitFor(() => _controller.BELDEVIACurrentVersion != null, 10000);
+                Assert.Equal("1.0.0", _controller.BELDEVIACurrentVersion.Version);
+                Assert.Equal(offered, _controller.BELDEVIAUpdateVersion?.Version);
+                Assert.Equal(critical, _controller.BELDEVIAIsCritical);
+                Assert.Equal(offered == null ? "" : $"BELDEVIA {offered} is available" + (critical ? " (red)" : ""), Status("lblBELDEVIAStatus"));
                 if (tip != null)
                 {
-                    // Other questions may be pending (earlier checks); this one names the offered version.
-                    Assert.True(MainWindow.Pump(() => asked.Any(q => q.Contains(offered + " of BELDEVIA") || q.Contains("upgrading to " + offered)), 5000));
-                    string question = asked.Last(q => q.Contains(offered + " of BELDEVIA") || q.Contains("upgrading to " + offered));
+                    // Questions of earlier checks may come first; this one names the offered version.
+                    string question;
+                    do
+                    {
+                        question = DdaUi.MessageBox(DialogResult.No);
+                    }
+                    while (!question.Contains(offered + " of BELDEVIA") && !question.Contains("upgrading to " + offered));
                     Assert.Contains(tip, question);
                     Assert.EndsWith("Please click \"Yes\" button to download installer of new version.", question);
                 }
             }
             finally
             {
-                answer.Dispose();
                 File.Delete(file);
                 UseDriverBaseUrl(server);
-                MainWindow.Hide();
             }
         }
     }
