@@ -380,6 +380,21 @@ namespace BELDEVIA.Tests
         }
 
         [Fact]
+        public void ClosingTheViewClosesTheMainWindowsOtherDialogsAndStopsPolling()
+        {
+            Open();
+            Form other = DdaUi.Do(() =>
+            {
+                Form f = new Form { Owner = Mainview.Instance };
+                f.Show();
+                return f;
+            });
+            DdaUi.Do(() => _view.Close());
+            Assert.True(DdaUi.Do(() => other.IsDisposed));
+            Assert.False(DdaUi.Do(() => F<System.Windows.Forms.Timer>("timer_UpdateRemoteSystemResource").Enabled));
+        }
+
+        [Fact]
         public void SaveWritesTheAliasAndTheUnitsComment()
         {
             GallaDorDeviceModel row = _unit.Unit.Tag1 as GallaDorDeviceModel;
