@@ -138,7 +138,8 @@ namespace BELDEVIA.Tests
     /// <summary>
     /// The stand-in unit (stubs/dda-unit/start.sh: the unit on 127.0.0.1:18063, sshd on
     /// 127.0.0.1:22) and the unit's node as DeviceController builds it from discovery. There is one
-    /// unit per machine, so test runs take turns with it (flock on /tmp/dda-unit-tests.lock).
+    /// unit per machine, so test runs take turns with it (flock on /tmp/dda-unit-tests.lock; a run
+    /// that waits 5 minutes for its turn fails instead of waiting on).
     /// </summary>
     public sealed class DdaUnitFixture : IDisposable
     {
@@ -154,7 +155,7 @@ namespace BELDEVIA.Tests
             {
                 root = Path.GetDirectoryName(root);
             }
-            _lock = Process.Start(new ProcessStartInfo("flock", "/tmp/dda-unit-tests.lock -c 'echo locked; cat'") { UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true });
+            _lock = Process.Start(new ProcessStartInfo("flock", "-w 300 /tmp/dda-unit-tests.lock -c 'echo locked; cat'") { UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true });
             Assert.Equal("locked", _lock.StandardOutput.ReadLine());
             Process p = Process.Start(new ProcessStartInfo("bash", Path.Combine(root, "stubs", "dda-unit", "start.sh")) { UseShellExecute = false });
             p.WaitForExit();
