@@ -12,6 +12,7 @@ using BELDEVIA.Util.Remote;
 using BELDEVIA.View;
 using BrightIdeasSoftware;
 using Newtonsoft.Json;
+using SQLite;
 using WeifenLuo.WinFormsUI.Docking;
 using Xunit;
 
@@ -224,6 +225,26 @@ namespace BELDEVIA.Tests
             return Node(RemoteRoot, n => ((n.Tag as PeripheralInfo)?.Tag as RemoteSystemModel)?.UUID == _unit.Unit.UUID);
         }
 
+        private List<GallaDorDeviceModel> UnitRows()
+        {
+            return GallaDorDBAccess.LoadDeviceInfo().FindAll(d => d.DeviceBasePath == _unit.Unit.UUID);
+        }
+
+        /// <summary>Puts the unit's rows back with their IDs (the DDA tests keep the row they
+        /// found), then the unit back into the config file.</summary>
+        private void Restore(List<GallaDorDeviceModel> rows)
+        {
+            using (var conn = new SQLiteConnection(GallaDorDBAccess.DBFilePath, false))
+            {
+                conn.RunInTransaction(() =>
+                {
+                    conn.Execute("delete from DeviceInfo where DEVICEBASEPATH = ?", _unit.Unit.UUID);
+                    rows.ForEach(r => conn.InsertOrReplace(r));
+                });
+            }
+            Configure(true);
+        }
+
         private static int UnitRowID(DeviceNode node)
         {
             return ((((node.Tag as PeripheralInfo).Tag as RemoteSystemModel).SystemInfo as ElvoTroSystemInfo).Tag1 as GallaDorDeviceModel).ID;
@@ -373,9 +394,10 @@ namespace BELDEVIA.Tests
         {
             // As after a delete: out of the config file, and its row gone once the service has
             // stopped writing it.
+            var rows = UnitRows();
             Configure(false);
             System.Threading.Thread.Sleep(2500);
-            foreach (var row in GallaDorDBAccess.LoadDeviceInfo().FindAll(d => d.DeviceBasePath == _unit.Unit.UUID))
+            foreach (var row in rows)
             {
                 GallaDorDBAccess.DeleteDeviceInfo(string.Format("delete from DeviceInfo where ID={0}", row.ID));
             }
@@ -395,7 +417,7 @@ namespace BELDEVIA.Tests
             }
             finally
             {
-                Configure(true);
+                Restore(rows);
             }
         }
 
@@ -434,6 +456,7 @@ namespace BELDEVIA.Tests
         {
             DeviceNode node = OnlineUnitNode();
             int id = UnitRowID(node);
+            var rows = UnitRows();
             CreateEvent(IntPtr.Zero, false, false, EventName);
             string eventFile = Path.Combine(Environment.GetEnvironmentVariable("STUBS"), "run", "events", EventName.Replace('\\', '_'));
             File.WriteAllText(eventFile, "0");
@@ -451,7 +474,7 @@ namespace BELDEVIA.Tests
             }
             finally
             {
-                Configure(true);
+                Restore(rows);
             }
         }
 
