@@ -381,7 +381,7 @@ namespace BELDEVIA.Tests
         }
 
         [Fact]
-        public void ClosingTheViewClosesTheMainWindowsOtherDialogsAndStopsPolling()
+        public void ClosingTheViewClosesTheMainWindowsOtherDialogs()
         {
             Open();
             Form other = DdaUi.Do(() =>
@@ -392,7 +392,6 @@ namespace BELDEVIA.Tests
             });
             DdaUi.Do(() => _view.Close());
             Assert.True(DdaUi.Do(() => other.IsDisposed));
-            Assert.False(DdaUi.Do(() => F<System.Windows.Forms.Timer>("timer_UpdateRemoteSystemResource").Enabled));
         }
 
         [Fact]

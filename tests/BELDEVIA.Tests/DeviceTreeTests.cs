@@ -34,13 +34,7 @@ namespace BELDEVIA.Tests
         public DeviceTreeTests(DdaUnitFixture unit)
         {
             _unit = unit;
-            DdaUi.Do(() =>
-            {
-                if (!Mainview.Instance.Visible)
-                {
-                    Mainview.Instance.Show();
-                }
-            });
+            StartupTests.Main();
             DdaUi.WaitFor(() => Tree.Roots.Cast<object>().Count() == 2, 60000);
             WaitIdle();
         }
@@ -120,7 +114,7 @@ namespace BELDEVIA.Tests
             return DdaUi.Do(() => parent.Child.FirstOrDefault(match));
         }
 
-        [Fact(Skip = "Hung on a full run on a shared machine (waits for a refresh that does not end); left for the next session")]
+        [Fact]
         public void MainWindowShowsTheTreeRoots()
         {
             DdaUi.Do(() =>
@@ -156,7 +150,7 @@ namespace BELDEVIA.Tests
             return new DeviceNode("3: PXIe-5320", NodeType.Peripheral, info, parent);
         }
 
-        [Fact(Skip = "Hung on a full run on a shared machine (waits for a refresh that does not end); left for the next session")]
+        [Fact]
         public void SelectingANodeOfEachKindShowsItsView()
         {
             // Mono hands an exception of a view's Load to Application.ThreadException.
@@ -274,7 +268,7 @@ namespace BELDEVIA.Tests
             return Node(AllDevices, n => ((n.Tag as PeripheralInfo)?.Tag as GallaDorDeviceModel)?.SerialNumber == "JY5999T0001");
         }
 
-        [Fact(Skip = "Hung on a full run on a shared machine (waits for a refresh that does not end); left for the next session")]
+        [Fact]
         public void ManagePXIChassisSavesTheAddedChassisAndRefreshesTheTree()
         {
             File.Delete(BELDEVIAConstants.PXIChassisConfigFilePath);
@@ -318,7 +312,7 @@ namespace BELDEVIA.Tests
             }
         }
 
-        [Fact(Skip = "Hung on a full run on a shared machine (waits for a refresh that does not end); left for the next session")]
+        [Fact]
         public void ManagePXIChassisSkipsABusSectionWithoutNumbers()
         {
             string buses = BELDEVIAConstants.PXIBusListFilePath;
@@ -342,7 +336,7 @@ namespace BELDEVIA.Tests
             }
         }
 
-        [Fact(Skip = "Hung on a full run on a shared machine (waits for a refresh that does not end); left for the next session")]
+        [Fact]
         public void ManagePXIChassisIsRefusedUnderAnotherResourceManager()
         {
             string ini = BELDEVIAConstants.PXISA_configuration_ini_path;
@@ -360,7 +354,7 @@ namespace BELDEVIA.Tests
             }
         }
 
-        [Fact(Skip = "Hangs on a clean run (waits for a refresh that does not end); left for the next session")]
+        [Fact]
         public void ResetChassisNumberRenumbersTheChassis()
         {
             string numbers = Path.Combine(Application.StartupPath, "Config", "ChassisNumberManager.cfg");
@@ -389,7 +383,7 @@ namespace BELDEVIA.Tests
             }
         }
 
-        [Fact(Skip = "Hung on a full run on a shared machine (waits for a refresh that does not end); left for the next session")]
+        [Fact]
         public void AddRemoteDeviceAddsTheUnitByAddress()
         {
             // As after a delete: out of the config file, and its row gone once the service has
@@ -421,7 +415,7 @@ namespace BELDEVIA.Tests
             }
         }
 
-        [Fact(Skip = "Hung on a full run on a shared machine (waits for a refresh that does not end); left for the next session")]
+        [Fact]
         public void DeleteRemovesTheOfflineBoardFromItsDatabase()
         {
             GallaDorDeviceModel row;
@@ -432,7 +426,7 @@ namespace BELDEVIA.Tests
             Assert.DoesNotContain(GallaDorDBAccess.LoadDeviceInfo(), d => d.SerialNumber == "JY5999T0001");
         }
 
-        [Fact(Skip = "Hung on a full run on a shared machine (waits for a refresh that does not end); left for the next session")]
+        [Fact]
         public void DeleteAnsweredNoKeepsTheBoard()
         {
             GallaDorDeviceModel row;
@@ -451,7 +445,7 @@ namespace BELDEVIA.Tests
             }
         }
 
-        [Fact(Skip = "Hung on a full run on a shared machine (waits for a refresh that does not end); left for the next session")]
+        [Fact]
         public void DeleteRemovesTheRemoteUnitAndSignalsTheDDAService()
         {
             DeviceNode node = OnlineUnitNode();
@@ -478,7 +472,7 @@ namespace BELDEVIA.Tests
             }
         }
 
-        [Fact(Skip = "Hung on a full run on a shared machine (waits for a refresh that does not end); left for the next session")]
+        [Fact]
         public void DisableAndEnableWriteTheDisabledListAndTheIconFollows()
         {
             DeviceNode node = OnlineUnitNode();

@@ -99,6 +99,26 @@ namespace BELDEVIA.Tests
         }
 
         /// <summary>
+        /// The check against the update server (stubs/update-server): a critical GallaDor runtime
+        /// update, whose question the test answers No, and an optional BELDEVIA one.
+        /// </summary>
+        [Fact]
+        public void UpdateCheckAtStartShowsTheCriticalAndTheOptionalUpdate()
+        {
+            Mainview main = Main();
+            DdaUi.Do(() =>
+            {
+                main.SetBELDEVIAStatus("", false);
+                MainWindowContext.Run(() => _controller.UpdateSoftwareInfo());
+            });
+            DdaUi.WaitFor(() => Status("lblBELDEVIAStatus") == "BELDEVIA 1.0.1 is available");
+            Assert.True(_controller.GallaDorRuntimeIsCritical);
+            Assert.Equal("GallaDorRuntime 1.3.0 is available (red)", Status("lblGallaDorRuntimeStatus"));
+            Assert.False(_controller.BELDEVIAIsCritical);
+            Assert.Contains("of GallaDorRuntime", DdaUi.MessageBox(DialogResult.No));
+        }
+
+        /// <summary>
         /// This build is BELDEVIA 1.0.0. versions: the local software list (the update server out
         /// of reach), '!' marks an important release, '*' a faulty one. A critical update asks,
         /// after 2 s, whether to download; the test answers No.

@@ -119,7 +119,8 @@ namespace BELDEVIA.Tests
             GallaDorNativeMethods.GallaDor_UpdateDeviceInfo(true);
             GallaDorDeviceModel model = GallaDorDBAccess.LoadDeviceInfo().Single(d => d.SerialNumber == serial);
             string instance = model.RegistryCfgPath.Split(new[] { "\\Enum\\", "\\Device" }, StringSplitOptions.None)[1];
-            DeviceController.Instance.PCIDeviceList = new List<PCIDeviceInfo> { new PCIDeviceInfo { Instance = instance } };
+            // The controller and its device view are made on the main window's UI thread.
+            DdaUi.Do(() => DeviceController.Instance).PCIDeviceList = new List<PCIDeviceInfo> { new PCIDeviceInfo { Instance = instance } };
             return new PeripheralInfo
             {
                 Type = PeripheralType.GallaDor, Tag = model, Model = model.Model, Name = model.AliasName,
@@ -231,28 +232,6 @@ namespace BELDEVIA.Tests
             Assert.Equal("Firmware upgrade succeeded. Please unplug and replug the device cable.", messages.Last());
             byte[] image = LowcostUSBFirmwareUtility.DePackage(firmware.Path, out LowcostUSBFirmwareInfo info);
             Assert.Equal(image, Flash("JY8262U0004", 0, image.Length));
-        }
-
-        [Fact]
-        public void UpdateCheckAtStartShowsTheCriticalAndTheOptionalUpdate()
-        {
-            var controller = new MainController();
-            StatusStrip status = Controls(((Mainview)controller.View)).OfType<StatusStrip>().Single();
-            ToolStripItem runtime = status.Items["lblGallaDorRuntimeStatus"], beldevia = status.Items["lblBELDEVIAStatus"];
-
-            controller.UpdateSoftwareInfo();
-            for (DateTime until = DateTime.Now.AddSeconds(20); beldevia.Text != "BELDEVIA 1.0.1 is available" && DateTime.Now < until;)
-            {
-                Application.DoEvents();
-                Thread.Sleep(10);
-            }
-
-            Assert.True(controller.GallaDorRuntimeIsCritical);
-            Assert.Equal("GallaDorRuntime 1.3.0 is available", runtime.Text);
-            Assert.Equal(System.Drawing.Color.Red, runtime.ForeColor);
-            Assert.False(controller.BELDEVIAIsCritical);
-            Assert.Equal("BELDEVIA 1.0.1 is available", beldevia.Text);
-            Assert.NotEqual(System.Drawing.Color.Red, beldevia.ForeColor);
         }
 
         /// <summary>
