@@ -404,9 +404,16 @@ namespace BELDEVIA.Tests
             try
             {
                 DdaUi.WaitFor(() => Label("lbHostName") == "dda-unit");
-                Type("lbtbAlias", saved);
-                Type("lbtbCmt", "bench " + saved);
-                DdaUi.WaitFor(() => F<ToolStripButton>("tsbSave").Enabled);
+                // A comment poll sent before the edit may still land and undo it: type again then.
+                DdaUi.WaitFor(() =>
+                {
+                    if (!F<ToolStripButton>("tsbSave").Enabled)
+                    {
+                        Type("lbtbAlias", saved);
+                        Type("lbtbCmt", "bench " + saved);
+                    }
+                    return F<ToolStripButton>("tsbSave").Enabled && F<BELDEVIA.UserControls.JYLabelTextBox>("lbtbCmt").TextBoxText == "bench " + saved;
+                });
                 Click("tsbSave");
                 DdaUi.WaitFor(() => Get("GetComment").Contains("\"bench " + saved + "\""));
                 Assert.Equal(saved, BELDEVIA.Util.GallaDorDBAccess.LoadDeviceInfo().Find(r => r.ID == row.ID).AliasName);
