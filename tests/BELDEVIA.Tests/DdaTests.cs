@@ -43,6 +43,16 @@ namespace BELDEVIA.Tests
             _invoker = invoker;
         }
 
+        /// <summary>
+        /// Started before any test: Mono's WinForms synchronization context posts every await to
+        /// the thread that made the first control, so that must be this one, as under
+        /// Application.Run in the program.
+        /// </summary>
+        [System.Runtime.CompilerServices.ModuleInitializer]
+        internal static void Start()
+        {
+        }
+
         public static T Do<T>(Func<T> f)
         {
             return (T)_invoker.Invoke(f);
@@ -404,17 +414,19 @@ namespace BELDEVIA.Tests
             try
             {
                 DdaUi.WaitFor(() => Label("lbHostName") == "dda-unit");
-                // A comment poll sent before the edit may still land and undo it: type again then.
+                // A comment poll sent before the edit may still land and undo it: type again then,
+                // and press Save in the same step as the check.
                 DdaUi.WaitFor(() =>
                 {
-                    if (!F<ToolStripButton>("tsbSave").Enabled)
+                    if (!F<ToolStripButton>("tsbSave").Enabled || F<BELDEVIA.UserControls.JYLabelTextBox>("lbtbCmt").TextBoxText != "bench " + saved)
                     {
                         Type("lbtbAlias", saved);
                         Type("lbtbCmt", "bench " + saved);
+                        return false;
                     }
-                    return F<ToolStripButton>("tsbSave").Enabled && F<BELDEVIA.UserControls.JYLabelTextBox>("lbtbCmt").TextBoxText == "bench " + saved;
+                    DdaUi.Post(() => F<ToolStripButton>("tsbSave").PerformClick());
+                    return true;
                 });
-                Click("tsbSave");
                 DdaUi.WaitFor(() => Get("GetComment").Contains("\"bench " + saved + "\""));
                 Assert.Equal(saved, BELDEVIA.Util.GallaDorDBAccess.LoadDeviceInfo().Find(r => r.ID == row.ID).AliasName);
             }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using BELDEVIA.Controller;
@@ -20,32 +19,6 @@ namespace BELDEVIA.Tests
     [Collection("host")]
     public class StartupTests
     {
-        /// <summary>
-        /// Brings awaits back to the main window's thread, as the WinForms context does in the
-        /// program with its one UI thread (Mono's would post to the first thread that made a form).
-        /// </summary>
-        sealed class MainWindowContext : SynchronizationContext
-        {
-            public override void Post(SendOrPostCallback d, object state)
-            {
-                Mainview.Instance.BeginInvoke(new Action(() => Run(() => d(state))));
-            }
-
-            public static void Run(Action action)
-            {
-                SynchronizationContext saved = Current;
-                SetSynchronizationContext(new MainWindowContext());
-                try
-                {
-                    action();
-                }
-                finally
-                {
-                    SetSynchronizationContext(saved);
-                }
-            }
-        }
-
         static MainController _controller;
 
         /// <summary>
@@ -109,7 +82,7 @@ namespace BELDEVIA.Tests
             DdaUi.Do(() =>
             {
                 main.SetBELDEVIAStatus("", false);
-                MainWindowContext.Run(() => _controller.UpdateSoftwareInfo());
+                _controller.UpdateSoftwareInfo();
             });
             DdaUi.WaitFor(() => Status("lblBELDEVIAStatus") == "BELDEVIA 1.0.1 is available");
             Assert.True(_controller.GallaDorRuntimeIsCritical);
@@ -144,7 +117,7 @@ namespace BELDEVIA.Tests
                     main.SetBELDEVIAStatus("", false);
                     _controller.BELDEVIACurrentVersion = null;
                     _controller.BELDEVIAUpdateVersion = null;
-                    MainWindowContext.Run(() => _controller.UpdateSoftwareInfo());
+                    _controller.UpdateSoftwareInfo();
                 });
                 DdaUi.WaitFor(() => _controller.BELDEVIACurrentVersion != null, 10000);
                 Assert.Equal("1.0.0", _controller.BELDEVIACurrentVersion.Version);

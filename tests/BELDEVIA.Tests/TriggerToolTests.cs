@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -82,11 +83,12 @@ namespace BELDEVIA.Tests
             Assert.Equal(SELVAFEN_Trig_Lines.PXI_Trig2, RouteOf(SELVAFEN_Trig_Lines.Trig_IN_Out));
 
             int dialogs = 0;
+            List<Form> open = Application.OpenForms.Cast<Form>().ToList();
             using (Timer closer = new Timer { Interval = 100 })
             {
                 closer.Tick += (s, e) =>
                 {
-                    foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f != _form).ToList())
+                    foreach (Form f in Application.OpenForms.Cast<Form>().Except(open).ToList())
                     {
                         dialogs++;
                         f.Close();

@@ -82,10 +82,14 @@ namespace BELDEVIA.Tests
         static List<string> ShowAnswering(Form dialog)
         {
             var seen = new List<string>();
-            using (Answering(dialog, seen, "Yes", "OK"))
+            // On the UI thread, as the views show it.
+            DdaUi.Do(() =>
             {
-                dialog.ShowDialog();
-            }
+                using (Answering(dialog, seen, "Yes", "OK"))
+                {
+                    dialog.ShowDialog();
+                }
+            });
             return seen;
         }
 
@@ -103,11 +107,14 @@ namespace BELDEVIA.Tests
 
         static UpgradeView NewUpgradeView(PeripheralInfo node, UpgradeType type)
         {
-            var controller = new UpgradeController();
-            var view = (IUpgradeView)controller.View;
-            view.PeripheralInfo = node;
-            view.UpgradeType = type;
-            return (UpgradeView)controller.View;
+            return DdaUi.Do(() =>
+            {
+                var controller = new UpgradeController();
+                var view = (IUpgradeView)controller.View;
+                view.PeripheralInfo = node;
+                view.UpgradeType = type;
+                return (UpgradeView)controller.View;
+            });
         }
 
         /// <summary>
