@@ -7,6 +7,9 @@ bash stubs/build.sh
 # The PXI resource manager stand-in, for as long as this script runs; it reads the chassis numbers
 # saved in the tests' program folder.
 python3 stubs/pxisa/resmgr.py $$ tests/BELDEVIA.Tests/bin/x64/Debug/net48 &
+# The GallaDor Daemon host service and the update server (they keep running; start.sh stop ends each).
+bash stubs/gallador-daemon/start.sh
+bash stubs/update-server/start.sh
 # The stand-in DDA unit and its sshd (they keep running; stubs/dda-unit/start.sh stop ends both).
 bash stubs/dda-unit/start.sh
 xvfb-run -a -s "-screen 0 1280x1024x24" dotnet test BELDEVIA.sln "$@"

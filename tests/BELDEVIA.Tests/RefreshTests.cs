@@ -98,6 +98,10 @@ namespace BELDEVIA.Tests
             // Offered newer than installed: the PXIe-5320's firmware package (R13 for R12).
             DeviceNode board = AllDevices.Child[0].Child[2];
             DdaUi.WaitFor(() => Icon(board) == "PeripheralPXI_Upgrade", 60000);
+            // A driver older than the one offered, on a board with no firmware package: the
+            // PXIe-1010's JYPXIe1010 1.0.3 (1.0.4 on the update server).
+            DeviceNode driverBoard = AllDevices.Child[0].Child[4];
+            DdaUi.WaitFor(() => Icon(driverBoard) == "PeripheralPXI_Upgrade", 60000);
         }
 
         [Fact]

@@ -24,15 +24,6 @@ namespace BELDEVIA.Tests
     {
         static readonly string Stubs = Environment.GetEnvironmentVariable("STUBS");
 
-        /// <summary>
-        /// The host services the upgrade flows talk to: the GallaDor Daemon and the update server.
-        /// </summary>
-        static UpgradeTests()
-        {
-            Run("bash", Path.Combine(Stubs, "gallador-daemon", "start.sh"));
-            Run("bash", Path.Combine(Stubs, "update-server", "start.sh"));
-        }
-
         static void Run(string program, string arguments)
         {
             using (Process p = Process.Start(new ProcessStartInfo(program, arguments) { UseShellExecute = false }))
