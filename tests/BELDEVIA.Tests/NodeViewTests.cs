@@ -195,6 +195,40 @@ namespace BELDEVIA.Tests
             }
         }
 
+        #region Chassis, My System
+        [Fact]
+        public void ChassisViewShowsItsChassisInfo()
+        {
+            OnUi(() =>
+            {
+                ChassisGeneralInfoView view = Click<ChassisGeneralInfoView>(Node(n => n.Type == NodeType.Chassis && (n.Tag as ChassisInfo).SN == "ZB62590-0001"));
+                Dictionary<string, string> rows = Get<ListView>(view, "lvInfo").Items.Cast<ListViewItem>().ToDictionary(i => i.Text, i => i.SubItems[1].Text);
+                Assert.Equal(new[] { "ZALBERIO", "PXIe-62590", "ZB62590-0001", "PXIe", "1, 2, 3, 4, 5, 6, 7, 8, 9", "1: slots 1, 2, 3, 4, 5, 6, 7, 8, 9", "ZALBERIO" },
+                    new[] { rows[BELDEVIAConstants.VendorStr], rows[BELDEVIAConstants.ModelStr], rows["Serial number"], rows["Type"], rows["Slots"], rows["Trigger buses"], rows["Trigger manager"] });
+                Assert.Equal("Chassis" + rows["Chassis number"], rows[BELDEVIAConstants.NameStr]);
+            });
+        }
+
+        [Fact]
+        public void MySystemShowsBusyWhileARefreshRuns()
+        {
+            OnUi(() =>
+            {
+                SystemConfigView view = Click<SystemConfigView>(Node(n => n.Type == NodeType.SystemRoot));
+                Label status = Get<Label>(view, "lbStatus");
+                Assert.True(Until(() =>
+                {
+                    if (!DeviceController.Instance.IsRefreshing)
+                    {
+                        DeviceController.Instance.UpdateDeviceList(false, false, false, true, false, false);
+                    }
+                    return status.Text == "Refreshing devices...";
+                }, 60000));
+                Assert.True(Until(() => !DeviceController.Instance.IsRefreshing && status.Text == "", 60000));
+            });
+        }
+        #endregion
+
         #region System module
         private static DeviceNode SystemModule => Node(n => n.Type == NodeType.SystemModule && (n.Tag as SystemModuelInfo).InstanceName == "PXI1Slot1");
 
@@ -546,6 +580,50 @@ namespace BELDEVIA.Tests
         {
             BELDEVIA.Config.XvcDebugConfig config = XvcUtil.GetXvcDebugConfigFromFile();
             return config != null && config.DeviceList.ContainsKey(alias) && config.DeviceList[alias].XvcEnabled;
+        }
+
+        [Fact]
+        public void JtagDebugOnAFreePortStartsTheXvcServerAndMarksTheTree()
+        {
+            OnUi(() =>
+            {
+                WithJtag(view =>
+                {
+                    ToolStripButton jtag = Get<ToolStripButton>(view, "tsbFPGADebug");
+                    int port = XvcUtil.GetValidPortList().First();
+                    IDictionary<string, BrightIdeasSoftware.Animation> marked = (IDictionary<string, BrightIdeasSoftware.Animation>)typeof(XvcUtil).GetField("_currentAnimation", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+                    // The port dialog offers the free ports, the first chosen; OK starts the server.
+                    string offered = null;
+                    Assert.Empty(Answering(() => jtag.PerformClick(), f =>
+                    {
+                        if (!(f is DialogNewXvc))
+                        {
+                            return false;
+                        }
+                        offered = Get<ComboBox>(f, "cbPortList").Text;
+                        Get<Button>(f, "btOK").PerformClick();
+                        return true;
+                    }));
+                    Assert.Equal(port.ToString(), offered);
+                    try
+                    {
+                        Assert.Equal($"JTAG({port})", jtag.Text);
+                        Assert.True(XvcEnabled("PXIe1010_0"));
+                        Assert.True(marked.ContainsKey("PXIe1010_0"));
+                        using (TcpClient client = new TcpClient())
+                        {
+                            client.Connect(IPAddress.Loopback, port);
+                        }
+                    }
+                    finally
+                    {
+                        Assert.Empty(Answering(() => jtag.PerformClick()));
+                    }
+                    Assert.False(XvcEnabled("PXIe1010_0"));
+                    Assert.False(marked.ContainsKey("PXIe1010_0"));
+                    Assert.Equal("JTAG", jtag.Text);
+                });
+            });
         }
 
         [Fact]
