@@ -691,29 +691,16 @@ namespace BELDEVIA.Tests
             Assert.Equal(0, p.ExitCode);
         }
 
-        private StartAPPInfoRow AddApp(string path, string args = "")
+        private ElvoTro.Common.StartAPPInfo AddApp(string path, string args = "")
         {
-            StartAPPInfoRow app = new StartAPPInfoRow { GUID = Guid.NewGuid().ToString(), Path = path, Args = args, StartPriority = 5, Enabled = true, UsingMono = true };
+            ElvoTro.Common.StartAPPInfo app = new ElvoTro.Common.StartAPPInfo { GUID = Guid.NewGuid().ToString(), Path = path, Args = args, StartPriority = 5, Enabled = true, UsingMono = true };
             Assert.Contains("Success", Request("RequestAppOperation", "AddApp", app));
             return app;
         }
 
-        /// <summary>The unit's startup entry as the view sends and reads it.</summary>
-        private class StartAPPInfoRow
+        private ElvoTro.Common.StartAPPInfo App(string guid)
         {
-            public string GUID { get; set; }
-            public string Path { get; set; }
-            public string Args { get; set; }
-            public int StartPriority { get; set; }
-            public bool Enabled { get; set; }
-            public bool UsingMono { get; set; }
-            public bool IsRunning { get; set; }
-            public int PID { get; set; }
-        }
-
-        private StartAPPInfoRow App(string guid)
-        {
-            return JsonConvert.DeserializeObject<StartAPPInfoRow>(Request("RequestAppOperation", "GetAppInfo", new Dictionary<string, string> { { "GUID", guid } }));
+            return JsonConvert.DeserializeObject<ElvoTro.Common.StartAPPInfo>(Request("RequestAppOperation", "GetAppInfo", new Dictionary<string, string> { { "GUID", guid } }));
         }
 
         private TreeListView OpenAppTab()
@@ -740,7 +727,7 @@ namespace BELDEVIA.Tests
         public void AppTabListsTheStartupAppsAndTheAppFolder()
         {
             File.WriteAllText(Path.Combine(Apps, "listed.txt"), "x");
-            StartAPPInfoRow app = AddApp(Path.Combine(Apps, "listed.exe"), "-v");
+            ElvoTro.Common.StartAPPInfo app = AddApp(Path.Combine(Apps, "listed.exe"), "-v");
             try
             {
                 TreeListView tree = OpenAppTab();
@@ -936,7 +923,7 @@ namespace BELDEVIA.Tests
         [Fact]
         public void StartAndKillRunTheStartupProgram()
         {
-            StartAPPInfoRow app = AddApp(Program("run.exe"));
+            ElvoTro.Common.StartAPPInfo app = AddApp(Program("run.exe"));
             OpenAppTab();
             try
             {
@@ -963,7 +950,7 @@ namespace BELDEVIA.Tests
         [Fact]
         public void EditChangesTheStartupEntry()
         {
-            StartAPPInfoRow app = AddApp(Path.Combine(Apps, "edited.exe"), "-a");
+            ElvoTro.Common.StartAPPInfo app = AddApp(Path.Combine(Apps, "edited.exe"), "-a");
             OpenAppTab();
             try
             {
@@ -989,7 +976,7 @@ namespace BELDEVIA.Tests
         [Fact]
         public void DeleteStartupRemovesTheEntry()
         {
-            StartAPPInfoRow app = AddApp(Path.Combine(Apps, "deleted.exe"));
+            ElvoTro.Common.StartAPPInfo app = AddApp(Path.Combine(Apps, "deleted.exe"));
             OpenAppTab();
             try
             {
