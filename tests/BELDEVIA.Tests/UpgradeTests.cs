@@ -109,8 +109,8 @@ namespace BELDEVIA.Tests
         }
 
         /// <summary>
-        /// A GallaDor board as the device refresh leaves it: the runtime's row, the firmware in
-        /// Firmware/ for it (if any), and its PCI device.
+        /// A GallaDor board as the device refresh leaves it in its chassis slot (Standard and
+        /// GallaDor): the runtime's row, the firmware in Firmware/ for it (if any), and its PCI device.
         /// </summary>
         static PeripheralInfo GallaDorBoard(string serial)
         {
@@ -121,7 +121,7 @@ namespace BELDEVIA.Tests
             DdaUi.Do(() => DeviceController.Instance).PCIDeviceList = new List<PCIDeviceInfo> { new PCIDeviceInfo { Instance = instance } };
             return new PeripheralInfo
             {
-                Type = PeripheralType.GallaDor, Tag = model, Model = model.Model, Name = model.AliasName,
+                Type = PeripheralType.Standard | PeripheralType.GallaDor, Tag = model, Model = model.Model, Name = model.AliasName,
                 LatestAvailableFirmware = DeviceController.GetAllLocalFirmwareInfo().SingleOrDefault(f => f.Info.TargetVID == model.VID && f.Info.TargetPID == model.PID),
             };
         }
@@ -242,7 +242,7 @@ namespace BELDEVIA.Tests
             DriverVersionsData remote = DriverManager.GetRemoteDriverVersionData("JYPXIe7506").Result;
             return new PeripheralInfo
             {
-                Type = PeripheralType.GallaDor, Model = "PXIe-7506", Name = "PXIe7506_0",
+                Type = PeripheralType.Standard | PeripheralType.GallaDor, Model = "PXIe-7506", Name = "PXIe7506_0",
                 LocalDriverInfo = local, LocalLatestDriverVersion = VersionUtility.GetLatestDriverVersionData(local, "PXIe-7506", 1),
                 RemoteDriverInfo = remote, RemoteLatestDriverVersion = VersionUtility.GetLatestDriverVersionData(remote, "PXIe-7506", 1),
             };

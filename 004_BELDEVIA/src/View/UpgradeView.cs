@@ -981,7 +981,7 @@ namespace BELDEVIA.View
 			BELDEVIA.UserControls.FlexibleMessageBox.FONT = new System.Drawing.Font("Segoe UI", 13, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
 			DialogResult = System.Windows.Forms.DialogResult.OK;
 
-			if ((PeripheralInfo as PeripheralInfo).Type == PeripheralType.GallaDor)
+			if (((PeripheralInfo as PeripheralInfo).Type & PeripheralType.GallaDor) == PeripheralType.GallaDor)
             {
 				BELDEVIA.Model.GallaDorDeviceModel galladorDeviceInfo = (PeripheralInfo as BELDEVIA.Model.PeripheralInfo).Tag as BELDEVIA.Model.GallaDorDeviceModel;
 				IntPtr Handle = BELDEVIA.Util.GallaDorNativeMethods.GallaDor_Init_WithAliasName((uint)galladorDeviceInfo.VID, (uint)galladorDeviceInfo.PID, galladorDeviceInfo.AliasName);
