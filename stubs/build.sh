@@ -9,6 +9,11 @@ for c in "$STUBS"/native/*.c; do
   name=$(basename "$c" .c)
   gcc -shared -fPIC -O1 -o "$STUBS/run/lib/lib$name.so" "$c" $(sed -n 's|^// *LIBS: *||p' "$c")
 done
+# The WMI stand-in: delay-signed with the public key of Mono's System.Management, so that Mono
+# loads it from beside the exe (start.sh and test.sh put it there) in place of its own.
+sn -q -e /usr/lib/mono/4.5/System.Management.dll "$STUBS/run/lib/System.Management.pub"
+mcs -nologo -target:library -delaysign+ -keyfile:"$STUBS/run/lib/System.Management.pub" \
+  -out:"$STUBS/run/lib/System.Management.dll" "$STUBS/wmi/System.Management.cs"
 # Host data: the stand-in Windows folder.
 [ -d "$STUBS/windows" ] && cp -r "$STUBS/windows/." "$WINDIR/"
 # PXISA: configuration.ini and the registry entries naming its libraries.

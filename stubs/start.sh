@@ -15,9 +15,13 @@ bash stubs/build.sh
 dotnet build "$proj" -p:Platform=x64 -v:q -nologo
 . stubs/env.sh
 exe="$(dirname "$proj")/bin/x64/Debug/net48/$prog.exe"
+# The WMI stand-in beside the exe, in place of Mono's System.Management.
+cp "$STUBS/run/lib/System.Management.dll" "$(dirname "$exe")/"
+# The program's folder, where the stand-in installer leaves a driver's LocalDriverInfos entry.
+export STUB_PROGRAM_DIR="$PWD/$(dirname "$exe")"
 # The PXI resource manager stand-in, for as long as the program runs (exec keeps this pid); it
 # reads the chassis numbers the program saves in its folder.
-python3 stubs/pxisa/resmgr.py $$ "$(dirname "$exe")" &
+python3 stubs/pxisa/resmgr.py $$ "$STUB_PROGRAM_DIR" &
 # The GallaDor Daemon host service and the update server (they keep running; start.sh stop ends each).
 bash stubs/gallador-daemon/start.sh
 bash stubs/update-server/start.sh

@@ -1,8 +1,12 @@
 #!/usr/bin/env bash
 # Starts the GallaDor Daemon stand-in (daemon.py) on 127.0.0.1:18065 unless it runs already;
-# "start.sh stop" stops it.
+# "start.sh stop" stops it. Its service key holds XvcServerEnabled = 1 in Mono's registry (key
+# names in lower case), as an installed daemon with its XVC server on leaves it.
 set -euo pipefail
 here="$(cd "$(dirname "$0")" && pwd)"
+key="/etc/mono/registry/LocalMachine/system/currentcontrolset/services/gallador daemon"
+mkdir -p "$key"
+printf '<values>\n<value name="XvcServerEnabled"\ntype="int">1</value>\n</values>\n' > "$key/values.xml"
 run="$here/../run/gallador-daemon"
 mkdir -p "$run"
 pid="$run/daemon.pid"

@@ -82,11 +82,11 @@ namespace BELDEVIA.Tests
             WaitIdle();
         }
 
-        /// <summary>Selects the node in the tree and clicks the menu item.</summary>
+        /// <summary>Right-clicks the node in the tree and clicks the menu item in the menu that opens.</summary>
         private static void Click(DeviceNode node, string menuItem)
         {
-            DdaUi.Do(() => Tree.SelectedObject = node);
             ToolStripMenuItem item = Field<ToolStripMenuItem>(menuItem);
+            Assert.Same(item.Owner, RightClick(node, "cmsAddPXIChassis", "cmsManageChassisIndex", "cmsAddRemoteDevice", "cmsDeleteGallaDor", "cmsEnableDisableDDA"));
             DdaUi.Post(() => item.PerformClick());
         }
 

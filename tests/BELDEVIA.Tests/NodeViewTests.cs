@@ -15,7 +15,6 @@ using BELDEVIA.Model.XvcUtil;
 using BELDEVIA.UserControls;
 using BELDEVIA.Util;
 using BELDEVIA.View;
-using Microsoft.Win32;
 using SeeSharpTools.JY.GUI;
 using Xunit;
 
@@ -251,6 +250,18 @@ namespace BELDEVIA.Tests
             });
         }
 
+        [Fact]
+        public void SystemModuleGeneralTabShowsThisMachinesCpuModelAndOperatingSystem()
+        {
+            string cpu = File.ReadAllLines("/proc/cpuinfo").First(l => l.StartsWith("model name")).Split(new[] { ':' }, 2)[1].Trim();
+            string os = File.ReadAllLines("/etc/os-release").First(l => l.StartsWith("PRETTY_NAME=")).Substring(12).Trim('"');
+            OnUi(() =>
+            {
+                EBDSystemModuleInfoView view = Click<EBDSystemModuleInfoView>(SystemModule);
+                Assert.True(Until(() => Label(view, "lbCPUModel") == cpu && Label(view, "lbOS") == os));
+            });
+        }
+
         /// <summary>The line's route source as the module reports it, through the view's handle.</summary>
         private static SELVAFEN_Trig_Lines RouteOf(EBDSystemModuleInfoView view, SELVAFEN_Trig_Lines line)
         {
@@ -449,6 +460,57 @@ namespace BELDEVIA.Tests
         }
 
         [Fact]
+        public void ARefreshWhileTheViewsWarningIsOpenLeavesTheProgramRunning()
+        {
+            OnUi(() =>
+            {
+                DeviceNode node = Pxie5320;
+                CustomTreeListView tree = DeviceView.Instance.tvDevices;
+                string installed = DeviceView.Instance.GallaDorVersion;
+                DeviceView.Instance.GallaDorVersion = "0.9.0";
+                // Once the last refresh has given its lock back, the board is selected. When its view
+                // shows the runtime warning, a refresh starts (taking the selection away, as the driver
+                // upgrade's refresh does) and the warning is closed; so are later boxes.
+                System.Threading.Semaphore refreshLock = Get<System.Threading.Semaphore>(DeviceController.Instance, "_updateLock");
+                Answering(() => Assert.True(Until(() => refreshLock.WaitOne(0) && refreshLock.Release() == 0, 60000)));
+                HashSet<Form> done = new HashSet<Form>(Application.OpenForms.Cast<Form>());
+                bool closing = false;
+                using (System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 })
+                {
+                    timer.Tick += (s, e) =>
+                    {
+                        Form box = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && !done.Contains(f) && f.GetType().GetField("msgbox_text", Private) != null);
+                        if (box != null)
+                        {
+                            if (!closing)
+                            {
+                                DeviceController.Instance.UpdateDeviceList(false, false, false, true, false, false);
+                                closing = tree.SelectedObject == null;
+                            }
+                            done.Add(box);
+                            box.Close();
+                        }
+                    };
+                    timer.Start();
+                    try
+                    {
+                        tree.SelectedObject = DeviceNode.GetRootNodes()[0];
+                        tree.SelectedObject = node;
+                        Assert.True(closing);
+                        Assert.True(Until(() => !DeviceController.Instance.IsRefreshing, 60000));
+                        Until(() => false, 1000);
+                    }
+                    finally
+                    {
+                        DeviceView.Instance.GallaDorVersion = installed;
+                    }
+                }
+                Assert.True(Mainview.Instance.Visible);
+                Assert.Equal(2, tree.Roots.Cast<object>().Count());
+            });
+        }
+
+        [Fact]
         public void GallaDorAliasIsSavedAndTheTreeRenamed()
         {
             OnUi(() =>
@@ -547,33 +609,10 @@ namespace BELDEVIA.Tests
         #endregion
 
         #region JTAG debug
-        /// <summary>
-        /// Runs act on the PXIe-1010's view with the GallaDor Daemon's XVC server enabled (the
-        /// registry value it keeps), then puts the value back.
-        /// </summary>
+        /// <summary>Runs act on the PXIe-1010's view (the daemon stand-in is installed with its XVC server enabled).</summary>
         private static void WithJtag(Action<PeripheralGallaDorInfoView> act)
         {
-            DeviceNode node = Board("PXIe-1010");
-            using (RegistryKey daemon = Registry.LocalMachine.CreateSubKey(@"SYSTEM\CurrentControlSet\Services\GallaDor Daemon"))
-            {
-                object enabled = daemon.GetValue("XvcServerEnabled");
-                daemon.SetValue("XvcServerEnabled", 1);
-                try
-                {
-                    act(Click<PeripheralGallaDorInfoView>(node));
-                }
-                finally
-                {
-                    if (enabled == null)
-                    {
-                        daemon.DeleteValue("XvcServerEnabled");
-                    }
-                    else
-                    {
-                        daemon.SetValue("XvcServerEnabled", enabled);
-                    }
-                }
-            }
+            act(Click<PeripheralGallaDorInfoView>(Board("PXIe-1010")));
         }
 
         private static bool XvcEnabled(string alias)

@@ -54,16 +54,17 @@ namespace BELDEVIA.Tests
         /// <summary>
         /// Runs one refresh of the local and remote devices, as DeviceView's Load does, and waits
         /// for its end. UpdateDeviceList drops a call while the one before still finishes, so the
-        /// call is repeated until one starts.
+        /// call is repeated until one starts. Without remote, only the local devices, as a board view
+        /// refreshes them after an upgrade.
         /// </summary>
-        static void Refresh()
+        internal static void Refresh(bool remote = true)
         {
             StartupTests.Main();
             DdaUi.WaitFor(() =>
             {
                 if (!DeviceController.Instance.IsRefreshing)
                 {
-                    DeviceController.Instance.UpdateDeviceList(true, true, true, true, true, false);
+                    DeviceController.Instance.UpdateDeviceList(true, true, true, true, remote, false);
                 }
                 return DeviceController.Instance.IsRefreshing;
             }, 60000);

@@ -251,6 +251,9 @@ namespace BELDEVIA.Tests
         [Fact]
         public void DriverUpgradeDownloadsUninstallsAndInstalls()
         {
+            // The installer leaves its LocalDriverInfos entry in the program folder; put back after.
+            string entry = Path.Combine(Application.StartupPath, "LocalDriverInfos", "JYPXIe7506.json");
+            string shipped = File.ReadAllText(entry);
             try
             {
                 UpgradeView view = NewUpgradeView(DriverNode(), UpgradeType.UpgradeDriver);
@@ -259,9 +262,16 @@ namespace BELDEVIA.Tests
 
                 Assert.Equal("Upgrade driver [ JYPXIe7506 ] to  V2.1.0 has been completed.", messages.Last());
                 Assert.Equal("2.1.0", Utility.GetVersionOfInstalledSoftware("JYPXIe7506"));
+                // After the refresh the board view then runs, its node has driver 2.1.0, the newest
+                // the update server offers, once the refresh has looked its drivers up.
+                RefreshTests.Refresh(false);
+                PeripheralInfo board = null;
+                DdaUi.WaitFor(() => (board = DeviceNode.GetRootNodes()[0].Child[0].Child[0].Child.Single(n => (n.Tag as PeripheralInfo)?.Model == "PXIe-7506").Tag as PeripheralInfo).RemoteLatestDriverVersion != null, 60000);
+                Assert.Equal(("V2.1.0", "V2.1.0"), (((SingleDriverVersion)board.LocalLatestDriverVersion).Version, ((SingleDriverVersion)board.RemoteLatestDriverVersion).Version));
             }
             finally
             {
+                File.WriteAllText(entry, shipped);
                 Run("bash", Path.Combine(Stubs, "pxisa", "setup.sh"));
             }
         }

@@ -558,7 +558,7 @@ namespace BELDEVIA.View
                     }
                     else if (selectedNode != null && selectedNode.Type == NodeType.Chassis)
                     {
-                        if (selectedNode.ParentNode != null && selectedNode.ParentNode.ParentNode == null)
+                        if (selectedNode.ParentNode != null && selectedNode.ParentNode.ParentNode?.ParentNode == null)
                         {
                             cmsManageChassisIndex.Show(this.tvDevices, this.tvDevices.PointToClient(MousePosition));
                             return;
@@ -793,7 +793,7 @@ namespace BELDEVIA.View
                 // These two fields must be recorded after the show or update above, because both
                 // branches compare against the previous values.
                 _lastShowObject = treeListView.SelectedObject;
-                _lastSelectedObjectName = (treeListView.SelectedObject as DeviceNode).InternalUID;
+                _lastSelectedObjectName = (treeListView.SelectedObject as DeviceNode)?.InternalUID;
             }
         }
 
