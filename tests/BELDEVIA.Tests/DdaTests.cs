@@ -1007,6 +1007,12 @@ namespace BELDEVIA.Tests
             return F<TreeListView>("treeListView1");
         }
 
+        /// <summary>The open SSH sessions on this machine: established connections to port 22.</summary>
+        private static int SshSessions()
+        {
+            return File.ReadLines("/proc/net/tcp").Skip(1).Select(l => l.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)).Count(f => f[2].EndsWith(":0016") && f[3] == "01");
+        }
+
         private static void UsbFile(string relPath, string text)
         {
             Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(Usb, relPath)));
@@ -1028,6 +1034,7 @@ namespace BELDEVIA.Tests
         public void ExtStorageTabShowsThePartitionAndListsFoldersOnExpand()
         {
             UsbFile("a/b/c/deep.txt", "deep");
+            int sessions = SshSessions();
             TreeListView tree = OpenExtStorageTab();
             try
             {
@@ -1043,6 +1050,8 @@ namespace BELDEVIA.Tests
                 });
                 Assert.Equal("c", b.Child.Single().Name);
                 Assert.True(b.ChildGot);
+                // The listing and the expand each closed their SSH sessions again.
+                Assert.Equal(sessions, SshSessions());
             }
             finally
             {

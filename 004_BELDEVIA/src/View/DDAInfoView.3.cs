@@ -385,7 +385,7 @@ namespace BELDEVIA.View
                         // uses the first address in IPAddressList and the credentials cached under
                         // the device UUID. If no entry exists for that UUID yet, the dictionary
                         // lookup throws.
-                        Renci.SshNet.SftpClient client = new Renci.SshNet.SftpClient(((_controller.Node.Tag as BELDEVIA.Model.PeripheralInfo).Tag as BELDEVIA.Model.RemoteSystemModel)
+                        using Renci.SshNet.SftpClient client = new Renci.SshNet.SftpClient(((_controller.Node.Tag as BELDEVIA.Model.PeripheralInfo).Tag as BELDEVIA.Model.RemoteSystemModel)
                             .IPAddressList[0], _sshUserPasswd[_remoteDeviceInfo.UUID].User, _sshUserPasswd[_remoteDeviceInfo.UUID].Passwd);
                         client.Connect();
                         int status = 0;

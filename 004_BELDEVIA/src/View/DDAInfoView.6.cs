@@ -262,9 +262,9 @@ namespace BELDEVIA.View
 		private void GetExtStorageTree()
 		{
 			RemoteSystemModel remoteModel = (_controller.Node.Tag as PeripheralInfo).Tag as RemoteSystemModel;
-			SshClient ssh = new SshClient(remoteModel.IPAddressList[0], _sshUserPasswd[_remoteDeviceInfo.UUID].User, _sshUserPasswd[_remoteDeviceInfo.UUID].Passwd);
+			using SshClient ssh = new SshClient(remoteModel.IPAddressList[0], _sshUserPasswd[_remoteDeviceInfo.UUID].User, _sshUserPasswd[_remoteDeviceInfo.UUID].Passwd);
 			ssh.Connect();
-			SftpClient sftp = new SftpClient(ssh.ConnectionInfo);
+			using SftpClient sftp = new SftpClient(ssh.ConnectionInfo);
 			sftp.Connect();
 			SshCommand cmd = ssh.RunCommand("/sbin/fdisk -l");
 			if (string.IsNullOrWhiteSpace(cmd.Result))
@@ -574,7 +574,7 @@ namespace BELDEVIA.View
 		private void DownloadFiles(RemoteFileTreeInfo remoteFileInfo, string localDirectory)
 		{
 			RemoteSystemModel rmtModel = (_controller.Node.Tag as PeripheralInfo).Tag as RemoteSystemModel;
-			SftpClient client = new SftpClient(rmtModel.IPAddressList[0], _sshUserPasswd[_remoteDeviceInfo.UUID].User, _sshUserPasswd[_remoteDeviceInfo.UUID].Passwd);
+			using SftpClient client = new SftpClient(rmtModel.IPAddressList[0], _sshUserPasswd[_remoteDeviceInfo.UUID].User, _sshUserPasswd[_remoteDeviceInfo.UUID].Passwd);
 			client.Connect();
 			if (!client.Exists(remoteFileInfo.FullName))
 			{

@@ -297,6 +297,9 @@ namespace BELDEVIA.View
                     }
                     catch
                     {
+                        // Invoke throws once the view is gone, also when it closed before this
+                        // loop registered its token: the loop ends instead of spinning.
+                        break;
                     }
                 }
             });
@@ -584,7 +587,7 @@ namespace BELDEVIA.View
         {
             // A new connection is opened for each refresh, using the first address and the cached
             // credentials for this device UUID, so an entry must already exist.
-            SftpClient sftp = new SftpClient(((_controller.Node.Tag as PeripheralInfo).Tag as RemoteSystemModel).IPAddressList[0], _sshUserPasswd[_remoteDeviceInfo.UUID].User, _sshUserPasswd[_remoteDeviceInfo.UUID].Passwd);
+            using SftpClient sftp = new SftpClient(((_controller.Node.Tag as PeripheralInfo).Tag as RemoteSystemModel).IPAddressList[0], _sshUserPasswd[_remoteDeviceInfo.UUID].User, _sshUserPasswd[_remoteDeviceInfo.UUID].Passwd);
             sftp.Connect();
 
             RemoteFileTreeInfo parent = null;

@@ -392,11 +392,11 @@ namespace BELDEVIA.View
 				_displayText += "Start to install " + _remoteLasterDrv.Version + "to remote device. \r\nConnecting device...\r\n";
 				bgwDoDriverUpgrade.ReportProgress(0, _displayText);
 
-				SftpClient sftp = new SftpClient(RemoteIpAddress, RemoteUser, RemotePasswd);
+				using SftpClient sftp = new SftpClient(RemoteIpAddress, RemoteUser, RemotePasswd);
 
 				sftp.Connect();
 
-				SshClient client = new SshClient(sftp.ConnectionInfo);
+				using SshClient client = new SshClient(sftp.ConnectionInfo);
 				client.Connect();
 
 				_displayText += "Connected OK!\r\nUploading driver...";
