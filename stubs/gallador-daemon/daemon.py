@@ -95,7 +95,10 @@ def xvc_op(name, open_, path):
             return -1
         result, error = 0, ''
         if name in XVC:
-            XVC.pop(name).close()
+            listener = XVC.pop(name)
+            # A close alone does not wake the accept of xvc_serve on Linux; a shutdown does.
+            listener.shutdown(socket.SHUT_RDWR)
+            listener.close()
         if open_:
             try:
                 listener = socket.socket()

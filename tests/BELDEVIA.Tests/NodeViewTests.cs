@@ -661,6 +661,11 @@ namespace BELDEVIA.Tests
                     Assert.False(XvcEnabled("PXIe1010_0"));
                     Assert.False(marked.ContainsKey("PXIe1010_0"));
                     Assert.Equal("JTAG", jtag.Text);
+                    // The stop ends the server: nothing listens on the port any more.
+                    using (TcpClient client = new TcpClient())
+                    {
+                        Assert.Throws<SocketException>(() => client.Connect(IPAddress.Loopback, port));
+                    }
                 });
             });
         }
