@@ -19,37 +19,40 @@ namespace BELDEVIA.Tests
         [Fact]
         public void DeviceTreeShowsTheRootNodesAndExpandsThem()
         {
-            using (Form form = new Form())
+            DdaUi.Do(() =>
             {
-                CustomTreeListView tree = new CustomTreeListView { Dock = DockStyle.Fill };
-                tree.Columns.Add(new OLVColumn { AspectName = "DisplayName" });
-                tree.CanExpandGetter = x => (x as DeviceNode).Child.Count > 0;
-                tree.ChildrenGetter = x => (x as DeviceNode).Child;
-                form.Controls.Add(tree);
-                form.Show();
-                Application.DoEvents();
-                Assert.Empty(Assert.IsType<ArrayList>(tree.Roots));
+                using (Form form = new Form())
+                {
+                    CustomTreeListView tree = new CustomTreeListView { Dock = DockStyle.Fill };
+                    tree.Columns.Add(new OLVColumn { AspectName = "DisplayName" });
+                    tree.CanExpandGetter = x => (x as DeviceNode).Child.Count > 0;
+                    tree.ChildrenGetter = x => (x as DeviceNode).Child;
+                    form.Controls.Add(tree);
+                    form.Show();
+                    Application.DoEvents();
+                    Assert.Empty(Assert.IsType<ArrayList>(tree.Roots));
 
-                DeviceNode[] roots = DeviceNode.GetRootNodes();
-                ArrayList given = new ArrayList(roots);
-                tree.Roots = given;
-                Assert.Same(given, tree.Roots);
-                Assert.Equal(new[] { "My System", "Remote System" }, Rows(tree));
+                    DeviceNode[] roots = DeviceNode.GetRootNodes();
+                    ArrayList given = new ArrayList(roots);
+                    tree.Roots = given;
+                    Assert.Same(given, tree.Roots);
+                    Assert.Equal(new[] { "My System", "Remote System" }, Rows(tree));
 
-                tree.ExpandAll();
-                Assert.Equal("All Devices", Rows(tree)[1]);
-                tree.SelectedObject = roots[0].Child[0];
-                Assert.Same(roots[0].Child[0], tree.SelectedObject);
+                    tree.ExpandAll();
+                    Assert.Equal("All Devices", Rows(tree)[1]);
+                    tree.SelectedObject = roots[0].Child[0];
+                    Assert.Same(roots[0].Child[0], tree.SelectedObject);
 
-                // DeviceView cancels expansion by the row text while the tree is refreshing.
-                tree.Collapse(roots[0]);
-                tree.Collapse(roots[1]);
-                tree.Expanding += (s, e) => e.Canceled = e.Item.Text == "My System";
-                tree.Expand(roots[0]);
-                // Remote System stays open (with its units, once a refresh has found some).
-                Assert.Equal(new[] { "My System", "Remote System" }, Rows(tree).Take(2));
-                Assert.Null(tree.SelectedObject);
-            }
+                    // DeviceView cancels expansion by the row text while the tree is refreshing.
+                    tree.Collapse(roots[0]);
+                    tree.Collapse(roots[1]);
+                    tree.Expanding += (s, e) => e.Canceled = e.Item.Text == "My System";
+                    tree.Expand(roots[0]);
+                    // Remote System stays open (with its units, once a refresh has found some).
+                    Assert.Equal(new[] { "My System", "Remote System" }, Rows(tree).Take(2));
+                    Assert.Null(tree.SelectedObject);
+                }
+            });
         }
 
         /// <summary>DeviceView collapses a busy branch and later expands the whole tree again.</summary>
