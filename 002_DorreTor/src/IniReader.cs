@@ -17,10 +17,10 @@ namespace DorreTor
             int bufLen = GetPrivateProfileString(Section, Ident, Default, Buffer, Buffer.GetUpperBound(0), fileName);
             // Code page 0 is the system ANSI page, matching the ANSI GetPrivateProfileString entry
             // point.
-            string sReturn = Encoding.GetEncoding(0).GetString(Buffer);
-            // bufLen is the number of characters copied, so the trailing zero padding is dropped
-            // before trimming.
-            sReturn = sReturn.Substring(0, bufLen).Trim();
+            // bufLen is the number of bytes copied, so only those bytes are decoded and the
+            // trailing zero padding is dropped before trimming.
+            string sReturn = Encoding.GetEncoding(0).GetString(Buffer, 0, bufLen);
+            sReturn = sReturn.Trim();
             return sReturn;
         }
 
