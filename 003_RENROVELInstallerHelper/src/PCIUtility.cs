@@ -148,8 +148,7 @@ namespace RENROVEL.InstallerHelper
                         if (ok)
                         {
                             index = buff.ToList().FindIndex(t => t == 0);
-                            // The read location path is never stored in devInst, so LocationPath
-                            // keeps its empty default.
+                            // The first location path is stored in devInst as its LocationPath.
                             string LocationPath = Encoding.Default.GetString(buff, 0, index);
                             string DevManufacturer = string.Empty;
                             ok = SetupDiGetDeviceRegistryProperty(devInfo, ref devData, SetupDiGetDeviceRegistryPropertyEnum.SPDRP_MFG, out regDataType, buff, (uint)buff.Length, out requiredSize);
@@ -168,6 +167,7 @@ namespace RENROVEL.InstallerHelper
                             devInst.PCIDevice = PCIDevice;
                             devInst.PCIFunc = PCIFunc;
                             devInst.Instance = DeviceInstanceId.ToString();
+                            devInst.LocationPath = LocationPath;
                             try
                             {
                                 // Splitting on the id markers leaves vendor, device, subsystem,
