@@ -1772,12 +1772,12 @@ namespace BELDEVIA.Controller
         }
 
         /// <summary>
-        /// Every comma piece must parse as an integer. An empty list string splits into one empty
-        /// piece and throws.
+        /// Every non-empty comma piece must parse as an integer. Empty pieces are skipped, so an
+        /// empty list string adds nothing.
         /// </summary>
         private void ListStringToListInt(string listStr, char sep, List<int> listInt)
         {
-            var strSplits = listStr.Split(sep);
+            var strSplits = listStr.Split(new char[] { sep }, StringSplitOptions.RemoveEmptyEntries);
             foreach (var i in strSplits)
             {
                 listInt.Add(Convert.ToInt32(i));
