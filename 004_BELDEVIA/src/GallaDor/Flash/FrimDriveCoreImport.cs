@@ -95,12 +95,12 @@ namespace GallaDor.Flash
         [DllImport(DllPathName, EntryPoint = "GallaDor_BatchWriteReg", CallingConvention = CallingConvention.Cdecl)]
         public static extern int GallaDor_BatchWriteReg(IntPtr hDev, UInt32[] offsets, UInt32[] regVals, int regCount);
         // batch read
-        [DllImport(DllPathName, EntryPoint = "GallaDor_ReadReg", CallingConvention = CallingConvention.Cdecl)]
+        [DllImport(DllPathName, EntryPoint = "GallaDor_BatchReadReg", CallingConvention = CallingConvention.Cdecl)]
         public static extern int GallaDor_BatchReadReg(IntPtr hDev, UInt32[] offsets, int[] regVals, int regCount);
-        [DllImport(DllPathName, EntryPoint = "GallaDor_ReadReg", CallingConvention = CallingConvention.Cdecl)]
+        [DllImport(DllPathName, EntryPoint = "GallaDor_BatchReadReg", CallingConvention = CallingConvention.Cdecl)]
         public static extern int GallaDor_BatchReadReg(IntPtr hDev, UInt32[] offsets, UInt32[] regVals, int regCount);
         // batch read + wirte
-        [DllImport(DllPathName, EntryPoint = "GallaDor_ReadReg", CallingConvention = CallingConvention.Cdecl)]
+        [DllImport(DllPathName, EntryPoint = "GallaDor_BatchReadWriteReg", CallingConvention = CallingConvention.Cdecl)]
         public static extern int GallaDor_BatchReadWriteReg(IntPtr hDev, bool[] isWrite, UInt32[] offsets, int[] regVals, int regCount);
         #endregion
     }
