@@ -1942,7 +1942,7 @@ namespace GallaDor.Flash.SPI
             int loop = 3;
             for (int i = 0; i < loop; i++)
             {
-                if ((ret = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + SPIDTR, address[loop - i])) != 0)
+                if ((ret = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + SPIDTR, address[loop - 1 - i])) != 0)
                 {
                     return ret;
                 }
@@ -2790,7 +2790,7 @@ namespace GallaDor.Flash.SPI
                 {
                     return ret;
                 }
-                data[cnt - headerCnt + 1] = (byte)readValue;
+                data[cnt - headerCnt] = (byte)readValue;
             }
 
             value = 0x1E6;
