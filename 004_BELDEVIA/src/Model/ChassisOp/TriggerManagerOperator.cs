@@ -189,7 +189,7 @@ namespace BELDEVIA.Model.ChassisOp
                 }
                 else
                 {
-                    TriggerManagerOperator triggerManagerOperator = new TriggerManagerOperator(busName, chassisValue, chassisIdx);
+                    TriggerManagerOperator triggerManagerOperator = new TriggerManagerOperator(vendor, model, chassisIdx);
                     _dict.Add(busName + "_" + chassisValue + "_" + chassisIdx.ToString(), triggerManagerOperator);
                     return triggerManagerOperator;
                 }
