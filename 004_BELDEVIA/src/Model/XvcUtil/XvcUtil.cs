@@ -132,6 +132,10 @@ namespace BELDEVIA.Model.XvcUtil
                     // An existing entry takes the requested state and drops to not-running, so the
                     // service has to confirm it is running again.
                     deviceIno.XvcEnabled = reqOpen;
+                    if (reqOpen)
+                    {
+                        deviceIno.XvcPort = port;
+                    }
                     deviceIno.XvcRunning = false;
                 }
             }
@@ -162,9 +166,8 @@ namespace BELDEVIA.Model.XvcUtil
                 string debugCfgStr = BELDEVIA.Config.Serialize.ToJson(debugCfg);
                 using (FileStream fs = File.Open(XcvConfigFilePath, FileMode.Create, FileAccess.Write))
                 {
-                    // The file is written in the system ANSI code page but read back as UTF-8, so
-                    // non-ASCII names may not round-trip.
-                    Byte[] bytes = System.Text.Encoding.Default.GetBytes(debugCfgStr);
+                    // The file is written as UTF-8, the same encoding it is read back with.
+                    Byte[] bytes = System.Text.Encoding.UTF8.GetBytes(debugCfgStr);
                     fs.Write(bytes, 0, bytes.Length);
                 }
             }
@@ -340,7 +343,7 @@ namespace BELDEVIA.Model.XvcUtil
                     string debugCfgStr = BELDEVIA.Config.Serialize.ToJson(debugCfg);
                     using (FileStream fs = File.Open(XcvConfigFilePath, FileMode.Create, FileAccess.Write))
                     {
-                        Byte[] bytes = System.Text.Encoding.Default.GetBytes(debugCfgStr);
+                        Byte[] bytes = System.Text.Encoding.UTF8.GetBytes(debugCfgStr);
                         fs.Write(bytes, 0, bytes.Length);
                     }
                 }
