@@ -64,7 +64,7 @@ namespace BELDEVIA.Util
             }
 
             //从pxisys.ini中加载没加载到的机箱编号
-            chassisList = IniReader.ReadString(BELDEVIAConstants.pxisys_ini_path, "System", "ChassisList", String.Empty).Split(',');
+            chassisList = IniReader.ReadString(BELDEVIAConstants.pxisys_ini_path, "System", "ChassisList", String.Empty).Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
             foreach(string chassisNumber in chassisList)
             {
                 string chassisSN = IniReader.ReadString(BELDEVIAConstants.pxisys_ini_path, "Chassis" + chassisNumber, "SerialNumber", String.Empty);
