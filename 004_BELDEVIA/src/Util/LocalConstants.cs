@@ -41,8 +41,8 @@ namespace BELDEVIA.Util
         /// Dynamic-controller words written to the Tx FIFO: a start or stop flag is ORed with the
         /// data byte kept under IIC_DCode_DataMask.
         /// </summary>
-        public const uint IIC_DCode_StartCDT = 0x00000400;
-        public const uint IIC_DCode_StopCDT = 0x00000800;
+        public const uint IIC_DCode_StartCDT = 0x00000100;
+        public const uint IIC_DCode_StopCDT = 0x00000200;
         public const uint IIC_DCode_DataMask = 0x000000ff;
 
         /// <summary>
