@@ -224,7 +224,7 @@ namespace BELDEVIA.Util
                     _sessionLabel = new byte[32];
                 // All 32 bytes are decoded, so unused zero bytes appear as '\0' characters in the
                 // string.
-                return Encoding.ASCII.GetString(_sessionLabel);
+                return Encoding.Default.GetString(_sessionLabel);
             }
             set
             {
@@ -235,6 +235,7 @@ namespace BELDEVIA.Util
                 // is copied.
                 if (newBytes.Length > _sessionLabel.Length)
                     throw new IndexOutOfRangeException();
+                Array.Clear(_sessionLabel, 0, _sessionLabel.Length);
                 Array.Copy(newBytes, _sessionLabel, newBytes.Length);
             }
         }
