@@ -30,7 +30,10 @@ namespace BELDEVIA.VersionManage
         public static void ClearRemoteDriverCache()
         {
             // Call this to force the next lookup to hit the server again.
-            RemoteDriverInfoCache.Clear();
+            lock (RemoteDriverInfoCache)
+            {
+                RemoteDriverInfoCache.Clear();
+            }
         }
 
         /// <summary>
@@ -53,9 +56,12 @@ namespace BELDEVIA.VersionManage
                 }
 
                 // A cached entry skips the network entirely, even if the server has changed since.
-                if (RemoteDriverInfoCache.ContainsKey(driverName))
+                lock (RemoteDriverInfoCache)
                 {
-                    return RemoteDriverInfoCache[driverName];
+                    if (RemoteDriverInfoCache.TryGetValue(driverName, out var cached))
+                    {
+                        return cached;
+                    }
                 }
 
                 for (int iIter = 0; iIter < MaxTryTime; ++iIter)
@@ -104,9 +110,12 @@ namespace BELDEVIA.VersionManage
 
                             // Checked again because another task may have added the same driver
                             // meanwhile.
-                            if (!RemoteDriverInfoCache.ContainsKey(driverName))
+                            lock (RemoteDriverInfoCache)
                             {
-                                RemoteDriverInfoCache.Add(driverName, versionsData);
+                                if (!RemoteDriverInfoCache.ContainsKey(driverName))
+                                {
+                                    RemoteDriverInfoCache.Add(driverName, versionsData);
+                                }
                             }
 
                             return versionsData;
