@@ -1097,7 +1097,7 @@ namespace BELDEVIA.Controller
                 {
                     PeripheralInfo peripheralDev = null;
                     DeviceNode node = null;
-                    MappingDeviceInfo mpDevInfo = DriverMappingUtility.DriverMappingInfo[devMapping].DeviceInfo.Find(t => t.VID.Equals(pciDev.VID, StringComparison.OrdinalIgnoreCase) && t.PID.Equals(pciDev.PID, StringComparison.OrdinalIgnoreCase));
+                    MappingDeviceInfo mpDevInfo = DriverMappingUtility.DriverMappingInfo[devMapping].DeviceInfo.Find(t => DriverMappingUtility.ContainsId(t.VID, pciDev.VID) && DriverMappingUtility.ContainsId(t.PID, pciDev.PID));
                     if (mpDevInfo != null)
                     {
                         // The node match needs the same mapped model, the NoDriver flag and the

@@ -151,18 +151,17 @@ namespace BELDEVIA.VersionManage
         /// <returns>驱动名称，未找到时为空字符串</returns>
         public static string FindDriverMappingInfoByVidPid(string vid, string pid)
         {
-            // The reload is not awaited, so on first use this search runs over the still-empty map
-            // and returns empty. Throws if the property was never initialized.
-            if (DriverMappingInfo.Count == 0)
+            // On first use the reload is waited for, so the search runs over the loaded map.
+            if (DriverMappingInfo == null || DriverMappingInfo.Count == 0)
             {
-                ReLoadDriverMappingInfo();
+                ReLoadDriverMappingInfo().Wait();
             }
 
             foreach (var item in DriverMappingInfo)
             {
-                // Compares the whole VID and PID strings, ignoring case; the comma-separated lists
-                // described below are not split. Both fields must be non-null.
-                if (item.Value.DeviceInfo.Exists(t => t.VID.Equals(vid, StringComparison.OrdinalIgnoreCase) && t.PID.Equals(pid, StringComparison.OrdinalIgnoreCase)))
+                // Compares each entry of the comma-separated VID and PID lists described below,
+                // ignoring case. Both fields must be non-null.
+                if (item.Value.DeviceInfo.Exists(t => ContainsId(t.VID, vid) && ContainsId(t.PID, pid)))
                 {
                     // The first driver in dictionary order whose device list matches wins.
                     return item.Key;
@@ -170,6 +169,18 @@ namespace BELDEVIA.VersionManage
             }
 
             return string.Empty;
+        }
+
+        internal static bool ContainsId(string ids, string id)
+        {
+            foreach (var part in ids.Split(new[] { ',', '，' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                if (part.Trim().Equals(id, StringComparison.OrdinalIgnoreCase))
+                {
+                    return true;
+                }
+            }
+            return false;
         }
     }
 
