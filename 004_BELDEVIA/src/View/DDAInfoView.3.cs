@@ -81,11 +81,21 @@ namespace BELDEVIA.View
             if (System.Windows.Forms.DialogResult.OK == dlg.ShowDialog(Mainview.Instance) && dlg.StartAPPInfo != null)
             {
                 this.UseWaitCursor = true;
-                // The SSH call runs on a worker task. Any exception it throws stays inside the
-                // task and is not shown to the user.
+                // The SSH call runs on a worker task. Any exception it throws is shown to the
+                // user.
                 System.Threading.Tasks.Task.Factory.StartNew(() =>
                 {
-                    this.AddOrModifyStartupApp(dlg.StartAPPInfo);
+                    try
+                    {
+                        this.AddOrModifyStartupApp(dlg.StartAPPInfo);
+                    }
+                    catch (Exception ee)
+                    {
+                        this.BeginInvoke(new Action(() =>
+                        {
+                            MessageBox.Show(Mainview.Instance, ee.Message, "ZALBERIO Device Manager", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                        }));
+                    }
                     this.BeginInvoke(new Action(() =>
                     {
                         this.UseWaitCursor = false;
@@ -357,7 +367,17 @@ namespace BELDEVIA.View
                 this.UseWaitCursor = true;
                 System.Threading.Tasks.Task.Factory.StartNew(() =>
                 {
-                    this.AddOrModifyStartupApp(dlg.StartAPPInfo);
+                    try
+                    {
+                        this.AddOrModifyStartupApp(dlg.StartAPPInfo);
+                    }
+                    catch (Exception ee)
+                    {
+                        this.BeginInvoke(new Action(() =>
+                        {
+                            MessageBox.Show(Mainview.Instance, ee.Message, "ZALBERIO Device Manager", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                        }));
+                    }
                     // Invoke blocks the worker until the UI thread clears the wait cursor, unlike
                     // the BeginInvoke used by the other handlers; it must not run while the UI
                     // thread is waiting on this task.
