@@ -195,19 +195,30 @@ namespace BELDEVIA.View
                         return;
                 }
                 senderTLV.UseWaitCursor = true;
-                // The download runs off the UI thread. An exception from DownloadFiles ends the
-                // task before the Invoke, so the wait cursor stays on and no message is shown.
+                // The download runs off the UI thread. An exception from DownloadFiles is shown
+                // as a message and the wait cursor is cleared.
                 Task.Factory.StartNew(() =>
                 {
-                    DownloadFiles(selected, fbd.SelectedPath);
-                    // Invoke, not BeginInvoke, is used here, so the worker waits until the message
-                    // box is closed.
-                    this.Invoke(new Action(
-                        () =>
+                    try
+                    {
+                        DownloadFiles(selected, fbd.SelectedPath);
+                        // Invoke, not BeginInvoke, is used here, so the worker waits until the
+                        // message box is closed.
+                        this.Invoke(new Action(
+                            () =>
+                            {
+                                MessageBox.Show(Mainview.Instance, "Download success.", "ZALBERIO Device Manager", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Asterisk);
+                                senderTLV.UseWaitCursor = false;
+                            }));
+                    }
+                    catch (System.Exception ex)
+                    {
+                        this.BeginInvoke(new Action(() =>
                         {
-                            MessageBox.Show(Mainview.Instance, "Download success.", "ZALBERIO Device Manager", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Asterisk);
                             senderTLV.UseWaitCursor = false;
+                            MessageBox.Show(Mainview.Instance, ex.Message, "ZALBERIO Device Manager", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation);
                         }));
+                    }
                 });
             }
             catch { }
@@ -348,10 +359,9 @@ namespace BELDEVIA.View
                 if (DialogResult.Yes == tipsRes)
                 { // install
                     BELDEVIA.Model.PeripheralInfo pInfo = _controller.Node.Tag as BELDEVIA.Model.PeripheralInfo;
-                    // This check requires Peripheral, but the method returned earlier unless the
-                    // type was JYDDADevice, so with the checks as written this path returns before
-                    // showing the runtime dialog.
-                    if (_controller.Node.Type != BELDEVIA.Model.NodeType.Peripheral)
+                    // This check requires a DDA device node, matching the check at the start of
+                    // the method.
+                    if (_controller.Node.Type != BELDEVIA.Model.NodeType.JYDDADevice)
                         return;
                     UpgradeController uController = new UpgradeController();
                     (uController.View as IUpgradeView).PeripheralInfo = pInfo;
