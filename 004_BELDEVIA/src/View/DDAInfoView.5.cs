@@ -133,10 +133,12 @@ namespace BELDEVIA.View
                                     }
                                 }
                             }
-                            // If no drive matched, hardwarePath is still empty. The search then
-                            // starts from "\driver\DDA" relative to the current drive root, and
-                            // Directory.GetFiles throws if that folder does not exist.
-                            string[] remoteDrivers = Directory.GetFiles(hardwarePath + "\\driver\\DDA", "*.tar.gz", SearchOption.AllDirectories);
+                            // If no drive matched, hardwarePath is still empty and no package is
+                            // searched for. The search is also skipped when the "\driver\DDA"
+                            // folder does not exist.
+                            string[] remoteDrivers = !string.IsNullOrWhiteSpace(hardwarePath) && Directory.Exists(hardwarePath + "\\driver\\DDA")
+                                ? Directory.GetFiles(hardwarePath + "\\driver\\DDA", "*.tar.gz", SearchOption.AllDirectories)
+                                : new string[0];
                             // Cleared before the search, so a stale path from an earlier call can
                             // never enable the button.
                             _upgradeRemoteDriverLocalPath = string.Empty;
