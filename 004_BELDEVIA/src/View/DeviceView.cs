@@ -1013,7 +1013,7 @@ namespace BELDEVIA.View
                                 }
                             }
 
-                            var validDriverFiles = Directory.GetFiles(searchPath + @"\driver\DDA", "*.tar.gz", SearchOption.AllDirectories);
+                            var validDriverFiles = string.IsNullOrWhiteSpace(searchPath) ? null : Directory.GetFiles(searchPath + @"\driver\DDA", "*.tar.gz", SearchOption.AllDirectories);
                             if (validDriverFiles != null && validDriverFiles.Length > 0)
                             {
                                 foreach (var f in validDriverFiles)
@@ -1038,7 +1038,7 @@ namespace BELDEVIA.View
 
 
                 var localFirwareInfos = (DeviceController.Instance.View as IDeviceView).LocalFirmwareInfos;
-                var selectedFDModel = selectedRemoteSys.Tag1 as GallaDorDeviceModel;
+                var selectedFDModel = selectedRemoteSys?.Tag1 as GallaDorDeviceModel;
                 if (localFirwareInfos != null && selectedFDModel != null && selectedFDModel.Connected && UpgradeConfig.FirmwareUpgradeEnabled)
                 {
                     var existFirmVersion = Utility.ToInt32(selectedFDModel.FWREV, false);
@@ -1170,7 +1170,7 @@ namespace BELDEVIA.View
             if ((pi.Type & PeripheralType.GallaDor) == PeripheralType.GallaDor)
             {
                 if (fdm == null) return "PeripheralPXI";
-                if (fdm.Model == string.Empty || fdm.Model.EndsWith("-") || fdm.Model == null)
+                if (fdm.Model == null || fdm.Model == string.Empty || fdm.Model.EndsWith("-"))
                 {
                     if (pi.Model != null && pi.Model.Contains("PXI"))
                         return "Peripheral_PXI_Warning";
