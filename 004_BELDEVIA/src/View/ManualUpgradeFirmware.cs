@@ -95,6 +95,7 @@ namespace BELDEVIA.View
                     MessageBox.Show(this, ex.Message, "Error"
                             , MessageBoxButtons.OK
                             , MessageBoxIcon.Error);
+                    btStart.Enabled = false; _ixvoBexFirmwareInfo = null;
                     return;
                 }
 
