@@ -1354,11 +1354,12 @@ namespace BELDEVIA.View
                 {
                     int originalVal = 0;
                     int val = 0;
-                    // The probe runs only in the call that opens _handle itself. If the handle is
-                    // already open, suppportXvc stays false and the JTAG button is hidden.
-                    if (this._handle == IntPtr.Zero)
+                    // The probe opens _handle if it is not open yet, then runs on the shared
+                    // handle. If no handle can be opened, suppportXvc stays false and the JTAG
+                    // button is hidden.
                     {
-                        this._handle = BELDEVIA.Util.GallaDorNativeMethods.GallaDor_Init_WithAliasName((uint)deviceModel.VID, (uint)deviceModel.PID, deviceModel.AliasName);
+                        if (this._handle == IntPtr.Zero)
+                            this._handle = BELDEVIA.Util.GallaDorNativeMethods.GallaDor_Init_WithAliasName((uint)deviceModel.VID, (uint)deviceModel.PID, deviceModel.AliasName);
                         if (IntPtr.Zero != this._handle)
                         {
                             try
@@ -1516,6 +1517,14 @@ namespace BELDEVIA.View
             if (disposing && (components != null))
             {
                 components.Dispose();
+            }
+            // A temperature task still running holds _updateTemp and uses the handle, so the
+            // handle is closed only when no task holds it.
+            if (_handle != IntPtr.Zero && (_updateTemp == null || _updateTemp.WaitOne(0)))
+            {
+                BELDEVIA.Util.GallaDorNativeMethods.GallaDor_Close(_handle);
+                _handle = IntPtr.Zero;
+                _updateTemp?.ReleaseMutex();
             }
             base.Dispose(disposing);
         }
