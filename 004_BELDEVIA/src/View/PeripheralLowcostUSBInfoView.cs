@@ -649,6 +649,7 @@ namespace BELDEVIA.View
             }
             else
             {
+                tsbTestPanel.Enabled = true;
                 lbStatus.Label2Text = "Exist";
             }
 
