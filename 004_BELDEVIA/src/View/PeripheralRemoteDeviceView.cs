@@ -156,7 +156,10 @@ namespace BELDEVIA.View
             p.StartInfo.FileName = testPanelPath;
             p.StartInfo.Arguments = data.DeviceIDType.ToString() + "|" + (data.DeviceID?.ToString());
             p.Start();
-            _openedPanelList.Add(key, p);
+            lock (_openedPanelList)
+            {
+                _openedPanelList.Add(key, p);
+            }
 
             // Runs on a pool thread and drops the entry when the panel exits, so the next click
             // starts a new one.
@@ -197,11 +200,13 @@ namespace BELDEVIA.View
             if (deviceInfo.DeviceIDType == DeviceIDType.CardNumber)
             {
                 lbCardNum.Label2Text = deviceInfo.DeviceID.ToString();
+                lbCardNum.Visible = true;
                 lbSlotNum.Visible = false;
             }
             else
             {
                 lbSlotNum.Label2Text = deviceInfo.DeviceID.ToString();
+                lbSlotNum.Visible = true;
                 lbCardNum.Visible = false;
             }
 
@@ -209,6 +214,8 @@ namespace BELDEVIA.View
             {
                 lbDriverPath.Label2Text = deviceInfo.DriverInfo.DriverPath;
                 lbDriverRev.Label2Text = deviceInfo.DriverInfo.DriverVersion;
+                lbDriverPath.Visible = true;
+                lbDriverRev.Visible = true;
             }
             else
             {
