@@ -602,16 +602,29 @@ namespace BELDEVIA.View
 						base.UseWaitCursor = true;
 						Task.Factory.StartNew((Action)delegate
 						{
-							if (string.IsNullOrEmpty(_sshPasswd))
+							try
 							{
-								GetPasswd();
+								if (string.IsNullOrEmpty(_sshPasswd))
+								{
+									GetPasswd();
+								}
+								GetStartupAPPList();
+								GetAppFolderTree();
 							}
-							GetStartupAPPList();
-							GetAppFolderTree();
-							BeginInvoke((Delegate)(Action)delegate
+							catch (Exception ex)
 							{
-								base.UseWaitCursor = false;
-							});
+								BeginInvoke((Delegate)(Action)delegate
+								{
+									MessageBox.Show(Mainview.Instance, ex.Message, "ZALBERIO Device Manager", MessageBoxButtons.OK, MessageBoxIcon.Error);
+								});
+							}
+							finally
+							{
+								BeginInvoke((Delegate)(Action)delegate
+								{
+									base.UseWaitCursor = false;
+								});
+							}
 						});
 					}
 				}
@@ -768,6 +781,7 @@ namespace BELDEVIA.View
 				BeginInvoke((Delegate)(Action)delegate
 				{
 					jyflStartupApp.UseWaitCursor = false;
+					btAppRefresh.Enabled = true;
 				});
 			});
 		}
@@ -813,11 +827,24 @@ namespace BELDEVIA.View
 				base.UseWaitCursor = true;
 				Task.Factory.StartNew((Action)delegate
 				{
-					AddOrModifyStartupApp(dialogRemoteAddStartup.StartAPPInfo);
-					BeginInvoke((Delegate)(Action)delegate
+					try
 					{
-						base.UseWaitCursor = false;
-					});
+						AddOrModifyStartupApp(dialogRemoteAddStartup.StartAPPInfo);
+					}
+					catch (Exception ex)
+					{
+						BeginInvoke((Delegate)(Action)delegate
+						{
+							MessageBox.Show(Mainview.Instance, ex.Message, "ZALBERIO Device Manager", MessageBoxButtons.OK, MessageBoxIcon.Error);
+						});
+					}
+					finally
+					{
+						BeginInvoke((Delegate)(Action)delegate
+						{
+							base.UseWaitCursor = false;
+						});
+					}
 				});
 			}
 		}
@@ -1081,11 +1108,24 @@ namespace BELDEVIA.View
 				base.UseWaitCursor = true;
 				Task.Factory.StartNew((Action)delegate
 				{
-					AddOrModifyStartupApp(dialogRemoteAddStartup.StartAPPInfo);
-					BeginInvoke((Delegate)(Action)delegate
+					try
 					{
-						base.UseWaitCursor = false;
-					});
+						AddOrModifyStartupApp(dialogRemoteAddStartup.StartAPPInfo);
+					}
+					catch (Exception ex)
+					{
+						BeginInvoke((Delegate)(Action)delegate
+						{
+							MessageBox.Show(Mainview.Instance, ex.Message, "ZALBERIO Device Manager", MessageBoxButtons.OK, MessageBoxIcon.Error);
+						});
+					}
+					finally
+					{
+						BeginInvoke((Delegate)(Action)delegate
+						{
+							base.UseWaitCursor = false;
+						});
+					}
 				});
 			}
 		}
