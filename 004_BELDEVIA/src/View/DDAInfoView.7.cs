@@ -148,7 +148,10 @@ namespace BELDEVIA.View
             // The device alias is the only command-line argument given to the panel.
             p1.StartInfo.Arguments = _remoteGallaDorModel.AliasName;
             p1.Start();
-            _openedPanelList.Add(exeFilePath, p1);
+            lock (_openedPanelList)
+            {
+                _openedPanelList.Add(exeFilePath, p1);
+            }
             // Runs on a pool thread through the delegate's BeginInvoke. Once the panel process
             // exits, its entry is removed so the next click starts a new one.
             new Action(() =>

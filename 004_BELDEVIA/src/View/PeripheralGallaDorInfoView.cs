@@ -747,7 +747,10 @@ namespace BELDEVIA.View
             process.StartInfo.Arguments = $"{deviceModel.AliasName}";
             process.Start();
 
-            _openedPanelList.Add(path, process);
+            lock (_openedPanelList)
+            {
+                _openedPanelList.Add(path, process);
+            }
 
             // A background wait removes the entry when the program exits, so the next click starts
             // it again.
@@ -845,7 +848,10 @@ namespace BELDEVIA.View
             process.StartInfo.Arguments = $"{deviceModel.AliasName}";
             process.Start();
 
-            _openedPanelList.Add(path, process);
+            lock (_openedPanelList)
+            {
+                _openedPanelList.Add(path, process);
+            }
 
             new Action(() =>
             {

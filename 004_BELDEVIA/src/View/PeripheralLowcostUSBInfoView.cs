@@ -352,7 +352,10 @@ namespace BELDEVIA.View
             process.StartInfo.Arguments = model.AliasName;
             process.Start();
 
-            _openedPanelList.Add(exeFilePath, process);
+            lock (_openedPanelList)
+            {
+                _openedPanelList.Add(exeFilePath, process);
+            }
             // This waits on a background thread and drops the entry once the process exits, so the
             // next click launches it again.
             new Action(() =>
@@ -440,7 +443,10 @@ namespace BELDEVIA.View
             process.StartInfo.Arguments = model.AliasName;
             process.Start();
 
-            _openedPanelList.Add(exeFilePath, process);
+            lock (_openedPanelList)
+            {
+                _openedPanelList.Add(exeFilePath, process);
+            }
             new Action(() =>
             {
                 process.WaitForExit();
