@@ -194,22 +194,27 @@ namespace BELDEVIA.View
             {
                 lbCardNum.Label2Text = deviceInfo.DeviceID.ToString();
                 lbCardNum.Visible = true;
+                lbSlotNum.Visible = jyllResName.Visible = false;
             }
             else if (deviceInfo.DeviceIDType == DeviceIDType.SlotNumber)
             {
                 lbSlotNum.Label2Text = deviceInfo.DeviceID.ToString();
                 lbSlotNum.Visible = true;
+                lbCardNum.Visible = jyllResName.Visible = false;
             }
             else
             {
                 jyllResName.Visible = true;
                 jyllResName.Label2Text = deviceInfo.DeviceID.ToString();
+                lbCardNum.Visible = lbSlotNum.Visible = false;
             }
             var driverInfo = deviceInfo.DriverInfo as SeeSharpDriverInfo;
             if (driverInfo != null)
             {
                 lbDriverPath.Label2Text = driverInfo.DriverPath;
                 lbDriverRev.Label2Text = driverInfo.DriverVersion;
+                lbDriverPath.Visible = true;
+                lbDriverRev.Visible = true;
             }
             else
             {
