@@ -653,6 +653,9 @@ namespace BELDEVIA.Tests
                         {
                             client.Connect(IPAddress.Loopback, port);
                         }
+                        // A refresh of the view keeps the button, so the server can still be stopped.
+                        view.UpdateInfo(Board("PXIe-1010"));
+                        Assert.True(jtag.Available);
                     }
                     finally
                     {
@@ -665,6 +668,32 @@ namespace BELDEVIA.Tests
                     using (TcpClient client = new TcpClient())
                     {
                         Assert.Throws<SocketException>(() => client.Connect(IPAddress.Loopback, port));
+                    }
+                    // A second start on another offered port serves on that port.
+                    int other = 0;
+                    Assert.Empty(Answering(() => jtag.PerformClick(), f =>
+                    {
+                        if (!(f is DialogNewXvc))
+                        {
+                            return false;
+                        }
+                        ComboBox ports = Get<ComboBox>(f, "cbPortList");
+                        ports.SelectedIndex = 1;
+                        other = int.Parse(ports.Text);
+                        Get<Button>(f, "btOK").PerformClick();
+                        return true;
+                    }));
+                    try
+                    {
+                        Assert.Equal($"JTAG({other})", jtag.Text);
+                        using (TcpClient client = new TcpClient())
+                        {
+                            client.Connect(IPAddress.Loopback, other);
+                        }
+                    }
+                    finally
+                    {
+                        Assert.Empty(Answering(() => jtag.PerformClick()));
                     }
                 });
             });
