@@ -21,11 +21,11 @@ namespace BELDEVIA.Tests
     /// shown there, their worker tasks marshal back to it, and their modal dialogs run on it while
     /// the test answers them from the test thread.
     /// </summary>
-    internal static class DdaUi
+    internal static class UiThread
     {
         private static readonly Control _invoker;
 
-        static DdaUi()
+        static UiThread()
         {
             Control invoker = null;
             ManualResetEvent ready = new ManualResetEvent(false);
@@ -178,7 +178,7 @@ namespace BELDEVIA.Tests
                 Thread.Sleep(200);
             }
             // The main window and the device tree, which the views update, live on the UI thread.
-            DdaUi.Do(() => Mainview.Instance.Handle == (DeviceController.Instance.View as Form).Handle);
+            UiThread.Do(() => Mainview.Instance.Handle == (DeviceController.Instance.View as Form).Handle);
         }
 
         internal ElvoTroSystemInfo Unit { get; private set; }
@@ -232,22 +232,22 @@ namespace BELDEVIA.Tests
             get { return _unit.Unit.Tag2 as DeviceInfo; }
         }
 
-        private T F<T>(string name)
+        private T ViewField<T>(string name)
         {
-            return DdaUi.Field<T>(_view, name);
+            return UiThread.Field<T>(_view, name);
         }
 
         private string Label(string name)
         {
-            return DdaUi.Do(() => F<BELDEVIA.UserControls.JYLabelLabel>(name).Label2Text);
+            return UiThread.Do(() => ViewField<BELDEVIA.UserControls.JYLabelLabel>(name).Label2Text);
         }
 
         /// <summary>Types into a labelled text box (the view reacts only to the focused one).</summary>
         private void Type(string box, string text)
         {
-            DdaUi.Do(() =>
+            UiThread.Do(() =>
             {
-                BELDEVIA.UserControls.JYLabelTextBox labelled = F<BELDEVIA.UserControls.JYLabelTextBox>(box);
+                BELDEVIA.UserControls.JYLabelTextBox labelled = ViewField<BELDEVIA.UserControls.JYLabelTextBox>(box);
                 TextBox inner = labelled.Controls.OfType<TextBox>().Single();
                 _view.Activate();
                 inner.Focus();
@@ -259,7 +259,7 @@ namespace BELDEVIA.Tests
         /// <summary>Opens the unit's view as a click on its node does.</summary>
         private DDAInfoView Open(DeviceNode node = null)
         {
-            _view = DdaUi.Do(() =>
+            _view = UiThread.Do(() =>
             {
                 DDAInfoView view = new DDAInfoController { Model = node ?? DdaUnitFixture.Node(_unit.Unit) }.View as DDAInfoView;
                 view.Show();
@@ -271,38 +271,38 @@ namespace BELDEVIA.Tests
         /// <summary>Closes the view, and first any dialog a failed step left open.</summary>
         private void Close()
         {
-            DdaUi.Do(() =>
+            UiThread.Do(() =>
             {
                 foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
                 {
                     f.DialogResult = DialogResult.Cancel;
                 }
             });
-            DdaUi.Do(() => _view.Close());
+            UiThread.Do(() => _view.Close());
         }
 
         /// <summary>Answers the credentials dialog.</summary>
         private void Login(string passwd = DdaUnitFixture.Passwd)
         {
-            DialogRemoteGetPasswd dlg = DdaUi.WaitForm<DialogRemoteGetPasswd>();
-            DdaUi.Do(() =>
+            DialogRemoteGetPasswd dlg = UiThread.WaitForm<DialogRemoteGetPasswd>();
+            UiThread.Do(() =>
             {
-                DdaUi.Field<TextBox>(dlg, "tbUser").Text = DdaUnitFixture.User;
-                DdaUi.Field<TextBox>(dlg, "tbPasswd").Text = passwd;
+                UiThread.Field<TextBox>(dlg, "tbUser").Text = DdaUnitFixture.User;
+                UiThread.Field<TextBox>(dlg, "tbPasswd").Text = passwd;
             });
-            DdaUi.Post(() => DdaUi.Field<Button>(dlg, "btOK").PerformClick());
+            UiThread.Post(() => UiThread.Field<Button>(dlg, "btOK").PerformClick());
         }
 
         /// <summary>Selects a tab; tabs 1 to 4 ask for the credentials first.</summary>
         private void Tab(int index)
         {
-            TabControl tabs = F<TabControl>("tabControl1");
-            DdaUi.Post(() => tabs.SelectedIndex = index);
+            TabControl tabs = ViewField<TabControl>("tabControl1");
+            UiThread.Post(() => tabs.SelectedIndex = index);
             if (index > 0 && index < 5)
             {
                 Login();
             }
-            DdaUi.WaitFor(() => tabs.SelectedIndex == index);
+            UiThread.WaitFor(() => tabs.SelectedIndex == index);
         }
 
         private string Get(string name)
@@ -317,14 +317,14 @@ namespace BELDEVIA.Tests
 
         private void Click(string button)
         {
-            ToolStripItem item = F<ToolStripItem>(button);
-            DdaUi.Post(() => item.PerformClick());
+            ToolStripItem item = ViewField<ToolStripItem>(button);
+            UiThread.Post(() => item.PerformClick());
         }
 
         private void ClickButton(string button)
         {
-            Button b = F<Button>(button);
-            DdaUi.Post(() => b.PerformClick());
+            Button b = ViewField<Button>(button);
+            UiThread.Post(() => b.PerformClick());
         }
 
         [Fact]
@@ -345,12 +345,12 @@ namespace BELDEVIA.Tests
             Open();
             try
             {
-                DdaUi.WaitFor(() => Label("lbHostName") == "dda-unit");
+                UiThread.WaitFor(() => Label("lbHostName") == "dda-unit");
                 Assert.Equal("DDA58500001", Label("jyllSN"));
                 Assert.Equal("127.0.0.1", Label("lbIPAddr"));
                 Assert.Equal("Linux 5.10 (DDA stand-in)", Label("lbOS"));
                 Assert.StartsWith("Connected", Label("lbStatus"));
-                Assert.True(DdaUi.Do(() => F<ToolStripButton>("tsbReboot").Enabled));
+                Assert.True(UiThread.Do(() => ViewField<ToolStripButton>("tsbReboot").Enabled));
             }
             finally
             {
@@ -364,7 +364,7 @@ namespace BELDEVIA.Tests
             Open();
             try
             {
-                DdaUi.WaitFor(() => Label("lblbPhysicMemTotal").EndsWith(" MB") && Label("lblbCPUUsage").EndsWith("%"));
+                UiThread.WaitFor(() => Label("lblbPhysicMemTotal").EndsWith(" MB") && Label("lblbCPUUsage").EndsWith("%"));
                 long total = long.Parse(Label("lblbMainDiskSpace").Split(' ')[0]);
                 Assert.Equal(new DriveInfo("/").TotalSize / 1024 / 1024, total);
             }
@@ -380,7 +380,7 @@ namespace BELDEVIA.Tests
             Open();
             try
             {
-                DdaUi.WaitFor(() => Label("lblbSysTime").EndsWith("Coordinated Universal Time"));
+                UiThread.WaitFor(() => Label("lblbSysTime").EndsWith("Coordinated Universal Time"));
                 DateTime shown = DateTime.Parse(Label("lblbSysTime").Substring(0, 19));
                 Assert.InRange((shown - DateTime.UtcNow).TotalSeconds, -5, 5);
             }
@@ -394,14 +394,14 @@ namespace BELDEVIA.Tests
         public void ClosingTheViewClosesTheMainWindowsOtherDialogs()
         {
             Open();
-            Form other = DdaUi.Do(() =>
+            Form other = UiThread.Do(() =>
             {
                 Form f = new Form { Owner = Mainview.Instance };
                 f.Show();
                 return f;
             });
-            DdaUi.Do(() => _view.Close());
-            Assert.True(DdaUi.Do(() => other.IsDisposed));
+            UiThread.Do(() => _view.Close());
+            Assert.True(UiThread.Do(() => other.IsDisposed));
         }
 
         [Fact]
@@ -413,21 +413,21 @@ namespace BELDEVIA.Tests
             Open();
             try
             {
-                DdaUi.WaitFor(() => Label("lbHostName") == "dda-unit");
+                UiThread.WaitFor(() => Label("lbHostName") == "dda-unit");
                 // A comment poll sent before the edit may still land and undo it: type again then,
                 // and press Save in the same step as the check.
-                DdaUi.WaitFor(() =>
+                UiThread.WaitFor(() =>
                 {
-                    if (!F<ToolStripButton>("tsbSave").Enabled || F<BELDEVIA.UserControls.JYLabelTextBox>("lbtbCmt").TextBoxText != "bench " + saved)
+                    if (!ViewField<ToolStripButton>("tsbSave").Enabled || ViewField<BELDEVIA.UserControls.JYLabelTextBox>("lbtbCmt").TextBoxText != "bench " + saved)
                     {
                         Type("lbtbAlias", saved);
                         Type("lbtbCmt", "bench " + saved);
                         return false;
                     }
-                    DdaUi.Post(() => F<ToolStripButton>("tsbSave").PerformClick());
+                    UiThread.Post(() => ViewField<ToolStripButton>("tsbSave").PerformClick());
                     return true;
                 });
-                DdaUi.WaitFor(() => Get("GetComment").Contains("\"bench " + saved + "\""));
+                UiThread.WaitFor(() => Get("GetComment").Contains("\"bench " + saved + "\""));
                 Assert.Equal(saved, BELDEVIA.Util.GallaDorDBAccess.LoadDeviceInfo().Find(r => r.ID == row.ID).AliasName);
             }
             finally
@@ -447,18 +447,18 @@ namespace BELDEVIA.Tests
             try
             {
                 Tab(1);
-                BELDEVIA.UserControls.JYFlowLayoutControl panel = F<BELDEVIA.UserControls.JYFlowLayoutControl>("jyflNetworkSetting0");
-                DdaUi.WaitFor(() => panel.TitleText == "eth0 Settings" && panel.Enabled);
+                BELDEVIA.UserControls.JYFlowLayoutControl panel = ViewField<BELDEVIA.UserControls.JYFlowLayoutControl>("jyflNetworkSetting0");
+                UiThread.WaitFor(() => panel.TitleText == "eth0 Settings" && panel.Enabled);
                 Assert.Equal("0C:1E:2A:00:00:01", Label("lbMAC"));
-                Assert.Equal(0, DdaUi.Do(() => F<BELDEVIA.UserControls.JYLabelCombox>("lbcbIPv4Cfg0").ComboBoxSelectedIndex));
-                DdaUi.Do(() => F<BELDEVIA.UserControls.JYLabelCombox>("lbcbIPv4Cfg0").ComboBoxSelectedIndex = 1);
-                Assert.True(DdaUi.Do(() => F<ToolStripButton>("tsbSave").Enabled));
+                Assert.Equal(0, UiThread.Do(() => ViewField<BELDEVIA.UserControls.JYLabelCombox>("lbcbIPv4Cfg0").ComboBoxSelectedIndex));
+                UiThread.Do(() => ViewField<BELDEVIA.UserControls.JYLabelCombox>("lbcbIPv4Cfg0").ComboBoxSelectedIndex = 1);
+                Assert.True(UiThread.Do(() => ViewField<ToolStripButton>("tsbSave").Enabled));
                 Click("tsbSave");
-                Assert.Equal("Config IP Success", DdaUi.MessageBox());
+                Assert.Equal("Config IP Success", UiThread.MessageBox());
                 Assert.Contains("\"STATIC\"", Request("RequestQueryNetwork", "GetIPConfig", new Dictionary<string, string> { { "InterfaceName", "eth0" } }));
                 // The device list is refreshed, since the unit may answer on a new address.
                 DeviceNode remote = DeviceNode.GetRootNodes()[1];
-                DdaUi.WaitFor(() => remote.Child.Any(n => n.Type == NodeType.JYDDADevice) && !DeviceController.Instance.IsRefreshing);
+                UiThread.WaitFor(() => remote.Child.Any(n => n.Type == NodeType.JYDDADevice) && !DeviceController.Instance.IsRefreshing);
             }
             finally
             {
@@ -474,13 +474,13 @@ namespace BELDEVIA.Tests
             Open();
             try
             {
-                TabControl tabs = F<TabControl>("tabControl1");
-                DdaUi.Post(() => tabs.SelectedIndex = 1);
+                TabControl tabs = ViewField<TabControl>("tabControl1");
+                UiThread.Post(() => tabs.SelectedIndex = 1);
                 Login("wrong");
-                Assert.Equal("User name or password is not correct.", DdaUi.MessageBox());
-                DdaUi.WaitForm<DialogRemoteGetPasswd>();
+                Assert.Equal("User name or password is not correct.", UiThread.MessageBox());
+                UiThread.WaitForm<DialogRemoteGetPasswd>();
                 Login();
-                DdaUi.WaitFor(() => tabs.SelectedIndex == 1);
+                UiThread.WaitFor(() => tabs.SelectedIndex == 1);
             }
             finally
             {
@@ -495,16 +495,16 @@ namespace BELDEVIA.Tests
             try
             {
                 Click("tsbChangePasswd");
-                DialogRemoteChangePasswd dlg = DdaUi.WaitForm<DialogRemoteChangePasswd>();
-                DdaUi.Do(() =>
+                DialogRemoteChangePasswd dlg = UiThread.WaitForm<DialogRemoteChangePasswd>();
+                UiThread.Do(() =>
                 {
-                    DdaUi.Field<TextBox>(dlg, "tbUser").Text = DdaUnitFixture.User;
-                    DdaUi.Field<TextBox>(dlg, "tbOldPasswd").Text = DdaUnitFixture.Passwd;
-                    DdaUi.Field<TextBox>(dlg, "tbNewPasswd1").Text = "changed-1";
-                    DdaUi.Field<TextBox>(dlg, "tbNewPasswd2").Text = "changed-1";
+                    UiThread.Field<TextBox>(dlg, "tbUser").Text = DdaUnitFixture.User;
+                    UiThread.Field<TextBox>(dlg, "tbOldPasswd").Text = DdaUnitFixture.Passwd;
+                    UiThread.Field<TextBox>(dlg, "tbNewPasswd1").Text = "changed-1";
+                    UiThread.Field<TextBox>(dlg, "tbNewPasswd2").Text = "changed-1";
                 });
-                DdaUi.Post(() => DdaUi.Field<Button>(dlg, "btOK").PerformClick());
-                Assert.Equal("Password Changed Success.", DdaUi.MessageBox());
+                UiThread.Post(() => UiThread.Field<Button>(dlg, "btOK").PerformClick());
+                Assert.Equal("Password Changed Success.", UiThread.MessageBox());
                 using (Renci.SshNet.SftpClient sftp = new Renci.SshNet.SftpClient("127.0.0.1", DdaUnitFixture.User, "changed-1"))
                 {
                     sftp.Connect();
@@ -525,10 +525,10 @@ namespace BELDEVIA.Tests
             try
             {
                 Click("tsbReboot");
-                Assert.Equal("Sure to reboot remote system?", DdaUi.MessageBox(DialogResult.OK));
-                Assert.Equal("Remote system is about to reboot.", DdaUi.MessageBox());
-                DdaUi.WaitFor(() => Get("GetComment") == null, 5000);
-                Assert.Equal("Remote system is ready for using after reboot.", DdaUi.MessageBox());
+                Assert.Equal("Sure to reboot remote system?", UiThread.MessageBox(DialogResult.OK));
+                Assert.Equal("Remote system is about to reboot.", UiThread.MessageBox());
+                UiThread.WaitFor(() => Get("GetComment") == null, 5000);
+                Assert.Equal("Remote system is ready for using after reboot.", UiThread.MessageBox());
                 Assert.NotNull(Get("GetComment"));
             }
             finally
@@ -545,10 +545,10 @@ namespace BELDEVIA.Tests
             Open(node);
             try
             {
-                DdaUi.WaitFor(() => Label("lbHostName") == "dda-unit");
+                UiThread.WaitFor(() => Label("lbHostName") == "dda-unit");
                 Assert.Equal("Disconnected", Label("lbStatus"));
-                Assert.False(DdaUi.Do(() => F<ToolStripButton>("tsbReboot").Enabled));
-                Assert.Null(DdaUi.Do(() => F<TabPage>("tabPage2").Parent));
+                Assert.False(UiThread.Do(() => ViewField<ToolStripButton>("tsbReboot").Enabled));
+                Assert.Null(UiThread.Do(() => ViewField<TabPage>("tabPage2").Parent));
             }
             finally
             {
@@ -560,20 +560,20 @@ namespace BELDEVIA.Tests
         public void CredentialsDialogRefusesWhenTheUnitDoesNotAnswer()
         {
             DeviceInfo away = new DeviceInfo { UUID = Device.UUID, IPAddress = new List<string> { "127.0.0.2" } };
-            DialogRemoteGetPasswd dlg = DdaUi.Do(() => new DialogRemoteGetPasswd(away));
-            DdaUi.Post(() => dlg.ShowDialog());
+            DialogRemoteGetPasswd dlg = UiThread.Do(() => new DialogRemoteGetPasswd(away));
+            UiThread.Post(() => dlg.ShowDialog());
             Login();
-            Assert.Equal("User name or password is not correct.", DdaUi.MessageBox());
-            Assert.True(DdaUi.Do(() => dlg.Visible));
-            DdaUi.Do(() => DdaUi.Field<Button>(dlg, "btCancel").PerformClick());
+            Assert.Equal("User name or password is not correct.", UiThread.MessageBox());
+            Assert.True(UiThread.Do(() => dlg.Visible));
+            UiThread.Do(() => UiThread.Field<Button>(dlg, "btCancel").PerformClick());
         }
 
         private void OpenTimeTab()
         {
             Open();
-            DdaUi.WaitFor(() => F<bool>("_isRemoteSupportTimeConfiguration"));
+            UiThread.WaitFor(() => ViewField<bool>("_isRemoteSupportTimeConfiguration"));
             Tab(2);
-            DdaUi.WaitFor(() => F<FlowLayoutPanel>("flpTimeConfiguration").Enabled && F<ComboBox>("cbTimeZone").Text.StartsWith("UTC-"));
+            UiThread.WaitFor(() => ViewField<FlowLayoutPanel>("flpTimeConfiguration").Enabled && ViewField<ComboBox>("cbTimeZone").Text.StartsWith("UTC-"));
         }
 
         private Dictionary<string, string> Props(string name)
@@ -589,7 +589,7 @@ namespace BELDEVIA.Tests
         private void Save()
         {
             Click("tsbSave");
-            DdaUi.WaitFor(() => !F<ToolStripButton>("tsbSave").Enabled);
+            UiThread.WaitFor(() => !ViewField<ToolStripButton>("tsbSave").Enabled);
         }
 
         [Fact]
@@ -598,17 +598,17 @@ namespace BELDEVIA.Tests
             OpenTimeTab();
             try
             {
-                TextBox time = F<TextBox>("tbSettingTime");
-                ComboBox zone = F<ComboBox>("cbTimeZone");
-                DdaUi.Do(() =>
+                TextBox time = ViewField<TextBox>("tbSettingTime");
+                ComboBox zone = ViewField<ComboBox>("cbTimeZone");
+                UiThread.Do(() =>
                 {
                     time.Focus();
                     time.Text = "08:30:00";
                     zone.Focus();
                 });
-                DdaUi.WaitFor(() => F<ToolStripButton>("tsbSave").Enabled);
+                UiThread.WaitFor(() => ViewField<ToolStripButton>("tsbSave").Enabled);
                 // The unit converts the entered time into the chosen zone.
-                DdaUi.Do(() => zone.SelectedItem = "CST-China Standard Time");
+                UiThread.Do(() => zone.SelectedItem = "CST-China Standard Time");
                 Save();
                 Dictionary<string, string> now = Props("GetSysTime");
                 Assert.StartsWith("CST|", now["TZ"]);
@@ -628,18 +628,18 @@ namespace BELDEVIA.Tests
             OpenTimeTab();
             try
             {
-                DdaUi.Do(() =>
+                UiThread.Do(() =>
                 {
-                    F<ComboBox>("cbPTPMode").SelectedItem = "MasterOnly";
-                    F<CheckBox>("cbPTPEnabled").Checked = true;
+                    ViewField<ComboBox>("cbPTPMode").SelectedItem = "MasterOnly";
+                    ViewField<CheckBox>("cbPTPEnabled").Checked = true;
                 });
                 Save();
                 Dictionary<string, string> sync = Props("GetTimeSyncSettings");
                 Assert.Equal("True", sync["PTPEnabled"]);
                 Assert.Equal("MasterOnly", sync["PTPMode"]);
-                ObjectListView ports = F<ObjectListView>("olvPTPStatus");
-                DdaUi.WaitFor(() => (ports.Objects as List<PTPPortInfo>)?.Count == 2);
-                Assert.Equal(new[] { "Master", "Disabled" }, DdaUi.Do(() => (ports.Objects as List<PTPPortInfo>).Select(p => p.PortState).ToArray()));
+                ObjectListView ports = ViewField<ObjectListView>("olvPTPStatus");
+                UiThread.WaitFor(() => (ports.Objects as List<PTPPortInfo>)?.Count == 2);
+                Assert.Equal(new[] { "Master", "Disabled" }, UiThread.Do(() => (ports.Objects as List<PTPPortInfo>).Select(p => p.PortState).ToArray()));
             }
             finally
             {
@@ -656,16 +656,16 @@ namespace BELDEVIA.Tests
             try
             {
                 ClickButton("btNTPServerEdit");
-                DialogNTPServerListConfigView dlg = DdaUi.WaitForm<DialogNTPServerListConfigView>();
-                DdaUi.Do(() =>
+                DialogNTPServerListConfigView dlg = UiThread.WaitForm<DialogNTPServerListConfigView>();
+                UiThread.Do(() =>
                 {
-                    DdaUi.Field<TextBox>(dlg, "tbServer").Text = "ntp3.example";
-                    DdaUi.Field<Button>(dlg, "btAdd").PerformClick();
-                    DdaUi.Field<ListBox>(dlg, "lbServers").SelectedItem = "ntp2.example";
-                    DdaUi.Field<Button>(dlg, "btRemove").PerformClick();
-                    DdaUi.Field<Button>(dlg, "btOK").PerformClick();
+                    UiThread.Field<TextBox>(dlg, "tbServer").Text = "ntp3.example";
+                    UiThread.Field<Button>(dlg, "btAdd").PerformClick();
+                    UiThread.Field<ListBox>(dlg, "lbServers").SelectedItem = "ntp2.example";
+                    UiThread.Field<Button>(dlg, "btRemove").PerformClick();
+                    UiThread.Field<Button>(dlg, "btOK").PerformClick();
                 });
-                Assert.Equal(new[] { "ntp1.example", "ntp3.example" }, DdaUi.Do(() => F<ComboBox>("cbPreferredNTPServer").Items.Cast<string>().ToArray()));
+                Assert.Equal(new[] { "ntp1.example", "ntp3.example" }, UiThread.Do(() => ViewField<ComboBox>("cbPreferredNTPServer").Items.Cast<string>().ToArray()));
                 Save();
                 Assert.Equal("[\"ntp1.example\",\"ntp3.example\"]", Props("GetTimeSyncSettings")["NTPServerList"]);
             }
@@ -707,20 +707,20 @@ namespace BELDEVIA.Tests
         {
             Open();
             Tab(3);
-            TreeListView tree = F<TreeListView>("tlvFileTree");
-            DdaUi.WaitFor(() => tree.Roots.Cast<RemoteFileTreeInfo>().Single().FullName.StartsWith(Apps) && !_view.UseWaitCursor);
+            TreeListView tree = ViewField<TreeListView>("tlvFileTree");
+            UiThread.WaitFor(() => tree.Roots.Cast<RemoteFileTreeInfo>().Single().FullName.StartsWith(Apps) && !_view.UseWaitCursor);
             return tree;
         }
 
         private RemoteFileTreeInfo Root(TreeListView tree)
         {
-            return DdaUi.Do(() => tree.Roots.Cast<RemoteFileTreeInfo>().Single());
+            return UiThread.Do(() => tree.Roots.Cast<RemoteFileTreeInfo>().Single());
         }
 
         private void SelectFile(TreeListView tree, string name)
         {
-            DdaUi.WaitFor(() => Root(tree).Child.Exists(c => c.Name == name));
-            DdaUi.Do(() => tree.SelectedObject = Root(tree).Child.Find(c => c.Name == name));
+            UiThread.WaitFor(() => Root(tree).Child.Exists(c => c.Name == name));
+            UiThread.Do(() => tree.SelectedObject = Root(tree).Child.Find(c => c.Name == name));
         }
 
         [Fact]
@@ -732,8 +732,8 @@ namespace BELDEVIA.Tests
             {
                 TreeListView tree = OpenAppTab();
                 Assert.Contains(Root(tree).Child, c => c.Name == "listed.txt" && c.Size == "1");
-                ObjectListView apps = F<ObjectListView>("olvAppList");
-                DdaUi.WaitFor(() => apps.Objects.Cast<ElvoTro.Common.StartAPPInfo>().Any(a => a.GUID == app.GUID && a.Args == "-v"));
+                ObjectListView apps = ViewField<ObjectListView>("olvAppList");
+                UiThread.WaitFor(() => apps.Objects.Cast<ElvoTro.Common.StartAPPInfo>().Any(a => a.GUID == app.GUID && a.Args == "-v"));
             }
             finally
             {
@@ -749,12 +749,12 @@ namespace BELDEVIA.Tests
             TreeListView tree = OpenAppTab();
             try
             {
-                DdaUi.Do(() => tree.SelectedObject = Root(tree));
+                UiThread.Do(() => tree.SelectedObject = Root(tree));
                 ClickButton("btAppCreateFolder");
-                DialogRemoteNewFolder dlg = DdaUi.WaitForm<DialogRemoteNewFolder>();
-                DdaUi.Do(() => DdaUi.Field<TextBox>(dlg, "tbFolderName").Text = "made");
-                DdaUi.Post(() => DdaUi.Field<Button>(dlg, "btOK").PerformClick());
-                Assert.Equal("Create sub folder success.", DdaUi.MessageBox());
+                DialogRemoteNewFolder dlg = UiThread.WaitForm<DialogRemoteNewFolder>();
+                UiThread.Do(() => UiThread.Field<TextBox>(dlg, "tbFolderName").Text = "made");
+                UiThread.Post(() => UiThread.Field<Button>(dlg, "btOK").PerformClick());
+                Assert.Equal("Create sub folder success.", UiThread.MessageBox());
                 Assert.True(Directory.Exists(Path.Combine(Apps, "made")));
             }
             finally
@@ -773,10 +773,10 @@ namespace BELDEVIA.Tests
             TreeListView tree = OpenAppTab();
             try
             {
-                DdaUi.Do(() => tree.SelectedObject = Root(tree));
+                UiThread.Do(() => tree.SelectedObject = Root(tree));
                 ClickButton("btAppUpload");
-                DdaUi.FileDialog(local);
-                Assert.Equal("Upload all files success.", DdaUi.MessageBox());
+                UiThread.FileDialog(local);
+                Assert.Equal("Upload all files success.", UiThread.MessageBox());
                 Assert.Equal("uploaded", File.ReadAllText(Path.Combine(Apps, "dda-upload.txt")));
                 Assert.Equal(new DateTime(2020, 1, 2, 3, 4, 5), File.GetLastWriteTime(Path.Combine(Apps, "dda-upload.txt")));
             }
@@ -798,10 +798,10 @@ namespace BELDEVIA.Tests
             try
             {
                 SelectFile(tree, "down");
-                DdaUi.RightClick(tree);
-                DdaUi.Post(() => F<ToolStripMenuItem>("tsmDownload").PerformClick());
-                DdaUi.FileDialog(local);
-                Assert.Equal("Download success.", DdaUi.MessageBox());
+                UiThread.RightClick(tree);
+                UiThread.Post(() => ViewField<ToolStripMenuItem>("tsmDownload").PerformClick());
+                UiThread.FileDialog(local);
+                Assert.Equal("Download success.", UiThread.MessageBox());
                 Assert.Equal("down", File.ReadAllText(Path.Combine(local, "down", "sub", "f.txt")));
             }
             finally
@@ -822,7 +822,7 @@ namespace BELDEVIA.Tests
             {
                 SelectFile(tree, "pack.zip");
                 ClickButton("btAppUnzip");
-                Assert.Equal("Unzip success.", DdaUi.MessageBox());
+                Assert.Equal("Unzip success.", UiThread.MessageBox());
                 Assert.Equal("zipped", File.ReadAllText(Path.Combine(Apps, "dda-zipped.txt")));
             }
             finally
@@ -842,9 +842,9 @@ namespace BELDEVIA.Tests
             try
             {
                 SelectFile(tree, "pack.tar.gz");
-                DdaUi.RightClick(tree);
-                DdaUi.Post(() => F<ToolStripMenuItem>("tsmUnzip").PerformClick());
-                Assert.Equal("Unzip success.", DdaUi.MessageBox());
+                UiThread.RightClick(tree);
+                UiThread.Post(() => ViewField<ToolStripMenuItem>("tsmUnzip").PerformClick());
+                Assert.Equal("Unzip success.", UiThread.MessageBox());
                 Assert.Equal("tarred", File.ReadAllText(Path.Combine(Apps, "dda-tarred.txt")));
             }
             finally
@@ -867,8 +867,8 @@ namespace BELDEVIA.Tests
                 ClickButton("btAppRefresh");
                 SelectFile(tree, "gone");
                 ClickButton("btAppDelete");
-                Assert.Equal("Sure to delete selected folder? ", DdaUi.MessageBox(DialogResult.OK));
-                Assert.Equal("Delete success.", DdaUi.MessageBox());
+                Assert.Equal("Sure to delete selected folder? ", UiThread.MessageBox(DialogResult.OK));
+                Assert.Equal("Delete success.", UiThread.MessageBox());
                 Assert.False(Directory.Exists(Path.Combine(Apps, "gone")));
             }
             finally
@@ -887,15 +887,15 @@ namespace BELDEVIA.Tests
             {
                 SelectFile(tree, "started.exe");
                 ClickButton("btSetStartup");
-                DialogRemoteAddStartup dlg = DdaUi.WaitForm<DialogRemoteAddStartup>();
-                DdaUi.Do(() =>
+                DialogRemoteAddStartup dlg = UiThread.WaitForm<DialogRemoteAddStartup>();
+                UiThread.Do(() =>
                 {
-                    DdaUi.Field<CheckBox>(dlg, "cbEnabled").Checked = true;
-                    DdaUi.Field<Button>(dlg, "btOK").PerformClick();
+                    UiThread.Field<CheckBox>(dlg, "cbEnabled").Checked = true;
+                    UiThread.Field<Button>(dlg, "btOK").PerformClick();
                 });
-                ObjectListView apps = F<ObjectListView>("olvAppList");
-                DdaUi.WaitFor(() => apps.Objects.Cast<ElvoTro.Common.StartAPPInfo>().Any(a => a.Path == program));
-                guid = DdaUi.Do(() => apps.Objects.Cast<ElvoTro.Common.StartAPPInfo>().First(a => a.Path == program).GUID);
+                ObjectListView apps = ViewField<ObjectListView>("olvAppList");
+                UiThread.WaitFor(() => apps.Objects.Cast<ElvoTro.Common.StartAPPInfo>().Any(a => a.Path == program));
+                guid = UiThread.Do(() => apps.Objects.Cast<ElvoTro.Common.StartAPPInfo>().First(a => a.Path == program).GUID);
                 Assert.True(App(guid).Enabled);
             }
             finally
@@ -909,12 +909,12 @@ namespace BELDEVIA.Tests
         /// <summary>Clicks the Start/Kill button of the app's row.</summary>
         private void ClickOperation(string guid)
         {
-            ObjectListView apps = F<ObjectListView>("olvAppList");
-            DdaUi.WaitFor(() => apps.Items.Cast<OLVListItem>().Any(i => (i.RowObject as ElvoTro.Common.StartAPPInfo).GUID == guid));
-            DdaUi.Post(() =>
+            ObjectListView apps = ViewField<ObjectListView>("olvAppList");
+            UiThread.WaitFor(() => apps.Items.Cast<OLVListItem>().Any(i => (i.RowObject as ElvoTro.Common.StartAPPInfo).GUID == guid));
+            UiThread.Post(() =>
             {
                 OLVListItem item = apps.Items.Cast<OLVListItem>().First(i => (i.RowObject as ElvoTro.Common.StartAPPInfo).GUID == guid);
-                System.Drawing.Rectangle cell = item.SubItems[F<OLVColumn>("olvColOperation").Index].Bounds;
+                System.Drawing.Rectangle cell = item.SubItems[ViewField<OLVColumn>("olvColOperation").Index].Bounds;
                 MouseEventArgs click = new MouseEventArgs(MouseButtons.Left, 1, cell.X + cell.Width / 2, cell.Y + cell.Height / 2, 0);
                 typeof(Control).GetMethod("OnMouseClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(apps, new object[] { click });
             });
@@ -928,13 +928,13 @@ namespace BELDEVIA.Tests
             try
             {
                 ClickOperation(app.GUID);
-                Assert.Equal("Start Success. ", DdaUi.MessageBox());
+                Assert.Equal("Start Success. ", UiThread.MessageBox());
                 Assert.True(App(app.GUID).IsRunning);
                 int pid = App(app.GUID).PID;
                 Assert.Contains("run.exe", File.ReadAllText("/proc/" + pid + "/cmdline"));
                 ClickOperation(app.GUID);
-                Assert.Equal("Sure to Kill this application.", DdaUi.MessageBox(DialogResult.Yes));
-                Assert.Equal("Kill Success. ", DdaUi.MessageBox());
+                Assert.Equal("Sure to Kill this application.", UiThread.MessageBox(DialogResult.Yes));
+                Assert.Equal("Kill Success. ", UiThread.MessageBox());
                 Assert.False(App(app.GUID).IsRunning);
                 // The program has stopped: gone, or an exited process not yet collected.
                 Assert.True(!Directory.Exists("/proc/" + pid) || File.ReadAllText("/proc/" + pid + "/stat").Contains(") Z "));
@@ -954,17 +954,17 @@ namespace BELDEVIA.Tests
             OpenAppTab();
             try
             {
-                ObjectListView apps = F<ObjectListView>("olvAppList");
-                DdaUi.WaitFor(() => apps.Objects.Cast<ElvoTro.Common.StartAPPInfo>().Any(a => a.GUID == app.GUID));
-                DdaUi.Do(() => apps.SelectedObject = apps.Objects.Cast<ElvoTro.Common.StartAPPInfo>().First(a => a.GUID == app.GUID));
+                ObjectListView apps = ViewField<ObjectListView>("olvAppList");
+                UiThread.WaitFor(() => apps.Objects.Cast<ElvoTro.Common.StartAPPInfo>().Any(a => a.GUID == app.GUID));
+                UiThread.Do(() => apps.SelectedObject = apps.Objects.Cast<ElvoTro.Common.StartAPPInfo>().First(a => a.GUID == app.GUID));
                 ClickButton("btStartupEdit");
-                DialogRemoteAddStartup dlg = DdaUi.WaitForm<DialogRemoteAddStartup>();
-                DdaUi.Do(() =>
+                DialogRemoteAddStartup dlg = UiThread.WaitForm<DialogRemoteAddStartup>();
+                UiThread.Do(() =>
                 {
-                    DdaUi.Field<TextBox>(dlg, "tbStartupArgs").Text = "-b";
-                    DdaUi.Field<Button>(dlg, "btOK").PerformClick();
+                    UiThread.Field<TextBox>(dlg, "tbStartupArgs").Text = "-b";
+                    UiThread.Field<Button>(dlg, "btOK").PerformClick();
                 });
-                DdaUi.WaitFor(() => App(app.GUID).Args == "-b");
+                UiThread.WaitFor(() => App(app.GUID).Args == "-b");
             }
             finally
             {
@@ -980,12 +980,12 @@ namespace BELDEVIA.Tests
             OpenAppTab();
             try
             {
-                ObjectListView apps = F<ObjectListView>("olvAppList");
-                DdaUi.WaitFor(() => apps.Objects.Cast<ElvoTro.Common.StartAPPInfo>().Any(a => a.GUID == app.GUID));
-                DdaUi.Do(() => apps.SelectedObject = apps.Objects.Cast<ElvoTro.Common.StartAPPInfo>().First(a => a.GUID == app.GUID));
+                ObjectListView apps = ViewField<ObjectListView>("olvAppList");
+                UiThread.WaitFor(() => apps.Objects.Cast<ElvoTro.Common.StartAPPInfo>().Any(a => a.GUID == app.GUID));
+                UiThread.Do(() => apps.SelectedObject = apps.Objects.Cast<ElvoTro.Common.StartAPPInfo>().First(a => a.GUID == app.GUID));
                 ClickButton("btStartupDelete");
-                Assert.Equal("Sure to delete selected startup application", DdaUi.MessageBox(DialogResult.OK));
-                Assert.Equal("Delete success.", DdaUi.MessageBox());
+                Assert.Equal("Sure to delete selected startup application", UiThread.MessageBox(DialogResult.OK));
+                Assert.Equal("Delete success.", UiThread.MessageBox());
                 Assert.DoesNotContain(app.GUID, Request("RequestAppOperation", "GetAppList", null));
             }
             finally
@@ -1002,9 +1002,9 @@ namespace BELDEVIA.Tests
             UsbFile("usb.txt", "x");
             Open();
             Tab(4);
-            BELDEVIA.UserControls.JYFlowLayoutControl panel = F<BELDEVIA.UserControls.JYFlowLayoutControl>("jyflExtStorage1");
-            DdaUi.WaitFor(() => panel.Visible && !_view.UseWaitCursor);
-            return F<TreeListView>("treeListView1");
+            BELDEVIA.UserControls.JYFlowLayoutControl panel = ViewField<BELDEVIA.UserControls.JYFlowLayoutControl>("jyflExtStorage1");
+            UiThread.WaitFor(() => panel.Visible && !_view.UseWaitCursor);
+            return ViewField<TreeListView>("treeListView1");
         }
 
         /// <summary>The open SSH sessions on this machine: established connections to port 22.</summary>
@@ -1038,12 +1038,12 @@ namespace BELDEVIA.Tests
             TreeListView tree = OpenExtStorageTab();
             try
             {
-                string title = DdaUi.Do(() => F<BELDEVIA.UserControls.JYFlowLayoutControl>("jyflExtStorage1").TitleText);
+                string title = UiThread.Do(() => ViewField<BELDEVIA.UserControls.JYFlowLayoutControl>("jyflExtStorage1").TitleText);
                 Assert.StartsWith("/dev/sdb1 (vfat, mount@" + Usb + ", ", title);
-                RemoteFileTreeInfo a = DdaUi.Do(() => tree.Roots.Cast<RemoteFileTreeInfo>().Single(r => r.Name == "a"));
+                RemoteFileTreeInfo a = UiThread.Do(() => tree.Roots.Cast<RemoteFileTreeInfo>().Single(r => r.Name == "a"));
                 RemoteFileTreeInfo b = a.Child.Single();
                 Assert.False(b.ChildGot);
-                DdaUi.Do(() =>
+                UiThread.Do(() =>
                 {
                     tree.Expand(a);
                     tree.Expand(b);
@@ -1066,12 +1066,12 @@ namespace BELDEVIA.Tests
             TreeListView tree = OpenExtStorageTab();
             try
             {
-                DdaUi.RightClick(tree);
-                DdaUi.Post(() => F<ToolStripMenuItem>("tsmNewFolder").PerformClick());
-                DialogRemoteNewFolder dlg = DdaUi.WaitForm<DialogRemoteNewFolder>();
-                DdaUi.Do(() => DdaUi.Field<TextBox>(dlg, "tbFolderName").Text = "madeext");
-                DdaUi.Post(() => DdaUi.Field<Button>(dlg, "btOK").PerformClick());
-                Assert.Equal("Create sub folder success.", DdaUi.MessageBox());
+                UiThread.RightClick(tree);
+                UiThread.Post(() => ViewField<ToolStripMenuItem>("tsmNewFolder").PerformClick());
+                DialogRemoteNewFolder dlg = UiThread.WaitForm<DialogRemoteNewFolder>();
+                UiThread.Do(() => UiThread.Field<TextBox>(dlg, "tbFolderName").Text = "madeext");
+                UiThread.Post(() => UiThread.Field<Button>(dlg, "btOK").PerformClick());
+                Assert.Equal("Create sub folder success.", UiThread.MessageBox());
                 Assert.True(Directory.Exists(Path.Combine(Usb, "madeext")));
             }
             finally
@@ -1089,10 +1089,10 @@ namespace BELDEVIA.Tests
             TreeListView tree = OpenExtStorageTab();
             try
             {
-                DdaUi.RightClick(tree);
-                DdaUi.Post(() => F<ToolStripMenuItem>("tsmUpload").PerformClick());
-                DdaUi.FileDialog(local);
-                Assert.Equal("Upload all files success.", DdaUi.MessageBox());
+                UiThread.RightClick(tree);
+                UiThread.Post(() => ViewField<ToolStripMenuItem>("tsmUpload").PerformClick());
+                UiThread.FileDialog(local);
+                Assert.Equal("Upload all files success.", UiThread.MessageBox());
                 Assert.Equal("up", File.ReadAllText(Path.Combine(Usb, "dda-extup.txt")));
             }
             finally
@@ -1110,18 +1110,18 @@ namespace BELDEVIA.Tests
             TreeListView tree = OpenExtStorageTab();
             try
             {
-                RemoteFileTreeInfo d = DdaUi.Do(() => tree.Roots.Cast<RemoteFileTreeInfo>().Single(r => r.Name == "d"));
-                DdaUi.Do(() =>
+                RemoteFileTreeInfo d = UiThread.Do(() => tree.Roots.Cast<RemoteFileTreeInfo>().Single(r => r.Name == "d"));
+                UiThread.Do(() =>
                 {
                     tree.Expand(d);
                     tree.SelectedObject = d.Child.Single(c => c.Name == "del.txt");
                 });
-                DdaUi.RightClick(tree);
-                DdaUi.Post(() => F<ToolStripMenuItem>("tsmDelete").PerformClick());
-                Assert.Equal("Sure to delete selected file? ", DdaUi.MessageBox(DialogResult.OK));
-                Assert.Equal("Delete success.", DdaUi.MessageBox());
+                UiThread.RightClick(tree);
+                UiThread.Post(() => ViewField<ToolStripMenuItem>("tsmDelete").PerformClick());
+                Assert.Equal("Sure to delete selected file? ", UiThread.MessageBox(DialogResult.OK));
+                Assert.Equal("Delete success.", UiThread.MessageBox());
                 Assert.False(File.Exists(Path.Combine(Usb, "d", "del.txt")));
-                Assert.Equal(new[] { "kept.txt" }, DdaUi.Do(() => d.Child.Select(c => c.Name).ToArray()));
+                Assert.Equal(new[] { "kept.txt" }, UiThread.Do(() => d.Child.Select(c => c.Name).ToArray()));
             }
             finally
             {
@@ -1137,9 +1137,9 @@ namespace BELDEVIA.Tests
             try
             {
                 UsbFile("late.txt", "late");
-                DdaUi.RightClick(tree);
-                DdaUi.Do(() => F<ToolStripMenuItem>("tsmRefresh").PerformClick());
-                DdaUi.WaitFor(() => tree.Roots.Cast<RemoteFileTreeInfo>().Any(r => r.Name == "late.txt"));
+                UiThread.RightClick(tree);
+                UiThread.Do(() => ViewField<ToolStripMenuItem>("tsmRefresh").PerformClick());
+                UiThread.WaitFor(() => tree.Roots.Cast<RemoteFileTreeInfo>().Any(r => r.Name == "late.txt"));
             }
             finally
             {
@@ -1154,9 +1154,9 @@ namespace BELDEVIA.Tests
             OpenExtStorageTab();
             try
             {
-                DdaUi.RightClick(F<BELDEVIA.UserControls.JYFlowLayoutControl>("jyflExtStorage1"));
-                DdaUi.Do(() => F<ToolStripMenuItem>("tsmCopyMountPath").PerformClick());
-                Assert.Equal(Usb, DdaUi.Do(() => Clipboard.GetText()));
+                UiThread.RightClick(ViewField<BELDEVIA.UserControls.JYFlowLayoutControl>("jyflExtStorage1"));
+                UiThread.Do(() => ViewField<ToolStripMenuItem>("tsmCopyMountPath").PerformClick());
+                Assert.Equal(Usb, UiThread.Do(() => Clipboard.GetText()));
             }
             finally
             {
@@ -1176,9 +1176,9 @@ namespace BELDEVIA.Tests
             Open();
             try
             {
-                DdaUi.WaitFor(() => F<TabPage>("tabPage5").Parent != null);
+                UiThread.WaitFor(() => ViewField<TabPage>("tabPage5").Parent != null);
                 Tab(5);
-                Assert.Equal(40, DdaUi.Do(() => F<PictureBox>("pbDevicePins").Image.Width));
+                Assert.Equal(40, UiThread.Do(() => ViewField<PictureBox>("pbDevicePins").Image.Width));
             }
             finally
             {
@@ -1200,14 +1200,14 @@ namespace BELDEVIA.Tests
             config.TestPanels["DDA-5850"] = new BELDEVIA.TestPanel.TestPanelInfo { Path = panel };
             (node.Tag as PeripheralInfo).TestPanel = config;
             Open(node);
-            Dictionary<string, Process> opened = F<Dictionary<string, Process>>("_openedPanelList");
+            Dictionary<string, Process> opened = ViewField<Dictionary<string, Process>>("_openedPanelList");
             try
             {
                 Click("tsbTestPanel");
-                DdaUi.WaitFor(() => File.Exists(output) && File.ReadAllText(output).Length > 0);
+                UiThread.WaitFor(() => File.Exists(output) && File.ReadAllText(output).Length > 0);
                 Assert.Equal((_unit.Unit.Tag1 as GallaDorDeviceModel).AliasName, File.ReadAllText(output).Trim());
                 // A second click brings the running panel forward instead of starting another.
-                DdaUi.Do(() => F<ToolStripButton>("tsbTestPanel").PerformClick());
+                UiThread.Do(() => ViewField<ToolStripButton>("tsbTestPanel").PerformClick());
                 Assert.Single(opened);
             }
             finally

@@ -25,7 +25,6 @@ namespace BELDEVIA.Tests
     [Collection("host")]
     public class DeviceTreeTests : IClassFixture<DdaUnitFixture>
     {
-        private const string Caption = "ZALBERIO Device Manager";
         private readonly DdaUnitFixture _unit;
 
         [DllImport("kernel32")]
@@ -35,7 +34,7 @@ namespace BELDEVIA.Tests
         {
             _unit = unit;
             StartupTests.Main();
-            DdaUi.WaitFor(() => Tree.Roots.Cast<object>().Count() == 2, 60000);
+            UiThread.WaitFor(() => Tree.Roots.Cast<object>().Count() == 2, 60000);
             WaitIdle();
         }
 
@@ -51,7 +50,7 @@ namespace BELDEVIA.Tests
 
         private static T Field<T>(string name)
         {
-            return DdaUi.Field<T>(View, name);
+            return UiThread.Field<T>(View, name);
         }
 
         private static DeviceNode AllDevices
@@ -66,7 +65,7 @@ namespace BELDEVIA.Tests
 
         private static void WaitIdle()
         {
-            DdaUi.WaitFor(() => !DeviceController.Instance.IsRefreshing, 60000);
+            UiThread.WaitFor(() => !DeviceController.Instance.IsRefreshing, 60000);
         }
 
         /// <summary>Runs a refresh as the views do after a change (with the resource manager's
@@ -74,7 +73,7 @@ namespace BELDEVIA.Tests
         private static void Refresh(bool local, bool remote, bool resourceManager = false)
         {
             WaitIdle();
-            DdaUi.WaitFor(() =>
+            UiThread.WaitFor(() =>
             {
                 DeviceController.Instance.UpdateDeviceList(false, resourceManager, resourceManager, local, remote, false);
                 return DeviceController.Instance.IsRefreshing;
@@ -87,13 +86,13 @@ namespace BELDEVIA.Tests
         {
             ToolStripMenuItem item = Field<ToolStripMenuItem>(menuItem);
             Assert.Same(item.Owner, RightClick(node, "cmsAddPXIChassis", "cmsManageChassisIndex", "cmsAddRemoteDevice", "cmsDeleteGallaDor", "cmsEnableDisableDDA"));
-            DdaUi.Post(() => item.PerformClick());
+            UiThread.Post(() => item.PerformClick());
         }
 
         /// <summary>Right-clicks the selected node; returns the context menu that opens.</summary>
         private static ContextMenuStrip RightClick(DeviceNode node, params string[] menus)
         {
-            return DdaUi.Do(() =>
+            return UiThread.Do(() =>
             {
                 Tree.SelectedObject = node;
                 typeof(DeviceView).GetMethod("tvDevices_MouseClick", BindingFlags.NonPublic | BindingFlags.Instance)
@@ -106,18 +105,18 @@ namespace BELDEVIA.Tests
 
         private static string ImageKey(DeviceNode node)
         {
-            return DdaUi.Do(() => Field<OLVColumn>("tvDeviceTreeColName").ImageGetter(node) as string);
+            return UiThread.Do(() => Field<OLVColumn>("tvDeviceTreeColName").ImageGetter(node) as string);
         }
 
         private static DeviceNode Node(DeviceNode parent, Func<DeviceNode, bool> match)
         {
-            return DdaUi.Do(() => parent.Child.FirstOrDefault(match));
+            return UiThread.Do(() => parent.Child.FirstOrDefault(match));
         }
 
         [Fact]
         public void MainWindowShowsTheTreeRoots()
         {
-            DdaUi.Do(() =>
+            UiThread.Do(() =>
             {
                 Assert.Same(Mainview.Instance, View.Parent.FindForm());
                 Assert.Equal(new[] { "My System", "Remote System" }, Tree.Roots.Cast<DeviceNode>().Select(n => n.DisplayName));
@@ -156,12 +155,12 @@ namespace BELDEVIA.Tests
             // Mono hands an exception of a view's Load to Application.ThreadException.
             var errors = new List<Exception>();
             System.Threading.ThreadExceptionEventHandler onError = (s, e) => errors.Add(e.Exception);
-            DdaUi.Do(() => Application.ThreadException += onError);
+            UiThread.Do(() => Application.ThreadException += onError);
             try
             {
                 foreach (var kind in NodeKinds())
                 {
-                    DdaUi.Do(() =>
+                    UiThread.Do(() =>
                     {
                         View.ShowDockViewForm(kind.Item1);
                         var shown = Field<DockPanel>("dockInfo").Controls.OfType<Form>().Where(f => f.Visible).Select(f => f.GetType());
@@ -172,8 +171,8 @@ namespace BELDEVIA.Tests
             }
             finally
             {
-                DdaUi.Do(() => Application.ThreadException -= onError);
-                DdaUi.Do(() => View.ShowDockViewForm(null));
+                UiThread.Do(() => Application.ThreadException -= onError);
+                UiThread.Do(() => View.ShowDockViewForm(null));
             }
         }
 
@@ -206,7 +205,7 @@ namespace BELDEVIA.Tests
         {
             var sw = System.Diagnostics.Stopwatch.StartNew();
             DeviceNode node;
-            while ((node = DdaUi.Do(found)) == null)
+            while ((node = UiThread.Do(found)) == null)
             {
                 Assert.True(sw.ElapsedMilliseconds < 60000, "the remote refresh did not give the node");
                 Refresh(false, true);
@@ -275,8 +274,8 @@ namespace BELDEVIA.Tests
             try
             {
                 Click(AllDevices, "tsmManagePXIChassis");
-                var dialog = DdaUi.WaitForm<ManagePXIChassisView>();
-                DdaUi.Do(() =>
+                var dialog = UiThread.WaitForm<ManagePXIChassisView>();
+                UiThread.Do(() =>
                 {
                     // Only the PXI chassis descriptions without a specification are offered.
                     var models = DialogField<ComboBox>(dialog, "cbModel").Items.Cast<PXIChassisConfigFileInfo>().ToList();
@@ -288,7 +287,7 @@ namespace BELDEVIA.Tests
                     DialogField<Button>(dialog, "btAdd").PerformClick();
                     DialogField<Button>(dialog, "btOK").PerformClick();
                 });
-                DdaUi.WaitFor(() => DeviceController.Instance.IsRefreshing, 5000);
+                UiThread.WaitFor(() => DeviceController.Instance.IsRefreshing, 5000);
                 string list = BELDEVIAConstants.PXIChassisConfigFilePath;
                 Assert.Equal(1, IniReader.ReadInteger(list, "PXIChassisInfo", "Count", 0));
                 Assert.Equal("PXI-6308", IniReader.ReadString(list, "Chassis1", "Model", ""));
@@ -298,13 +297,13 @@ namespace BELDEVIA.Tests
 
                 // Shown again, the dialog lists the saved chassis once.
                 Click(AllDevices, "tsmManagePXIChassis");
-                dialog = DdaUi.WaitForm<ManagePXIChassisView>();
-                DdaUi.Do(() =>
+                dialog = UiThread.WaitForm<ManagePXIChassisView>();
+                UiThread.Do(() =>
                 {
                     Assert.Equal(new[] { "Chassis4: ZALBERIO PXI-6308, PXI Bus 12" }, DialogField<ListBox>(dialog, "lbChassis").Items.Cast<string>());
                     DialogField<Button>(dialog, "btCancel").PerformClick();
                 });
-                DdaUi.WaitFor(() => !dialog.Visible);
+                UiThread.WaitFor(() => !dialog.Visible);
             }
             finally
             {
@@ -322,13 +321,13 @@ namespace BELDEVIA.Tests
             try
             {
                 Click(AllDevices, "tsmManagePXIChassis");
-                var dialog = DdaUi.WaitForm<ManagePXIChassisView>();
-                DdaUi.Do(() =>
+                var dialog = UiThread.WaitForm<ManagePXIChassisView>();
+                UiThread.Do(() =>
                 {
                     Assert.Equal(new[] { 12, 13 }, DialogField<ComboBox>(dialog, "cbBus").Items.Cast<PXIBus>().Select(b => b.SecondaryBusNum));
                     DialogField<Button>(dialog, "btCancel").PerformClick();
                 });
-                DdaUi.WaitFor(() => !dialog.Visible);
+                UiThread.WaitFor(() => !dialog.Visible);
             }
             finally
             {
@@ -345,8 +344,8 @@ namespace BELDEVIA.Tests
             try
             {
                 Click(AllDevices, "tsmManagePXIChassis");
-                Assert.Equal("You cannot manage PXI chassis when active Resource Manager is not ZALBERIO!", DdaUi.MessageBox());
-                Assert.False(DdaUi.Do(() => (ManagePXIChassisController.Instance.View as Form).Visible));
+                Assert.Equal("You cannot manage PXI chassis when active Resource Manager is not ZALBERIO!", UiThread.MessageBox());
+                Assert.False(UiThread.Do(() => (ManagePXIChassisController.Instance.View as Form).Visible));
             }
             finally
             {
@@ -363,14 +362,14 @@ namespace BELDEVIA.Tests
             {
                 DeviceNode chassis = Node(AllDevices, n => (n.Tag as ChassisInfo)?.SN == "ZB62301-0002");
                 Click(chassis, "tsmResetChassisNumber");
-                Form input = DdaUi.WaitForm<Form>(f => f.Text == Caption && f.Controls.OfType<TextBox>().Any());
-                DdaUi.Do(() =>
+                Form input = UiThread.WaitForm<Form>(f => f.Text == BELDEVIAConstants.MainFormTitle && f.Controls.OfType<TextBox>().Any());
+                UiThread.Do(() =>
                 {
                     Assert.Equal("2", input.Controls.OfType<TextBox>().Single().Text);
                     input.Controls.OfType<TextBox>().Single().Text = "5";
                     input.Controls.OfType<Button>().Single(b => b.Text == "OK").PerformClick();
                 });
-                DdaUi.WaitFor(() => DeviceController.Instance.IsRefreshing, 5000);
+                UiThread.WaitFor(() => DeviceController.Instance.IsRefreshing, 5000);
                 Assert.Equal(new[] { "5=ZB62301-0002" }, File.ReadAllLines(numbers));
                 WaitIdle();
                 chassis = Node(AllDevices, n => (n.Tag as ChassisInfo)?.SN == "ZB62301-0002");
@@ -399,15 +398,15 @@ namespace BELDEVIA.Tests
             {
                 RefreshUntil(() => UnitNode() == null ? RemoteRoot : null);
                 Click(RemoteRoot, "tsmAddRemoteDevice");
-                var dialog = DdaUi.WaitForm<ManageRemoteDeviceView>();
-                DdaUi.Do(() =>
+                var dialog = UiThread.WaitForm<ManageRemoteDeviceView>();
+                UiThread.Do(() =>
                 {
                     DialogField<TextBox>(dialog, "tbAddress").Text = "127.0.0.1";
                     DialogField<Button>(dialog, "btOK").PerformClick();
                 });
                 Assert.Equal("127.0.0.1", DDAConfig().DeviceList[_unit.Unit.UUID]);
                 Assert.True(DDAConfig().NeedUpdate);
-                DdaUi.WaitFor(() => UnitNode() != null, 60000);
+                UiThread.WaitFor(() => UnitNode() != null, 60000);
             }
             finally
             {
@@ -421,8 +420,8 @@ namespace BELDEVIA.Tests
             GallaDorDeviceModel row;
             DeviceNode node = OfflineBoardNode(out row);
             Click(node, "deleteDToolStripMenuItem");
-            Assert.Equal("Are you sure to delete device \"PXIe-5999 \"PXIe5999_0\"\" ?", DdaUi.MessageBox(DialogResult.Yes));
-            DdaUi.WaitFor(() => !AllDevices.Child.Contains(node));
+            Assert.Equal("Are you sure to delete device \"PXIe-5999 \"PXIe5999_0\"\" ?", UiThread.MessageBox(DialogResult.Yes));
+            UiThread.WaitFor(() => !AllDevices.Child.Contains(node));
             Assert.DoesNotContain(GallaDorDBAccess.LoadDeviceInfo(), d => d.SerialNumber == "JY5999T0001");
         }
 
@@ -434,8 +433,8 @@ namespace BELDEVIA.Tests
             try
             {
                 Click(node, "deleteDToolStripMenuItem");
-                DdaUi.MessageBox(DialogResult.No);
-                Assert.True(DdaUi.Do(() => AllDevices.Child.Contains(node)));
+                UiThread.MessageBox(DialogResult.No);
+                Assert.True(UiThread.Do(() => AllDevices.Child.Contains(node)));
                 Assert.Contains(GallaDorDBAccess.LoadDeviceInfo(), d => d.SerialNumber == "JY5999T0001");
             }
             finally
@@ -459,8 +458,8 @@ namespace BELDEVIA.Tests
                 Assert.NotNull(RightClick(node, "cmsEnableDisableDDA"));
                 Assert.True(Field<ToolStripMenuItem>("tsmRemoteDelete").Available);
                 Click(node, "tsmRemoteDelete");
-                DdaUi.MessageBox(DialogResult.Yes);
-                DdaUi.WaitFor(() => !RemoteRoot.Child.Contains(node));
+                UiThread.MessageBox(DialogResult.Yes);
+                UiThread.WaitFor(() => !RemoteRoot.Child.Contains(node));
                 Assert.False(DDAConfig().DeviceList.ContainsKey(_unit.Unit.UUID));
                 Assert.True(DDAConfig().NeedUpdate);
                 Assert.Equal("1", File.ReadAllText(eventFile));
@@ -480,14 +479,14 @@ namespace BELDEVIA.Tests
             try
             {
                 Click(node, "tsmEnableDDA");
-                Assert.Equal("Sure to disable this device!", DdaUi.MessageBox(DialogResult.Yes));
-                DdaUi.WaitFor(() => Utility.GetDDADisabledDeviceList().Contains(_unit.Unit.UUID));
+                Assert.Equal("Sure to disable this device!", UiThread.MessageBox(DialogResult.Yes));
+                UiThread.WaitFor(() => Utility.GetDDADisabledDeviceList().Contains(_unit.Unit.UUID));
                 Assert.Equal("NetworkDevicesDisabled", ImageKey(node));
                 RightClick(node, "cmsEnableDisableDDA");
                 Assert.Equal("Enable(&D)", Field<ToolStripMenuItem>("tsmEnableDDA").Text);
 
                 Click(node, "tsmEnableDDA");
-                DdaUi.WaitFor(() => !Utility.GetDDADisabledDeviceList().Contains(_unit.Unit.UUID));
+                UiThread.WaitFor(() => !Utility.GetDDADisabledDeviceList().Contains(_unit.Unit.UUID));
                 Assert.Equal(icon, ImageKey(node));
             }
             finally

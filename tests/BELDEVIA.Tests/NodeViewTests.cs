@@ -31,12 +31,12 @@ namespace BELDEVIA.Tests
         private const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
 
         /// <summary>
-        /// Runs a test on the UI thread the main window and its device tree live on (DdaUi, shared
+        /// Runs a test on the UI thread the main window and its device tree live on (UiThread, shared
         /// with the other tests of the main window), where it pumps the UI itself while it waits.
         /// </summary>
         private static void OnUi(Action test)
         {
-            DdaUi.Do(test);
+            UiThread.Do(test);
         }
 
         /// <summary>Pumps the UI until done() holds; false after ms.</summary>

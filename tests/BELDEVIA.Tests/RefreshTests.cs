@@ -31,7 +31,7 @@ namespace BELDEVIA.Tests
         static List<string> Tree(DeviceNode node, string indent = "")
         {
             List<string> lines = new List<string>();
-            foreach (DeviceNode child in DdaUi.Do(() => node.Child.ToList()))
+            foreach (DeviceNode child in UiThread.Do(() => node.Child.ToList()))
             {
                 lines.Add(indent + child.DisplayName + " [" + (child.Tag is PeripheralInfo p ? p.Type.ToString() : child.Type.ToString()) + "]");
                 lines.AddRange(Tree(child, indent + "  "));
@@ -47,8 +47,8 @@ namespace BELDEVIA.Tests
         /// <summary>The tree icon DeviceView gives the node.</summary>
         static string Icon(DeviceNode node)
         {
-            OLVColumn name = DdaUi.Field<OLVColumn>(DeviceView.Instance, "tvDeviceTreeColName");
-            return DdaUi.Do(() => (string)name.ImageGetter(node));
+            OLVColumn name = UiThread.Field<OLVColumn>(DeviceView.Instance, "tvDeviceTreeColName");
+            return UiThread.Do(() => (string)name.ImageGetter(node));
         }
 
         /// <summary>
@@ -60,7 +60,7 @@ namespace BELDEVIA.Tests
         internal static void Refresh(bool remote = true)
         {
             StartupTests.Main();
-            DdaUi.WaitFor(() =>
+            UiThread.WaitFor(() =>
             {
                 if (!DeviceController.Instance.IsRefreshing)
                 {
@@ -68,7 +68,7 @@ namespace BELDEVIA.Tests
                 }
                 return DeviceController.Instance.IsRefreshing;
             }, 60000);
-            DdaUi.WaitFor(() => !DeviceController.Instance.IsRefreshing, 60000);
+            UiThread.WaitFor(() => !DeviceController.Instance.IsRefreshing, 60000);
         }
 
         [Fact]
@@ -93,16 +93,16 @@ namespace BELDEVIA.Tests
             }, Tree(AllDevices));
             SystemModuelInfo pxiModule = (SystemModuelInfo)AllDevices.Child[2].Child[0].Tag;
             Assert.Equal((12, 0, "PXI0::12::0::0"), (pxiModule.PCIBus, pxiModule.PCIDevice, pxiModule.AddressInfo));
-            DeviceNode dda = DdaUi.Do(() => DeviceNode.GetRootNodes()[1].Child.Single(n => Uuid(n) == _unit.Unit.UUID));
+            DeviceNode dda = UiThread.Do(() => DeviceNode.GetRootNodes()[1].Child.Single(n => Uuid(n) == _unit.Unit.UUID));
             Assert.Equal((NodeType.JYDDADevice, PeripheralType.Remote, "DDA-5850"), (dda.Type, (dda.Tag as PeripheralInfo).Type, (dda.Tag as PeripheralInfo).Model));
             Assert.Contains("127.0.0.1", ((dda.Tag as PeripheralInfo).Tag as RemoteSystemModel).IPAddressList);
             // Offered newer than installed: the PXIe-5320's firmware package (R13 for R12).
             DeviceNode board = AllDevices.Child[0].Child[2];
-            DdaUi.WaitFor(() => Icon(board) == "PeripheralPXI_Upgrade", 60000);
+            UiThread.WaitFor(() => Icon(board) == "PeripheralPXI_Upgrade", 60000);
             // A driver older than the one offered, on a board with no firmware package: the
             // PXIe-1010's JYPXIe1010 1.0.3 (1.0.4 on the update server).
             DeviceNode driverBoard = AllDevices.Child[0].Child[4];
-            DdaUi.WaitFor(() => Icon(driverBoard) == "PeripheralPXI_Upgrade", 60000);
+            UiThread.WaitFor(() => Icon(driverBoard) == "PeripheralPXI_Upgrade", 60000);
         }
 
         [Fact]
@@ -110,13 +110,13 @@ namespace BELDEVIA.Tests
         {
             Refresh();
             List<string> local = Tree(AllDevices);
-            List<DeviceNode> remote = DdaUi.Do(() => DeviceNode.GetRootNodes()[1].Child.ToList());
+            List<DeviceNode> remote = UiThread.Do(() => DeviceNode.GetRootNodes()[1].Child.ToList());
             int pciDevices = DeviceController.Instance.PCIDeviceList.Count;
             Refresh();
             Assert.Equal(local, Tree(AllDevices));
             Assert.Equal(pciDevices, DeviceController.Instance.PCIDeviceList.Count);
             // A remote unit found again keeps its node; none is listed twice.
-            List<DeviceNode> again = DdaUi.Do(() => DeviceNode.GetRootNodes()[1].Child.ToList());
+            List<DeviceNode> again = UiThread.Do(() => DeviceNode.GetRootNodes()[1].Child.ToList());
             Assert.Equal(again.Count, again.Select(Uuid).Distinct().Count());
             Assert.All(again.Where(n => remote.Any(r => Uuid(r) == Uuid(n))), n => Assert.Contains(n, remote));
         }
@@ -134,7 +134,7 @@ namespace BELDEVIA.Tests
             try
             {
                 Refresh();
-                DeviceNode node = DdaUi.Do(() => AllDevices.Child.Single(n => n.DisplayName == "PXIe-5320 \"PXIe5320_9\""));
+                DeviceNode node = UiThread.Do(() => AllDevices.Child.Single(n => n.DisplayName == "PXIe-5320 \"PXIe5320_9\""));
                 Assert.False(((node.Tag as PeripheralInfo).Tag as GallaDorDeviceModel).Connected);
                 Assert.Equal("Peripheral_PXI_Disconnected", Icon(node));
             }

@@ -27,7 +27,7 @@ namespace BELDEVIA.Tests
         /// </summary>
         internal static Mainview Main()
         {
-            DdaUi.Do(() =>
+            UiThread.Do(() =>
             {
                 if (!Mainview.Instance.Visible)
                 {
@@ -44,7 +44,7 @@ namespace BELDEVIA.Tests
 
         static string Status(string name)
         {
-            return DdaUi.Do(() =>
+            return UiThread.Do(() =>
             {
                 ToolStripItem label = Mainview.Instance.Controls.OfType<StatusStrip>().Single().Items[name];
                 return label.Text + (label.ForeColor == System.Drawing.Color.Red ? " (red)" : "");
@@ -62,13 +62,13 @@ namespace BELDEVIA.Tests
         public void MainWindowHostsTheDeviceViewAndShowsStatusSetFromAWorkerThread()
         {
             Mainview main = Main();
-            Assert.StartsWith(BELDEVIAConstants.MainFormTitle, DdaUi.Do(() => main.Text));
-            Assert.Same(main, DdaUi.Do(() => DeviceView.Instance.Parent.FindForm()));
+            Assert.StartsWith(BELDEVIAConstants.MainFormTitle, UiThread.Do(() => main.Text));
+            Assert.Same(main, UiThread.Do(() => DeviceView.Instance.Parent.FindForm()));
 
             Task.Run(() => main.SetGallaDorRuntimeStatus("GallaDorRuntime 9.1.0 is available", true)).Wait();
-            DdaUi.WaitFor(() => Status("lblGallaDorRuntimeStatus") == "GallaDorRuntime 9.1.0 is available (red)", 2000);
-            DdaUi.WaitFor(() => !DeviceController.Instance.IsRefreshing, 60000);
-            DdaUi.WaitFor(() => Status("lblRefreshStatus") == "Ready", 2000);
+            UiThread.WaitFor(() => Status("lblGallaDorRuntimeStatus") == "GallaDorRuntime 9.1.0 is available (red)", 2000);
+            UiThread.WaitFor(() => !DeviceController.Instance.IsRefreshing, 60000);
+            UiThread.WaitFor(() => Status("lblRefreshStatus") == "Ready", 2000);
         }
 
         /// <summary>
@@ -79,16 +79,16 @@ namespace BELDEVIA.Tests
         public void UpdateCheckAtStartShowsTheCriticalAndTheOptionalUpdate()
         {
             Mainview main = Main();
-            DdaUi.Do(() =>
+            UiThread.Do(() =>
             {
                 main.SetBELDEVIAStatus("", false);
                 _controller.UpdateSoftwareInfo();
             });
-            DdaUi.WaitFor(() => Status("lblBELDEVIAStatus") == "BELDEVIA 1.0.1 is available");
+            UiThread.WaitFor(() => Status("lblBELDEVIAStatus") == "BELDEVIA 1.0.1 is available");
             Assert.True(_controller.GallaDorRuntimeIsCritical);
             Assert.Equal("GallaDorRuntime 1.3.0 is available (red)", Status("lblGallaDorRuntimeStatus"));
             Assert.False(_controller.BELDEVIAIsCritical);
-            Assert.Contains("of GallaDorRuntime", DdaUi.MessageBox(DialogResult.No));
+            Assert.Contains("of GallaDorRuntime", UiThread.MessageBox(DialogResult.No));
         }
 
         /// <summary>
@@ -112,14 +112,14 @@ namespace BELDEVIA.Tests
             try
             {
                 Mainview main = Main();
-                DdaUi.Do(() =>
+                UiThread.Do(() =>
                 {
                     main.SetBELDEVIAStatus("", false);
                     _controller.BELDEVIACurrentVersion = null;
                     _controller.BELDEVIAUpdateVersion = null;
                     _controller.UpdateSoftwareInfo();
                 });
-                DdaUi.WaitFor(() => _controller.BELDEVIACurrentVersion != null, 10000);
+                UiThread.WaitFor(() => _controller.BELDEVIACurrentVersion != null, 10000);
                 Assert.Equal("1.0.0", _controller.BELDEVIACurrentVersion.Version);
                 Assert.Equal(offered, _controller.BELDEVIAUpdateVersion?.Version);
                 Assert.Equal(critical, _controller.BELDEVIAIsCritical);
@@ -130,7 +130,7 @@ namespace BELDEVIA.Tests
                     string question;
                     do
                     {
-                        question = DdaUi.MessageBox(DialogResult.No);
+                        question = UiThread.MessageBox(DialogResult.No);
                     }
                     while (!question.Contains(offered + " of BELDEVIA") && !question.Contains("upgrading to " + offered));
                     Assert.Contains(tip, question);

@@ -29,7 +29,7 @@ namespace BELDEVIA.Tests
             }
             // On the UI thread, as the other WinForms tests: Mono's WinForms and GDI+ are not safe
             // to drive from two threads at once.
-            _form = DdaUi.Do(() =>
+            _form = UiThread.Do(() =>
             {
                 Mainform form = new Mainform(new string[0]);
                 form.Show();
@@ -40,7 +40,7 @@ namespace BELDEVIA.Tests
 
         public void Dispose()
         {
-            DdaUi.Do(_form.Dispose);
+            UiThread.Do(_form.Dispose);
         }
 
         private T Get<T>(string name) where T : Control
@@ -58,7 +58,7 @@ namespace BELDEVIA.Tests
         [Fact]
         public void ListsTheSystemModulesAndSelectsTheOneNamedOnTheCommandLine()
         {
-            DdaUi.Do(() =>
+            UiThread.Do(() =>
             {
                 using (Mainform form = new Mainform(new[] { "PXI2Slot1" }))
                 {
@@ -74,7 +74,7 @@ namespace BELDEVIA.Tests
         [Fact]
         public void RouteChosenInAComboReachesTheModuleAndReadRouteShowsRoutesBack()
         {
-            DdaUi.Do(() =>
+            UiThread.Do(() =>
             {
                 Get<ComboBox>("cbPXITrigCfg3").SelectedIndex = 1;
                 Assert.Equal(SELVAFEN_Trig_Lines.Trig_IN_Out, RouteOf(SELVAFEN_Trig_Lines.PXI_Trig3));
@@ -91,7 +91,7 @@ namespace BELDEVIA.Tests
         [Fact]
         public void RoutingFromTrigWhileTrigIsADestinationIsRefusedAndSnapsBack()
         {
-            DdaUi.Do(() =>
+            UiThread.Do(() =>
             {
                 Get<ComboBox>("cbTrigCfg").SelectedIndex = 3;
                 Assert.Equal(SELVAFEN_Trig_Lines.PXI_Trig2, RouteOf(SELVAFEN_Trig_Lines.Trig_IN_Out));
@@ -120,7 +120,7 @@ namespace BELDEVIA.Tests
         [Fact]
         public void PressingTheSwitchOfASoftwareOutLineDrivesIt()
         {
-            DdaUi.Do(() =>
+            UiThread.Do(() =>
             {
                 IndustrySwitch sw = Get<IndustrySwitch>("isPXITrig6");
                 Assert.False(sw.Enabled);
@@ -138,7 +138,7 @@ namespace BELDEVIA.Tests
         [Fact]
         public void TheTimerShowsInputLevels()
         {
-            DdaUi.Do(() =>
+            UiThread.Do(() =>
             {
                 string levels = Path.Combine(Environment.GetEnvironmentVariable("STUBS"), "run", "trig", "PXI1Slot1");
                 Directory.CreateDirectory(Path.GetDirectoryName(levels));

@@ -19,7 +19,7 @@ namespace BELDEVIA.Tests
         [Fact]
         public void DeviceTreeShowsTheRootNodesAndExpandsThem()
         {
-            DdaUi.Do(() =>
+            UiThread.Do(() =>
             {
                 using (Form form = new Form())
                 {

@@ -74,7 +74,7 @@ namespace BELDEVIA.Tests
         {
             var seen = new List<string>();
             // On the UI thread, as the views show it.
-            DdaUi.Do(() =>
+            UiThread.Do(() =>
             {
                 using (Answering(dialog, seen, "Yes", "OK"))
                 {
@@ -98,13 +98,13 @@ namespace BELDEVIA.Tests
 
         static UpgradeView NewUpgradeView(PeripheralInfo node, UpgradeType type)
         {
-            return DdaUi.Do(() =>
+            return UiThread.Do(() =>
             {
                 var controller = new UpgradeController();
-                var view = (IUpgradeView)controller.View;
+                var view = (UpgradeView)controller.View;
                 view.PeripheralInfo = node;
                 view.UpgradeType = type;
-                return (UpgradeView)controller.View;
+                return view;
             });
         }
 
@@ -118,7 +118,7 @@ namespace BELDEVIA.Tests
             GallaDorDeviceModel model = GallaDorDBAccess.LoadDeviceInfo().Single(d => d.SerialNumber == serial);
             string instance = model.RegistryCfgPath.Split(new[] { "\\Enum\\", "\\Device" }, StringSplitOptions.None)[1];
             // The controller and its device view are made on the main window's UI thread.
-            DdaUi.Do(() => DeviceController.Instance).PCIDeviceList = new List<PCIDeviceInfo> { new PCIDeviceInfo { Instance = instance } };
+            UiThread.Do(() => DeviceController.Instance).PCIDeviceList = new List<PCIDeviceInfo> { new PCIDeviceInfo { Instance = instance } };
             return new PeripheralInfo
             {
                 Type = PeripheralType.Standard | PeripheralType.GallaDor, Tag = model, Model = model.Model, Name = model.AliasName,
@@ -266,7 +266,7 @@ namespace BELDEVIA.Tests
                 // the update server offers, once the refresh has looked its drivers up.
                 RefreshTests.Refresh(false);
                 PeripheralInfo board = null;
-                DdaUi.WaitFor(() => (board = DeviceNode.GetRootNodes()[0].Child[0].Child[0].Child.Single(n => (n.Tag as PeripheralInfo)?.Model == "PXIe-7506").Tag as PeripheralInfo).RemoteLatestDriverVersion != null, 60000);
+                UiThread.WaitFor(() => (board = DeviceNode.GetRootNodes()[0].Child[0].Child[0].Child.Single(n => (n.Tag as PeripheralInfo)?.Model == "PXIe-7506").Tag as PeripheralInfo).RemoteLatestDriverVersion != null, 60000);
                 Assert.Equal(("V2.1.0", "V2.1.0"), (((SingleDriverVersion)board.LocalLatestDriverVersion).Version, ((SingleDriverVersion)board.RemoteLatestDriverVersion).Version));
             }
             finally
@@ -311,12 +311,11 @@ namespace BELDEVIA.Tests
                 RemoteDriverInfo = remote, RemoteLatestDriverVersion = VersionUtility.GetLatestDriverVersionData(remote, "DDA-5850", 0x30002),
             };
             UpgradeView view = NewUpgradeView(unit, UpgradeType.UpgradeRemoteDriver);
-            var upgrade = (IUpgradeView)view;
-            upgrade.RemoteIpAddress = "127.0.0.1";
-            upgrade.RemoteUser = "ddaadmin";
-            upgrade.RemotePasswd = "ddaadmin";
+            view.RemoteIpAddress = "127.0.0.1";
+            view.RemoteUser = DdaUnitFixture.User;
+            view.RemotePasswd = DdaUnitFixture.Passwd;
             // The package the installed JYDDA5850 driver ships, as DDAInfoView finds it.
-            upgrade.LocalDriverPath = "/SeeSharp/ZALBERIO/Hardware/JYDDA5850/driver/DDA/JYDDA5850_V1.3.0.tar.gz";
+            view.LocalDriverPath = "/SeeSharp/ZALBERIO/Hardware/JYDDA5850/driver/DDA/JYDDA5850_V1.3.0.tar.gz";
             try
             {
                 List<string> messages = ShowAnswering(view);
