@@ -39,11 +39,9 @@ namespace GallaDor.Flash
                 }
                 catch { }
 
-                int firmwareAndProductNameVersion = tmpVer;
-
-                int majorVersion = (firmwareAndProductNameVersion & ((0x00000003) << 6)) >> 6;
-                int minorVersion = (firmwareAndProductNameVersion & ((0x00000007) << 3)) >> 3;
-                int revisionVersion = firmwareAndProductNameVersion & 0x00000007;
+                int majorVersion = (tmpVer & ((0x00000003) << 6)) >> 6;
+                int minorVersion = (tmpVer & ((0x00000007) << 3)) >> 3;
+                int revisionVersion = tmpVer & 0x00000007;
 
                 return (String.Format("{0}.{1}.{2}", majorVersion, minorVersion, revisionVersion));
             }
@@ -93,15 +91,14 @@ namespace GallaDor.Flash
                 string sDebugFlashTypeFromRegistry = "";
                 try
                 {
-                    RegistryKey LocalMachine = Microsoft.Win32.Registry.LocalMachine;
-                    RegistryKey DeviceIDoveryReg = LocalMachine.OpenSubKey(this.UpgradeFirmwareInfo[i].RegistryPath);
-                    if (DeviceIDoveryReg == null)
+                    RegistryKey deviceKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(this.UpgradeFirmwareInfo[i].RegistryPath);
+                    if (deviceKey == null)
                     {
                         sDebugFlashTypeFromRegistry = sDefaltFlashType;
                     }
                     else
                     {
-                        object objFlashType = DeviceIDoveryReg.GetValue("FlashType");
+                        object objFlashType = deviceKey.GetValue("FlashType");
                         if (objFlashType == null)
                         {
                             sDebugFlashTypeFromRegistry = sDefaltFlashType;
@@ -114,7 +111,7 @@ namespace GallaDor.Flash
                         {
                             sDebugFlashTypeFromRegistry = objFlashType.ToString();
                         }
-                        DeviceIDoveryReg.Close();
+                        deviceKey.Close();
                     }
                 }
                 catch(Exception ex)

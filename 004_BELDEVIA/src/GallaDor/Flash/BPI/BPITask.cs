@@ -21,9 +21,8 @@ namespace GallaDor.Flash.BPI
         private enum InternalRegister
         {
             /// <summary>
-            /// Register offsets added to BaseAddress; the literal "+ 4" and "+ 8" used elsewhere
-            /// are the same AddressRegister and DoutRegister offsets. Set the flash word address
-            /// first, then write data or commands to Dout and read results from Din.
+            /// Register offsets added to BaseAddress. Set the flash word address first, then write
+            /// data or commands to Dout and read results from Din.
             /// </summary>
             AddressRegister = 4,
             DoutRegister = 8,
@@ -455,7 +454,7 @@ namespace GallaDor.Flash.BPI
                 }
             }
 
-            int ManufactureID = 0;
+            int manufactureID = 0;
             // Only the exact series string "S29GL" takes the S29GL identification path. Any other
             // value, including null, uses the configuration-register read and the simple
             // manufacturer ID read.
@@ -466,7 +465,7 @@ namespace GallaDor.Flash.BPI
                     throw new JYDriverException(JYDriverExceptionPublic.UnKnown, AliasName + " BPI_Flash_Initial failed,error code:" + nReturn.ToString());
                 }
 
-                if ((nReturn = BPI_Read_ManufactureID(DeviceHandle, BaseAddress, ref ManufactureID)) != 0)
+                if ((nReturn = BPI_Read_ManufactureID(DeviceHandle, BaseAddress, ref manufactureID)) != 0)
                 {
                     throw new JYDriverException(JYDriverExceptionPublic.UnKnown, AliasName + " BPI_Read_ManufactureID failed,error code:" + nReturn.ToString());
                 }
@@ -479,18 +478,18 @@ namespace GallaDor.Flash.BPI
                     throw new JYDriverException(JYDriverExceptionPublic.ErrorParam, AliasName + " BPI_GetDeviceInformation_Async failed,error code :" + nReturn.ToString() + " ManufactureID read from board:" + Information.ManufactureID.ToString());
                 }
 
-                ManufactureID = (int)Information.ManufactureID;
+                manufactureID = (int)Information.ManufactureID;
                 // On the S29GL path the expected ID is forced to Cypress, so the check below
                 // passes only if the board reported 0x0001.
-                FlashInformation.ManufactureID = (uint)BPITask.ManufactureID.Cypress;
+                FlashInformation.ManufactureID = (uint)ManufactureID.Cypress;
             }
 
             // A mismatch usually means the base address points at the wrong controller or the
             // configured flash type does not match the chip. Nothing has been erased yet at this
             // point.
-            if (ManufactureID != FlashInformation.ManufactureID)
+            if (manufactureID != FlashInformation.ManufactureID)
             {
-                throw new JYDriverException(JYDriverExceptionPublic.UnKnown, AliasName + " The FlashIP_BaseAddr in the registry is error;Or FlashType in registry is 28F00AP30(manufacture is Micron),not match ManufactureID read from board:" + ManufactureID.ToString());
+                throw new JYDriverException(JYDriverExceptionPublic.UnKnown, AliasName + " The FlashIP_BaseAddr in the registry is error;Or FlashType in registry is 28F00AP30(manufacture is Micron),not match ManufactureID read from board:" + manufactureID.ToString());
             }
 
             // The whole erase and program runs on this thread; BPI_Start returns as soon as the
@@ -628,20 +627,20 @@ namespace GallaDor.Flash.BPI
             int readValue = 0;
             // Writes command 0x98 at word address 0x55, then reads words 0x00, 0x01 and 0x0E into
             // value[0], value[1] and value[2].
-            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, (uint)(baseAddress + (uint)InternalRegister.AddressRegister), 0x55)) != 0)
+            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.AddressRegister, 0x55)) != 0)
             {
                 return nReturn;
             }
-            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, (uint)(baseAddress + (uint)InternalRegister.DoutRegister), 0x98)) != 0)
+            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.DoutRegister, 0x98)) != 0)
             {
                 return nReturn;
             }
             uint data = 0;
-            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, (uint)(baseAddress + (uint)InternalRegister.AddressRegister), data)) != 0)
+            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.AddressRegister, data)) != 0)
             {
                 return nReturn;
             }
-            if ((nReturn = FrimDriveCoreImport.GallaDor_ReadReg(hDev, (uint)(baseAddress + (uint)InternalRegister.DinRegister), ref readValue)) != 0)
+            if ((nReturn = FrimDriveCoreImport.GallaDor_ReadReg(hDev, baseAddress + (uint)InternalRegister.DinRegister, ref readValue)) != 0)
             {
                 return nReturn;
             }
@@ -649,28 +648,28 @@ namespace GallaDor.Flash.BPI
             value[0] = readValue;
 
             data = 0x0001;
-            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, (uint)(baseAddress + (uint)InternalRegister.AddressRegister), data)) != 0)
+            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.AddressRegister, data)) != 0)
             {
                 return nReturn;
             }
-            if ((nReturn = FrimDriveCoreImport.GallaDor_ReadReg(hDev, (uint)(baseAddress + (uint)InternalRegister.DinRegister), ref readValue)) != 0)
+            if ((nReturn = FrimDriveCoreImport.GallaDor_ReadReg(hDev, baseAddress + (uint)InternalRegister.DinRegister, ref readValue)) != 0)
             {
                 return nReturn;
             }
             value[1] = readValue;
 
             data = 0x000E;
-            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, (uint)(baseAddress + (uint)InternalRegister.AddressRegister), data)) != 0)
+            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.AddressRegister, data)) != 0)
             {
                 return nReturn;
             }
-            if ((nReturn = FrimDriveCoreImport.GallaDor_ReadReg(hDev, (uint)(baseAddress + (uint)InternalRegister.DinRegister), ref readValue)) != 0)
+            if ((nReturn = FrimDriveCoreImport.GallaDor_ReadReg(hDev, baseAddress + (uint)InternalRegister.DinRegister, ref readValue)) != 0)
             {
                 return nReturn;
             }
             value[2] = readValue;
             // Writing 0xF0 returns the chip to array read after the identification reads.
-            nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, (uint)(baseAddress + (uint)InternalRegister.DoutRegister), 0xF0);
+            nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.DoutRegister, 0xF0);
             return nReturn;
         }
 
@@ -687,39 +686,39 @@ namespace GallaDor.Flash.BPI
             int readValue = 0;
             // Two unlock cycles (0x555/0xAA, 0x2AA/0x55) and then 0x90 at 0x555 must come in
             // exactly this order before each ID read; any other order is ignored by the chip.
-            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, (uint)(baseAddress + (uint)InternalRegister.AddressRegister), 0x555)) != 0)
+            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.AddressRegister, 0x555)) != 0)
             {
                 return nReturn;
             }
-            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, (uint)(baseAddress + (uint)InternalRegister.DoutRegister), 0xAA)) != 0)
+            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.DoutRegister, 0xAA)) != 0)
             {
                 return nReturn;
             }
-            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, (uint)(baseAddress + (uint)InternalRegister.AddressRegister), 0x2AA)) != 0)
+            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.AddressRegister, 0x2AA)) != 0)
             {
                 return nReturn;
             }
-            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, (uint)(baseAddress + (uint)InternalRegister.DoutRegister), 0x55)) != 0)
+            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.DoutRegister, 0x55)) != 0)
             {
                 return nReturn;
             }
-            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, (uint)(baseAddress + (uint)InternalRegister.AddressRegister), 0x555)) != 0)
+            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.AddressRegister, 0x555)) != 0)
             {
                 return nReturn;
             }
-            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, (uint)(baseAddress + (uint)InternalRegister.DoutRegister), 0x90)) != 0)
+            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.DoutRegister, (uint)BPICommond.ReadDeviceID)) != 0)
             {
                 return nReturn;
             }
-            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, (uint)(baseAddress + (uint)InternalRegister.AddressRegister), 0x00000000)) != 0)
+            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.AddressRegister, 0x00000000)) != 0)
             {
                 return nReturn;
             }
-            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, (uint)(baseAddress + (uint)InternalRegister.DoutRegister), 0x00000001)) != 0)
+            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.DoutRegister, 0x00000001)) != 0)
             {
                 return nReturn;
             }
-            if ((nReturn = FrimDriveCoreImport.GallaDor_ReadReg(hDev, (uint)(baseAddress + (uint)InternalRegister.DinRegister), ref readValue)) != 0)
+            if ((nReturn = FrimDriveCoreImport.GallaDor_ReadReg(hDev, baseAddress + (uint)InternalRegister.DinRegister, ref readValue)) != 0)
             {
                 return nReturn;
             }
@@ -728,64 +727,64 @@ namespace GallaDor.Flash.BPI
 
             // The unlock and 0x90 sequence is repeated before reading words 0x0E and 0x0F into
             // value[1] and value[2].
-            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, (uint)(baseAddress + (uint)InternalRegister.AddressRegister), 0x555)) != 0)
+            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.AddressRegister, 0x555)) != 0)
             {
                 return nReturn;
             }
-            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, (uint)(baseAddress + (uint)InternalRegister.DoutRegister), 0xAA)) != 0)
+            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.DoutRegister, 0xAA)) != 0)
             {
                 return nReturn;
             }
-            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, (uint)(baseAddress + (uint)InternalRegister.AddressRegister), 0x2AA)) != 0)
+            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.AddressRegister, 0x2AA)) != 0)
             {
                 return nReturn;
             }
-            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, (uint)(baseAddress + (uint)InternalRegister.DoutRegister), 0x55)) != 0)
+            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.DoutRegister, 0x55)) != 0)
             {
                 return nReturn;
             }
-            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, (uint)(baseAddress + (uint)InternalRegister.AddressRegister), 0x555)) != 0)
+            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.AddressRegister, 0x555)) != 0)
             {
                 return nReturn;
             }
-            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, (uint)(baseAddress + (uint)InternalRegister.DoutRegister), 0x90)) != 0)
+            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.DoutRegister, (uint)BPICommond.ReadDeviceID)) != 0)
             {
                 return nReturn;
             }
-            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, (uint)(baseAddress + (uint)InternalRegister.AddressRegister), 1)) != 0)
+            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.AddressRegister, 1)) != 0)
             {
                 return nReturn;
             }
-            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, (uint)(baseAddress + (uint)InternalRegister.DoutRegister), 0x0000227E)) != 0)
+            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.DoutRegister, 0x0000227E)) != 0)
             {
                 return nReturn;
             }
-            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, (uint)(baseAddress + (uint)InternalRegister.AddressRegister), 0x0000000E)) != 0)
+            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.AddressRegister, 0x0000000E)) != 0)
             {
                 return nReturn;
             }
-            if ((nReturn = FrimDriveCoreImport.GallaDor_ReadReg(hDev, (uint)(baseAddress + (uint)InternalRegister.DinRegister), ref readValue)) != 0)
+            if ((nReturn = FrimDriveCoreImport.GallaDor_ReadReg(hDev, baseAddress + (uint)InternalRegister.DinRegister, ref readValue)) != 0)
             {
                 return nReturn;
             }
             value[1] = readValue;
-            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, (uint)(baseAddress + (uint)InternalRegister.AddressRegister), 0x0000000F)) != 0)
+            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.AddressRegister, 0x0000000F)) != 0)
             {
                 return nReturn;
             }
-            if ((nReturn = FrimDriveCoreImport.GallaDor_ReadReg(hDev, (uint)(baseAddress + (uint)InternalRegister.DinRegister), ref readValue)) != 0)
+            if ((nReturn = FrimDriveCoreImport.GallaDor_ReadReg(hDev, baseAddress + (uint)InternalRegister.DinRegister, ref readValue)) != 0)
             {
                 return nReturn;
             }
             value[2] = readValue;
 
-            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, (uint)(baseAddress + (uint)InternalRegister.AddressRegister), 0x0000000)) != 0)
+            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.AddressRegister, 0x0000000)) != 0)
             {
                 return nReturn;
             }
             // Address 0 followed by 0xF0 leaves the chip in array read mode for the erase and
             // write steps.
-            nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, (uint)(baseAddress + (uint)InternalRegister.DoutRegister), 0xF0);
+            nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.DoutRegister, 0xF0);
             return nReturn;
         }
 
@@ -864,7 +863,7 @@ namespace GallaDor.Flash.BPI
             for (int i = 0; i < lBlockNum; i++)
             {
                 // Progress runs from 0 up to (n-1)/n during the loop and is never set to 1 here.
-                ProgressRate = (double)((double)i / (double)lBlockNum);
+                ProgressRate = (double)i / lBlockNum;
                 // Block addresses step by BlockSize words from startAddress. For example, block 2
                 // starts at 0x3800000 + 0x20000.
                 lCurrentAddress = startAddress + (uint)(i * FlashInformation.BlockSize);
@@ -890,15 +889,15 @@ namespace GallaDor.Flash.BPI
             int nReturn = 0;
             int statusReg = 0;
             // Writes the 0x70 read-status command at 0x555, then reads the status from Din.
-            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, (uint)(baseAddress + (uint)InternalRegister.AddressRegister), 0x555)) != 0)
+            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.AddressRegister, 0x555)) != 0)
             {
                 return nReturn;
             }
-            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, (uint)(baseAddress + (uint)InternalRegister.DoutRegister), (uint)BPICommond.ReadStatusRegiste)) != 0)
+            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.DoutRegister, (uint)BPICommond.ReadStatusRegiste)) != 0)
             {
                 return nReturn;
             }
-            if ((nReturn = FrimDriveCoreImport.GallaDor_ReadReg(hDev, (uint)(baseAddress + (uint)InternalRegister.DinRegister), ref statusReg)) != 0)
+            if ((nReturn = FrimDriveCoreImport.GallaDor_ReadReg(hDev, baseAddress + (uint)InternalRegister.DinRegister, ref statusReg)) != 0)
             {
                 return nReturn;
             }
@@ -922,11 +921,11 @@ namespace GallaDor.Flash.BPI
             int statusReg = 0;
             // There is no command cycle here. Reading any address during an operation returns the
             // status, so the caller's address decides which location is polled.
-            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, (uint)(baseAddress + (uint)InternalRegister.AddressRegister), flashAddress)) != 0)
+            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.AddressRegister, flashAddress)) != 0)
             {
                 return nReturn;
             }
-            if ((nReturn = FrimDriveCoreImport.GallaDor_ReadReg(hDev, (uint)(baseAddress + (uint)InternalRegister.DinRegister), ref statusReg)) != 0)
+            if ((nReturn = FrimDriveCoreImport.GallaDor_ReadReg(hDev, baseAddress + (uint)InternalRegister.DinRegister, ref statusReg)) != 0)
             {
                 return nReturn;
             }
@@ -946,12 +945,12 @@ namespace GallaDor.Flash.BPI
             int nReturn = 0;
             // Writes command 0x71 at 0x555 to clear the status register after a failed S29GLS
             // erase or write.
-            nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, (uint)(baseAddress + (uint)InternalRegister.AddressRegister), 0x555); ;
+            nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.AddressRegister, 0x555); ;
             if (nReturn != 0)
             {
                 return nReturn;
             }
-            return nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, (uint)(baseAddress + (uint)InternalRegister.DoutRegister), 0x71);
+            return nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.DoutRegister, 0x71);
         }
 
         /// <summary>
@@ -966,51 +965,51 @@ namespace GallaDor.Flash.BPI
             int nReturn = 0;
             // Erase needs two unlock cycles, then 0x80, then two more unlock cycles, then 0x30 at
             // the sector address. Leaving out any cycle makes the chip ignore the erase.
-            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + 4, 0x00000555)) != 0)//Command Sequence Unlock Cycle 1
+            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.AddressRegister, 0x00000555)) != 0)//Command Sequence Unlock Cycle 1
             {
                 return nReturn;
             }
-            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + 8, 0x000000AA)) != 0)
+            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.DoutRegister, 0x000000AA)) != 0)
             {
                 return nReturn;
             }
-            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + 4, 0x000002AA)) != 0)//Command Sequence Unlock Cycle 2
+            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.AddressRegister, 0x000002AA)) != 0)//Command Sequence Unlock Cycle 2
             {
                 return nReturn;
             }
-            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + 8, 0x00000055)) != 0)
+            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.DoutRegister, 0x00000055)) != 0)
             {
                 return nReturn;
             }
-            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + 4, 0x00000555)) != 0)//Command Sequnce Sector Erase 1 28F00P30 Addr = 0x555
+            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.AddressRegister, 0x00000555)) != 0)//Command Sequnce Sector Erase 1 28F00P30 Addr = 0x555
             {
                 return nReturn;
             }
-            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + 8, 0x00000080)) != 0)
+            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.DoutRegister, 0x00000080)) != 0)
             {
                 return nReturn;
             }
-            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + 4, 0x00000555)) != 0)//Command Sequence Unlock Cycle 1
+            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.AddressRegister, 0x00000555)) != 0)//Command Sequence Unlock Cycle 1
             {
                 return nReturn;
             }
-            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + 8, 0x000000AA)) != 0)
+            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.DoutRegister, 0x000000AA)) != 0)
             {
                 return nReturn;
             }
-            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + 4, 0x000002AA)) != 0)//Command Sequence Unlock Cycle 2
+            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.AddressRegister, 0x000002AA)) != 0)//Command Sequence Unlock Cycle 2
             {
                 return nReturn;
             }
-            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + 8, 0x00000055)) != 0)
+            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.DoutRegister, 0x00000055)) != 0)
             {
                 return nReturn;
             }
-            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + 4, startAddress)) != 0)//Sector Address
+            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.AddressRegister, startAddress)) != 0)//Sector Address
             {
                 return nReturn;
             }
-            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + 8, 0x00000030)) != 0)
+            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.DoutRegister, 0x00000030)) != 0)
             {
                 return nReturn;
             }
@@ -1048,18 +1047,18 @@ namespace GallaDor.Flash.BPI
             int nReturn = 0;
             // The six-cycle erase sequence is the same as on S29GLP. Each write's return value is
             // overwritten by the next one; only the status reads below are checked.
-            nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + 4, 0x00000555); //加载解锁地址A
-            nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + 8, 0x000000AA);//加载解锁数据w 	   
-            nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + 4, 0x000002AA); //加载解锁地址B
-            nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + 8, 0x00000055);//加载解锁数据w 
-            nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + 4, 0x00000555); //设置写地址 28F00P30 Addr = 0x555    
-            nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + 8, 0x00000080);//Erase Command  
-            nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + 4, 0x00000555); //加载解锁地址A
-            nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + 8, 0x000000AA);//加载解锁数据w 	   
-            nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + 4, 0x000002AA); //加载解锁地址B
-            nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + 8, 0x00000055);//加载解锁数据w 
-            nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + 4, startAddress); //设置扇区地址
-            nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + 8, 0x00000030);//Erase Command  
+            nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.AddressRegister, 0x00000555); //加载解锁地址A
+            nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.DoutRegister, 0x000000AA);//加载解锁数据w 	   
+            nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.AddressRegister, 0x000002AA); //加载解锁地址B
+            nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.DoutRegister, 0x00000055);//加载解锁数据w 
+            nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.AddressRegister, 0x00000555); //设置写地址 28F00P30 Addr = 0x555    
+            nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.DoutRegister, 0x00000080);//Erase Command  
+            nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.AddressRegister, 0x00000555); //加载解锁地址A
+            nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.DoutRegister, 0x000000AA);//加载解锁数据w 	   
+            nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.AddressRegister, 0x000002AA); //加载解锁地址B
+            nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.DoutRegister, 0x00000055);//加载解锁数据w 
+            nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.AddressRegister, startAddress); //设置扇区地址
+            nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.DoutRegister, 0x00000030);//Erase Command  
 
             int statusReg = 0;
             if ((nReturn = BPI_ReadStatusRegister_S29GLS(hDev, baseAddress, ref statusReg)) != 0)
@@ -1112,7 +1111,7 @@ namespace GallaDor.Flash.BPI
             IsErasing = true;
             for (int i = 0; i < lBlockNum; i++)
             {
-                ProgressRate = (double)((double)i / (double)lBlockNum);
+                ProgressRate = (double)i / lBlockNum;
                 lCurrentAddress = startAddress + (uint)(i * FlashInformation.BlockSize);
                 // The series string chooses the erase routine for each block. Only "S29GLS" uses
                 // the S29GLS sequence.
@@ -1158,7 +1157,7 @@ namespace GallaDor.Flash.BPI
             {
                 // Each word is packed little-endian from two bytes. For example, bytes 0x34, 0x12
                 // give 0x1234. An odd last byte gets a zero high byte.
-                ProgressRate = (double)((double)i / (double)data.Length);
+                ProgressRate = (double)i / data.Length;
                 writedAddress = startAddress + writeCount;
                 byte b = data[i++];
 
@@ -1173,19 +1172,19 @@ namespace GallaDor.Flash.BPI
                 srcData = b + tempData;
 
 
-                if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, (uint)(baseAddress + (uint)InternalRegister.AddressRegister), writedAddress)) != 0)
+                if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.AddressRegister, writedAddress)) != 0)
                 {
                     return nReturn;
                 }
-                if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, (uint)(baseAddress + (uint)InternalRegister.DoutRegister), (uint)BPICommond.WordProgramSetup)) != 0)
+                if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.DoutRegister, (uint)BPICommond.WordProgramSetup)) != 0)
                 {
                     return nReturn;
                 }
-                if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, (uint)(baseAddress + (uint)InternalRegister.DoutRegister), srcData)) != 0)
+                if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.DoutRegister, srcData)) != 0)
                 {
                     return nReturn;
                 }
-                if ((nReturn = FrimDriveCoreImport.GallaDor_ReadReg(hDev, (uint)(baseAddress + (uint)InternalRegister.DinRegister), ref readValue)) != 0)
+                if ((nReturn = FrimDriveCoreImport.GallaDor_ReadReg(hDev, baseAddress + (uint)InternalRegister.DinRegister, ref readValue)) != 0)
                 {
                     return nReturn;
                 }
@@ -1197,7 +1196,7 @@ namespace GallaDor.Flash.BPI
                     {
                         return readValue;
                     }
-                    if ((nReturn = FrimDriveCoreImport.GallaDor_ReadReg(hDev, (uint)(baseAddress + (uint)InternalRegister.DinRegister), ref readValue)) != 0)
+                    if ((nReturn = FrimDriveCoreImport.GallaDor_ReadReg(hDev, baseAddress + (uint)InternalRegister.DinRegister, ref readValue)) != 0)
                     {
                         return nReturn;
                     }
@@ -1232,12 +1231,12 @@ namespace GallaDor.Flash.BPI
             int offset = 0;
             while (offset < data.Length)
             {
-                ProgressRate = (double)((double)offset / (double)data.Length);
-                if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, (uint)(baseAddress + (uint)InternalRegister.DoutRegister), (uint)BPICommond.BufferedProgram)) != 0)
+                ProgressRate = (double)offset / data.Length;
+                if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.DoutRegister, (uint)BPICommond.BufferedProgram)) != 0)
                 {
                     return nReturn;
                 }
-                if ((nReturn = FrimDriveCoreImport.GallaDor_ReadReg(hDev, (uint)(baseAddress + (uint)InternalRegister.DinRegister), ref readValue)) != 0)
+                if ((nReturn = FrimDriveCoreImport.GallaDor_ReadReg(hDev, baseAddress + (uint)InternalRegister.DinRegister, ref readValue)) != 0)
                 {
                     return nReturn;
                 }
@@ -1250,7 +1249,7 @@ namespace GallaDor.Flash.BPI
                     {
                         return readValue;
                     }
-                    if ((nReturn = FrimDriveCoreImport.GallaDor_ReadReg(hDev, (uint)(baseAddress + (uint)InternalRegister.DinRegister), ref readValue)) != 0)
+                    if ((nReturn = FrimDriveCoreImport.GallaDor_ReadReg(hDev, baseAddress + (uint)InternalRegister.DinRegister, ref readValue)) != 0)
                     {
                         return nReturn;
                     }
@@ -1258,7 +1257,7 @@ namespace GallaDor.Flash.BPI
 
                 // The buffered program command expects the word count minus one, so 512 is sent as
                 // 511.
-                if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, (uint)(baseAddress + (uint)InternalRegister.DoutRegister), (uint)(lBuffWirteCounts - 1))) != 0)
+                if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.DoutRegister, (uint)(lBuffWirteCounts - 1))) != 0)
                 {
                     return nReturn;
                 }
@@ -1285,15 +1284,15 @@ namespace GallaDor.Flash.BPI
                     // writeCount keeps running across passes, so word addresses are contiguous
                     // from startAddress.
                     writedAddress = startAddress + writeCount++;
-                    if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, (uint)(baseAddress + (uint)InternalRegister.AddressRegister), writedAddress)) != 0)
+                    if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.AddressRegister, writedAddress)) != 0)
                     {
                         return nReturn;
                     }
-                    if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, (uint)(baseAddress + (uint)InternalRegister.DoutRegister), srcData)) != 0)
+                    if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.DoutRegister, srcData)) != 0)
                     {
                         return nReturn;
                     }
-                    if ((nReturn = FrimDriveCoreImport.GallaDor_ReadReg(hDev, (uint)(baseAddress + (uint)InternalRegister.DinRegister), ref readValue)) != 0)
+                    if ((nReturn = FrimDriveCoreImport.GallaDor_ReadReg(hDev, baseAddress + (uint)InternalRegister.DinRegister, ref readValue)) != 0)
                     {
                         return nReturn;
                     }
@@ -1303,7 +1302,7 @@ namespace GallaDor.Flash.BPI
                         {
                             return readValue;
                         }
-                        if ((nReturn = FrimDriveCoreImport.GallaDor_ReadReg(hDev, (uint)(baseAddress + (uint)InternalRegister.DinRegister), ref readValue)) != 0)
+                        if ((nReturn = FrimDriveCoreImport.GallaDor_ReadReg(hDev, baseAddress + (uint)InternalRegister.DinRegister, ref readValue)) != 0)
                         {
                             return nReturn;
                         }
@@ -1312,11 +1311,11 @@ namespace GallaDor.Flash.BPI
 
                 // Each pass ends with the confirm command and waits for 0x80 before the next pass
                 // starts.
-                if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, (uint)(baseAddress + (uint)InternalRegister.DoutRegister), (uint)BPICommond.BufferedProgramConfirm)) != 0)
+                if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.DoutRegister, (uint)BPICommond.BufferedProgramConfirm)) != 0)
                 {
                     return nReturn;
                 }
-                if ((nReturn = FrimDriveCoreImport.GallaDor_ReadReg(hDev, (uint)(baseAddress + (uint)InternalRegister.DinRegister), ref readValue)) != 0)
+                if ((nReturn = FrimDriveCoreImport.GallaDor_ReadReg(hDev, baseAddress + (uint)InternalRegister.DinRegister, ref readValue)) != 0)
                 {
                     return nReturn;
                 }
@@ -1326,7 +1325,7 @@ namespace GallaDor.Flash.BPI
                     {
                         return readValue;
                     }
-                    if ((nReturn = FrimDriveCoreImport.GallaDor_ReadReg(hDev, (uint)(baseAddress + (uint)InternalRegister.DinRegister), ref readValue)) != 0)
+                    if ((nReturn = FrimDriveCoreImport.GallaDor_ReadReg(hDev, baseAddress + (uint)InternalRegister.DinRegister, ref readValue)) != 0)
                     {
                         return nReturn;
                     }
@@ -1387,42 +1386,42 @@ namespace GallaDor.Flash.BPI
                 // startAddress 0x3800000 and offset 0x30000 bytes give word 0x3818000, which
                 // aligns to 0x3810000.
                 writedAddress = (startAddress + (uint)offset / 2) / FlashInformation.BlockSize * FlashInformation.BlockSize;
-                ProgressRate = (double)((double)offset / (double)data.Length);
-                if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + 4, 0x00000555)) != 0)//加载解锁地址A
+                ProgressRate = (double)offset / data.Length;
+                if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.AddressRegister, 0x00000555)) != 0)//加载解锁地址A
                 {
                     return nReturn;
                 }
-                if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + 8, 0x000000AA)) != 0)//加载解锁命令w 
+                if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.DoutRegister, 0x000000AA)) != 0)//加载解锁命令w 
                 {
                     return nReturn;
                 }
-                if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + 4, 0x000002AA)) != 0)//加载解锁地址B
+                if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.AddressRegister, 0x000002AA)) != 0)//加载解锁地址B
                 {
                     return nReturn;
                 }
-                if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + 8, 0x00000055)) != 0)//加载解锁命令w 
+                if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.DoutRegister, 0x00000055)) != 0)//加载解锁命令w 
                 {
                     return nReturn;
                 }
-                if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + 4, writedAddress)) != 0)//设置Sector地址
+                if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.AddressRegister, writedAddress)) != 0)//设置Sector地址
                 {
                     return nReturn;
                 }
                 // The sequence is two unlock cycles, then 0x25 at the sector address, the count at
                 // the sector address, the data words, and finally 0x29 at the sector address.
                 // Every cycle is required.
-                if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + 8, 0x00000025)) != 0)//命令：写缓冲区
+                if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.DoutRegister, 0x00000025)) != 0)//命令：写缓冲区
                 {
                     return nReturn;
                 }
 
 
-                if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + 4, writedAddress)) != 0)//设置Sector地址
+                if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.AddressRegister, writedAddress)) != 0)//设置Sector地址
                 {
                     return nReturn;
                 }
                 // The chip expects the word count minus one, so 256 is sent as 255.
-                if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + 8, lBuffWirteCounts - 1)) != 0)//写数据个数
+                if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.DoutRegister, lBuffWirteCounts - 1)) != 0)//写数据个数
                 {
                     return nReturn;
                 }
@@ -1432,7 +1431,7 @@ namespace GallaDor.Flash.BPI
                     {
                         byte b = data[offset++];
                         tempData = (uint)(data[offset++] << 8);
-                        srcData = (uint)(b + tempData);
+                        srcData = b + tempData;
                     }
                     else if (offset == data.Length - 1)
                     {
@@ -1445,20 +1444,20 @@ namespace GallaDor.Flash.BPI
                     // newWriteCount keeps running across passes, so each pass continues where the
                     // previous one ended.
                     writeCount = startAddress + newWriteCount++;
-                    if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + 4, writeCount)) != 0)//目标地址
+                    if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.AddressRegister, writeCount)) != 0)//目标地址
                     {
                         return nReturn;
                     }
-                    if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + 8, srcData)) != 0)//写数据
+                    if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.DoutRegister, srcData)) != 0)//写数据
                     {
                         return nReturn;
                     }
                 }
-                if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + 4, writedAddress)) != 0)//设置Sector地址
+                if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.AddressRegister, writedAddress)) != 0)//设置Sector地址
                 {
                     return nReturn;
                 }
-                if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + 8, 0x00000029)) != 0)//命令：Write to Buffer Program Confirm
+                if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.DoutRegister, 0x00000029)) != 0)//命令：Write to Buffer Program Confirm
                 {
                     return nReturn;
                 }
@@ -1522,38 +1521,38 @@ namespace GallaDor.Flash.BPI
                 // This is the same block alignment as in the S29GLS writer. All buffer commands
                 // for a pass use this sector address.
                 writedAddress = (startAddress + (uint)offset / 2) / FlashInformation.BlockSize * FlashInformation.BlockSize;
-                ProgressRate = (double)((double)offset / (double)data.Length);
-                if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + 4, 0x00000555)) != 0)//加载解锁地址A
+                ProgressRate = (double)offset / data.Length;
+                if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.AddressRegister, 0x00000555)) != 0)//加载解锁地址A
                 {
                     return nReturn;
                 }
-                if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + 8, 0x000000AA)) != 0)//加载解锁命令w 
+                if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.DoutRegister, 0x000000AA)) != 0)//加载解锁命令w 
                 {
                     return nReturn;
                 }
-                if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + 4, 0x000002AA)) != 0)//加载解锁地址B
+                if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.AddressRegister, 0x000002AA)) != 0)//加载解锁地址B
                 {
                     return nReturn;
                 }
-                if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + 8, 0x00000055)) != 0)//加载解锁命令w 
+                if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.DoutRegister, 0x00000055)) != 0)//加载解锁命令w 
                 {
                     return nReturn;
                 }
-                if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + 4, writedAddress)) != 0)//设置Sector地址
+                if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.AddressRegister, writedAddress)) != 0)//设置Sector地址
                 {
                     return nReturn;
                 }
-                if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + 8, 0x00000025)) != 0)//命令：写缓冲区
+                if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.DoutRegister, 0x00000025)) != 0)//命令：写缓冲区
                 {
                     return nReturn;
                 }
 
 
-                if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + 4, writedAddress)) != 0)//设置Sector地址
+                if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.AddressRegister, writedAddress)) != 0)//设置Sector地址
                 {
                     return nReturn;
                 }
-                if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + 8, lBuffWirteCounts - 1)) != 0)//写数据个数
+                if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.DoutRegister, lBuffWirteCounts - 1)) != 0)//写数据个数
                 {
                     return nReturn;
                 }
@@ -1563,7 +1562,7 @@ namespace GallaDor.Flash.BPI
                     {
                         byte b = data[offset++];
                         tempData = (uint)(data[offset++] << 8);
-                        srcData = (uint)(b + tempData);
+                        srcData = b + tempData;
                     }
                     else if (offset == data.Length - 1)
                     {
@@ -1574,20 +1573,20 @@ namespace GallaDor.Flash.BPI
                         srcData = 0XFFFFu;
                     }
                     writeCount = startAddress + newWriteCount++;
-                    if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + 4, writeCount)) != 0)//目标地址
+                    if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.AddressRegister, writeCount)) != 0)//目标地址
                     {
                         return nReturn;
                     }
-                    if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + 8, srcData)) != 0)//写数据
+                    if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.DoutRegister, srcData)) != 0)//写数据
                     {
                         return nReturn;
                     }
                 }
-                if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + 4, writedAddress)) != 0)//设置Sector地址
+                if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.AddressRegister, writedAddress)) != 0)//设置Sector地址
                 {
                     return nReturn;
                 }
-                if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + 8, 0x00000029)) != 0)//命令：Write to Buffer Program Confirm
+                if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.DoutRegister, 0x00000029)) != 0)//命令：Write to Buffer Program Confirm
                 {
                     return nReturn;
                 }
@@ -1597,15 +1596,15 @@ namespace GallaDor.Flash.BPI
                 int flashStatus3 = 0;
                 // Three reads in a row of the status at startAddress are used to test toggle bit
                 // 6.
-                if ((nReturn = BPI_ReadStatusRegister_S29GLP(hDev, (uint)(baseAddress), startAddress, ref flashStatus1)) != 0)
+                if ((nReturn = BPI_ReadStatusRegister_S29GLP(hDev, baseAddress, startAddress, ref flashStatus1)) != 0)
                 {
                     return nReturn;
                 }
-                if ((nReturn = BPI_ReadStatusRegister_S29GLP(hDev, (uint)(baseAddress), startAddress, ref flashStatus2)) != 0)
+                if ((nReturn = BPI_ReadStatusRegister_S29GLP(hDev, baseAddress, startAddress, ref flashStatus2)) != 0)
                 {
                     return nReturn;
                 }
-                if ((nReturn = BPI_ReadStatusRegister_S29GLP(hDev, (uint)(baseAddress), startAddress, ref flashStatus3)) != 0)
+                if ((nReturn = BPI_ReadStatusRegister_S29GLP(hDev, baseAddress, startAddress, ref flashStatus3)) != 0)
                 {
                     return nReturn;
                 }
@@ -1639,15 +1638,15 @@ namespace GallaDor.Flash.BPI
                         }
                         return (int)BPIErrorCode.Timeout;
                     }
-                    if ((nReturn = BPI_ReadStatusRegister_S29GLP(hDev, (uint)(baseAddress), startAddress, ref flashStatus1)) != 0)
+                    if ((nReturn = BPI_ReadStatusRegister_S29GLP(hDev, baseAddress, startAddress, ref flashStatus1)) != 0)
                     {
                         return nReturn;
                     }
-                    if ((nReturn = BPI_ReadStatusRegister_S29GLP(hDev, (uint)(baseAddress), startAddress, ref flashStatus2)) != 0)
+                    if ((nReturn = BPI_ReadStatusRegister_S29GLP(hDev, baseAddress, startAddress, ref flashStatus2)) != 0)
                     {
                         return nReturn;
                     }
-                    if ((nReturn = BPI_ReadStatusRegister_S29GLP(hDev, (uint)(baseAddress), startAddress, ref flashStatus3)) != 0)
+                    if ((nReturn = BPI_ReadStatusRegister_S29GLP(hDev, baseAddress, startAddress, ref flashStatus3)) != 0)
                     {
                         return nReturn;
                     }
@@ -1676,27 +1675,27 @@ namespace GallaDor.Flash.BPI
 		    int nReturn = 0;
 		    // The reset sequence is two unlock cycles followed by 0xF0 at 0x555, which returns the
 		    // chip to read mode after a write-buffer abort.
-		    if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + 4, 0x00000555)) != 0)//Command Sequence Unlock Cycle 1
+		    if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.AddressRegister, 0x00000555)) != 0)//Command Sequence Unlock Cycle 1
             {
                 return nReturn;
             }
-            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + 8, 0x000000AA)) != 0)
+            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.DoutRegister, 0x000000AA)) != 0)
             {
                 return nReturn;
             }
-            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + 4, 0x000002AA)) != 0)//Command Sequence Unlock Cycle 2
+            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.AddressRegister, 0x000002AA)) != 0)//Command Sequence Unlock Cycle 2
             {
                 return nReturn;
             }
-            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + 8, 0x00000055)) != 0)
+            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.DoutRegister, 0x00000055)) != 0)
             {
                 return nReturn;
             }
-            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + 4, 0x00000555)) != 0)
+            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.AddressRegister, 0x00000555)) != 0)
             {
                 return nReturn;
             }
-            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, (uint)(baseAddress + (uint)InternalRegister.DoutRegister), 0xF0)) != 0)
+            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.DoutRegister, 0xF0)) != 0)
             {
                 return nReturn;
             }
@@ -1721,8 +1720,8 @@ namespace GallaDor.Flash.BPI
             // code is returned.
             for (int offset = 0; offset < data.Length / 2; offset++)
             {
-                nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, (uint)(baseAddress + (uint)InternalRegister.AddressRegister), (uint)offset);
-                nReturn = FrimDriveCoreImport.GallaDor_ReadReg(hDev, (uint)(baseAddress + (uint)InternalRegister.DinRegister), ref readData);
+                nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.AddressRegister, (uint)offset);
+                nReturn = FrimDriveCoreImport.GallaDor_ReadReg(hDev, baseAddress + (uint)InternalRegister.DinRegister, ref readData);
                 System.Console.WriteLine("read data:" + readData.ToString("X") + "\n");
                 data[index++] = (byte)(readData & 0x00FF);
                 data[index++] = (byte)((readData >> 8) & 0x00FF);
@@ -1740,20 +1739,20 @@ namespace GallaDor.Flash.BPI
             // The configuration register setup and read commands are written after this address;
             // the word read back is not used.
             uint flashAddress = 0x17BBE;
-            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, (uint)(baseAddress + (uint)InternalRegister.AddressRegister), flashAddress)) != 0)
+            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.AddressRegister, flashAddress)) != 0)
             {
                 return nReturn;
             }
-            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, (uint)(baseAddress + (uint)InternalRegister.DoutRegister), (uint)BPICommond.ReadConfigurationRegisterSetup)) != 0)
+            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.DoutRegister, (uint)BPICommond.ReadConfigurationRegisterSetup)) != 0)
             {
                 return nReturn;
             }
-            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, (uint)(baseAddress + (uint)InternalRegister.DoutRegister), (uint)BPICommond.ReadConfigurationRegister)) != 0)
+            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.DoutRegister, (uint)BPICommond.ReadConfigurationRegister)) != 0)
             {
                 return nReturn;
             }
             int readValue = 0;
-            nReturn = FrimDriveCoreImport.GallaDor_ReadReg(hDev, (uint)(baseAddress + (uint)InternalRegister.DinRegister), ref readValue);
+            nReturn = FrimDriveCoreImport.GallaDor_ReadReg(hDev, baseAddress + (uint)InternalRegister.DinRegister, ref readValue);
             return nReturn;
         }
 
@@ -1771,17 +1770,17 @@ namespace GallaDor.Flash.BPI
             uint lAddress = 0;
             // Writes 0x90 at address 0, then reads the word that BPI_Start compares with
             // FlashInformation.ManufactureID.
-            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, (uint)(baseAddress + (uint)InternalRegister.AddressRegister), (uint)lAddress)) != 0)
+            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.AddressRegister, lAddress)) != 0)
             {
                 return nReturn;
             }
-            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, (uint)(baseAddress + (uint)InternalRegister.DoutRegister), (uint)BPICommond.ReadDeviceID)) != 0)
+            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.DoutRegister, (uint)BPICommond.ReadDeviceID)) != 0)
             {
                 return nReturn;
             }
 
             int readValue = 0;
-            if ((nReturn = FrimDriveCoreImport.GallaDor_ReadReg(hDev, (uint)(baseAddress + (uint)InternalRegister.DinRegister), ref readValue)) != 0)
+            if ((nReturn = FrimDriveCoreImport.GallaDor_ReadReg(hDev, baseAddress + (uint)InternalRegister.DinRegister, ref readValue)) != 0)
             {
                 return nReturn;
             }
@@ -1803,39 +1802,39 @@ namespace GallaDor.Flash.BPI
             // erase unconfirmed.
             int nReturn = 0;
             //设置块地址
-            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, (uint)(baseAddress + (uint)InternalRegister.AddressRegister), (uint)startAddress)) != 0)
+            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.AddressRegister, startAddress)) != 0)
             {
                 return nReturn;
             }
             //清状态寄存器
-            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, (uint)(baseAddress + (uint)InternalRegister.DoutRegister), (uint)BPICommond.ClearStatusRegister)) != 0)
+            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.DoutRegister, (uint)BPICommond.ClearStatusRegister)) != 0)
             {
                 return nReturn;
             }
             //块传锁，可写
-            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, (uint)(baseAddress + (uint)InternalRegister.DoutRegister), (uint)BPICommond.BlockLockSetup)) != 0)
+            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.DoutRegister, (uint)BPICommond.BlockLockSetup)) != 0)
             {
                 return nReturn;
             }
-            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, (uint)(baseAddress + (uint)InternalRegister.DoutRegister), (uint)BPICommond.BlockUnlock)) != 0)
+            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.DoutRegister, (uint)BPICommond.BlockUnlock)) != 0)
             {
                 return nReturn;
             }
             //擦新块
-            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, (uint)(baseAddress + (uint)InternalRegister.DoutRegister), (uint)BPICommond.ClearStatusRegister)) != 0)
+            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.DoutRegister, (uint)BPICommond.ClearStatusRegister)) != 0)
             {
                 return nReturn;
             }
-            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, (uint)(baseAddress + (uint)InternalRegister.DoutRegister), (uint)BPICommond.BlockEraseSetup)) != 0)
+            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.DoutRegister, (uint)BPICommond.BlockEraseSetup)) != 0)
             {
                 return nReturn;
             }
-            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, (uint)(baseAddress + (uint)InternalRegister.DoutRegister), (uint)BPICommond.BlockEraseConfirm)) != 0)
+            if ((nReturn = FrimDriveCoreImport.GallaDor_WriteReg(hDev, baseAddress + (uint)InternalRegister.DoutRegister, (uint)BPICommond.BlockEraseConfirm)) != 0)
             {
                 return nReturn;
             }
             int readValue = 0;
-            if ((nReturn = FrimDriveCoreImport.GallaDor_ReadReg(hDev, (uint)(baseAddress + (uint)InternalRegister.DinRegister), ref readValue)) != 0)
+            if ((nReturn = FrimDriveCoreImport.GallaDor_ReadReg(hDev, baseAddress + (uint)InternalRegister.DinRegister, ref readValue)) != 0)
             {
                 return nReturn;
             }
@@ -1847,7 +1846,7 @@ namespace GallaDor.Flash.BPI
                 {
                     return readValue;
                 }
-                if ((nReturn = FrimDriveCoreImport.GallaDor_ReadReg(hDev, (uint)(baseAddress + (uint)InternalRegister.DinRegister), ref readValue)) != 0)
+                if ((nReturn = FrimDriveCoreImport.GallaDor_ReadReg(hDev, baseAddress + (uint)InternalRegister.DinRegister, ref readValue)) != 0)
                 {
                     return nReturn;
                 }

@@ -668,7 +668,7 @@ namespace GallaDor.Flash.SPI
             int pages = (int)(((data.Length % QSPI_FIFO_Size) == 0) ? data.Length / QSPI_FIFO_Size : (data.Length / QSPI_FIFO_Size + 1));
             byte[] info = new byte[QSPI_FIFO_Size];
             byte[] info_read = new byte[QSPI_FIFO_Size];
-            bool isEqual = false;
+            bool isDifferent = false;
             for (int i = 0; i < pages; i++)
             {
                 ProgressRate = i / (double)pages;
@@ -732,7 +732,7 @@ namespace GallaDor.Flash.SPI
                 //每次写完回读比对
                 if (VerifyData)
                 {
-                    // Up to VerifyDataCnt (4) read-backs per page. isEqual is set when a byte
+                    // Up to VerifyDataCnt (4) read-backs per page. isDifferent is set when a byte
                     // differs. A mismatch reprograms the same page without a new write enable, and
                     // after the fourth mismatch the result is VerifyDataFailed.
                     for (int verifyCnt = 0; verifyCnt < VerifyDataCnt; verifyCnt++)
@@ -746,11 +746,11 @@ namespace GallaDor.Flash.SPI
                         {
                             if (info[w] != info_read[w])
                             {
-                                isEqual = true;
+                                isDifferent = true;
                                 break;
                             }
                         }
-                        if (!isEqual)
+                        if (!isDifferent)
                             break;
                         else
                         {
@@ -759,7 +759,7 @@ namespace GallaDor.Flash.SPI
                                 return ret;
                             }
                         }
-                        isEqual = false;
+                        isDifferent = false;
 
                         if (verifyCnt == VerifyDataCnt - 1)
                             return (int)SPIErrorCode.VerifyDataFailed;
@@ -876,7 +876,7 @@ namespace GallaDor.Flash.SPI
             //每次写完回读比对
             if (VerifyData)
             {
-                bool isEqual = false;
+                bool isDifferent = false;
                 byte[] info_read = new byte[data.Length];
                 // The whole block is read back and compared. On a mismatch the block is erased
                 // again and rewritten through SPI_Write, up to 4 attempts, and the result is
@@ -892,11 +892,11 @@ namespace GallaDor.Flash.SPI
                     {
                         if (info_read[w] != data[w])
                         {
-                            isEqual = true;
+                            isDifferent = true;
                             break;
                         }
                     }
-                    if (!isEqual)
+                    if (!isDifferent)
                         break;
                     else
                     {
@@ -914,7 +914,7 @@ namespace GallaDor.Flash.SPI
                             return ret;
                         }
                     }
-                    isEqual = false;
+                    isDifferent = false;
 
                     if (verifyCnt == VerifyDataCnt - 1)
                         return (int)SPIErrorCode.VerifyDataFailed;

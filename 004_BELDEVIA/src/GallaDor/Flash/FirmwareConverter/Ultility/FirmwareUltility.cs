@@ -25,11 +25,11 @@ namespace GallaDor.Flash.FirmwareConverter.Ultility
 
             // 计算固件信息MD5
             info.VerifyInfo = null;
-            var md5 = EncryptWithMD5(JsonConvert.SerializeObject(info, Formatting.None));
+            var md5 = ComputeMD5(JsonConvert.SerializeObject(info, Formatting.None));
           
-            FileStream fileWriter = new FileStream(srcPath, FileMode.Open, FileAccess.Read);
-            BinaryReader bReader = new BinaryReader(fileWriter);
-            var length = fileWriter.Length;
+            FileStream fileToRead = new FileStream(srcPath, FileMode.Open, FileAccess.Read);
+            BinaryReader bReader = new BinaryReader(fileToRead);
+            var length = fileToRead.Length;
             var processedDataStream = new MemoryStream(ProcessBlockSize);
             try
             {
@@ -55,16 +55,16 @@ namespace GallaDor.Flash.FirmwareConverter.Ultility
                     processedDataStream.Write(surplusData, 0, surplusData.Length);
                 }
                 processedDataStream.Seek(0, SeekOrigin.Begin);
-                var checkSum = EncryptWithMD5(processedDataStream);
+                var checkSum = ComputeMD5(processedDataStream);
               
 
                 // 组合处理后的MD5
-                var checkSumBase64 = new StringBuilder();
-                checkSumBase64.Clear();
+                var checkSumHex = new StringBuilder();
+                checkSumHex.Clear();
                 for (int i = 0; i < checkSum.Length; i++)
                 {
                     md5[i] ^= checkSum[i];//异或
-                    checkSumBase64.AppendFormat("{0:X2}", md5[i]);
+                    checkSumHex.AppendFormat("{0:X2}", md5[i]);
                 }
 
 
@@ -114,7 +114,7 @@ namespace GallaDor.Flash.FirmwareConverter.Ultility
             {
                 processedDataStream.Close();
                 bReader.Close();
-                fileWriter.Close();
+                fileToRead.Close();
             }
         }
 
@@ -176,7 +176,7 @@ namespace GallaDor.Flash.FirmwareConverter.Ultility
 
                 var signDataString = headDataString.Replace("\"" + verifyInfoBase64 + "\"", "null");
 
-                var md5 = EncryptWithMD5(signDataString.Substring(0, signDataString.IndexOf('\0')));
+                var md5 = ComputeMD5(signDataString.Substring(0, signDataString.IndexOf('\0')));
 
                 // 还原固件内容的MD5
                 var firmwareMd5 = new byte[verifyInfo.Length];
@@ -207,7 +207,7 @@ namespace GallaDor.Flash.FirmwareConverter.Ultility
                 // 计算文件校验信息
                 tempStream.Seek(0, SeekOrigin.Begin);
 
-                var checkSum = EncryptWithMD5(tempStream);
+                var checkSum = ComputeMD5(tempStream);
                 
                 for (int i = 0; i < checkSum.Length; i++)
                 {
@@ -292,7 +292,7 @@ namespace GallaDor.Flash.FirmwareConverter.Ultility
             }
         }
 
-        static byte[] EncryptWithMD5(string source)
+        static byte[] ComputeMD5(string source)
         {
             byte[] sor = Encoding.UTF8.GetBytes(source);
             MD5 md5 = MD5.Create();
@@ -300,13 +300,13 @@ namespace GallaDor.Flash.FirmwareConverter.Ultility
         }
 
 
-        static byte[] EncryptWithMD5(byte[] source)
+        static byte[] ComputeMD5(byte[] source)
         {
             MD5 md5 = MD5.Create();
             return md5.ComputeHash(source);
         }
 
-        static byte[] EncryptWithMD5(Stream source)
+        static byte[] ComputeMD5(Stream source)
         {
             MD5 md5 = MD5.Create();
             return md5.ComputeHash(source);
