@@ -157,7 +157,7 @@ namespace BELDEVIA.Model.ChassisOp
             {
                 ushort reg = SMBus_ReadWORD(sysModOp, sysName, addrInfo, 0x5C, 0);
                 status.IsLocked = ((reg & 3) == 3);
-                int index = ((int)(reg & 0xC)) >> 2;
+                int index = (reg & 0xC) >> 2;
                 status.OscillatorSelected = (index == 0);
                 status.ExternalClockSelected = (index == 1);
                 status.InternalClockSelected = (index == 2);
@@ -226,10 +226,10 @@ namespace BELDEVIA.Model.ChassisOp
             try
             {
                 // The block is split across commands 70 and 71. The second read is placed directly
-                // after the first (pBuf + 25), so the struct sees one contiguous 50-byte image.
-                // Changing either length means changing the offset too.
-                SMBus_ReadBlock(sysModOp, sysName, addrInfo, 0x5A, 70, 25, pBuf);      //2722机箱70~94Byte
-                SMBus_ReadBlock(sysModOp, sysName, addrInfo, 0x5A, 71, 25, pBuf + 25); //2722机箱95~119Byte
+                // after the first (pBuf + 25, the part 1 length), so the struct sees one contiguous
+                // 50-byte image.
+                SMBus_ReadBlock(sysModOp, sysName, addrInfo, BELDEVIAConstants.MCUSlaveAddress, (int)MCUCommands.Block_Read_Chassis_Data_Part1, BELDEVIAConstants.ChassisPXIe2722BlockReadPart1Len, pBuf);      //2722机箱70~94Byte
+                SMBus_ReadBlock(sysModOp, sysName, addrInfo, BELDEVIAConstants.MCUSlaveAddress, (int)MCUCommands.Block_Read_Chassis_Data_Part2, BELDEVIAConstants.ChassisPXIe2722BlockReadPart2Len, pBuf + BELDEVIAConstants.ChassisPXIe2722BlockReadPart1Len); //2722机箱95~119Byte
 
                 PXIe2722ChassisBlockInfo blockInfo = (PXIe2722ChassisBlockInfo)Marshal.PtrToStructure(pBuf, typeof(PXIe2722ChassisBlockInfo));
 
@@ -309,8 +309,8 @@ namespace BELDEVIA.Model.ChassisOp
             {
                 // The 2519 controller answers at slave 0xC6 with blocks of 22 and 20 bytes. The
                 // second read starts at pBuf + 22 to keep the image contiguous.
-                SMBus_ReadBlock(sysModOp, sysName, addrInfo, 0xC6, 70, 22, pBuf);       //2519机箱70~91Byte
-                SMBus_ReadBlock(sysModOp, sysName, addrInfo, 0xC6, 71, 20, pBuf + 22);  //2519机箱92~111Byte
+                SMBus_ReadBlock(sysModOp, sysName, addrInfo, BELDEVIAConstants.PXIe_2519_MCUSlaveAddress, (int)MCUCommands.Block_Read_Chassis_Data_Part1, BELDEVIAConstants.ChassisPXIe2519BlockReadPart1Len, pBuf);       //2519机箱70~91Byte
+                SMBus_ReadBlock(sysModOp, sysName, addrInfo, BELDEVIAConstants.PXIe_2519_MCUSlaveAddress, (int)MCUCommands.Block_Read_Chassis_Data_Part2, BELDEVIAConstants.ChassisPXIe2519BlockReadPart2Len, pBuf + BELDEVIAConstants.ChassisPXIe2519BlockReadPart1Len);  //2519机箱92~111Byte
                 PXIe2519ChassisBlockInfo blockInfo = (PXIe2519ChassisBlockInfo)Marshal.PtrToStructure(pBuf, typeof(PXIe2519ChassisBlockInfo));
 
                 // 电压
@@ -329,7 +329,7 @@ namespace BELDEVIA.Model.ChassisOp
 
                 // The 3 ms pauses space out consecutive MCU transactions at slave 0xC6.
                 System.Threading.Thread.Sleep(3);
-                short targetTemp = MCU_Send1B_Recv2B(sysModOp, MCUCommands.Read_TargetChassisTemp, sysName, addrInfo, 0xC6);
+                short targetTemp = MCU_Send1B_Recv2B(sysModOp, MCUCommands.Read_TargetChassisTemp, sysName, addrInfo, BELDEVIAConstants.PXIe_2519_MCUSlaveAddress);
                 // Target temperature replies outside -30 to 120 are ignored, so
                 // TargetTemperatureRD keeps its previous value.
                 if (targetTemp > -30 && targetTemp < 120)
@@ -340,9 +340,9 @@ namespace BELDEVIA.Model.ChassisOp
                 // 风扇
                 fans.F1 = blockInfo.F1;
                 System.Threading.Thread.Sleep(3);
-                fans.F2 = (UInt16)MCU_Send1B_Recv2B(sysModOp, MCUCommands.Read_FAN_S2, sysName, addrInfo, 0xC6);
+                fans.F2 = (UInt16)MCU_Send1B_Recv2B(sysModOp, MCUCommands.Read_FAN_S2, sysName, addrInfo, BELDEVIAConstants.PXIe_2519_MCUSlaveAddress);
                 System.Threading.Thread.Sleep(3);
-                short mode = MCU_Send1B_Recv2B(sysModOp, MCUCommands.Read_FAN_SpeedMode, sysName, addrInfo, 0xC6);
+                short mode = MCU_Send1B_Recv2B(sysModOp, MCUCommands.Read_FAN_SpeedMode, sysName, addrInfo, BELDEVIAConstants.PXIe_2519_MCUSlaveAddress);
                 if (mode >= 0 && mode <= 1)
                 {
                     fans.Mode = (FanSpeedMode)mode;
@@ -350,7 +350,7 @@ namespace BELDEVIA.Model.ChassisOp
 
                 // 固件版本
                 System.Threading.Thread.Sleep(3);
-                fwVer = (UInt16)MCU_Send1B_Recv2B(sysModOp, MCUCommands.Read_Chassis_FirmwareVersion, sysName, addrInfo, 0xC6);
+                fwVer = (UInt16)MCU_Send1B_Recv2B(sysModOp, MCUCommands.Read_Chassis_FirmwareVersion, sysName, addrInfo, BELDEVIAConstants.PXIe_2519_MCUSlaveAddress);
             }
             catch
             {
@@ -389,8 +389,8 @@ namespace BELDEVIA.Model.ChassisOp
             try
             {
                 // The 2315 uses slave 0x5A with two 19-byte blocks, 38 bytes in total.
-                SMBus_ReadBlock(sysModOp, sysName, addrInfo, 0x5A, 70, 19, pBuf);       //2315机箱70~88Byte
-                SMBus_ReadBlock(sysModOp, sysName, addrInfo, 0x5A, 71, 19, pBuf + 19);  //2315机箱89~107Byte
+                SMBus_ReadBlock(sysModOp, sysName, addrInfo, BELDEVIAConstants.MCUSlaveAddress, (int)MCUCommands.Block_Read_Chassis_Data_Part1, BELDEVIAConstants.ChassisPXIe2315BlockReadPart1Len, pBuf);       //2315机箱70~88Byte
+                SMBus_ReadBlock(sysModOp, sysName, addrInfo, BELDEVIAConstants.MCUSlaveAddress, (int)MCUCommands.Block_Read_Chassis_Data_Part2, BELDEVIAConstants.ChassisPXIe2315BlockReadPart2Len, pBuf + BELDEVIAConstants.ChassisPXIe2315BlockReadPart1Len);  //2315机箱89~107Byte
                 PXIe2315ChassisBlockInfo blockInfo = (PXIe2315ChassisBlockInfo)Marshal.PtrToStructure(pBuf, typeof(PXIe2315ChassisBlockInfo));
 
                 // 电压
@@ -468,15 +468,15 @@ namespace BELDEVIA.Model.ChassisOp
 
             // The cast truncates toward zero. For example, 35.9 is sent as 35.
             ushort target = (ushort)targetTemp;
-            int slaveAddr = 0x5A;//2722MCU
+            int slaveAddr = BELDEVIAConstants.MCUSlaveAddress;//2722MCU
             // 2518 and 2519 chassis use slave 0xC6; all other models use 0x5A. On the "PXI-2" path
             // chassisModel is empty, so 0x5A is always used there.
             if ((chassisModel.Contains("PXIe-2518") || chassisModel.Contains("PXIe-2519")))
             {
-                slaveAddr = 0xC6;
+                slaveAddr = BELDEVIAConstants.PXIe_2519_MCUSlaveAddress;
             }
             // Register 0xB0 holds the target temperature.
-            SMBus_WriteWORD(sysModOp, sysName, addrInfo, slaveAddr, 0xB0, target);
+            SMBus_WriteWORD(sysModOp, sysName, addrInfo, slaveAddr, (int)MCUCommands.Write_TargetChassisTemp, target);
         }
 
         // 设置机箱风扇模式
@@ -510,13 +510,13 @@ namespace BELDEVIA.Model.ChassisOp
             }
 
             ushort fanMode = (ushort)mode;
-            int slaveAddr = 0x5A;//2722MCU
+            int slaveAddr = BELDEVIAConstants.MCUSlaveAddress;//2722MCU
             if ((chassisModel.Contains("PXIe-2518") || chassisModel.Contains("PXIe-2519")))
             {
-                slaveAddr = 0xC6;
+                slaveAddr = BELDEVIAConstants.PXIe_2519_MCUSlaveAddress;
             }
             // Register 0xC4 holds the fan mode, written as the enum's numeric value.
-            SMBus_WriteWORD(sysModOp, sysName, addrInfo, slaveAddr, 0xC4, fanMode);
+            SMBus_WriteWORD(sysModOp, sysName, addrInfo, slaveAddr, (int)MCUCommands.Write_FAN_SpeedMode, fanMode);
         }
 
         // 读取2722机箱触发情况
@@ -539,8 +539,8 @@ namespace BELDEVIA.Model.ChassisOp
             }
 
             // The two trigger-bus control words are at commands 0x1C and 0x1E of slave 0x58.
-            trigBusCtl_0 = SMBus_ReadWORD(sysModOp, sysName, addrInfo, 0x58, 0x1C);
-            trigBusCtl_1 = SMBus_ReadWORD(sysModOp, sysName, addrInfo, 0x58, 0x1E);
+            trigBusCtl_0 = SMBus_ReadWORD(sysModOp, sysName, addrInfo, 0x58, BELDEVIAConstants.PXITrigControl_0Address);
+            trigBusCtl_1 = SMBus_ReadWORD(sysModOp, sysName, addrInfo, 0x58, BELDEVIAConstants.PXITrigControl_1Address);
         }
 
         // 设置2722机箱触发开关
@@ -565,13 +565,13 @@ namespace BELDEVIA.Model.ChassisOp
             }
 
             // Word 0 is written before word 1.
-            SMBus_WriteWORD(sysModOp, sysName, addrInfo, 0x58, 0x1C, trigBusCtl_0);
-            SMBus_WriteWORD(sysModOp, sysName, addrInfo, 0x58, 0x1E, trigBusCtl_1);
+            SMBus_WriteWORD(sysModOp, sysName, addrInfo, 0x58, BELDEVIAConstants.PXITrigControl_0Address, trigBusCtl_0);
+            SMBus_WriteWORD(sysModOp, sysName, addrInfo, 0x58, BELDEVIAConstants.PXITrigControl_1Address, trigBusCtl_1);
         }
 
         // 调用MCU指令，发送1字节，收回2字节
         private static short MCU_Send1B_Recv2B(SystemModuleDriverOperator sysModOp, 
-            MCUCommands cmd, string name, string addrInfo, int mcuSlaveAddr = 0x5A)
+            MCUCommands cmd, string name, string addrInfo, int mcuSlaveAddr = BELDEVIAConstants.MCUSlaveAddress)
         {
             // A null sysModOp means no system module driver instance exists. In that case the call
             // goes through SELVAFENBusAPI, which addresses the MCU by slave address only.
@@ -595,10 +595,10 @@ namespace BELDEVIA.Model.ChassisOp
 
                     // Operation 1 sends the single command byte to the MCU. The 1 ms sleep gives
                     // the MCU time to prepare its reply before the two single-byte reads.
-                    sysModOp.PXISA_SystemModule_SMBusOperation(name, addrInfo, 1, mcuSlaveAddr, (int)cmd, 0, 1, pValue, ref buffSize, IntPtr.Zero);
+                    sysModOp.PXISA_SystemModule_SMBusOperation(name, addrInfo, (int)SMBusProtocol.SMBUS_SEND_BYTE, mcuSlaveAddr, (int)cmd, 0, 1, pValue, ref buffSize, IntPtr.Zero);
                     System.Threading.Thread.Sleep(1);
                     buffSize = 1;
-                    sysModOp.PXISA_SystemModule_SMBusOperation(name, addrInfo, 2, mcuSlaveAddr, (int)cmd, 0, 0, IntPtr.Zero, ref buffSize, pTmp);
+                    sysModOp.PXISA_SystemModule_SMBusOperation(name, addrInfo, (int)SMBusProtocol.SMBUS_RECEIVE_BYTE, mcuSlaveAddr, (int)cmd, 0, 0, IntPtr.Zero, ref buffSize, pTmp);
                     // The first read byte is the low byte and the second is the high byte. For
                     // example, 0x34 then 0x12 gives 0x1234. Because the result is a short, replies
                     // above 0x7FFF come back negative. Callers that need unsigned values (fan
@@ -606,7 +606,7 @@ namespace BELDEVIA.Model.ChassisOp
                     result |= (short)Marshal.ReadByte(pTmp);
 
                     buffSize = 1;
-                    sysModOp.PXISA_SystemModule_SMBusOperation(name, addrInfo, 2, mcuSlaveAddr, (int)cmd, 0, 0, IntPtr.Zero, ref buffSize, pTmp);
+                    sysModOp.PXISA_SystemModule_SMBusOperation(name, addrInfo, (int)SMBusProtocol.SMBUS_RECEIVE_BYTE, mcuSlaveAddr, (int)cmd, 0, 0, IntPtr.Zero, ref buffSize, pTmp);
                     result |= (short)((int)Marshal.ReadByte(pTmp) << 8);
                 }
                 finally
@@ -640,7 +640,7 @@ namespace BELDEVIA.Model.ChassisOp
                     IntPtr pInt = gch.AddrOfPinnedObject();
                     // Operation 5 writes a word. The array must stay pinned until the driver call
                     // returns, which is why gch.Free is in the finally block.
-                    sysModOp.PXISA_SystemModule_SMBusOperation(name, addrInfo, 5, slaveAddr, cmd, 0, 2, pInt, ref sz, IntPtr.Zero);
+                    sysModOp.PXISA_SystemModule_SMBusOperation(name, addrInfo, (int)SMBusProtocol.SMBUS_WRITE_WORD, slaveAddr, cmd, 0, 2, pInt, ref sz, IntPtr.Zero);
                 }
                 finally
                 {
@@ -666,7 +666,7 @@ namespace BELDEVIA.Model.ChassisOp
                 try
                 {
                     IntPtr pInt = gch.AddrOfPinnedObject();
-                    sysModOp.PXISA_SystemModule_SMBusOperation(name, addrInfo, 6, slaveAddr, cmd, 0, 0, IntPtr.Zero, ref sz, pInt);
+                    sysModOp.PXISA_SystemModule_SMBusOperation(name, addrInfo, (int)SMBusProtocol.SMBUS_READ_WORD, slaveAddr, cmd, 0, 0, IntPtr.Zero, ref sz, pInt);
                 }
                 finally
                 {
@@ -687,7 +687,7 @@ namespace BELDEVIA.Model.ChassisOp
             {
                 int sz = len;
                 // Operation 9 reads a block. pBuf must hold at least len bytes.
-                sysModOp.PXISA_SystemModule_SMBusOperation(name, addrInfo, 9, slaveAddr, cmd, 0, 0, IntPtr.Zero, ref sz, pBuf);
+                sysModOp.PXISA_SystemModule_SMBusOperation(name, addrInfo, (int)SMBusProtocol.SMBUS_READ_BLOCK, slaveAddr, cmd, 0, 0, IntPtr.Zero, ref sz, pBuf);
             }
         }
 
