@@ -279,7 +279,7 @@ namespace BELDEVIA.Controller
             List<string> pChassisList = new List<string>(chassisList);
             pChassisList.AddRange(pxiChassisList);
 
-            var union = pChassisList.ToList().Distinct();
+            var union = pChassisList.Distinct();
             int invalidSNCount = 1;
             foreach (var i in union)
             {
@@ -289,7 +289,7 @@ namespace BELDEVIA.Controller
                 }
                 // A chassis number present in both lists is treated as PXIe and read from
                 // pxiesys.ini.
-                bool isnewpxie = chassisList.ToList().Contains(i);
+                bool isnewpxie = chassisList.Contains(i);
                 var tmpIniPath = isnewpxie ? BELDEVIAConstants.pxiesys_ini_path : BELDEVIAConstants.pxisys_ini_path;
                 string chassisSN = string.Empty;
                 if (isnewpxie)
@@ -499,7 +499,7 @@ namespace BELDEVIA.Controller
                 }
                 List<int> pxiSlotList = new List<int>(newChassis.PXIeSlotList);
                 pxiSlotList.AddRange(newChassis.PXISlotList);
-                var slotRepeatRemovedList = pxiSlotList.ToList().Distinct();
+                var slotRepeatRemovedList = pxiSlotList.Distinct();
                 foreach (var j in slotRepeatRemovedList)
                 {
                     // Slot 1 holds the system module, which is handled above.
@@ -1180,14 +1180,14 @@ namespace BELDEVIA.Controller
                     }
                 }
 
-                string envList = string.Empty;
+                string resourceManagerName = string.Empty;
                 string resouceType = string.Empty;
                 if (_needChangeResourceManager)
                 {
-                    envList = IniReader.ReadString(BELDEVIAConstants.PXISA_configuration_ini_path, "ResourceManager", "Name", string.Empty);
+                    resourceManagerName = IniReader.ReadString(BELDEVIAConstants.PXISA_configuration_ini_path, "ResourceManager", "Name", string.Empty);
                     resouceType = IniReader.ReadString(BELDEVIAConstants.PXISA_configuration_ini_path, "ResourceManager", "Method", string.Empty);
                     // An empty or "None" resource manager name skips all waiting.
-                    if (envList != null && envList != string.Empty && envList != "None")
+                    if (resourceManagerName != null && resourceManagerName != string.Empty && resourceManagerName != "None")
                     {
                         using (var fStream = System.IO.File.Open(BELDEVIAConstants.PXISA_configuration_ini_path, System.IO.FileMode.Open, System.IO.FileAccess.Write))
                         {
@@ -1367,8 +1367,7 @@ namespace BELDEVIA.Controller
                             {
                             }
                         }
-                        TestPanelConfig testPanelConfig = TestPanelUtil.GetTestPanel(localDriverName, fdi.Model);
-                        peripheral.TestPanel = testPanelConfig;
+                        peripheral.TestPanel = TestPanelUtil.GetTestPanel(localDriverName, fdi.Model);
                         int idCode = 0;
                         if (node.Type == NodeType.JYDDADevice)
                         {
@@ -1501,8 +1500,7 @@ namespace BELDEVIA.Controller
                             {
                             }
                         }
-                        TestPanelConfig testPanelConfig = TestPanelUtil.GetTestPanel(localDriverName, udi.Model);
-                        peripheral.TestPanel = testPanelConfig;
+                        peripheral.TestPanel = TestPanelUtil.GetTestPanel(localDriverName, udi.Model);
                         SingleDriverVersion localDriverInfo = VersionUtility.GetLatestDriverVersionData(driverVerData, udi.Model, Utility.GetInt(udi.HWREV));
                         peripheral.LocalDriverInfo = driverVerData;
                         peripheral.LocalLatestDriverVersion = localDriverInfo;
@@ -1538,8 +1536,7 @@ namespace BELDEVIA.Controller
                         try
                         {
                             var seeSharpModel = peripheral.Tag as SeeSharpDeviceModel;
-                            var testPanelConfig = TestPanelUtil.GetTestPanel((seeSharpModel.DriverInfo as SeeSharp.SeeSharpDriverInfo).DriverName, seeSharpModel.Model);
-                            peripheral.TestPanel = testPanelConfig;
+                            peripheral.TestPanel = TestPanelUtil.GetTestPanel((seeSharpModel.DriverInfo as SeeSharp.SeeSharpDriverInfo).DriverName, seeSharpModel.Model);
                         }
                         catch
                         {
@@ -1551,7 +1548,7 @@ namespace BELDEVIA.Controller
                         DriverVersionsData remoteDriverInfo = null;
                         // Only PCI devices added by the no-driver scan carry a PCIDeviceInfo tag.
                         // Any other tag ends the lookup for this node.
-                        var noDriverPeripheral = peripheral.Tag is PCIDeviceInfo ? peripheral.Tag as PCIDeviceInfo : null;
+                        var noDriverPeripheral = peripheral.Tag as PCIDeviceInfo;
                         if (noDriverPeripheral == null)
                         {
                             return;
@@ -1613,14 +1610,14 @@ namespace BELDEVIA.Controller
                 {
                     // The named lock is keyed by the DDA DeviceStatus.json path under
                     // CommonApplicationData.
-                    var INILockToRespectBuddy = MutiThreadNamedLock.GetInstance($@"{Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData)}{System.IO.Path.DirectorySeparatorChar}GallaDor\DDA\DeviceStatus.json");
+                    var deviceStatusFileLock = MutiThreadNamedLock.GetInstance($@"{Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData)}{System.IO.Path.DirectorySeparatorChar}GallaDor\DDA\DeviceStatus.json");
                     try
                     {
                         AutoResetEvent waitEvent = new AutoResetEvent(false);
-                        var waitQueue = INILockToRespectBuddy.WaitEventQueue;
+                        var waitQueue = deviceStatusFileLock.WaitEventQueue;
                         lock (waitQueue)
                         {
-                            INILockToRespectBuddy.WaitEventQueue.Enqueue(waitEvent);
+                            deviceStatusFileLock.WaitEventQueue.Enqueue(waitEvent);
                         }
                         // Waits up to 15 s for the enqueued event to be signalled. Only then is
                         // GallaDor asked to update its device info. On timeout, the scan uses the
@@ -1629,12 +1626,12 @@ namespace BELDEVIA.Controller
                         {
                             GallaDorNativeMethods.GallaDor_UpdateDeviceInfo(false);
                         }
-                        waitQueue = INILockToRespectBuddy.WaitEventQueue;
+                        waitQueue = deviceStatusFileLock.WaitEventQueue;
                         lock (waitQueue)
                         {
-                            if (INILockToRespectBuddy.WaitEventQueue.Count > 0)
+                            if (deviceStatusFileLock.WaitEventQueue.Count > 0)
                             {
-                                INILockToRespectBuddy.WaitEventQueue.TryDequeue(out waitEvent);
+                                deviceStatusFileLock.WaitEventQueue.TryDequeue(out waitEvent);
                             }
                         }
                     }
@@ -1800,9 +1797,9 @@ namespace BELDEVIA.Controller
             {
                 return firmwareFileInfos;
             }
-            FileInfo[] localDriverFiles = folder.GetFiles("*.fdf");
+            FileInfo[] firmwareFiles = folder.GetFiles("*.fdf");
 
-            foreach (FileInfo file in localDriverFiles)
+            foreach (FileInfo file in firmwareFiles)
             {
                 try
                 {
@@ -1838,9 +1835,9 @@ namespace BELDEVIA.Controller
             {
                 return fwinfos;
             }
-            FileInfo[] localDriverFiles = folder.GetFiles("*.uf");
+            FileInfo[] firmwareFiles = folder.GetFiles("*.uf");
 
-            foreach (FileInfo file in localDriverFiles)
+            foreach (FileInfo file in firmwareFiles)
             {
                 LowcostUSBFirmwareInfo info = LowcostUSBFirmwareUtility.GetPackInfo(file.FullName);
                 var firmwareFileInfo = new LowcostUSBFirmwareFileInfo();
@@ -2025,12 +2022,12 @@ namespace BELDEVIA.Controller
                     try
                     {
                         SetupDiGetDeviceRegistryProperty(pciHandle, ref devInfoData, SetupDiGetDeviceRegistryPropertyEnum.SPDRP_ADDRESS, out propertyType, propertyBuffer, (UInt32)propertyBuffer.Length, out requiredSize);
-                        var locClass = Marshal.ReadInt32(addrHandle.AddrOfPinnedObject());
+                        var pciAddress = Marshal.ReadInt32(addrHandle.AddrOfPinnedObject());
                         // For PCI, SPDRP_ADDRESS holds the device number in the high word and the
                         // function in the low word. For example, 0x00050002 gives device 5,
                         // function 2.
-                        deviceNumber = (locClass >> 16) & 0xffff;
-                        functionNumber = locClass & 0xffff;
+                        deviceNumber = (pciAddress >> 16) & 0xffff;
+                        functionNumber = pciAddress & 0xffff;
                     }
                     finally
                     {
@@ -2079,10 +2076,10 @@ namespace BELDEVIA.Controller
                             // For example, "PCI\VEN_ABCD&DEV_1234&SUBSYS_00001234&REV_01\3&1&0"
                             // splits into "ABCD", "1234", "_00001234", "01", "3&1&0", giving VID
                             // ABCD, PID 1234 and RevID 01.
-                            var temvdp = pxiDevInfo.Instance.Split(new string[] { "PCI\\VEN_", "&DEV_", "&SUBSYS", "&REV_", @"\" }, StringSplitOptions.RemoveEmptyEntries);
-                            pxiDevInfo.VID = temvdp[0];
-                            pxiDevInfo.PID = temvdp[1];
-                            pxiDevInfo.RevID = temvdp[3];
+                            var instanceIdParts = pxiDevInfo.Instance.Split(new string[] { "PCI\\VEN_", "&DEV_", "&SUBSYS", "&REV_", @"\" }, StringSplitOptions.RemoveEmptyEntries);
+                            pxiDevInfo.VID = instanceIdParts[0];
+                            pxiDevInfo.PID = instanceIdParts[1];
+                            pxiDevInfo.RevID = instanceIdParts[3];
                         }
                         catch
                         {

@@ -107,12 +107,12 @@ namespace BELDEVIA.Controller
         private void GetAllPXIChassisModelInfo()
         {
             // GetFiles throws if this folder does not exist.
-            DirectoryInfo ControllerFolder = new DirectoryInfo(BELDEVIAConstants.PXISA_Chassis_ini_Folder);
-            FileInfo[] ModelName = ControllerFolder.GetFiles("*.ini");
+            DirectoryInfo chassisIniFolder = new DirectoryInfo(BELDEVIAConstants.PXISA_Chassis_ini_Folder);
+            FileInfo[] chassisIniFiles = chassisIniFolder.GetFiles("*.ini");
 
             PXIChassissInfoList.Clear();
 
-            foreach (FileInfo fileInfo in ModelName)
+            foreach (FileInfo fileInfo in chassisIniFiles)
             {
                 string inipath = fileInfo.FullName;
                 string chassis_info = IniReader.ReadString(inipath, "Version", "Specification", string.Empty);

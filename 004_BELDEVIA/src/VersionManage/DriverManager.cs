@@ -73,7 +73,7 @@ namespace BELDEVIA.VersionManage
                     {
                         var webRequest = WebRequest.Create(GetRequestUrl(driverName));
                         webRequest.Method = "GET";
-                        webRequest.Timeout = 3000;
+                        webRequest.Timeout = Constants.ReadTimeout;
                         remoteResponse = webRequest.GetResponse();
 
                         remoteStream = remoteResponse.GetResponseStream();
@@ -82,7 +82,7 @@ namespace BELDEVIA.VersionManage
                             throw new ApplicationException("Read remote driver information failed.");
                         }
 
-                        remoteStream.ReadTimeout = 3000;
+                        remoteStream.ReadTimeout = Constants.ReadTimeout;
                         using (StreamReader reader = new StreamReader(remoteStream, Encoding.UTF8))
                         {
                             string jsonData = reader.ReadToEnd();

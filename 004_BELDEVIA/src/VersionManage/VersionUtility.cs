@@ -35,20 +35,20 @@ namespace BELDEVIA.VersionManage
                 a = a.Substring(1, a.Length - 1);
             }
 
-            var newArr = b.Split('.');
-            var oldArr = a.Split('.');
+            var bParts = b.Split('.');
+            var aParts = a.Split('.');
 
             //版本最低比较
-            int minVerCompare = Math.Min(newArr.Length, oldArr.Length);
+            int minVerCompare = Math.Min(bParts.Length, aParts.Length);
 
             for (int iIter = 0; iIter < minVerCompare; ++iIter)
             {
-                if (!newArr[iIter].Equals(oldArr[iIter]))
+                if (!bParts[iIter].Equals(aParts[iIter]))
                 {
                     // A numeric part counts as older than a non-numeric one: a="1.x", b="1.2"
                     // gives 1.
-                    bool bIs1 = int.TryParse(newArr[iIter], out var single1);
-                    bool bIs2 = int.TryParse(oldArr[iIter], out var single2);
+                    bool bIs1 = int.TryParse(bParts[iIter], out var single1);
+                    bool bIs2 = int.TryParse(aParts[iIter], out var single2);
                     if (!bIs1 || !bIs2)
                     {
                         if (bIs1)
@@ -66,7 +66,7 @@ namespace BELDEVIA.VersionManage
                 }
             }
 
-            if (newArr.Length == oldArr.Length)
+            if (bParts.Length == aParts.Length)
             {
                 return 0;
             }
@@ -74,7 +74,7 @@ namespace BELDEVIA.VersionManage
             {
                 // With equal common parts, the longer version is newer: a="1.2.1", b="1.2" gives
                 // 1.
-                return newArr.Length <= oldArr.Length ? 1 : -1;
+                return bParts.Length <= aParts.Length ? 1 : -1;
             }
         }
 

@@ -437,8 +437,7 @@ namespace BELDEVIA.Model.ChassisOp
                 {
                     // A failing index is logged and left out, so the list can be shorter than the
                     // count and is no longer aligned with driver indexes.
-                    KeyValuePair<string, string> kv = GetModuleName(i);
-                    namesList.Add(kv);
+                    namesList.Add(GetModuleName(i));
                 }
                 catch (Exception ex)
                 {
@@ -498,8 +497,7 @@ namespace BELDEVIA.Model.ChassisOp
             // The returned address is not checked; if the export is missing, the conversion below
             // fails with a framework exception rather than the driver-specific message.
             var fun = GetProcAddress(_hLib, name);
-            Delegate res = Marshal.GetDelegateForFunctionPointer(fun, t);
-            return res;
+            return Marshal.GetDelegateForFunctionPointer(fun, t);
         }
 
         /// <summary>

@@ -155,16 +155,16 @@ namespace BELDEVIA.Model.ChassisOp
         {
             string vendor = null;
             string model = null;
-            string manufacturer = null;
-            string productName = null;
+            string sysName = null;
+            string addrInfo = null;
             int chassisIdx = 0;
-            SystemModuleDriverOperator busOp = null;
-            string busName = null, chassisValue = null;
+            SystemModuleDriverOperator sysModOp = null;
+            string chassisVendor = null, chassisModel = null;
             string[] arrays = null;
 
             // Names starting with "PXI-2" must split on '-' into at least five parts, or indexing
-            // throws. This branch leaves busName and chassisValue null and chassisIdx 0, so the
-            // cache key becomes "__0".
+            // throws. This branch leaves chassisVendor and chassisModel null and chassisIdx 0, so
+            // the cache key becomes "__0".
             if (!string.IsNullOrWhiteSpace(chassis) && chassis.StartsWith("PXI-2"))
             {
                 arrays = chassis.Split('-');
@@ -173,7 +173,7 @@ namespace BELDEVIA.Model.ChassisOp
             }
             else
             {
-                ChassisInfoOperator.GetChassisInfo(chassis, ref busName, ref chassisValue, ref vendor, ref model, ref manufacturer, ref productName, ref busOp);
+                ChassisInfoOperator.GetChassisInfo(chassis, ref chassisVendor, ref chassisModel, ref vendor, ref model, ref sysName, ref addrInfo, ref sysModOp);
                 // Every run of non-digits is removed, so "Chassis2" gives 2 and "PXI1Slot3" gives
                 // 13. A name with no digits leaves an empty string, and Convert.ToInt32 throws
                 // FormatException on it.
@@ -183,14 +183,14 @@ namespace BELDEVIA.Model.ChassisOp
             // so two threads asking for the same key always get one shared instance.
             lock (_dict)
             {
-                if (_dict.ContainsKey(busName + "_" + chassisValue + "_" + chassisIdx.ToString()))
+                if (_dict.ContainsKey(chassisVendor + "_" + chassisModel + "_" + chassisIdx.ToString()))
                 {
-                    return _dict[busName + "_" + chassisValue + "_" + chassisIdx.ToString()];
+                    return _dict[chassisVendor + "_" + chassisModel + "_" + chassisIdx.ToString()];
                 }
                 else
                 {
                     TriggerManagerOperator triggerManagerOperator = new TriggerManagerOperator(vendor, model, chassisIdx);
-                    _dict.Add(busName + "_" + chassisValue + "_" + chassisIdx.ToString(), triggerManagerOperator);
+                    _dict.Add(chassisVendor + "_" + chassisModel + "_" + chassisIdx.ToString(), triggerManagerOperator);
                     return triggerManagerOperator;
                 }
             }
