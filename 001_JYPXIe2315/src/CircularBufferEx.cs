@@ -162,9 +162,9 @@ namespace JYPXIe2315
                         // The byte offset is added at the pointer width of the process. Example:
                         // _WRIdx 3 with a 4-byte T moves the pointer 12 bytes past _bufferPtr.
                         if (Environment.Is64BitProcess)
-                            dstPtr = new IntPtr(((IntPtr)_bufferPtr).ToInt64() + _WRIdx * _sizeOfT);
+                            dstPtr = new IntPtr(_bufferPtr.ToInt64() + _WRIdx * _sizeOfT);
                         else
-                            dstPtr = new IntPtr(((IntPtr)_bufferPtr).ToInt32() + _WRIdx * _sizeOfT);
+                            dstPtr = new IntPtr(_bufferPtr.ToInt32() + _WRIdx * _sizeOfT);
 
                         WinAPI.memcpy(dstPtr, dataBuffer, (UIntPtr)((_bufferSize - _WRIdx) * _sizeOfT));
 
@@ -192,9 +192,9 @@ namespace JYPXIe2315
 
                         IntPtr dstPtr = IntPtr.Zero;
                         if (Environment.Is64BitProcess)
-                            dstPtr = new IntPtr(((IntPtr)_bufferPtr).ToInt64() + _WRIdx * _sizeOfT);
+                            dstPtr = new IntPtr(_bufferPtr.ToInt64() + _WRIdx * _sizeOfT);
                         else
-                            dstPtr = new IntPtr(((IntPtr)_bufferPtr).ToInt32() + _WRIdx * _sizeOfT);
+                            dstPtr = new IntPtr(_bufferPtr.ToInt32() + _WRIdx * _sizeOfT);
 
                         WinAPI.memcpy(dstPtr, dataBuffer, (UIntPtr)(elements.Length * _sizeOfT));
                         h.Free();
@@ -238,9 +238,9 @@ namespace JYPXIe2315
                         IntPtr dataBuffer = h.AddrOfPinnedObject();
                         IntPtr dstPtr = IntPtr.Zero;
                         if (Environment.Is64BitProcess)
-                            dstPtr = new IntPtr(((IntPtr)_bufferPtr).ToInt64() + _WRIdx * _sizeOfT);
+                            dstPtr = new IntPtr(_bufferPtr.ToInt64() + _WRIdx * _sizeOfT);
                         else
-                            dstPtr = new IntPtr(((IntPtr)_bufferPtr).ToInt32() + _WRIdx * _sizeOfT);
+                            dstPtr = new IntPtr(_bufferPtr.ToInt32() + _WRIdx * _sizeOfT);
 
                         WinAPI.memcpy(dstPtr, dataBuffer, (UIntPtr)((_bufferSize - _WRIdx) * _sizeOfT));
 
@@ -266,9 +266,9 @@ namespace JYPXIe2315
 
                         IntPtr dstPtr = IntPtr.Zero;
                         if (Environment.Is64BitProcess)
-                            dstPtr = new IntPtr(((IntPtr)_bufferPtr).ToInt64() + _WRIdx * _sizeOfT);
+                            dstPtr = new IntPtr(_bufferPtr.ToInt64() + _WRIdx * _sizeOfT);
                         else
-                            dstPtr = new IntPtr(((IntPtr)_bufferPtr).ToInt32() + _WRIdx * _sizeOfT);
+                            dstPtr = new IntPtr(_bufferPtr.ToInt32() + _WRIdx * _sizeOfT);
 
                         WinAPI.memcpy(dstPtr, dataBuffer, (UIntPtr)(len * _sizeOfT));
                         h.Free();
@@ -315,9 +315,9 @@ namespace JYPXIe2315
 
                         IntPtr dstPtr = IntPtr.Zero;
                         if (Environment.Is64BitProcess)
-                            dstPtr = new IntPtr(((IntPtr)_bufferPtr).ToInt64() + _WRIdx * _sizeOfT);
+                            dstPtr = new IntPtr(_bufferPtr.ToInt64() + _WRIdx * _sizeOfT);
                         else
-                            dstPtr = new IntPtr(((IntPtr)_bufferPtr).ToInt32() + _WRIdx * _sizeOfT);
+                            dstPtr = new IntPtr(_bufferPtr.ToInt32() + _WRIdx * _sizeOfT);
 
 
                         WinAPI.memcpy(dstPtr, dataBuffer, (UIntPtr)((_bufferSize - _WRIdx) * _sizeOfT));
@@ -349,9 +349,9 @@ namespace JYPXIe2315
 
                         IntPtr dstPtr = IntPtr.Zero;
                         if (Environment.Is64BitProcess)
-                            dstPtr = new IntPtr(((IntPtr)_bufferPtr).ToInt64() + _WRIdx * _sizeOfT);
+                            dstPtr = new IntPtr(_bufferPtr.ToInt64() + _WRIdx * _sizeOfT);
                         else
-                            dstPtr = new IntPtr(((IntPtr)_bufferPtr).ToInt32() + _WRIdx * _sizeOfT);
+                            dstPtr = new IntPtr(_bufferPtr.ToInt32() + _WRIdx * _sizeOfT);
 
                         WinAPI.memcpy(dstPtr, dataBuffer, (UIntPtr)(len * _sizeOfT));
                         h.Free();
@@ -387,9 +387,9 @@ namespace JYPXIe2315
                         IntPtr dataBuffer = h.AddrOfPinnedObject();
                         IntPtr dstPtr = IntPtr.Zero;
                         if (Environment.Is64BitProcess)
-                            dstPtr = new IntPtr(((IntPtr)_bufferPtr).ToInt64() + _WRIdx * _sizeOfT);
+                            dstPtr = new IntPtr(_bufferPtr.ToInt64() + _WRIdx * _sizeOfT);
                         else
-                            dstPtr = new IntPtr(((IntPtr)_bufferPtr).ToInt32() + _WRIdx * _sizeOfT);
+                            dstPtr = new IntPtr(_bufferPtr.ToInt32() + _WRIdx * _sizeOfT);
 
                         WinAPI.memcpy(dstPtr, dataBuffer, (UIntPtr)((_bufferSize - _WRIdx) * _sizeOfT));
 
@@ -414,9 +414,9 @@ namespace JYPXIe2315
                         IntPtr dataBuffer = h.AddrOfPinnedObject();
                         IntPtr dstPtr = IntPtr.Zero;
                         if (Environment.Is64BitProcess)
-                            dstPtr = new IntPtr(((IntPtr)_bufferPtr).ToInt64() + _WRIdx * _sizeOfT);
+                            dstPtr = new IntPtr(_bufferPtr.ToInt64() + _WRIdx * _sizeOfT);
                         else
-                            dstPtr = new IntPtr(((IntPtr)_bufferPtr).ToInt32() + _WRIdx * _sizeOfT);
+                            dstPtr = new IntPtr(_bufferPtr.ToInt32() + _WRIdx * _sizeOfT);
 
                         WinAPI.memcpy(dstPtr, dataBuffer, (UIntPtr)(elements.Length * _sizeOfT));
                         h.Free();
@@ -461,9 +461,9 @@ namespace JYPXIe2315
 
                         IntPtr dstPtr = IntPtr.Zero;
                         if (Environment.Is64BitProcess)
-                            dstPtr = new IntPtr(((IntPtr)_bufferPtr).ToInt64() + _WRIdx * _sizeOfT);
+                            dstPtr = new IntPtr(_bufferPtr.ToInt64() + _WRIdx * _sizeOfT);
                         else
-                            dstPtr = new IntPtr(((IntPtr)_bufferPtr).ToInt32() + _WRIdx * _sizeOfT);
+                            dstPtr = new IntPtr(_bufferPtr.ToInt32() + _WRIdx * _sizeOfT);
 
 
                         WinAPI.memcpy(dstPtr, dataBuffer, (UIntPtr)((_bufferSize - _WRIdx) * _sizeOfT));
@@ -495,9 +495,9 @@ namespace JYPXIe2315
 
                         IntPtr dstPtr = IntPtr.Zero;
                         if (Environment.Is64BitProcess)
-                            dstPtr = new IntPtr(((IntPtr)_bufferPtr).ToInt64() + _WRIdx * _sizeOfT);
+                            dstPtr = new IntPtr(_bufferPtr.ToInt64() + _WRIdx * _sizeOfT);
                         else
-                            dstPtr = new IntPtr(((IntPtr)_bufferPtr).ToInt32() + _WRIdx * _sizeOfT);
+                            dstPtr = new IntPtr(_bufferPtr.ToInt32() + _WRIdx * _sizeOfT);
 
                         WinAPI.memcpy(dstPtr, dataBuffer, (UIntPtr)(len * _sizeOfT));
                         h.Free();
@@ -544,9 +544,9 @@ namespace JYPXIe2315
 
                         IntPtr dstPtr = IntPtr.Zero;
                         if (Environment.Is64BitProcess)
-                            dstPtr = new IntPtr(((IntPtr)_bufferPtr).ToInt64() + _WRIdx * _sizeOfT);
+                            dstPtr = new IntPtr(_bufferPtr.ToInt64() + _WRIdx * _sizeOfT);
                         else
-                            dstPtr = new IntPtr(((IntPtr)_bufferPtr).ToInt32() + _WRIdx * _sizeOfT);
+                            dstPtr = new IntPtr(_bufferPtr.ToInt32() + _WRIdx * _sizeOfT);
 
                         WinAPI.memcpy(dstPtr, dataBuffer, (UIntPtr)((_bufferSize - _WRIdx) * _sizeOfT));
 
@@ -576,9 +576,9 @@ namespace JYPXIe2315
 
                         IntPtr dstPtr = IntPtr.Zero;
                         if (Environment.Is64BitProcess)
-                            dstPtr = new IntPtr(((IntPtr)_bufferPtr).ToInt64() + _WRIdx * _sizeOfT);
+                            dstPtr = new IntPtr(_bufferPtr.ToInt64() + _WRIdx * _sizeOfT);
                         else
-                            dstPtr = new IntPtr(((IntPtr)_bufferPtr).ToInt32() + _WRIdx * _sizeOfT);
+                            dstPtr = new IntPtr(_bufferPtr.ToInt32() + _WRIdx * _sizeOfT);
 
                         WinAPI.memcpy(dstPtr, dataBuffer, (UIntPtr)(len * _sizeOfT));
 
@@ -635,9 +635,9 @@ namespace JYPXIe2315
 
                     IntPtr pBuf = IntPtr.Zero;
                     if (Environment.Is64BitProcess)
-                        pBuf = new IntPtr(((IntPtr)_bufferPtr).ToInt64() + _RDIdx * _sizeOfT);
+                        pBuf = new IntPtr(_bufferPtr.ToInt64() + _RDIdx * _sizeOfT);
                     else
-                        pBuf = new IntPtr(((IntPtr)_bufferPtr).ToInt32() + _RDIdx * _sizeOfT);
+                        pBuf = new IntPtr(_bufferPtr.ToInt32() + _RDIdx * _sizeOfT);
 
                     // The first copy takes the tail of the storage, from _RDIdx to the end.
                     WinAPI.memcpy(dataBuffer, pBuf, (UIntPtr)((_bufferSize - _RDIdx) * _sizeOfT));
@@ -664,9 +664,9 @@ namespace JYPXIe2315
 
                     IntPtr pBuf = IntPtr.Zero;
                     if (Environment.Is64BitProcess)
-                        pBuf = new IntPtr(((IntPtr)_bufferPtr).ToInt64() + _RDIdx * _sizeOfT);
+                        pBuf = new IntPtr(_bufferPtr.ToInt64() + _RDIdx * _sizeOfT);
                     else
-                        pBuf = new IntPtr(((IntPtr)_bufferPtr).ToInt32() + _RDIdx * _sizeOfT);
+                        pBuf = new IntPtr(_bufferPtr.ToInt32() + _RDIdx * _sizeOfT);
 
                     WinAPI.memcpy(dataBuffer, pBuf, (UIntPtr)(reqLen * _sizeOfT));
                     h.Free();
@@ -721,9 +721,9 @@ namespace JYPXIe2315
 
                     IntPtr pBuf = IntPtr.Zero;
                     if (Environment.Is64BitProcess)
-                        pBuf = new IntPtr(((IntPtr)_bufferPtr).ToInt64() + _RDIdx * _sizeOfT);
+                        pBuf = new IntPtr(_bufferPtr.ToInt64() + _RDIdx * _sizeOfT);
                     else
-                        pBuf = new IntPtr(((IntPtr)_bufferPtr).ToInt32() + _RDIdx * _sizeOfT);
+                        pBuf = new IntPtr(_bufferPtr.ToInt32() + _RDIdx * _sizeOfT);
 
                     WinAPI.memcpy(dataBuffer, pBuf, (UIntPtr)((_bufferSize - _RDIdx) * _sizeOfT));
 
@@ -750,9 +750,9 @@ namespace JYPXIe2315
                         dataBuffer = new IntPtr(dataBuffer.ToInt32() + dstIdx * _sizeOfT);
                     IntPtr pBuf = IntPtr.Zero;
                     if (Environment.Is64BitProcess)
-                        pBuf = new IntPtr(((IntPtr)_bufferPtr).ToInt64() + _RDIdx * _sizeOfT);
+                        pBuf = new IntPtr(_bufferPtr.ToInt64() + _RDIdx * _sizeOfT);
                     else
-                        pBuf = new IntPtr(((IntPtr)_bufferPtr).ToInt32() + _RDIdx * _sizeOfT);
+                        pBuf = new IntPtr(_bufferPtr.ToInt32() + _RDIdx * _sizeOfT);
                     WinAPI.memcpy(dataBuffer, pBuf, (UIntPtr)(reqLen * _sizeOfT));
                     h.Free();
                     if (_RDIdx + reqLen == _bufferSize)
@@ -801,9 +801,9 @@ namespace JYPXIe2315
 
                     IntPtr pBuf = IntPtr.Zero;
                     if (Environment.Is64BitProcess)
-                        pBuf = new IntPtr(((IntPtr)_bufferPtr).ToInt64() + _RDIdx * _sizeOfT);
+                        pBuf = new IntPtr(_bufferPtr.ToInt64() + _RDIdx * _sizeOfT);
                     else
-                        pBuf = new IntPtr(((IntPtr)_bufferPtr).ToInt32() + _RDIdx * _sizeOfT);
+                        pBuf = new IntPtr(_bufferPtr.ToInt32() + _RDIdx * _sizeOfT);
 
                     WinAPI.memcpy(dataBuffer, pBuf, (UIntPtr)((_bufferSize - _RDIdx) * _sizeOfT));
 
@@ -830,9 +830,9 @@ namespace JYPXIe2315
                         dataBuffer = new IntPtr(dataBuffer.ToInt32() + dstIdx * _sizeOfT);
                     IntPtr pBuf = IntPtr.Zero;
                     if (Environment.Is64BitProcess)
-                        pBuf = new IntPtr(((IntPtr)_bufferPtr).ToInt64() + _RDIdx * _sizeOfT);
+                        pBuf = new IntPtr(_bufferPtr.ToInt64() + _RDIdx * _sizeOfT);
                     else
-                        pBuf = new IntPtr(((IntPtr)_bufferPtr).ToInt32() + _RDIdx * _sizeOfT);
+                        pBuf = new IntPtr(_bufferPtr.ToInt32() + _RDIdx * _sizeOfT);
                     WinAPI.memcpy(dataBuffer, pBuf, (UIntPtr)(reqLen * _sizeOfT));
                     h.Free();
                     if (_RDIdx + reqLen == _bufferSize)
@@ -876,9 +876,9 @@ namespace JYPXIe2315
 
                     IntPtr pBuf = IntPtr.Zero;
                     if (Environment.Is64BitProcess)
-                        pBuf = new IntPtr(((IntPtr)_bufferPtr).ToInt64() + _RDIdx * _sizeOfT);
+                        pBuf = new IntPtr(_bufferPtr.ToInt64() + _RDIdx * _sizeOfT);
                     else
-                        pBuf = new IntPtr(((IntPtr)_bufferPtr).ToInt32() + _RDIdx * _sizeOfT);
+                        pBuf = new IntPtr(_bufferPtr.ToInt32() + _RDIdx * _sizeOfT);
 
                     WinAPI.memcpy(dataBuffer, pBuf, (UIntPtr)((_bufferSize - _RDIdx) * _sizeOfT));
 
@@ -902,9 +902,9 @@ namespace JYPXIe2315
 
                     IntPtr pBuf = IntPtr.Zero;
                     if (Environment.Is64BitProcess)
-                        pBuf = new IntPtr(((IntPtr)_bufferPtr).ToInt64() + _RDIdx * _sizeOfT);
+                        pBuf = new IntPtr(_bufferPtr.ToInt64() + _RDIdx * _sizeOfT);
                     else
-                        pBuf = new IntPtr(((IntPtr)_bufferPtr).ToInt32() + _RDIdx * _sizeOfT);
+                        pBuf = new IntPtr(_bufferPtr.ToInt32() + _RDIdx * _sizeOfT);
                     WinAPI.memcpy(dataBuffer, pBuf, (UIntPtr)(reqLen * _sizeOfT));
                     h.Free();
                     if (_RDIdx + reqLen == _bufferSize)
@@ -953,9 +953,9 @@ namespace JYPXIe2315
 
                     IntPtr pBuf = IntPtr.Zero;
                     if (Environment.Is64BitProcess)
-                        pBuf = new IntPtr(((IntPtr)_bufferPtr).ToInt64() + _RDIdx * _sizeOfT);
+                        pBuf = new IntPtr(_bufferPtr.ToInt64() + _RDIdx * _sizeOfT);
                     else
-                        pBuf = new IntPtr(((IntPtr)_bufferPtr).ToInt32() + _RDIdx * _sizeOfT);
+                        pBuf = new IntPtr(_bufferPtr.ToInt32() + _RDIdx * _sizeOfT);
 
                     WinAPI.memcpy(dataBuffer, pBuf, (UIntPtr)((_bufferSize - _RDIdx) * _sizeOfT));
 
@@ -983,9 +983,9 @@ namespace JYPXIe2315
 
                     IntPtr pBuf = IntPtr.Zero;
                     if (Environment.Is64BitProcess)
-                        pBuf = new IntPtr(((IntPtr)_bufferPtr).ToInt64() + _RDIdx * _sizeOfT);
+                        pBuf = new IntPtr(_bufferPtr.ToInt64() + _RDIdx * _sizeOfT);
                     else
-                        pBuf = new IntPtr(((IntPtr)_bufferPtr).ToInt32() + _RDIdx * _sizeOfT);
+                        pBuf = new IntPtr(_bufferPtr.ToInt32() + _RDIdx * _sizeOfT);
 
                     WinAPI.memcpy(dataBuffer, pBuf, (UIntPtr)(reqLen * _sizeOfT));
 

@@ -82,7 +82,7 @@ namespace RENROVEL.InstallerHelper
         /// active services database, so every method here acts on the local computer only.
         /// </summary>
         [DllImport("advapi32.dll")]
-        public static extern IntPtr OpenSCManager(string lpMachineName, string lpSCDB, int scParameter);
+        public static extern IntPtr OpenSCManager(string lpMachineName, string lpDatabaseName, int dwDesiredAccess);
 
         [DllImport("Advapi32.dll")]
         public static extern IntPtr CreateService(IntPtr SC_HANDLE, string lpSvcName, string lpDisplayName,
@@ -100,12 +100,12 @@ namespace RENROVEL.InstallerHelper
         public static extern int StartService(IntPtr SVHANDLE, int dwNumServiceArgs, string lpServiceArgVectors);
 
         /// <summary>
-        /// The third parameter is the desired access mask, whatever its name says; a zero handle
-        /// means the service does not exist or the rights were refused, and the cause can be read
-        /// from the last Win32 error.
+        /// The third parameter is the desired access mask; a zero handle means the service does
+        /// not exist or the rights were refused, and the cause can be read from the last Win32
+        /// error.
         /// </summary>
         [DllImport("advapi32.dll", SetLastError = true)]
-        public static extern IntPtr OpenService(IntPtr SCHANDLE, string lpSvcName, int dwNumServiceArgs);
+        public static extern IntPtr OpenService(IntPtr SCHANDLE, string lpSvcName, int dwDesiredAccess);
 
         [DllImport("advapi32.dll")]
         public static extern int DeleteService(IntPtr SVHANDLE);
@@ -151,8 +151,8 @@ namespace RENROVEL.InstallerHelper
                 IntPtr sv_handle = OpenService(sc_handle, svcName, ServiceInstaller.SERVICE_ALL_ACCESS);
                 if (sv_handle != IntPtr.Zero)
                 {
-                    SERVICE_STATUS a = new SERVICE_STATUS();
-                    if (ControlService(sv_handle, ServiceInstaller.SERVICE_CONTROL_STOP, ref a) != 0)
+                    SERVICE_STATUS status = new SERVICE_STATUS();
+                    if (ControlService(sv_handle, ServiceInstaller.SERVICE_CONTROL_STOP, ref status) != 0)
                     {
                         CloseServiceHandle(sc_handle);
                         return true;
@@ -186,21 +186,7 @@ namespace RENROVEL.InstallerHelper
             int SC_MANAGER_CREATE_SERVICE = 0x0002;
             int SERVICE_ERROR_NORMAL = 0x00000001;
 
-            int STANDARD_RIGHTS_REQUIRED = 0xF0000;
             int SERVICE_WIN32_OWN_PROCESS = 0x00000010;
-            int SERVICE_QUERY_CONFIG = 0x00000001;
-            int SERVICE_CHANGE_CONFIG = 0x00000002;
-            int SERVICE_QUERY_STATUS = 0x00000004;
-            int SERVICE_ENUMERATE_DEPENDENTS = 0x00000008;
-            int SERVICE_START = 0x00000010;
-            int SERVICE_STOP = 0x00000020;
-            int SERVICE_PAUSE_CONTINUE = 0x00000040;
-            int SERVICE_INTERROGATE = 0x00000080;
-            int SERVICE_USER_DEFINED_CONTROL = 0x00000100;
-
-            int SERVICE_ALL_ACCESS = (STANDARD_RIGHTS_REQUIRED | SERVICE_QUERY_CONFIG | SERVICE_CHANGE_CONFIG |
-                        SERVICE_QUERY_STATUS | SERVICE_ENUMERATE_DEPENDENTS | SERVICE_START | SERVICE_STOP |
-                        SERVICE_PAUSE_CONTINUE | SERVICE_INTERROGATE | SERVICE_USER_DEFINED_CONTROL);
 
             int SERVICE_AUTO_START = 0x00000002;
             int SERVICE_KERNEL_DRIVER = 0x00000001;
@@ -257,11 +243,9 @@ namespace RENROVEL.InstallerHelper
             IntPtr sc_handle = OpenSCManager(null, null, GENERIC_WRITE);
             if (sc_handle != IntPtr.Zero)
             {
-                int desiredAccess = SERVICE_ALL_ACCESS;
-                IntPtr sv_handle = OpenService(sc_handle, svcName, desiredAccess);
+                IntPtr sv_handle = OpenService(sc_handle, svcName, SERVICE_ALL_ACCESS);
                 if (sv_handle != IntPtr.Zero)
                 {
-                    int SERVICE_CONTROL_STOP = 0x00000001;
                     // Stopping first lets the deletion take effect straight away for a service
                     // that can be stopped.
                     ControlService(sv_handle, (uint)SERVICE_CONTROL_STOP, ref status);

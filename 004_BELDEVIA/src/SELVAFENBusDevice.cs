@@ -1,5 +1,6 @@
 using Microsoft.Win32.SafeHandles;
 using System;
+using BELDEVIA.Util;
 
 
 namespace BELDEVIA
@@ -17,7 +18,7 @@ namespace BELDEVIA
         {
             // -1 is INVALID_HANDLE_VALUE, so the handle reads as invalid until a real one is
             // assigned.
-            HDevice = new SafeFileHandle(new IntPtr(-1), true);
+            HDevice = new SafeFileHandle(new IntPtr(LocalConstants.INVALID_HANDLE_VALUE), true);
         }
     }
 }

@@ -162,8 +162,8 @@ namespace SMTriggerTool
                 if (!(string.IsNullOrWhiteSpace(chassisArr[i])))
                 {
                     int idx = Convert.ToInt32(chassisArr[i]);
-                    string modType = IniReader.ReadString(pxiIniPath, "Chassis" + idx.ToString() + "Slot" + 1.ToString(), "InstanceName", string.Empty);
-                    cbSM.Items.Add(modType);
+                    string instanceName = IniReader.ReadString(pxiIniPath, "Chassis" + idx.ToString() + "Slot" + 1.ToString(), "InstanceName", string.Empty);
+                    cbSM.Items.Add(instanceName);
                 }
             }
             if (cbSM.Items.Count > 0)

@@ -107,7 +107,7 @@ namespace BELDEVIA.SeeSharp.Device.Common
             }
 
             
-            List < SeeSharpDeviceInfo > devf = new List<SeeSharpDeviceInfo>();
+            List < SeeSharpDeviceInfo > deviceInfoList = new List<SeeSharpDeviceInfo>();
 
             foreach(var v in deviceId)
             {
@@ -117,10 +117,10 @@ namespace BELDEVIA.SeeSharp.Device.Common
                 info.DeviceIDType = tp;
                 info.DeviceID = v;
                 info.DriverInfo = null;
-                devf.Add(info);
+                deviceInfoList.Add(info);
             }
 
-            return devf;
+            return deviceInfoList;
         }
     }
 }
