@@ -384,24 +384,23 @@ namespace BELDEVIA.View
             _isUpgrading = true;
             try
             {
-                PeripheralInfo pInfo2 = currentPeripheral;
                 if (_controller.Node.Type != BELDEVIA.Model.NodeType.JYDDADevice)
                     return;
                 UpgradeController uController2 = new UpgradeController();
-                (uController2.View as IUpgradeView).PeripheralInfo = pInfo2;
+                (uController2.View as IUpgradeView).PeripheralInfo = currentPeripheral;
                 (uController2.View as IUpgradeView).UpgradeType = this._upgradeLocalDriver? (this.tbTips.Text.Contains("Install Local Driver") ? UpgradeType.InstallDriver : UpgradeType.UpgradeLocalDriver): UpgradeType.UpgradeRemoteDriver;
 
                 if (!this._upgradeLocalDriver)
                 {
-                    bool fwFlashFlag = false;
+                    bool hasCredentials = false;
                     // Credentials are cached per device UUID in a static map, shared across views.
                     // A user is prompted only once per device, and a cancelled prompt aborts the
                     // upgrade.
                     if (!_sshUserPasswd.ContainsKey(this._remoteDeviceInfo.UUID))
-                        fwFlashFlag = this.GetPasswd();
+                        hasCredentials = this.GetPasswd();
                     else
-                        fwFlashFlag = true;
-                    if (fwFlashFlag == false)
+                        hasCredentials = true;
+                    if (hasCredentials == false)
                         return;
                     (uController2.View as IUpgradeView).RemoteIpAddress = this._remoteDeviceInfo.IPAddress.First();
                     (uController2.View as IUpgradeView).RemoteUser = _sshUserPasswd[this._remoteDeviceInfo.UUID].User;

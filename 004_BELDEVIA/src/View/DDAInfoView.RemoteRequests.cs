@@ -193,8 +193,7 @@ namespace BELDEVIA.View
 			RemoteSystemModel rmtModel = (_controller.Node.Tag as PeripheralInfo).Tag as RemoteSystemModel;
 			// Credentials are looked up by the device UUID. Missing entries throw, and the empty
 			// catch below swallows that, leaving the old tree in place.
-			SftpClient sftp = new SftpClient(rmtModel.IPAddressList[0], _sshUserPasswd[_remoteDeviceInfo.UUID].User, _sshUserPasswd[_remoteDeviceInfo.UUID].Passwd);
-			SftpClient client = sftp;
+			SftpClient client = new SftpClient(rmtModel.IPAddressList[0], _sshUserPasswd[_remoteDeviceInfo.UUID].User, _sshUserPasswd[_remoteDeviceInfo.UUID].Passwd);
 			try
 			{
 				client.Connect();
@@ -392,7 +391,7 @@ namespace BELDEVIA.View
 			}
 			while (lst >= 0);
 			List<StoragePartInfo> allParts = new List<StoragePartInfo>();
-			List<RemoteExtStorageBaseInfo> toDelIdx = new List<RemoteExtStorageBaseInfo>();
+			List<RemoteExtStorageBaseInfo> removedDisks = new List<RemoteExtStorageBaseInfo>();
 			// This merges into the existing list instead of replacing it. Disks that are gone are
 			// removed, disks that are still present are replaced in place, and new disks are
 			// appended. This keeps the order of known disks stable, so each one keeps its control
@@ -401,10 +400,10 @@ namespace BELDEVIA.View
 			{
 				if (!rmtExtStorageList.Exists((RemoteExtStorageBaseInfo r) => r.DiskStr == t.DiskStr))
 				{
-					toDelIdx.Add(t);
+					removedDisks.Add(t);
 				}
 			});
-			_remoteExtStorageInfoList.RemoveAll((RemoteExtStorageBaseInfo t) => toDelIdx.IndexOf(t) >= 0);
+			_remoteExtStorageInfoList.RemoveAll((RemoteExtStorageBaseInfo t) => removedDisks.IndexOf(t) >= 0);
 			rmtExtStorageList.ForEach(delegate(RemoteExtStorageBaseInfo t)
 			{
 				int loc = _remoteExtStorageInfoList.FindIndex((RemoteExtStorageBaseInfo si) => si.DiskStr.Equals(t.DiskStr));
@@ -503,8 +502,7 @@ namespace BELDEVIA.View
 		private void CreateFolder(RemoteFileTreeInfo parent, string folderName)
 		{
 			RemoteSystemModel rmtModel = (_controller.Node.Tag as PeripheralInfo).Tag as RemoteSystemModel;
-			SftpClient sftp = new SftpClient(rmtModel.IPAddressList[0], _sshUserPasswd[_remoteDeviceInfo.UUID].User, _sshUserPasswd[_remoteDeviceInfo.UUID].Passwd);
-			SftpClient client = sftp;
+			SftpClient client = new SftpClient(rmtModel.IPAddressList[0], _sshUserPasswd[_remoteDeviceInfo.UUID].User, _sshUserPasswd[_remoteDeviceInfo.UUID].Passwd);
 			try
 			{
 				client.Connect();
@@ -531,8 +529,7 @@ namespace BELDEVIA.View
 		{
 			int count = 0;
 			RemoteSystemModel rmtModel = (_controller.Node.Tag as PeripheralInfo).Tag as RemoteSystemModel;
-			SftpClient sftp = new SftpClient(rmtModel.IPAddressList[0], _sshUserPasswd[_remoteDeviceInfo.UUID].User, _sshUserPasswd[_remoteDeviceInfo.UUID].Passwd);
-			SftpClient client = sftp;
+			SftpClient client = new SftpClient(rmtModel.IPAddressList[0], _sshUserPasswd[_remoteDeviceInfo.UUID].User, _sshUserPasswd[_remoteDeviceInfo.UUID].Passwd);
 			try
 			{
 				client.Connect();
@@ -642,8 +639,7 @@ namespace BELDEVIA.View
 		private void DeleteFolderOrFile(RemoteFileTreeInfo fi)
 		{
 			RemoteSystemModel rmtModel = (_controller.Node.Tag as PeripheralInfo).Tag as RemoteSystemModel;
-			SftpClient sftp = new SftpClient(rmtModel.IPAddressList[0], _sshUserPasswd[_remoteDeviceInfo.UUID].User, _sshUserPasswd[_remoteDeviceInfo.UUID].Passwd);
-			SftpClient client = sftp;
+			SftpClient client = new SftpClient(rmtModel.IPAddressList[0], _sshUserPasswd[_remoteDeviceInfo.UUID].User, _sshUserPasswd[_remoteDeviceInfo.UUID].Passwd);
 			try
 			{
 				client.Connect();
@@ -814,16 +810,16 @@ namespace BELDEVIA.View
 				// the local task has finished and only if a subscription id exists.
 				if (!string.IsNullOrEmpty(_subscribingGUID))
 				{
-					RMObject rMObject = new RMObject();
-					rMObject.IsRequest = true;
-					rMObject.SessionID = GetHashCode();
-					rMObject.CommandType = RMCommandType.RequestSubscribing;
+					RMObject request = new RMObject();
+					request.IsRequest = true;
+					request.SessionID = GetHashCode();
+					request.CommandType = RMCommandType.RequestSubscribing;
 					Dictionary<string, string> dic = new Dictionary<string, string>();
 					dic.Add("SubscribingEnabled", "false");
 					dic.Add("SessionID", _subscribingGUID);
-					rMObject.StringParam1 = JsonConvert.SerializeObject(dic);
+					request.StringParam1 = JsonConvert.SerializeObject(dic);
 					RemoteSystemModel rmtModel = (_controller.Node.Tag as PeripheralInfo).Tag as RemoteSystemModel;
-					UDPUtility.UDPSendRecv(rmtModel.IPAddressList[0], rMObject, 18061, 1000);
+					UDPUtility.UDPSendRecv(rmtModel.IPAddressList[0], request, Constants.UDPPort, 1000);
 				}
 			}
 		}

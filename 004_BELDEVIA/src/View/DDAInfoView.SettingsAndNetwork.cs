@@ -54,23 +54,23 @@ namespace BELDEVIA.View
                     // The local driver can be described in three ways, tried in order: a
                     // SingleDriverVersion, a LocalDriverInfo, or neither. Only the first non-null
                     // one decides between upgrade and install.
-                    SingleDriverVersion localDrvQ = peripheralInfo.LocalLatestDriverVersion as SingleDriverVersion;
-                    LocalDriverInfo localDrvW = peripheralInfo.LocalDriverInfoEx as LocalDriverInfo;
+                    SingleDriverVersion localDriverVersion = peripheralInfo.LocalLatestDriverVersion as SingleDriverVersion;
+                    LocalDriverInfo localDriverInfo = peripheralInfo.LocalDriverInfoEx as LocalDriverInfo;
                     SingleDriverVersion remoteDrv = peripheralInfo.RemoteLatestDriverVersion as SingleDriverVersion;
                     bool driverNeedUpgrade = false;
                     bool driverNeedInstall = false;
 
-                    if (localDrvQ != null)
+                    if (localDriverVersion != null)
                     {
                         // A negative result means the local driver is older than the remote's
                         // latest, so an upgrade is offered.
-                        driverNeedUpgrade = new DriverVersionComparer().Compare(localDrvQ, remoteDrv) < 0;
+                        driverNeedUpgrade = new DriverVersionComparer().Compare(localDriverVersion, remoteDrv) < 0;
                     }
-                    else if (localDrvW != null)
+                    else if (localDriverInfo != null)
                     {
                         // This is the same "older than remote" test, using the version strings of
                         // the LocalDriverInfo form.
-                        driverNeedUpgrade = VersionUtility.CompareVersion(localDrvW.Version, remoteDrv.Version) < 0;
+                        driverNeedUpgrade = VersionUtility.CompareVersion(localDriverInfo.Version, remoteDrv.Version) < 0;
                     }
                     else if (peripheralInfo.RemoteLatestDriverVersion != null)
                     {
@@ -117,9 +117,9 @@ namespace BELDEVIA.View
 
                         if (!string.IsNullOrWhiteSpace(localDrvName))
                         {
-                            DriveInfo[] drivers = System.IO.DriveInfo.GetDrives();
+                            DriveInfo[] drives = System.IO.DriveInfo.GetDrives();
                             string hardwarePath = string.Empty;
-                            foreach (DriveInfo drive in drivers)
+                            foreach (DriveInfo drive in drives)
                             {
                                 // Searches only fixed drives for the SeeSharp\ZALBERIO\Hardware
                                 // tree, and stops at the first drive where a folder matching the

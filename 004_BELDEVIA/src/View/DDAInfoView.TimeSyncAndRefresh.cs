@@ -180,8 +180,7 @@ namespace BELDEVIA.View
                     {
                         try
                         {
-                            Dictionary<string, string> ret = JsonConvert.DeserializeObject<Dictionary<string, string>>(time_zones);
-                            _remoteTimeZones = ret;
+                            _remoteTimeZones = JsonConvert.DeserializeObject<Dictionary<string, string>>(time_zones);
                             Invoke(new Action(() =>
                             {
                                 _isRemoteSupportTimeConfiguration = true;
@@ -542,8 +541,8 @@ namespace BELDEVIA.View
         {
             if (refreshPath.ChildGot)
             {
-                int scanned_items_count = 0;
-                var pti = GetPathTreeInfo(sftp, refreshPath.FullName, refreshPath.Parent, ref scanned_items_count);
+                int depth = 0;
+                var pti = GetPathTreeInfo(sftp, refreshPath.FullName, refreshPath.Parent, ref depth);
                 refreshPath.Child.RemoveAll(t => !pti.Child.Exists(ptiChild => ptiChild.FullName == t.FullName));
                 foreach (var item in pti.Child)
                 {

@@ -66,7 +66,7 @@ namespace BELDEVIA.View
         /// <summary>
         /// 在重新刷新树后，用于显示的UI对象（节点或设备）。
         /// </summary>
-        private string _lastSelectedObjectName = string.Empty;
+        private string _lastSelectedNodeUID = string.Empty;
 
         private Semaphore _semDelayShowDock;
 
@@ -137,7 +137,7 @@ namespace BELDEVIA.View
                 }
                 if (tvDevices.SelectedObject != null)
                 {
-                    _lastSelectedObjectName = (tvDevices.SelectedObject as DeviceNode).InternalUID;
+                    _lastSelectedNodeUID = (tvDevices.SelectedObject as DeviceNode).InternalUID;
                 }
                 // The busy node is collapsed and the selection dropped so its children can't be
                 // browsed while they are being rebuilt. The selected UID is saved first so
@@ -230,14 +230,14 @@ namespace BELDEVIA.View
                 return;
             }
 
-            if (!string.IsNullOrWhiteSpace(_lastSelectedObjectName))
+            if (!string.IsNullOrWhiteSpace(_lastSelectedNodeUID))
             {
-                if (!FindAndSelectNode(DeviceNode.GetRootNodes()[0], _lastSelectedObjectName))
+                if (!FindAndSelectNode(DeviceNode.GetRootNodes()[0], _lastSelectedNodeUID))
                 {
-                    FindAndSelectNode(DeviceNode.GetRootNodes()[1], _lastSelectedObjectName);
+                    FindAndSelectNode(DeviceNode.GetRootNodes()[1], _lastSelectedNodeUID);
                 }
                 if (reset)
-                    _lastSelectedObjectName = string.Empty;
+                    _lastSelectedNodeUID = string.Empty;
             }
 
             if (tvDevices.SelectedObject == null)
@@ -373,7 +373,7 @@ namespace BELDEVIA.View
             // 界面显示DeviceView
             Utility.ShowDockForm(dockInfo, viewForm);
             tvDevices.SelectedObject = node;
-            (Mainview.Instance as IView).Title = viewForm == null ? string.Empty : node.DisplayName;
+            Mainview.Instance.Title = viewForm == null ? string.Empty : node.DisplayName;
         }
 
         /// <summary>
@@ -767,8 +767,8 @@ namespace BELDEVIA.View
             BrightIdeasSoftware.TreeListView treeListView = sender as BrightIdeasSoftware.TreeListView;
             if (treeListView.SelectedObject != null)
             {
-                if (!string.IsNullOrWhiteSpace(_lastSelectedObjectName) &&
-                    _lastSelectedObjectName == (treeListView.SelectedObject as DeviceNode).InternalUID)
+                if (!string.IsNullOrWhiteSpace(_lastSelectedNodeUID) &&
+                    _lastSelectedNodeUID == (treeListView.SelectedObject as DeviceNode).InternalUID)
                 {
                     if (dockInfo.DocumentsCount == 0 &&
                         treeListView.SelectedObject != _lastShowObject)
@@ -793,7 +793,7 @@ namespace BELDEVIA.View
                 // These two fields must be recorded after the show or update above, because both
                 // branches compare against the previous values.
                 _lastShowObject = treeListView.SelectedObject;
-                _lastSelectedObjectName = (treeListView.SelectedObject as DeviceNode)?.InternalUID;
+                _lastSelectedNodeUID = (treeListView.SelectedObject as DeviceNode)?.InternalUID;
             }
         }
 
@@ -1359,16 +1359,15 @@ namespace BELDEVIA.View
         }
 
         /// <summary>
-        /// 在设备树中选定某个节点，该节点匹配某个显示名。
+        /// 在设备树中选定某个节点，该节点的 InternalUID 与给定值匹配。
         /// </summary>
         /// <param name="node">父节点。</param>
-        /// <param name="selectDisplayName">要选择显示名</param>
+        /// <param name="internalUID">要选择节点的 InternalUID</param>
         /// <returns></returns>
-        private bool FindAndSelectNode(DeviceNode node, string selectDisplayName)
+        private bool FindAndSelectNode(DeviceNode node, string internalUID)
         {
-            // Matches on InternalUID, despite the parameter name. The search is depth-first, and
-            // the first match is selected and stops it.
-            if (node.InternalUID == selectDisplayName)
+            // The search is depth-first, and the first match is selected and stops it.
+            if (node.InternalUID == internalUID)
             {
                 tvDevices.SelectedObject = node;
                 return true;
@@ -1377,7 +1376,7 @@ namespace BELDEVIA.View
             {
                 foreach (var n in node.Child)
                 {
-                    if (FindAndSelectNode(n, selectDisplayName))
+                    if (FindAndSelectNode(n, internalUID))
                     {
                         return true;
                     }

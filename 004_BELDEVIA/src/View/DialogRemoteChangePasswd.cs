@@ -74,11 +74,11 @@ namespace BELDEVIA.View
             }
             // Only the user name and old password are checked here. The new password is not sent
             // by this dialog and only reaches the caller through NewPassword.
-            var request = RemoteDeviceUtility.CommonRequest(_remoteDeviceInfo, Guid.NewGuid(), Guid.NewGuid(),
+            var reply = RemoteDeviceUtility.CommonRequest(_remoteDeviceInfo, Guid.NewGuid(), Guid.NewGuid(),
                 "RequestCommandExcution",
                 "VerifyPasswd",
                 new Dictionary<string, string>() {{"user", this.tbUser.Text}, {"passwd", this.tbOldPasswd.Text}},true);
-            if (null == request || request.Contains("invalid"))
+            if (null == reply || reply.Contains("invalid"))
             {
                 MessageBox.Show(Mainview.Instance, @"User name or old password is not correct.", @"ZALBERIO Device Manager",
                     MessageBoxButtons.OK, MessageBoxIcon.Warning);

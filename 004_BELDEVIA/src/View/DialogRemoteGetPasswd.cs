@@ -58,13 +58,13 @@ namespace BELDEVIA.View
 
         private void btOK_Click(object sender, EventArgs e)
         {
-            var request = RemoteDeviceUtility.CommonRequest(_remoteDeviceInfo, Guid.NewGuid(), Guid.NewGuid(),
+            var reply = RemoteDeviceUtility.CommonRequest(_remoteDeviceInfo, Guid.NewGuid(), Guid.NewGuid(),
                 "RequestCommandExcution",
                 "VerifyPasswd",
                 new Dictionary<string, string>() {{"user", this.tbUser.Text}, {"passwd", this.tbPasswd.Text}},true);
             // The device checks the password. A null reply or a reply containing "invalid" counts
             // as a rejection.
-            if (null == request || request.Contains("invalid"))
+            if (null == reply || reply.Contains("invalid"))
             {
                 MessageBox.Show(Mainview.Instance, @"User name or password is not correct.", @"ZALBERIO Device Manager",
                     MessageBoxButtons.OK, MessageBoxIcon.Warning);

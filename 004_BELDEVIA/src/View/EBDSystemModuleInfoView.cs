@@ -555,7 +555,7 @@ namespace BELDEVIA.View
             if (sender == null)
                 return;
 
-            var cbTrigCfg = sender as ComboBox;
+            var changedBox = sender as ComboBox;
 
             //Get the key of the changed combobox in the routeDest Dictionary
             try
@@ -574,7 +574,7 @@ namespace BELDEVIA.View
                     cancel=true;
                 }
                 //Source 0-7 cannot route when destination 8 has been routed ,
-                else if(key>=0&&key<=7&&cbTrigCfg.SelectedIndex==1&&(_routeSourceType[8]>=SourceType.PXI_Trig0)&&(_routeSourceType[8]<=SourceType.PXI_Trig7))
+                else if(key>=0&&key<=7&&changedBox.SelectedIndex==1&&(_routeSourceType[8]>=SourceType.PXI_Trig0)&&(_routeSourceType[8]<=SourceType.PXI_Trig7))
                 {
                     // TRIG counts as routed when its source is one of PXI_Trig0 to PXI_Trig7.
                     // Letting a PXI line also take From<-TRIG would make TRIG both source and
@@ -588,39 +588,39 @@ namespace BELDEVIA.View
                     // The handler is detached while the old index is restored. Otherwise setting
                     // SelectedIndex would re-enter this method and run the rejected choice through
                     // the checks again.
-                    cbTrigCfg.SelectedIndexChanged -= trigCfg_SelectedIndexChanged;
-                    cbTrigCfg.SelectedIndex = _previousIndex[key];
-                    cbTrigCfg.SelectedIndexChanged += trigCfg_SelectedIndexChanged;        
+                    changedBox.SelectedIndexChanged -= trigCfg_SelectedIndexChanged;
+                    changedBox.SelectedIndex = _previousIndex[key];
+                    changedBox.SelectedIndexChanged += trigCfg_SelectedIndexChanged;        
                 }
                 else
                 {
                                       //Record the previous index.
-                _previousIndex[key] = cbTrigCfg.SelectedIndex;            
+                _previousIndex[key] = changedBox.SelectedIndex;            
 
                 //When the selected index of the combobox controls is changed for the TRIG.
                 if (key == 8)
                 {
                     //Source can be software out or services request.
-                    if (cbTrigCfg.SelectedIndex == 0)
+                    if (changedBox.SelectedIndex == 0)
                     {
                         // Item indexes of the TRIG box are 0 None, 1 to 8 From<-PXI_Trig0 to
                         // PXI_Trig7, 9 SoftwareIN and 10 SoftwareOUT.
                         SELVAFENNativeMethods.SELVAFEN_Trig_SetRouteSignal(_smHandle, SELVAFEN_Trig_Lines.Trig_IN_Out, SELVAFEN_Trig_Lines.None);
                     }
-                    else if(cbTrigCfg.SelectedIndex>=1&&cbTrigCfg.SelectedIndex<=8)
+                    else if(changedBox.SelectedIndex>=1&&changedBox.SelectedIndex<=8)
                     {
                         // Key is 8 here, so the first two calls clear TRIG's own route and put it
                         // in hardware mode before the chosen PXI line (index minus one) is routed
                         // into it. For example, index 3 routes PXI_Trig2 to TRIG.
                         SELVAFENNativeMethods.SELVAFEN_Trig_SetRouteSignal(_smHandle, (SELVAFEN_Trig_Lines)(1 << key), SELVAFEN_Trig_Lines.None);
                         SELVAFENNativeMethods.SELVAFEN_Trig_SetConfig(_smHandle, (SELVAFEN_Trig_Lines)(1 << key), SELVAFEN_Trig_LineOperatingType.Hardware);
-                        SELVAFENNativeMethods.SELVAFEN_Trig_SetRouteSignal(_smHandle, SELVAFEN_Trig_Lines.Trig_IN_Out, (SELVAFEN_Trig_Lines)(1 << (cbTrigCfg.SelectedIndex - 1)));
+                        SELVAFENNativeMethods.SELVAFEN_Trig_SetRouteSignal(_smHandle, SELVAFEN_Trig_Lines.Trig_IN_Out, (SELVAFEN_Trig_Lines)(1 << (changedBox.SelectedIndex - 1)));
                     }
-                    else if(cbTrigCfg.SelectedIndex==9)
+                    else if(changedBox.SelectedIndex==9)
                     {
                         SELVAFENNativeMethods.SELVAFEN_Trig_SetConfig(_smHandle, SELVAFEN_Trig_Lines.Trig_IN_Out, SELVAFEN_Trig_LineOperatingType.SoftwareIN);
                     }
-                    else if (cbTrigCfg.SelectedIndex == 10)
+                    else if (changedBox.SelectedIndex == 10)
                     {
                         SELVAFENNativeMethods.SELVAFEN_Trig_SetConfig(_smHandle, SELVAFEN_Trig_Lines.Trig_IN_Out, SELVAFEN_Trig_LineOperatingType.SoftwareOUT);
                     }
@@ -629,11 +629,11 @@ namespace BELDEVIA.View
                 {
                     // Item indexes of a PXI box are 0 None, 1 From<-TRIG, 2 SoftwareIN and 3
                     // SoftwareOUT.
-                    if (cbTrigCfg.SelectedIndex == 0)
+                    if (changedBox.SelectedIndex == 0)
                     {
                         SELVAFENNativeMethods.SELVAFEN_Trig_SetRouteSignal(_smHandle, (SELVAFEN_Trig_Lines)(1 << key), SELVAFEN_Trig_Lines.None);
                     }
-                    else if(cbTrigCfg.SelectedIndex==1)
+                    else if(changedBox.SelectedIndex==1)
                     {
                         // TRIG is first released from any route and set to hardware so it can act
                         // as the source, and only then is line key routed from it. In
@@ -643,11 +643,11 @@ namespace BELDEVIA.View
                         SELVAFENNativeMethods.SELVAFEN_Trig_SetConfig(_smHandle, SELVAFEN_Trig_Lines.Trig_IN_Out, SELVAFEN_Trig_LineOperatingType.Hardware);
                         SELVAFENNativeMethods.SELVAFEN_Trig_SetRouteSignal(_smHandle, (SELVAFEN_Trig_Lines)(1 << key), SELVAFEN_Trig_Lines.Trig_IN_Out);
                     }
-                    else if(cbTrigCfg.SelectedIndex==2)
+                    else if(changedBox.SelectedIndex==2)
                     {
                         SELVAFENNativeMethods.SELVAFEN_Trig_SetConfig(_smHandle, (SELVAFEN_Trig_Lines)(1 << key), SELVAFEN_Trig_LineOperatingType.SoftwareIN);
                     }
-                    else if(cbTrigCfg.SelectedIndex==3)
+                    else if(changedBox.SelectedIndex==3)
                     {
                         SELVAFENNativeMethods.SELVAFEN_Trig_SetConfig(_smHandle, (SELVAFEN_Trig_Lines)(1 << key), SELVAFEN_Trig_LineOperatingType.SoftwareOUT);
                     }
@@ -655,7 +655,7 @@ namespace BELDEVIA.View
                 }
 
                 //Update switch control state.
-                _switchControls[key].IsLEDMode = key > 7 ? (cbTrigCfg.SelectedIndex == 0) || (cbTrigCfg.SelectedIndex==9) : (cbTrigCfg.SelectedIndex == 0) || (cbTrigCfg.SelectedIndex ==2);                          
+                _switchControls[key].IsLEDMode = key > 7 ? (changedBox.SelectedIndex == 0) || (changedBox.SelectedIndex==9) : (changedBox.SelectedIndex == 0) || (changedBox.SelectedIndex ==2);                          
                
             }
             catch
@@ -1009,7 +1009,7 @@ namespace BELDEVIA.View
             }
             else
             {
-                _routeSourceType[8] = (SourceType)((lineOperatingType == SELVAFEN_Trig_LineOperatingType.SoftwareIN) ? SourceType.SoftwareIN : SourceType.SoftwareOUT);
+                _routeSourceType[8] = (lineOperatingType == SELVAFEN_Trig_LineOperatingType.SoftwareIN) ? SourceType.SoftwareIN : SourceType.SoftwareOUT;
             }
 
             for(int i=0;i<8;i++)
@@ -1020,12 +1020,12 @@ namespace BELDEVIA.View
                     SELVAFENNativeMethods.SELVAFEN_Trig_GetRouteSignal(_smHandle, (SELVAFEN_Trig_Lines)(1 << i), ref routeSource);
                    // A PXI line's hardware source is recorded only when it is TRIG; any other
                    // route reads back as None.
-                   _routeSourceType[i] = (SourceType)((routeSource == SELVAFEN_Trig_Lines.Trig_IN_Out) ? SourceType.Trig_IN_Out : SourceType.None);            
+                   _routeSourceType[i] = (routeSource == SELVAFEN_Trig_Lines.Trig_IN_Out) ? SourceType.Trig_IN_Out : SourceType.None;            
                 }
                 else
                 {
                     // Any mode other than Hardware or SoftwareIN is shown as SoftwareOUT.
-                    _routeSourceType[i] = (SourceType)((lineOperatingType == SELVAFEN_Trig_LineOperatingType.SoftwareIN) ? SourceType.SoftwareIN : SourceType.SoftwareOUT);
+                    _routeSourceType[i] = (lineOperatingType == SELVAFEN_Trig_LineOperatingType.SoftwareIN) ? SourceType.SoftwareIN : SourceType.SoftwareOUT;
                 }
             }
 

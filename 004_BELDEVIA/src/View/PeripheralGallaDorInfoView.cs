@@ -75,7 +75,7 @@ namespace BELDEVIA.View
         {
             get
             {
-                return this as Form;
+                return this;
             }
         }
 

@@ -102,9 +102,9 @@ namespace BELDEVIA.View
             // Resizes the tip box to fit its text. Lines = index of the last line + 1, and the
             // non-client border height is added back. For example, 3 lines at font height 15 with
             // no border gives 15*3 + 3 + 0 = 48.
-            int num = this.tbTips.GetLineFromCharIndex(this.tbTips.TextLength) + 1;
-            int num2 = this.tbTips.Height - this.tbTips.ClientSize.Height;
-            this.tbTips.Height = (this.tbTips.Font.Height * num) + 3 + num2;
+            int lineCount = this.tbTips.GetLineFromCharIndex(this.tbTips.TextLength) + 1;
+            int borderHeight = this.tbTips.Height - this.tbTips.ClientSize.Height;
+            this.tbTips.Height = (this.tbTips.Font.Height * lineCount) + 3 + borderHeight;
         }
 
         /// <summary>
@@ -138,13 +138,13 @@ namespace BELDEVIA.View
                 {
                     // The tag is read again after the modal box closes instead of reusing the
                     // earlier tag.
-                    PeripheralInfo tag1 = this._controller.Node.Tag as PeripheralInfo;
+                    PeripheralInfo runtimeUpgradeInfo = this._controller.Node.Tag as PeripheralInfo;
                     if (this._controller.Node.Type != NodeType.Peripheral)
                     {
                         return;
                     }
                     BELDEVIA.Controller.UpgradeController controller = new BELDEVIA.Controller.UpgradeController();
-                    (controller.View as IUpgradeView).PeripheralInfo = tag1;
+                    (controller.View as IUpgradeView).PeripheralInfo = runtimeUpgradeInfo;
                     (controller.View as IUpgradeView).UpgradeType = upgradeType;
                     if (Mainview.Instance.ShowDialogForm(controller.View.Form) == DialogResult.OK)
                     {
@@ -180,13 +180,13 @@ namespace BELDEVIA.View
             this._isUpgrading = true;
             try
             {
-                PeripheralInfo info3 = this._controller.Node.Tag as PeripheralInfo;
+                PeripheralInfo driverInstallInfo = this._controller.Node.Tag as PeripheralInfo;
                 if (this._controller.Node.Type != NodeType.Peripheral)
                 {
                     return;
                 }
                 BELDEVIA.Controller.UpgradeController upgradeController = new BELDEVIA.Controller.UpgradeController();
-                (upgradeController.View as IUpgradeView).PeripheralInfo = info3;
+                (upgradeController.View as IUpgradeView).PeripheralInfo = driverInstallInfo;
                 (upgradeController.View as IUpgradeView).UpgradeType = UpgradeType.InstallDriver;
                 if (Mainview.Instance.ShowDialogForm(upgradeController.View.Form) == DialogResult.OK)
                 {
@@ -283,10 +283,10 @@ namespace BELDEVIA.View
                 return;
             }
             // The peripheral's own Tag is expected to be a PCIDeviceInfo with a MappingDeviceInfo.
-            PCIDeviceInfo info2 = tag.Tag as PCIDeviceInfo;
+            PCIDeviceInfo pciDeviceInfo = tag.Tag as PCIDeviceInfo;
             this.lbModel.Label2Text = tag.Model;
             this.lbVendor.Label2Text = tag.Vendor;
-            this.lbDesc.Label2Text = info2.MappingDeviceInfo.Desc;
+            this.lbDesc.Label2Text = pciDeviceInfo.MappingDeviceInfo.Desc;
             this.lbPCIBus.Label2Text = tag.PCIBus.ToString();
             this.lbPCIDev.Label2Text = tag.PCIDevice.ToString();
             this.lbPCIFunc.Label2Text = tag.PCIFunc.ToString();

@@ -139,9 +139,9 @@ namespace BELDEVIA.View
             }
             // Example: DeviceIDType.CardNumber with DeviceID 3 gives "CardNumber|3", and a null
             // DeviceID gives "CardNumber|". The same text is passed to the panel as its arguments.
-            string deviceSN = data.DeviceIDType.ToString() + "|" + (data.DeviceID?.ToString());
+            string deviceIdArg = data.DeviceIDType.ToString() + "|" + (data.DeviceID?.ToString());
             // Keying on both path and device lets one panel program run once for each device.
-            string key = testPanelPath + deviceSN;
+            string key = testPanelPath + deviceIdArg;
 
             lock (_openedPanelList)
             {

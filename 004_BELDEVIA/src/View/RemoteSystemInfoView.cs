@@ -281,7 +281,7 @@ namespace BELDEVIA.View
 			JYLabelTextBox dns = null;
 			JYLabelTextBox dns2 = null;
 			JYLabelTextBox dns3 = null;
-			for (int i = 0; i < 2; i++)
+			for (int i = 0; i < MaxAdapterCount; i++)
 			{
 				if (FindControl(flpNetworkSettings.Controls, i.ToString(), ref ctlPanel) && ctlPanel != null && FindNetSettingsConfig(ctlPanel, ref mac, ref cfg, ref addr, ref mask, ref gw, ref dns, ref dns2, ref dns3))
 				{
@@ -528,7 +528,7 @@ namespace BELDEVIA.View
 				return;
 			}
 			timer_UpdateRemoteSystemResource.Enabled = false;
-			Task.Factory.StartNew((Action)delegate
+			Task.Factory.StartNew(delegate
 			{
 				try
 				{
@@ -541,7 +541,7 @@ namespace BELDEVIA.View
 				{
 					try
 					{
-						BeginInvoke((Delegate)(Action)delegate
+						BeginInvoke((Action)delegate
 						{
 							timer_UpdateRemoteSystemResource.Enabled = (tabControl1.SelectedIndex == 0);
 						});
@@ -595,12 +595,12 @@ namespace BELDEVIA.View
 						ctlPanle.UseWaitCursor = true;
 						ctlPanle.Enabled = false;
 						jyFlowLayoutControl.Visible = false;
-						Task.Factory.StartNew((Action)GetNetworkInfos);
+						Task.Factory.StartNew(GetNetworkInfos);
 					}
 					else if (tabControl1.SelectedIndex == 2)
 					{
 						base.UseWaitCursor = true;
-						Task.Factory.StartNew((Action)delegate
+						Task.Factory.StartNew(delegate
 						{
 							try
 							{
@@ -613,14 +613,14 @@ namespace BELDEVIA.View
 							}
 							catch (Exception ex)
 							{
-								BeginInvoke((Delegate)(Action)delegate
+								BeginInvoke((Action)delegate
 								{
 									MessageBox.Show(Mainview.Instance, ex.Message, "ZALBERIO Device Manager", MessageBoxButtons.OK, MessageBoxIcon.Error);
 								});
 							}
 							finally
 							{
-								BeginInvoke((Delegate)(Action)delegate
+								BeginInvoke((Action)delegate
 								{
 									base.UseWaitCursor = false;
 								});
@@ -645,7 +645,7 @@ namespace BELDEVIA.View
 				}
 				else if (tabControl1.SelectedIndex == 1)
 				{
-					Task.Factory.StartNew((Action)delegate
+					Task.Factory.StartNew(delegate
 					{
 						try
 						{
@@ -653,14 +653,14 @@ namespace BELDEVIA.View
 						}
 						catch (Exception ex3)
 						{
-							BeginInvoke((Delegate)(Action)delegate
+							BeginInvoke((Action)delegate
 							{
 								MessageBox.Show(Mainview.Instance, ex3.Message, "ZALBERIO Device Manager", MessageBoxButtons.OK, MessageBoxIcon.Error);
 							});
 						}
 						finally
 						{
-							BeginInvoke((Delegate)(Action)delegate
+							BeginInvoke((Action)delegate
 							{
 								tsbSave.Enabled = false;
 							});
@@ -684,7 +684,7 @@ namespace BELDEVIA.View
 			{
 				return;
 			}
-			Task.Factory.StartNew((Action)delegate
+			Task.Factory.StartNew(delegate
 			{
 				_remoteIsRebooting = true;
 				try
@@ -693,7 +693,7 @@ namespace BELDEVIA.View
 				}
 				catch (Exception ex3)
 				{
-					BeginInvoke((Delegate)(Action)delegate
+					BeginInvoke((Action)delegate
 					{
 						MessageBox.Show(Mainview.Instance, ex3.Message, "ZALBERIO Device Manager", MessageBoxButtons.OK, MessageBoxIcon.Error);
 					});
@@ -771,14 +771,14 @@ namespace BELDEVIA.View
 			jyflStartupApp.UseWaitCursor = true;
 			btAppRefresh.Enabled = false;
 			btAppDelete.Enabled = false;
-			Task.Factory.StartNew((Action)delegate
+			Task.Factory.StartNew(delegate
 			{
 				if (string.IsNullOrEmpty(_sshPasswd))
 				{
 					GetPasswd();
 				}
 				GetStartupAPPList();
-				BeginInvoke((Delegate)(Action)delegate
+				BeginInvoke((Action)delegate
 				{
 					jyflStartupApp.UseWaitCursor = false;
 					btAppRefresh.Enabled = true;
@@ -825,7 +825,7 @@ namespace BELDEVIA.View
 			if (dialogRemoteAddStartup.ShowDialog(Mainview.Instance) == DialogResult.OK && dialogRemoteAddStartup.StartAPPInfo != null)
 			{
 				base.UseWaitCursor = true;
-				Task.Factory.StartNew((Action)delegate
+				Task.Factory.StartNew(delegate
 				{
 					try
 					{
@@ -833,14 +833,14 @@ namespace BELDEVIA.View
 					}
 					catch (Exception ex)
 					{
-						BeginInvoke((Delegate)(Action)delegate
+						BeginInvoke((Action)delegate
 						{
 							MessageBox.Show(Mainview.Instance, ex.Message, "ZALBERIO Device Manager", MessageBoxButtons.OK, MessageBoxIcon.Error);
 						});
 					}
 					finally
 					{
-						BeginInvoke((Delegate)(Action)delegate
+						BeginInvoke((Action)delegate
 						{
 							base.UseWaitCursor = false;
 						});
@@ -859,26 +859,26 @@ namespace BELDEVIA.View
 			if (!selected.IsRunning)
 			{
 				jyflStartupApp.UseWaitCursor = true;
-				Task.Factory.StartNew((Action)delegate
+				Task.Factory.StartNew(delegate
 				{
 					try
 					{
 						StartStartupApp(selected);
-						BeginInvoke((Delegate)(Action)delegate
+						BeginInvoke((Action)delegate
 						{
 							MessageBox.Show(Mainview.Instance, "Start Success. ", "ZALBERIO Device Manager", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 						});
 					}
 					catch (Exception ex2)
 					{
-						BeginInvoke((Delegate)(Action)delegate
+						BeginInvoke((Action)delegate
 						{
 							MessageBox.Show(Mainview.Instance, "Start failed. " + ex2.Message, "ZALBERIO Device Manager", MessageBoxButtons.OK, MessageBoxIcon.Error);
 						});
 					}
 					finally
 					{
-						BeginInvoke((Delegate)(Action)delegate
+						BeginInvoke((Action)delegate
 						{
 							jyflStartupApp.UseWaitCursor = false;
 						});
@@ -892,26 +892,26 @@ namespace BELDEVIA.View
 					return;
 				}
 				jyflStartupApp.UseWaitCursor = true;
-				Task.Factory.StartNew((Action)delegate
+				Task.Factory.StartNew(delegate
 				{
 					try
 					{
 						KillStartupApp(selected);
-						BeginInvoke((Delegate)(Action)delegate
+						BeginInvoke((Action)delegate
 						{
 							MessageBox.Show(Mainview.Instance, "Kill Success. ", "ZALBERIO Device Manager", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 						});
 					}
 					catch (Exception ex)
 					{
-						BeginInvoke((Delegate)(Action)delegate
+						BeginInvoke((Action)delegate
 						{
 							MessageBox.Show(Mainview.Instance, "Kill failed. " + ex.Message, "ZALBERIO Device Manager", MessageBoxButtons.OK, MessageBoxIcon.Error);
 						});
 					}
 					finally
 					{
-						BeginInvoke((Delegate)(Action)delegate
+						BeginInvoke((Action)delegate
 						{
 							jyflStartupApp.UseWaitCursor = false;
 						});
@@ -923,14 +923,14 @@ namespace BELDEVIA.View
 		private void btAppRefresh_Click(object sender, EventArgs e)
 		{
 			jyflRemoteTree.UseWaitCursor = true;
-			Task.Factory.StartNew((Action)delegate
+			Task.Factory.StartNew(delegate
 			{
 				if (string.IsNullOrEmpty(_sshPasswd))
 				{
 					GetPasswd();
 				}
 				GetAppFolderTree();
-				BeginInvoke((Delegate)(Action)delegate
+				BeginInvoke((Action)delegate
 				{
 					jyflRemoteTree.UseWaitCursor = false;
 				});
@@ -968,20 +968,20 @@ namespace BELDEVIA.View
 			}
 			RemoteFileTreeInfo selected = tlvFileTree.SelectedObject as RemoteFileTreeInfo;
 			jyflRemoteTree.UseWaitCursor = true;
-			Task.Factory.StartNew((Action)delegate
+			Task.Factory.StartNew(delegate
 			{
 				try
 				{
 					if (UnzipFile(selected) == 0)
 					{
-						BeginInvoke((Delegate)(Action)delegate
+						BeginInvoke((Action)delegate
 						{
 							MessageBox.Show(Mainview.Instance, "Unzip success.", "ZALBERIO Device Manager", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 						});
 					}
 					else
 					{
-						BeginInvoke((Delegate)(Action)delegate
+						BeginInvoke((Action)delegate
 						{
 							MessageBox.Show(Mainview.Instance, "Unzip failed.", "ZALBERIO Device Manager", MessageBoxButtons.OK, MessageBoxIcon.Error);
 						});
@@ -990,12 +990,12 @@ namespace BELDEVIA.View
 				}
 				catch (Exception ex2)
 				{
-					BeginInvoke((Delegate)(Action)delegate
+					BeginInvoke((Action)delegate
 					{
 						MessageBox.Show(Mainview.Instance, ex2.Message, "ZALBERIO Device Manager", MessageBoxButtons.OK, MessageBoxIcon.Error);
 					});
 				}
-				BeginInvoke((Delegate)(Action)delegate
+				BeginInvoke((Action)delegate
 				{
 					jyflRemoteTree.UseWaitCursor = false;
 				});
@@ -1046,28 +1046,28 @@ namespace BELDEVIA.View
 						return;
 					}
 					jyflRemoteTree.UseWaitCursor = true;
-					Task.Factory.StartNew((Action)delegate
+					Task.Factory.StartNew(delegate
 					{
 						try
 						{
 							int upResult = UploadFiles(selected, filesList);
 							if (upResult == filesList.Count)
 							{
-								BeginInvoke((Delegate)(Action)delegate
+								BeginInvoke((Action)delegate
 								{
 									MessageBox.Show(Mainview.Instance, "Upload all files success.", "ZALBERIO Device Manager", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 								});
 							}
 							else if (filesList.Count > upResult && upResult > 0)
 							{
-								BeginInvoke((Delegate)(Action)delegate
+								BeginInvoke((Action)delegate
 								{
 									MessageBox.Show(Mainview.Instance, $"Upload {upResult} files success.", "ZALBERIO Device Manager", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 								});
 							}
 							else
 							{
-								BeginInvoke((Delegate)(Action)delegate
+								BeginInvoke((Action)delegate
 								{
 									MessageBox.Show(Mainview.Instance, "Upload all files failed.", "ZALBERIO Device Manager", MessageBoxButtons.OK, MessageBoxIcon.Error);
 								});
@@ -1076,12 +1076,12 @@ namespace BELDEVIA.View
 						}
 						catch (Exception ex3)
 						{
-							BeginInvoke((Delegate)(Action)delegate
+							BeginInvoke((Action)delegate
 							{
 								MessageBox.Show(Mainview.Instance, ex3.Message, "ZALBERIO Device Manager", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 							});
 						}
-						BeginInvoke((Delegate)(Action)delegate
+						BeginInvoke((Action)delegate
 						{
 							jyflRemoteTree.UseWaitCursor = false;
 						});
@@ -1106,7 +1106,7 @@ namespace BELDEVIA.View
 			if (dialogRemoteAddStartup.ShowDialog(Mainview.Instance) == DialogResult.OK && dialogRemoteAddStartup.StartAPPInfo != null)
 			{
 				base.UseWaitCursor = true;
-				Task.Factory.StartNew((Action)delegate
+				Task.Factory.StartNew(delegate
 				{
 					try
 					{
@@ -1114,14 +1114,14 @@ namespace BELDEVIA.View
 					}
 					catch (Exception ex)
 					{
-						BeginInvoke((Delegate)(Action)delegate
+						BeginInvoke((Action)delegate
 						{
 							MessageBox.Show(Mainview.Instance, ex.Message, "ZALBERIO Device Manager", MessageBoxButtons.OK, MessageBoxIcon.Error);
 						});
 					}
 					finally
 					{
-						BeginInvoke((Delegate)(Action)delegate
+						BeginInvoke((Action)delegate
 						{
 							base.UseWaitCursor = false;
 						});
@@ -1151,15 +1151,15 @@ namespace BELDEVIA.View
 		{
 			try
 			{
-				RMObject rMObject = new RMObject();
-				rMObject.IsRequest = true;
-				rMObject.SessionID = GetHashCode();
-				rMObject.CommandType = RMCommandType.RequestQueryIPConfig;
-				rMObject.StringParam1 = "*";
-				RMObject rMObject2 = UDPUtility.UDPSendRecv(((_controller.Node.Tag as PeripheralInfo).Tag as RemoteSystemModel).IPAddressList[0], rMObject, 18061, 3000);
-				if (rMObject2 != null && rMObject2.StatusCode == 0 && rMObject2.SessionID == GetHashCode())
+				RMObject request = new RMObject();
+				request.IsRequest = true;
+				request.SessionID = GetHashCode();
+				request.CommandType = RMCommandType.RequestQueryIPConfig;
+				request.StringParam1 = "*";
+				RMObject reply = UDPUtility.UDPSendRecv(((_controller.Node.Tag as PeripheralInfo).Tag as RemoteSystemModel).IPAddressList[0], request, Constants.UDPPort, 3000);
+				if (reply != null && reply.StatusCode == Constants.StatusOK && reply.SessionID == GetHashCode())
 				{
-					_ipConfigs = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, IPConfig>>(rMObject2.StringParam1);
+					_ipConfigs = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, IPConfig>>(reply.StringParam1);
 				}
 			}
 			catch
@@ -1167,7 +1167,7 @@ namespace BELDEVIA.View
 			}
 			finally
 			{
-				BeginInvoke((Delegate)(Action)delegate
+				BeginInvoke((Action)delegate
 				{
 					if (_ipConfigs != null)
 					{
@@ -1249,10 +1249,10 @@ namespace BELDEVIA.View
 
 		private void GetSystemResource()
 		{
-			RMObject rMObject = new RMObject();
-			rMObject.CommandType = RMCommandType.RequestGetProperty;
-			rMObject.IsRequest = true;
-			rMObject.SessionID = GetHashCode();
+			RMObject request = new RMObject();
+			request.CommandType = RMCommandType.RequestGetProperty;
+			request.IsRequest = true;
+			request.SessionID = GetHashCode();
 			List<string> list = new List<string>();
 			list.AddRange(new string[4]
 			{
@@ -1261,16 +1261,16 @@ namespace BELDEVIA.View
 				"Memory",
 				"Disk"
 			});
-			rMObject.StringParam1 = Newtonsoft.Json.JsonConvert.SerializeObject(list);
-			RMObject rMObject2 = UDPUtility.UDPSendRecv(((_controller.Node.Tag as PeripheralInfo).Tag as RemoteSystemModel).IPAddressList[0], rMObject, 18061, 3000);
-			if (rMObject2 != null && rMObject2.StatusCode == 0 && rMObject2.SessionID == GetHashCode())
+			request.StringParam1 = Newtonsoft.Json.JsonConvert.SerializeObject(list);
+			RMObject reply = UDPUtility.UDPSendRecv(((_controller.Node.Tag as PeripheralInfo).Tag as RemoteSystemModel).IPAddressList[0], request, Constants.UDPPort, 3000);
+			if (reply != null && reply.StatusCode == Constants.StatusOK && reply.SessionID == GetHashCode())
 			{
 				try
 				{
-					Dictionary<string, string> rspInfo = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, string>>(rMObject2.StringParam1);
+					Dictionary<string, string> rspInfo = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, string>>(reply.StringParam1);
 					if (rspInfo != null)
 					{
-						BeginInvoke((Delegate)(Action)delegate
+						BeginInvoke((Action)delegate
 						{
 							try
 							{
@@ -1297,7 +1297,7 @@ namespace BELDEVIA.View
 						});
 						if (lbStatus.Label2Text.Contains(_disconnectStatus))
 						{
-							Task.Factory.StartNew((Action)delegate
+							Task.Factory.StartNew(delegate
 							{
 								try
 								{
@@ -1316,7 +1316,7 @@ namespace BELDEVIA.View
 			}
 			else
 			{
-				if (rMObject2 == null)
+				if (reply == null)
 				{
 					lbStatus.Label2Text = lbStatus.Label2Text.Replace(_connectStatus, _disconnectStatus);
 				}
@@ -1330,19 +1330,19 @@ namespace BELDEVIA.View
 
 		private void SetIPConfig()
 		{
-			RMObject rMObject = new RMObject();
-			rMObject.CommandType = RMCommandType.RequestSetIPConfig;
-			rMObject.IsRequest = true;
+			RMObject request = new RMObject();
+			request.CommandType = RMCommandType.RequestSetIPConfig;
+			request.IsRequest = true;
 			Dictionary<string, IPConfig> dictionary = new Dictionary<string, IPConfig>();
-			Invoke((Delegate)(Action)delegate
+			Invoke((Action)delegate
 			{
 			});
-			rMObject.SessionID = GetHashCode();
-			rMObject.StringParam1 = Newtonsoft.Json.JsonConvert.SerializeObject(dictionary);
-			RMObject rMObject2 = UDPUtility.UDPSendRecv(((_controller.Node.Tag as PeripheralInfo).Tag as RemoteSystemModel).IPAddressList[0], rMObject, 18061, 3000);
-			if (rMObject2 != null && rMObject2.StatusCode == 0 && rMObject2.SessionID == GetHashCode())
+			request.SessionID = GetHashCode();
+			request.StringParam1 = Newtonsoft.Json.JsonConvert.SerializeObject(dictionary);
+			RMObject reply = UDPUtility.UDPSendRecv(((_controller.Node.Tag as PeripheralInfo).Tag as RemoteSystemModel).IPAddressList[0], request, Constants.UDPPort, 3000);
+			if (reply != null && reply.StatusCode == Constants.StatusOK && reply.SessionID == GetHashCode())
 			{
-				BeginInvoke((Delegate)(Action)delegate
+				BeginInvoke((Action)delegate
 				{
 					MessageBox.Show(Mainview.Instance, "Config IP Success", "ZALBERIO Device Manager", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 					(DeviceController.Instance.View as DeviceView).DeselectAllNode();
@@ -1355,15 +1355,15 @@ namespace BELDEVIA.View
 
 		private void SetComment()
 		{
-			RMObject rMObject = new RMObject();
-			rMObject.CommandType = RMCommandType.RequestSetProperty;
-			rMObject.IsRequest = true;
-			rMObject.SessionID = GetHashCode();
+			RMObject request = new RMObject();
+			request.CommandType = RMCommandType.RequestSetProperty;
+			request.IsRequest = true;
+			request.SessionID = GetHashCode();
 			Dictionary<string, string> dictionary = new Dictionary<string, string>();
 			dictionary.Add("Comment", lbtbCmt.TextBoxText);
-			rMObject.StringParam1 = Newtonsoft.Json.JsonConvert.SerializeObject(dictionary);
-			RMObject rMObject2 = UDPUtility.UDPSendRecv(((_controller.Node.Tag as PeripheralInfo).Tag as RemoteSystemModel).IPAddressList[0], rMObject, 18061, 3000);
-			if (rMObject2 == null || rMObject2.StatusCode != 0 || rMObject2.SessionID != GetHashCode())
+			request.StringParam1 = Newtonsoft.Json.JsonConvert.SerializeObject(dictionary);
+			RMObject reply = UDPUtility.UDPSendRecv(((_controller.Node.Tag as PeripheralInfo).Tag as RemoteSystemModel).IPAddressList[0], request, Constants.UDPPort, 3000);
+			if (reply == null || reply.StatusCode != Constants.StatusOK || reply.SessionID != GetHashCode())
 			{
 				throw new Exception("Set comment failed.");
 			}
@@ -1371,13 +1371,13 @@ namespace BELDEVIA.View
 
 		private void ChangePasswd(string newPasswd)
 		{
-			RMObject rMObject = new RMObject();
-			rMObject.CommandType = RMCommandType.RequestChangePasswd;
-			rMObject.IsRequest = true;
-			rMObject.SessionID = GetHashCode();
-			rMObject.StringParam1 = _sshPasswd + ":" + newPasswd;
-			RMObject rMObject2 = UDPUtility.UDPSendRecv(((_controller.Node.Tag as PeripheralInfo).Tag as RemoteSystemModel).IPAddressList[0], rMObject, 18061, 3000);
-			if (rMObject2 != null && rMObject2.StatusCode == 0 && rMObject2.SessionID == GetHashCode())
+			RMObject request = new RMObject();
+			request.CommandType = RMCommandType.RequestChangePasswd;
+			request.IsRequest = true;
+			request.SessionID = GetHashCode();
+			request.StringParam1 = _sshPasswd + ":" + newPasswd;
+			RMObject reply = UDPUtility.UDPSendRecv(((_controller.Node.Tag as PeripheralInfo).Tag as RemoteSystemModel).IPAddressList[0], request, Constants.UDPPort, 3000);
+			if (reply != null && reply.StatusCode == Constants.StatusOK && reply.SessionID == GetHashCode())
 			{
 				GetPasswd();
 				return;
@@ -1387,14 +1387,14 @@ namespace BELDEVIA.View
 
 		private void RebootRemoteSystem()
 		{
-			RMObject rMObject = new RMObject();
-			rMObject.CommandType = RMCommandType.RequestRebootSystem;
-			rMObject.IsRequest = true;
-			rMObject.SessionID = GetHashCode();
-			RMObject rMObject2 = UDPUtility.UDPSendRecv(((_controller.Node.Tag as PeripheralInfo).Tag as RemoteSystemModel).IPAddressList[0], rMObject, 18061, 3000);
-			if (rMObject2 != null && rMObject2.StatusCode == 0 && rMObject2.SessionID == GetHashCode())
+			RMObject request = new RMObject();
+			request.CommandType = RMCommandType.RequestRebootSystem;
+			request.IsRequest = true;
+			request.SessionID = GetHashCode();
+			RMObject reply = UDPUtility.UDPSendRecv(((_controller.Node.Tag as PeripheralInfo).Tag as RemoteSystemModel).IPAddressList[0], request, Constants.UDPPort, 3000);
+			if (reply != null && reply.StatusCode == Constants.StatusOK && reply.SessionID == GetHashCode())
 			{
-				Invoke((Delegate)(Action)delegate
+				Invoke((Action)delegate
 				{
 					try
 					{
@@ -1417,11 +1417,11 @@ namespace BELDEVIA.View
 				{
 					try
 					{
-						rMObject.CommandType = RMCommandType.RequestProbe;
-						rMObject2 = UDPUtility.UDPSendRecv(((_controller.Node.Tag as PeripheralInfo).Tag as RemoteSystemModel).IPAddressList[0], rMObject, 18061, 100);
-						if (rMObject2 != null && rMObject2.StatusCode == 0 && rMObject2.SessionID == GetHashCode() && rMObject2.CommandType == RMCommandType.ResponseProbe)
+						request.CommandType = RMCommandType.RequestProbe;
+						reply = UDPUtility.UDPSendRecv(((_controller.Node.Tag as PeripheralInfo).Tag as RemoteSystemModel).IPAddressList[0], request, Constants.UDPPort, 100);
+						if (reply != null && reply.StatusCode == Constants.StatusOK && reply.SessionID == GetHashCode() && reply.CommandType == RMCommandType.ResponseProbe)
 						{
-							Invoke((Delegate)(Action)delegate
+							Invoke((Action)delegate
 							{
 								base.UseWaitCursor = false;
 								tsbReboot.Enabled = (tsbChangePasswd.Enabled = true);
@@ -1445,19 +1445,19 @@ namespace BELDEVIA.View
 			}
 			else
 			{
-				throw new Exception("Reboot failed. " + ((rMObject2 != null) ? rMObject2.StringParam1 : "No response from remote system."));
+				throw new Exception("Reboot failed. " + ((reply != null) ? reply.StringParam1 : "No response from remote system."));
 			}
 		}
 
 		private void AddOrModifyStartupApp(StartAPPInfo info)
 		{
-			RMObject rMObject = new RMObject();
-			rMObject.CommandType = RMCommandType.RequestAddStartAPP;
-			rMObject.IsRequest = true;
-			rMObject.SessionID = GetHashCode();
-			rMObject.StringParam1 = Newtonsoft.Json.JsonConvert.SerializeObject(info);
-			RMObject rMObject2 = UDPUtility.UDPSendRecv(((_controller.Node.Tag as PeripheralInfo).Tag as RemoteSystemModel).IPAddressList[0], rMObject, 18061, 3000);
-			if (rMObject2 != null && rMObject2.StatusCode == 0 && rMObject2.SessionID == GetHashCode())
+			RMObject request = new RMObject();
+			request.CommandType = RMCommandType.RequestAddStartAPP;
+			request.IsRequest = true;
+			request.SessionID = GetHashCode();
+			request.StringParam1 = Newtonsoft.Json.JsonConvert.SerializeObject(info);
+			RMObject reply = UDPUtility.UDPSendRecv(((_controller.Node.Tag as PeripheralInfo).Tag as RemoteSystemModel).IPAddressList[0], request, Constants.UDPPort, 3000);
+			if (reply != null && reply.StatusCode == Constants.StatusOK && reply.SessionID == GetHashCode())
 			{
 				GetStartupAPPList();
 				return;
@@ -1467,65 +1467,65 @@ namespace BELDEVIA.View
 
 		private void DeleteStartupApp(StartAPPInfo info)
 		{
-			RMObject rMObject = new RMObject();
-			rMObject.CommandType = RMCommandType.RequestDeleteStartAPP;
-			rMObject.IsRequest = true;
-			rMObject.SessionID = GetHashCode();
-			rMObject.StringParam1 = info.GUID;
-			RMObject rMObject2 = UDPUtility.UDPSendRecv(((_controller.Node.Tag as PeripheralInfo).Tag as RemoteSystemModel).IPAddressList[0], rMObject, 18061, 3000);
-			if (rMObject2 != null && rMObject2.StatusCode == 0 && rMObject2.SessionID == GetHashCode())
+			RMObject request = new RMObject();
+			request.CommandType = RMCommandType.RequestDeleteStartAPP;
+			request.IsRequest = true;
+			request.SessionID = GetHashCode();
+			request.StringParam1 = info.GUID;
+			RMObject reply = UDPUtility.UDPSendRecv(((_controller.Node.Tag as PeripheralInfo).Tag as RemoteSystemModel).IPAddressList[0], request, Constants.UDPPort, 3000);
+			if (reply != null && reply.StatusCode == Constants.StatusOK && reply.SessionID == GetHashCode())
 			{
 				GetStartupAPPList();
 				return;
 			}
-			throw new Exception("Delete startup application failed. " + rMObject2?.StringParam1);
+			throw new Exception("Delete startup application failed. " + reply?.StringParam1);
 		}
 
 		private void KillStartupApp(StartAPPInfo info)
 		{
-			RMObject rMObject = new RMObject();
-			rMObject.CommandType = RMCommandType.RequestKillStartAPP;
-			rMObject.IsRequest = true;
-			rMObject.SessionID = GetHashCode();
-			rMObject.StringParam1 = info.GUID;
-			RMObject rMObject2 = UDPUtility.UDPSendRecv(((_controller.Node.Tag as PeripheralInfo).Tag as RemoteSystemModel).IPAddressList[0], rMObject, 18061, 3000);
-			if (rMObject2 != null && rMObject2.StatusCode == 0 && rMObject2.SessionID == GetHashCode())
+			RMObject request = new RMObject();
+			request.CommandType = RMCommandType.RequestKillStartAPP;
+			request.IsRequest = true;
+			request.SessionID = GetHashCode();
+			request.StringParam1 = info.GUID;
+			RMObject reply = UDPUtility.UDPSendRecv(((_controller.Node.Tag as PeripheralInfo).Tag as RemoteSystemModel).IPAddressList[0], request, Constants.UDPPort, 3000);
+			if (reply != null && reply.StatusCode == Constants.StatusOK && reply.SessionID == GetHashCode())
 			{
 				GetStartupAPPList();
 				return;
 			}
-			throw new Exception((rMObject2 != null) ? rMObject2.StringParam1 : "No response");
+			throw new Exception((reply != null) ? reply.StringParam1 : "No response");
 		}
 
 		private void StartStartupApp(StartAPPInfo info)
 		{
-			RMObject rMObject = new RMObject();
-			rMObject.CommandType = RMCommandType.RequestStartStartAPP;
-			rMObject.IsRequest = true;
-			rMObject.SessionID = GetHashCode();
-			rMObject.StringParam1 = info.GUID;
-			RMObject rMObject2 = UDPUtility.UDPSendRecv(((_controller.Node.Tag as PeripheralInfo).Tag as RemoteSystemModel).IPAddressList[0], rMObject, 18061, 3000);
-			if (rMObject2 != null && rMObject2.StatusCode == 0 && rMObject2.SessionID == GetHashCode())
+			RMObject request = new RMObject();
+			request.CommandType = RMCommandType.RequestStartStartAPP;
+			request.IsRequest = true;
+			request.SessionID = GetHashCode();
+			request.StringParam1 = info.GUID;
+			RMObject reply = UDPUtility.UDPSendRecv(((_controller.Node.Tag as PeripheralInfo).Tag as RemoteSystemModel).IPAddressList[0], request, Constants.UDPPort, 3000);
+			if (reply != null && reply.StatusCode == Constants.StatusOK && reply.SessionID == GetHashCode())
 			{
 				GetStartupAPPList();
 				return;
 			}
-			throw new Exception((rMObject2 != null) ? rMObject2.StringParam1 : "No response");
+			throw new Exception((reply != null) ? reply.StringParam1 : "No response");
 		}
 
 		private void GetPasswd()
 		{
-			RMObject rMObject = new RMObject();
-			rMObject.CommandType = RMCommandType.RequestGetProperty;
-			rMObject.IsRequest = true;
-			rMObject.SessionID = GetHashCode();
+			RMObject request = new RMObject();
+			request.CommandType = RMCommandType.RequestGetProperty;
+			request.IsRequest = true;
+			request.SessionID = GetHashCode();
 			List<string> list = new List<string>();
 			list.Add("Passwd");
-			rMObject.StringParam1 = Newtonsoft.Json.JsonConvert.SerializeObject(list);
-			RMObject rMObject2 = UDPUtility.UDPSendRecv(((_controller.Node.Tag as PeripheralInfo).Tag as RemoteSystemModel).IPAddressList[0], rMObject, 18061, 3000);
-			if (rMObject2 != null && rMObject2.StatusCode == 0 && rMObject2.SessionID == GetHashCode())
+			request.StringParam1 = Newtonsoft.Json.JsonConvert.SerializeObject(list);
+			RMObject reply = UDPUtility.UDPSendRecv(((_controller.Node.Tag as PeripheralInfo).Tag as RemoteSystemModel).IPAddressList[0], request, Constants.UDPPort, 3000);
+			if (reply != null && reply.StatusCode == Constants.StatusOK && reply.SessionID == GetHashCode())
 			{
-				Dictionary<string, string> dictionary = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, string>>(rMObject2.StringParam1);
+				Dictionary<string, string> dictionary = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, string>>(reply.StringParam1);
 				if (dictionary.ContainsKey("Passwd"))
 				{
 					_sshPasswd = dictionary["Passwd"];
@@ -1539,40 +1539,40 @@ namespace BELDEVIA.View
 
 		private void SubscribeStatus()
 		{
-			RMObject rMObject = new RMObject();
-			rMObject.IsRequest = true;
-			rMObject.SessionID = GetHashCode();
-			rMObject.CommandType = RMCommandType.RequestSubscribing;
+			RMObject request = new RMObject();
+			request.IsRequest = true;
+			request.SessionID = GetHashCode();
+			request.CommandType = RMCommandType.RequestSubscribing;
 			Dictionary<string, string> dictionary = new Dictionary<string, string>();
 			dictionary.Add("SubscribingEnabled", "true");
 			_subscribingGUID = Guid.NewGuid().ToString();
 			dictionary.Add("SessionID", _subscribingGUID);
 			dictionary.Add("Type", SubscribeType.ServerStatus.ToString());
 			dictionary.Add("LiveTimeInSeconds", "60");
-			rMObject.StringParam1 = Newtonsoft.Json.JsonConvert.SerializeObject(dictionary);
+			request.StringParam1 = Newtonsoft.Json.JsonConvert.SerializeObject(dictionary);
 			try
 			{
 				_statusSubscibingTokenSrc = new CancellationTokenSource();
-				_statusSubscibingTask = UDPUtility.UDPSendAsyncRecv(((_controller.Node.Tag as PeripheralInfo).Tag as RemoteSystemModel).IPAddressList[0], rMObject, delegate(RMObject retRmo)
+				_statusSubscibingTask = UDPUtility.UDPSendAsyncRecv(((_controller.Node.Tag as PeripheralInfo).Tag as RemoteSystemModel).IPAddressList[0], request, delegate(RMObject retRmo)
 				{
-					if (retRmo != null && retRmo.StatusCode == 0 && retRmo.CommandType == RMCommandType.ResponseSubscibing)
+					if (retRmo != null && retRmo.StatusCode == Constants.StatusOK && retRmo.CommandType == RMCommandType.ResponseSubscibing)
 					{
 						try
 						{
 							Dictionary<string, string> dictionary2 = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, string>>(retRmo.StringParam1);
 							if (dictionary2 != null && dictionary2.ContainsKey(SubscribeType.ServerStatus.ToString()))
 							{
-								BeginInvoke((Delegate)(Action)delegate
+								BeginInvoke((Action)delegate
 								{
 									lbStatus.Label2Text = "Connected - " + dictionary2[SubscribeType.ServerStatus.ToString()];
 								});
 							}
 							if (dictionary2 != null && dictionary2.ContainsKey("SubscribingLive") && dictionary2["SubscribingLive"] == "false")
 							{
-								Task.Factory.StartNew((Action)delegate
+								Task.Factory.StartNew(delegate
 								{
 									Thread.Sleep(1000);
-									BeginInvoke((Delegate)(Action)delegate
+									BeginInvoke((Action)delegate
 									{
 										SubscribeStatus();
 									});
@@ -1589,14 +1589,14 @@ namespace BELDEVIA.View
 				if (_statusSubscibingTask == null)
 				{
 					MessageBox.Show(Mainview.Instance, "Subscribe remote system status failed.", "ZALBERIO Device Manager", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
-					Task.Factory.StartNew((Action)delegate
+					Task.Factory.StartNew(delegate
 					{
 						Thread.Sleep(10000);
 						try
 						{
 							if (!base.IsHidden)
 							{
-								BeginInvoke((Delegate)(Action)delegate
+								BeginInvoke((Action)delegate
 								{
 									SubscribeStatus();
 								});
@@ -1610,7 +1610,7 @@ namespace BELDEVIA.View
 			}
 			catch (Exception ex)
 			{
-				BeginInvoke((Delegate)(Action)delegate
+				BeginInvoke((Action)delegate
 				{
 					lbStatus.Label2Text = ex.Message;
 				});
@@ -1619,28 +1619,28 @@ namespace BELDEVIA.View
 
 		private void GetStartupAPPList()
 		{
-			RMObject rMObject = new RMObject();
-			rMObject.CommandType = RMCommandType.RequestQueryStartAPP;
-			rMObject.IsRequest = true;
-			rMObject.SessionID = GetHashCode();
-			rMObject.StringParam1 = "*";
-			RMObject rMObject2 = UDPUtility.UDPSendRecv(((_controller.Node.Tag as PeripheralInfo).Tag as RemoteSystemModel).IPAddressList[0], rMObject, 18061, 3000);
-			if (rMObject2 != null && rMObject2.StatusCode == 0 && rMObject2.SessionID == GetHashCode())
+			RMObject request = new RMObject();
+			request.CommandType = RMCommandType.RequestQueryStartAPP;
+			request.IsRequest = true;
+			request.SessionID = GetHashCode();
+			request.StringParam1 = "*";
+			RMObject reply = UDPUtility.UDPSendRecv(((_controller.Node.Tag as PeripheralInfo).Tag as RemoteSystemModel).IPAddressList[0], request, Constants.UDPPort, 3000);
+			if (reply != null && reply.StatusCode == Constants.StatusOK && reply.SessionID == GetHashCode())
 			{
-				List<string> list = Newtonsoft.Json.JsonConvert.DeserializeObject<List<string>>(rMObject2.StringParam1);
+				List<string> list = Newtonsoft.Json.JsonConvert.DeserializeObject<List<string>>(reply.StringParam1);
 				List<StartAPPInfo> list2 = new List<StartAPPInfo>();
 				foreach (string item in list)
 				{
-					rMObject.IsRequest = true;
-					rMObject.StringParam1 = item;
-					rMObject2 = UDPUtility.UDPSendRecv(((_controller.Node.Tag as PeripheralInfo).Tag as RemoteSystemModel).IPAddressList[0], rMObject, 18061, 3000);
-					if (rMObject2 != null && rMObject2.StatusCode == 0 && rMObject2.SessionID == GetHashCode())
+					request.IsRequest = true;
+					request.StringParam1 = item;
+					reply = UDPUtility.UDPSendRecv(((_controller.Node.Tag as PeripheralInfo).Tag as RemoteSystemModel).IPAddressList[0], request, Constants.UDPPort, 3000);
+					if (reply != null && reply.StatusCode == Constants.StatusOK && reply.SessionID == GetHashCode())
 					{
-						list2.Add(Newtonsoft.Json.JsonConvert.DeserializeObject<StartAPPInfo>(rMObject2.StringParam1));
+						list2.Add(Newtonsoft.Json.JsonConvert.DeserializeObject<StartAPPInfo>(reply.StringParam1));
 					}
 				}
 				_startAppList = list2;
-				BeginInvoke((Delegate)(Action)delegate
+				BeginInvoke((Action)delegate
 				{
 					olvAppList.Objects = _startAppList;
 					olvAppList.RebuildColumns();
@@ -1661,7 +1661,7 @@ namespace BELDEVIA.View
 				}
 				_fileTree = GetAllSubFiles(sftpClient, "/usr/ZALBERIO/", null);
 				sftpClient.Disconnect();
-				BeginInvoke((Delegate)(Action)delegate
+				BeginInvoke((Action)delegate
 				{
 					RemoteFileTreeInfo remoteFileTreeInfo = null;
 					if (tlvFileTree.SelectedObject != null)
@@ -1679,10 +1679,10 @@ namespace BELDEVIA.View
 							RemoteFileTreeInfo newSelected = remoteFileTreeInfo2;
 							if (remoteFileTreeInfo2 != null)
 							{
-								Task.Factory.StartNew((Action)delegate
+								Task.Factory.StartNew(delegate
 								{
 									Thread.Sleep(200);
-									BeginInvoke((Delegate)(Action)delegate
+									BeginInvoke((Action)delegate
 									{
 										if (newSelected.IsFolder)
 										{
@@ -1903,15 +1903,15 @@ namespace BELDEVIA.View
 				_statusSubscibingTask = null;
 				if (!string.IsNullOrEmpty(_subscribingGUID))
 				{
-					RMObject rMObject = new RMObject();
-					rMObject.IsRequest = true;
-					rMObject.SessionID = GetHashCode();
-					rMObject.CommandType = RMCommandType.RequestSubscribing;
+					RMObject request = new RMObject();
+					request.IsRequest = true;
+					request.SessionID = GetHashCode();
+					request.CommandType = RMCommandType.RequestSubscribing;
 					Dictionary<string, string> dictionary = new Dictionary<string, string>();
 					dictionary.Add("SubscribingEnabled", "false");
 					dictionary.Add("SessionID", _subscribingGUID);
-					rMObject.StringParam1 = Newtonsoft.Json.JsonConvert.SerializeObject(dictionary);
-					UDPUtility.UDPSendRecv(((_controller.Node.Tag as PeripheralInfo).Tag as RemoteSystemModel).IPAddressList[0], rMObject, 18061, 1000);
+					request.StringParam1 = Newtonsoft.Json.JsonConvert.SerializeObject(dictionary);
+					UDPUtility.UDPSendRecv(((_controller.Node.Tag as PeripheralInfo).Tag as RemoteSystemModel).IPAddressList[0], request, Constants.UDPPort, 1000);
 				}
 			}
 		}

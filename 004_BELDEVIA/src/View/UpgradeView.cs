@@ -163,7 +163,7 @@ namespace BELDEVIA.View
 				_localLastestDrv = (PeripheralInfo as PeripheralInfo).LocalLatestDriverVersion as SingleDriverVersion;
 				_remoteLasterDrv = (PeripheralInfo as PeripheralInfo).RemoteLatestDriverVersion as SingleDriverVersion;
 				_remoteDriverInfo = (PeripheralInfo as PeripheralInfo).RemoteDriverInfo as DriverVersionsData;
-                _firmwareInfo = (PeripheralInfo as PeripheralInfo).LatestAvailableFirmware as Object;
+                _firmwareInfo = (PeripheralInfo as PeripheralInfo).LatestAvailableFirmware;
 			}
 
 			if (UpgradeType == UpgradeType.UpgradeDriver ||
@@ -1071,7 +1071,7 @@ namespace BELDEVIA.View
 
 				if (Handle != IntPtr.Zero)
 				{
-					GallaDorNativeMethods.GallaDor_WriteReg(Handle, 36, 0);
+					GallaDorNativeMethods.GallaDor_WriteReg(Handle, JYUSBNativeMethods.ADDRFLASH_JUMP_CMD, 0);
 					GallaDorNativeMethods.GallaDor_Close(Handle);
 				}
 
