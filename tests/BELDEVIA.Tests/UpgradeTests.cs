@@ -108,6 +108,17 @@ namespace BELDEVIA.Tests
             });
         }
 
+        /// <summary>The dialog for the stand-in DDA unit, with its address and credentials.</summary>
+        static UpgradeView NewUnitUpgradeView(PeripheralInfo unit, UpgradeType type, string localDriverPath = null)
+        {
+            UpgradeView view = NewUpgradeView(unit, type);
+            view.RemoteIpAddress = "127.0.0.1";
+            view.RemoteUser = DdaUnitFixture.User;
+            view.RemotePasswd = DdaUnitFixture.Passwd;
+            view.LocalDriverPath = localDriverPath;
+            return view;
+        }
+
         /// <summary>
         /// A GallaDor board as the device refresh leaves it in its chassis slot (Standard and
         /// GallaDor): the runtime's row, the firmware in Firmware/ for it (if any), and its PCI device.
@@ -205,6 +216,11 @@ namespace BELDEVIA.Tests
                 MethodInfo check = typeof(ManualUpgradeFirmware).GetMethod("CheckFirmwareIDCode", BindingFlags.NonPublic | BindingFlags.Instance);
                 Assert.False((bool)check.Invoke(dialog, new object[] { 0x364C093u }));
                 Assert.True((bool)check.Invoke(dialog, new object[] { info.TargetFPGAIdCode }));
+                // The checks closed the board again, so another program can open it alone.
+                GallaDorDeviceModel model = (GallaDorDeviceModel)gold.Tag;
+                IntPtr alone = GallaDorNativeMethods.GallaDor_InitEx((uint)model.VID, (uint)model.PID, model.AliasName, true);
+                Assert.NotEqual(IntPtr.Zero, alone);
+                GallaDorNativeMethods.GallaDor_Close(alone);
             }
             // As the board view goes on once the dialog accepted the package (made for another PID).
             gold.LatestAvailableFirmware = new FirmwareFileInfo { Info = info, Path = path };
@@ -230,6 +246,48 @@ namespace BELDEVIA.Tests
             Assert.Equal("Firmware upgrade succeeded. Please unplug and replug the device cable.", messages.Last());
             byte[] image = LowcostUSBFirmwareUtility.DePackage(firmware.Path, out LowcostUSBFirmwareInfo info);
             Assert.Equal(image, Flash("JY8262U0004", 0, image.Length));
+        }
+
+        [Fact]
+        public void FirmwareUpgradeThatProgramsNothingReportsTheFailure()
+        {
+            const string failed = "Firmware upgraded failed, please check the log for detail.";
+
+            // A low-cost USB board that another program holds open.
+            GallaDorNativeMethods.GallaDor_UpdateDeviceInfo(true);
+            JYUSBDeviceModel usb = JYUSBDBAccess.LoadDeviceInfo().Single(d => d.SerialNumber == "JY8262U0004");
+            var usbNode = new PeripheralInfo { Type = PeripheralType.LowcostUSB, Tag = usb, Model = usb.Model, Name = usb.AliasName,
+                LatestAvailableFirmware = DeviceController.GetAllLocalLowcostUSBFirmwareInfo().Single(f => f.Info.TargetPID == usb.PID) };
+            IntPtr held = GallaDorNativeMethods.GallaDor_Init_WithAliasName((uint)usb.VID, (uint)usb.PID, usb.AliasName);
+            try
+            {
+                Assert.Equal(new[] { "Error open device failed!", failed }, ShowAnswering(NewUpgradeView(usbNode, UpgradeType.UpgradeFirmware)).Skip(1));
+            }
+            finally
+            {
+                GallaDorNativeMethods.GallaDor_Close(held);
+            }
+
+            // A GallaDor package whose header names a flash type the board has none of.
+            PeripheralInfo board = GallaDorBoard("JY5320A0001");
+            byte[] before = Flash("JY5320A0001", 0x800000, 4096);
+            string dir = Path.Combine(Path.GetTempPath(), "beldevia-upgrade-tests");
+            Directory.CreateDirectory(dir);
+            string raw = Path.Combine(dir, "nor.bin"), fdf = Path.Combine(dir, "nor.fdf");
+            File.WriteAllBytes(raw, new byte[4096]);
+            var header = new IxvoBexFirmwareInfo { Rev = 14, TargetVID = 0x1E2A, TargetPID = 0x5320, FlashType = "NOR", FlashStartAddress = "8388608" };
+            FirmwareUltility.Package(raw, fdf, header);
+            board.LatestAvailableFirmware = new FirmwareFileInfo { Info = header, Path = fdf };
+            Assert.Equal(new[] { "Error flash type in update file", failed }, ShowAnswering(NewUpgradeView(board, UpgradeType.UpgradeFirmware)).Skip(1));
+            Assert.Equal(before, Flash("JY5320A0001", 0x800000, 4096));
+
+            // A DDA unit that refuses a package made for another model.
+            var unit = new PeripheralInfo
+            {
+                Type = PeripheralType.Remote, Model = "DDA-5850", Name = "DDA0",
+                LatestAvailableFirmware = new FirmwareFileInfo { Info = FirmwareUltility.GetPackInfo(Path.Combine(Application.StartupPath, "Firmware", "PXIe5320_R13.fdf")), Path = Path.Combine(Application.StartupPath, "Firmware", "PXIe5320_R13.fdf") },
+            };
+            Assert.Equal(failed, ShowAnswering(NewUnitUpgradeView(unit, UpgradeType.UpgradeFirmware)).Last());
         }
 
         /// <summary>
@@ -300,6 +358,27 @@ namespace BELDEVIA.Tests
         }
 
         [Fact]
+        public void RuntimeUpgradeWhoseDownloadFailsSaysSo()
+        {
+            SoftwareManager.UpdateVersion();
+            SoftwareVersion latest = SoftwareManager.SoftwareInfos["GallaDorRuntime"].Versions.Last();
+            string url = latest.DownloadUrl;
+            // An installer the update server does not have.
+            latest.DownloadUrl = url.Replace(".exe", "-missing.exe");
+            try
+            {
+                // The dialog takes a runtime upgrade without a board.
+                List<string> messages = ShowAnswering(NewUpgradeView(null, UpgradeType.UpgradeGallaDorRuntime));
+
+                Assert.Equal("Upgrade [GallaDorRuntime] to  1.3.0 has been failed or cancelled.", messages.Last());
+            }
+            finally
+            {
+                latest.DownloadUrl = url;
+            }
+        }
+
+        [Fact]
         public void RemoteDriverUpgradeInstallsTheUnitSidePackageOverSsh()
         {
             string installed = "/home/ddaadmin/ZALBERIO/driver/VERSION";
@@ -310,23 +389,28 @@ namespace BELDEVIA.Tests
                 Type = PeripheralType.Remote, Model = "DDA-5850", Name = "DDA0",
                 RemoteDriverInfo = remote, RemoteLatestDriverVersion = VersionUtility.GetLatestDriverVersionData(remote, "DDA-5850", 0x30002),
             };
-            UpgradeView view = NewUpgradeView(unit, UpgradeType.UpgradeRemoteDriver);
-            view.RemoteIpAddress = "127.0.0.1";
-            view.RemoteUser = DdaUnitFixture.User;
-            view.RemotePasswd = DdaUnitFixture.Passwd;
             // The package the installed JYDDA5850 driver ships, as DDAInfoView finds it.
-            view.LocalDriverPath = "/SeeSharp/ZALBERIO/Hardware/JYDDA5850/driver/DDA/JYDDA5850_V1.3.0.tar.gz";
+            UpgradeView view = NewUnitUpgradeView(unit, UpgradeType.UpgradeRemoteDriver, "/SeeSharp/ZALBERIO/Hardware/JYDDA5850/driver/DDA/JYDDA5850_V1.3.0.tar.gz");
+            string broken = Path.Combine(Path.GetTempPath(), "beldevia-upgrade-tests", "JYDDA5850_V9.9.9.tar.gz");
             try
             {
                 List<string> messages = ShowAnswering(view);
 
                 Assert.Equal("Upgrade remote driver to 1.3.0 has been completed..", messages.Last());
                 Assert.Equal("1.3.0", File.ReadAllText(installed).Trim());
+
+                // A package that does not unpack on the unit: its driver stays, and the dialog says so.
+                Directory.CreateDirectory(Path.GetDirectoryName(broken));
+                File.WriteAllText(broken, "not a tarball");
+                messages = ShowAnswering(NewUnitUpgradeView(unit, UpgradeType.UpgradeRemoteDriver, broken));
+                Assert.Equal("Upgrade remote driver to 9.9.9 has been failed or cancelled.", messages.Last());
+                Assert.Equal("1.3.0", File.ReadAllText(installed).Trim());
             }
             finally
             {
                 // The unit goes back to its own driver; the DDA service notices within seconds.
                 File.Delete(installed);
+                File.Delete(broken);
                 for (DateTime until = DateTime.Now.AddSeconds(10); DateTime.Now < until && RemoteGallaDorDevice.GetDeviceList().Any(u => u.TargetDriverVersion == "1.3.0");)
                 {
                     Thread.Sleep(200);

@@ -116,6 +116,7 @@ namespace BELDEVIA.View
         private bool CheckFirmwareIDCode(uint targetFPGAIdCode) {
             var handleDevice = FrimDriveCoreImport.GallaDor_Init_WithAliasName((uint)_fdi.VID, (uint)_fdi.PID, _fdi.AliasName);
             if (handleDevice == IntPtr.Zero) { throw new Exception("Device initialization failed!"); }
+            try {
 
             // 设置权限密钥
             FrimDriveCoreImport.__test_only__(handleDevice, "<ACCESS-KEY-PLACEHOLDER>");
@@ -143,6 +144,9 @@ namespace BELDEVIA.View
                 }
             }
             return true;
+            } finally {
+                FrimDriveCoreImport.GallaDor_Close(handleDevice);
+            }
         }
 
         private void btStart_Click(object sender, EventArgs e)

@@ -402,7 +402,7 @@ namespace BELDEVIA.View
 				_displayText += "Connected OK!\r\nUploading driver...";
 				bgwDoDriverUpgrade.ReportProgress(10, _displayText);
 
-				using (FileStream fi = File.Open(LocalDriverPath, FileMode.Open))
+				using (FileStream fi = File.OpenRead(LocalDriverPath))
 				{
 					sftp.UploadFile(fi, "/tmp/" + Path.GetFileName(LocalDriverPath), true);
 				}
@@ -416,7 +416,7 @@ namespace BELDEVIA.View
 				{
 					_displayText += "Failed! " + cmd.Error;
 					bgwDoDriverUpgrade.ReportProgress(100, _displayText);
-
+					e.Cancel = true;
 					return;
 				}
 
@@ -426,7 +426,7 @@ namespace BELDEVIA.View
 				{
 					_displayText += "Failed! " + cmd.Error;
 					bgwDoDriverUpgrade.ReportProgress(100, _displayText);
-
+					e.Cancel = true;
 					return;
 				}
 
@@ -439,7 +439,7 @@ namespace BELDEVIA.View
 				{
 					_displayText += "Failed! " + cmd.Error;
 					bgwDoDriverUpgrade.ReportProgress(100, _displayText);
-
+					e.Cancel = true;
 					return;
 				}
 
@@ -702,7 +702,7 @@ namespace BELDEVIA.View
 					? "Upgrade driver [ " + localDrvName + " ] to  " + _remoteLasterDrv.Version + " has been failed or cancelled.":
 					(UpgradeType == UpgradeType.UpgradeRemoteDriver ?
 					 "Upgrade remote driver to " + LocalDriverPath.Split(new string[] { "_V", ".tar.gz" }, StringSplitOptions.RemoveEmptyEntries)[1] + " has been failed or cancelled." :
-					 "Install driver [ " + localDrvName + " ] " + _remoteLasterDrv.Version + " has been failed or cancelled."
+					 "Install driver [ " + localDrvName + " ] " + _remoteLasterDrv?.Version + " has been failed or cancelled."
 					);
 
 				if (UpgradeType == UpgradeType.UpgradeGallaDorRuntime ||  UpgradeType == UpgradeType.InstallGallaDorRuntime)
@@ -788,6 +788,7 @@ namespace BELDEVIA.View
 				if (DDATask.ProgressRate < 100)
                 {
 					_displayText += " Failed.";
+					e.Cancel = true;
 				}
                 else
                 {
@@ -810,7 +811,8 @@ namespace BELDEVIA.View
 
 				if (LowcostUSBTask.DeviceHandle == IntPtr.Zero)
 				{
-					MessageBox.Show(this, "Error open device failed!", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+					Invoke(new Action(() => MessageBox.Show(this, "Error open device failed!", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error)));
+					e.Cancel = true;
 					return;
 				}
 
@@ -884,8 +886,9 @@ namespace BELDEVIA.View
 				}
 				else
                 {
-					MessageBox.Show(this, "Error flash type in update file", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+					Invoke(new Action(() => MessageBox.Show(this, "Error flash type in update file", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error)));
 					iFirmflag = 1;
+					e.Cancel = true;
 				}
 				
 				flashPackageMS.Close();
@@ -1104,6 +1107,9 @@ namespace BELDEVIA.View
 		{
 			private BackgroundWorker _bgWorker;
 
+			// Held while the installer may call it back, so the collector does not free it.
+			private NativeMethods.MyMsiInstallUIHandler _uiHandler;
+
 			public bool Canceled { get; set; }
 
 			public void Install(BackgroundWorker bgWorker, String msiFileName)
@@ -1118,7 +1124,7 @@ namespace BELDEVIA.View
 
 					NativeMethods.MsiSetInternalUI(/* NativeMethods.INSTALLUILEVEL_BASIC */2, IntPtr.Zero);
 
-					previous = NativeMethods.MsiSetExternalUI(new NativeMethods.MyMsiInstallUIHandler(MsiProgressHandler), NativeMethods.LogMode.ExternalUI, IntPtr.Zero);
+					previous = NativeMethods.MsiSetExternalUI(_uiHandler = new NativeMethods.MyMsiInstallUIHandler(MsiProgressHandler), NativeMethods.LogMode.ExternalUI, IntPtr.Zero);
 
 					String commandLine = "ACTION=INSTALL";
 
