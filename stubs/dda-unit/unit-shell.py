@@ -16,10 +16,12 @@ with open(sys.argv[1]) as f:
 cap = st['CapacityBytes']
 if command.startswith('/sbin/fdisk'):
     sectors = cap // 512
-    print('Disk %s: %.2f GiB, %d bytes, %d sectors' % (st['Disk'], cap / 2 ** 30, cap, sectors))
+    # As fdisk, the size in TiB from 1 TiB on, else in GiB.
+    unit, scale = ('T', 2 ** 40) if cap >= 2 ** 40 else ('G', 2 ** 30)
+    print('Disk %s: %.2f %siB, %d bytes, %d sectors' % (st['Disk'], cap / scale, unit, cap, sectors))
     print('Units: sectors of 1 * 512 = 512 bytes\nDisklabel type: dos\n')
     print('Device     Boot Start      End  Sectors  Size Id Type')
-    print('%s        2048 %8d %8d %.1fG  c W95 FAT32 (LBA)' % (st['Partition'], sectors - 1, sectors - 2048, cap / 2 ** 30))
+    print('%s        2048 %8d %8d %.1f%s  c W95 FAT32 (LBA)' % (st['Partition'], sectors - 1, sectors - 2048, cap / scale, unit))
 else:
     used = 0
     for root, dirs, files in os.walk(st['MountPath']):

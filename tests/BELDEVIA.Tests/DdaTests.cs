@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -12,6 +13,7 @@ using BELDEVIA.Util.Remote;
 using BELDEVIA.View;
 using BrightIdeasSoftware;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace BELDEVIA.Tests
@@ -625,9 +627,15 @@ namespace BELDEVIA.Tests
         public void TimeTabSavesPtpSettingsAndShowsThePorts()
         {
             Dictionary<string, string> saved = Props("GetTimeSyncSettings");
+            // The unit's step threshold has a decimal point; this client writes a decimal comma.
+            SetProp("SetTimeSync", new Dictionary<string, string> { { "PTPStepThreshold", "1.5" } });
+            CultureInfo culture = UiThread.Do(() => Thread.CurrentThread.CurrentCulture);
+            CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("de-DE");
+            UiThread.Do(() => Thread.CurrentThread.CurrentCulture = CultureInfo.DefaultThreadCurrentCulture);
             OpenTimeTab();
             try
             {
+                Assert.Equal(1.5m, UiThread.Do(() => ViewField<NumericUpDown>("numPTPStepThreshold").Value));
                 UiThread.Do(() =>
                 {
                     ViewField<ComboBox>("cbPTPMode").SelectedItem = "MasterOnly";
@@ -637,6 +645,7 @@ namespace BELDEVIA.Tests
                 Dictionary<string, string> sync = Props("GetTimeSyncSettings");
                 Assert.Equal("True", sync["PTPEnabled"]);
                 Assert.Equal("MasterOnly", sync["PTPMode"]);
+                Assert.Equal("1.5", sync["PTPStepThreshold"]);
                 ObjectListView ports = ViewField<ObjectListView>("olvPTPStatus");
                 UiThread.WaitFor(() => (ports.Objects as List<PTPPortInfo>)?.Count == 2);
                 Assert.Equal(new[] { "Master", "Disabled" }, UiThread.Do(() => (ports.Objects as List<PTPPortInfo>).Select(p => p.PortState).ToArray()));
@@ -644,6 +653,8 @@ namespace BELDEVIA.Tests
             finally
             {
                 Close();
+                CultureInfo.DefaultThreadCurrentCulture = null;
+                UiThread.Do(() => Thread.CurrentThread.CurrentCulture = culture);
                 SetProp("SetTimeSync", saved);
             }
         }
@@ -774,9 +785,13 @@ namespace BELDEVIA.Tests
             try
             {
                 UiThread.Do(() => tree.SelectedObject = Root(tree));
-                ClickButton("btAppUpload");
-                UiThread.FileDialog(local);
-                Assert.Equal("Upload all files success.", UiThread.MessageBox());
+                // Another program has the file open for reading.
+                using (File.Open(local, FileMode.Open, FileAccess.Read, FileShare.Read))
+                {
+                    ClickButton("btAppUpload");
+                    UiThread.FileDialog(local);
+                    Assert.Equal("Upload all files success.", UiThread.MessageBox());
+                }
                 Assert.Equal("uploaded", File.ReadAllText(Path.Combine(Apps, "dda-upload.txt")));
                 Assert.Equal(new DateTime(2020, 1, 2, 3, 4, 5), File.GetLastWriteTime(Path.Combine(Apps, "dda-upload.txt")));
             }
@@ -1057,6 +1072,42 @@ namespace BELDEVIA.Tests
             {
                 Close();
                 UsbClean("a");
+            }
+        }
+
+        /// <summary>
+        /// Stops the unit, changes its saved state and starts it again (stubs/dda-unit/start.sh),
+        /// as a unit whose hardware changed while it was off.
+        /// </summary>
+        private static void RestartUnit(Action<JObject> change)
+        {
+            string stubs = Environment.GetEnvironmentVariable("STUBS"), state = Path.Combine(stubs, "run", "dda-unit", "state.json");
+            Sh("bash " + stubs + "/dda-unit/start.sh stop; while (exec 3<>/dev/tcp/127.0.0.1/18063) 2>/dev/null || (exec 3<>/dev/tcp/127.0.0.1/22) 2>/dev/null; do sleep 0.1; done");
+            JObject unit = JObject.Parse(File.ReadAllText(state));
+            change(unit);
+            File.WriteAllText(state, unit.ToString());
+            Sh("bash " + stubs + "/dda-unit/start.sh");
+        }
+
+        [Fact]
+        public void ExtStorageTabListsADiskOfTerabytes()
+        {
+            long capacity = 0;
+            // A 4 TB disk: fdisk gives its size in TiB, and df more 1K blocks than an int holds.
+            RestartUnit(unit =>
+            {
+                capacity = (long)unit["ExternalStorage"]["CapacityBytes"];
+                unit["ExternalStorage"]["CapacityBytes"] = 4000787030016;
+            });
+            try
+            {
+                OpenExtStorageTab();
+                Assert.StartsWith("/dev/sdb1 (vfat, mount@" + Usb + ", ", UiThread.Do(() => ViewField<BELDEVIA.UserControls.JYFlowLayoutControl>("jyflExtStorage1").TitleText));
+            }
+            finally
+            {
+                Close();
+                RestartUnit(unit => unit["ExternalStorage"]["CapacityBytes"] = capacity);
             }
         }
 

@@ -3,6 +3,7 @@ using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
@@ -208,8 +209,7 @@ namespace BELDEVIA.View
                         }
                         catch { }
                     }
-                    // This sets a control from the worker thread, outside Invoke.
-                    lblbSysTime.Visible = sysTimeOk;
+                    Invoke(new Action(() => lblbSysTime.Visible = sysTimeOk));
                 }
                 catch
                 {
@@ -358,7 +358,7 @@ namespace BELDEVIA.View
                                     string delayMechanism = cfg["DelayMechanism"];
                                     // PTPStepThreshold is optional and defaults to 0.0. Only the
                                     // seven keys checked above are required.
-                                    double ptpStepThreshold = cfg.ContainsKey("PTPStepThreshold") ? Convert.ToDouble(cfg["PTPStepThreshold"]) : 0.0;
+                                    double ptpStepThreshold = cfg.ContainsKey("PTPStepThreshold") ? Convert.ToDouble(cfg["PTPStepThreshold"], CultureInfo.InvariantCulture) : 0.0;
                                     bool ntpEnabled = cfg["NTPEnabled"].ToLower() == "true";
                                     string ntpPreferredServer = cfg["PreferredNTPServer"];
                                     var ntpServerList = JsonConvert.DeserializeObject<List<string>>(cfg["NTPServerList"]);
@@ -726,7 +726,7 @@ namespace BELDEVIA.View
                             { "PTPMode", ptpMode },
                             { "PTPPriority", ptpPriority.ToString() },
                             { "DelayMechanism", delayMechanism },
-                            { "PTPStepThreshold", ptpStepThreshold.ToString("F1")},
+                            { "PTPStepThreshold", ptpStepThreshold.ToString("F1", CultureInfo.InvariantCulture)},
                             { "NTPEnabled", ntpEnabled.ToString() },
                             { "NTPServerList", JsonConvert.SerializeObject(ntpServerList) },
                             { "PreferredNTPServer", ntpPreferredServer }

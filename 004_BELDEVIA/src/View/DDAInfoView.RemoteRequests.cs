@@ -289,9 +289,9 @@ namespace BELDEVIA.View
 				lst = cmdRespStrArry.FindIndex(curIdx, (string t) =>
 				{
 					// Matches fdisk headers such as "Disk /dev/sda: 14.9 GiB, 16013942784 bytes,"
-					// and captures the device name and exact byte count. The lookahead requires a
-					// comma after "bytes".
-					Match m = Regex.Match(t, "Disk\\s+/dev/(?<device>\\w+):\\s+(?<size>\\d+(?:\\.\\d+)?)\\s+G[iI]?B,\\s+(?<bytes>\\d+)\\s+bytes(?=,)");
+					// (TiB from 1 TiB on) and captures the device name and exact byte count. The
+					// lookahead requires a comma after "bytes".
+					Match m = Regex.Match(t, "Disk\\s+/dev/(?<device>\\w+):\\s+(?<size>\\d+(?:\\.\\d+)?)\\s+[GT][iI]?B,\\s+(?<bytes>\\d+)\\s+bytes(?=,)");
 					if (m.Success)
 					{
 						totalByteCapacity = Convert.ToUInt64(m.Groups["bytes"].Value);
@@ -366,7 +366,7 @@ namespace BELDEVIA.View
 								// 500000 blocks are ignored. Sizes come from -k, so they are 1K
 								// blocks scaled here by 1000; for example, 2000000 blocks is
 								// stored as 2,000,000,000.
-								if (infoArray.Length == 7 && Convert.ToInt32(infoArray[2]) >= 500000)
+								if (infoArray.Length == 7 && Convert.ToInt64(infoArray[2]) >= 500000)
 								{
 									StoragePartInfo pi = new StoragePartInfo
 									{
@@ -544,7 +544,7 @@ namespace BELDEVIA.View
 				{
 					try
 					{
-						using (FileStream fs = File.Open(path, FileMode.Open))
+						using (FileStream fs = File.OpenRead(path))
 						{
 							client.UploadFile(fs, parent.FullName + "/" + Path.GetFileName(path));
 							count++;

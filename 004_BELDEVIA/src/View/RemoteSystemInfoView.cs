@@ -1748,7 +1748,7 @@ namespace BELDEVIA.View
 				{
 					try
 					{
-						using (FileStream uploadStream = System.IO.File.Open(item, FileMode.Open))
+						using (FileStream uploadStream = System.IO.File.OpenRead(item))
 						{
 							sftpClient.UploadFile(uploadStream, parent.FullName + "/" + Path.GetFileName(item));
 							num++;
