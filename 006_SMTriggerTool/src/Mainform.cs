@@ -216,6 +216,8 @@ namespace SMTriggerTool
         {
             ReadTrigConfig();
             UpdateTrigDisplay();
+            // Mainform_Paint clears panel1 and draws the routes just read.
+            this.Invalidate();
         }
 
         private void sw_ValueChanged(object sender, EventArgs e)

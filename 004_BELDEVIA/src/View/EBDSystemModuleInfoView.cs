@@ -687,6 +687,8 @@ namespace BELDEVIA.View
         {
             ReadTrigConfig();
             UpdateTrigDisplay();         
+            // panel1_Paint clears panel2 and draws the routes just read.
+            panel1.Invalidate();
         }
 
         /// <summary>

@@ -163,8 +163,8 @@ namespace BELDEVIA.Model.ChassisOp
             string[] arrays = null;
 
             // Names starting with "PXI-2" must split on '-' into at least five parts, or indexing
-            // throws. This branch leaves chassisVendor and chassisModel null and chassisIdx 0, so
-            // the cache key becomes "__0".
+            // throws. Such a name carries no chassis number, so chassisIdx stays 0 and the
+            // instance is cached by the system module's vendor and model.
             if (!string.IsNullOrWhiteSpace(chassis) && chassis.StartsWith("PXI-2"))
             {
                 arrays = chassis.Split('-');
@@ -183,14 +183,14 @@ namespace BELDEVIA.Model.ChassisOp
             // so two threads asking for the same key always get one shared instance.
             lock (_dict)
             {
-                if (_dict.ContainsKey(chassisVendor + "_" + chassisModel + "_" + chassisIdx.ToString()))
+                if (_dict.ContainsKey(vendor + "_" + model + "_" + chassisIdx.ToString()))
                 {
-                    return _dict[chassisVendor + "_" + chassisModel + "_" + chassisIdx.ToString()];
+                    return _dict[vendor + "_" + model + "_" + chassisIdx.ToString()];
                 }
                 else
                 {
                     TriggerManagerOperator triggerManagerOperator = new TriggerManagerOperator(vendor, model, chassisIdx);
-                    _dict.Add(chassisVendor + "_" + chassisModel + "_" + chassisIdx.ToString(), triggerManagerOperator);
+                    _dict.Add(vendor + "_" + model + "_" + chassisIdx.ToString(), triggerManagerOperator);
                     return triggerManagerOperator;
                 }
             }
