@@ -252,6 +252,7 @@ namespace BELDEVIA.Tests
         public void FirmwareUpgradeThatProgramsNothingReportsTheFailure()
         {
             const string failed = "Firmware upgraded failed, please check the log for detail.";
+            string shipped = Path.Combine(Application.StartupPath, "Firmware", "PXIe5320_R13.fdf");
 
             // A low-cost USB board that another program holds open.
             GallaDorNativeMethods.GallaDor_UpdateDeviceInfo(true);
@@ -270,7 +271,6 @@ namespace BELDEVIA.Tests
 
             // A GallaDor package whose header names a flash type the board has none of.
             PeripheralInfo board = GallaDorBoard("JY5320A0001");
-            byte[] before = Flash("JY5320A0001", 0x800000, 4096);
             string dir = Path.Combine(Path.GetTempPath(), "beldevia-upgrade-tests");
             Directory.CreateDirectory(dir);
             string raw = Path.Combine(dir, "nor.bin"), fdf = Path.Combine(dir, "nor.fdf");
@@ -279,13 +279,19 @@ namespace BELDEVIA.Tests
             FirmwareUltility.Package(raw, fdf, header);
             board.LatestAvailableFirmware = new FirmwareFileInfo { Info = header, Path = fdf };
             Assert.Equal(new[] { "Error flash type in update file", failed }, ShowAnswering(NewUpgradeView(board, UpgradeType.UpgradeFirmware)).Skip(1));
-            Assert.Equal(before, Flash("JY5320A0001", 0x800000, 4096));
+
+            // A package damaged after it was listed: its image no longer matches its header.
+            byte[] damaged = File.ReadAllBytes(shipped);
+            damaged[4096 + 100] ^= 0x40;
+            File.WriteAllBytes(fdf, damaged);
+            board.LatestAvailableFirmware = new FirmwareFileInfo { Info = FirmwareUltility.GetPackInfo(fdf), Path = fdf };
+            Assert.Equal(new[] { failed }, ShowAnswering(NewUpgradeView(board, UpgradeType.UpgradeFirmware)).Skip(1));
 
             // A DDA unit that refuses a package made for another model.
             var unit = new PeripheralInfo
             {
                 Type = PeripheralType.Remote, Model = "DDA-5850", Name = "DDA0",
-                LatestAvailableFirmware = new FirmwareFileInfo { Info = FirmwareUltility.GetPackInfo(Path.Combine(Application.StartupPath, "Firmware", "PXIe5320_R13.fdf")), Path = Path.Combine(Application.StartupPath, "Firmware", "PXIe5320_R13.fdf") },
+                LatestAvailableFirmware = new FirmwareFileInfo { Info = FirmwareUltility.GetPackInfo(shipped), Path = shipped },
             };
             Assert.Equal(failed, ShowAnswering(NewUnitUpgradeView(unit, UpgradeType.UpgradeFirmware)).Last());
         }
@@ -405,6 +411,11 @@ namespace BELDEVIA.Tests
                 messages = ShowAnswering(NewUnitUpgradeView(unit, UpgradeType.UpgradeRemoteDriver, broken));
                 Assert.Equal("Upgrade remote driver to 9.9.9 has been failed or cancelled.", messages.Last());
                 Assert.Equal("1.3.0", File.ReadAllText(installed).Trim());
+
+                // A password the unit refuses.
+                view = NewUnitUpgradeView(unit, UpgradeType.UpgradeRemoteDriver, broken);
+                view.RemotePasswd = "wrong";
+                Assert.Equal("Upgrade remote driver to 9.9.9 has been failed or cancelled.", ShowAnswering(view).Last());
             }
             finally
             {

@@ -695,7 +695,7 @@ namespace BELDEVIA.View
                 localDrvName = (PeripheralInfo as PeripheralInfo).Type == PeripheralType.Remote ? _remoteDriverInfo.Name : ((PeripheralInfo as PeripheralInfo).Tag as PCIDeviceInfo)?.MatchedDriverName;
             }
 
-            if (e.Cancelled)
+            if (e.Cancelled || e.Error != null)
 			{
 				string msg = UpgradeType == UpgradeType.UpgradeDriver ||
 				UpgradeType == UpgradeType.UpgradeLocalDriver
@@ -973,7 +973,7 @@ namespace BELDEVIA.View
 
 		private void bgwDoFirmwareUpgrade_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
 		{
-			if (e.Cancelled) {
+			if (e.Cancelled || e.Error != null) {
 				MessageBox.Show(this, "Firmware upgraded failed, please check the log for detail.", "ZALBERIO Device Manager", MessageBoxButtons.OK, MessageBoxIcon.Information);
 
 				this._dialogResult = System.Windows.Forms.DialogResult.Cancel;
